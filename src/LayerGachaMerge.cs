@@ -1,0 +1,9 @@
+using UnityEngine;
+using Farm;
+
+/// <summary>
+/// Empty behaviour; it only gives this layer a component to attach.
+/// </summary>
+public class LayerGachaMerge : MonoBehaviour {
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Lightning.
+/// </summary>
+public class LightningSubEffect : MonoBehaviour
+{
+	
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour beyond SceneBase.
+/// </summary>
+public class SceneRaceStart : SceneBase {
+}

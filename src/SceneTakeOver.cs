@@ -1,0 +1,17 @@
+using UnityEngine;
+using SupportWidget;
+
+/// <summary>
+/// Only pushes the take-over layer.
+/// </summary>
+public class SceneTakeOver : SceneBase
+{
+	void Start()
+	{
+		pushLayer("layerTakeOver");
+	}
+
+	void Update()
+	{
+	}
+}

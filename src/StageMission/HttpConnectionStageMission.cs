@@ -1,0 +1,8 @@
+namespace StageMission {
+	/// <summary>
+	/// Adds nothing to HttpConnectionScriptBase.
+	/// </summary>
+	public class HttpConnectionStageMission : HttpConnectionScriptBase {
+		
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace VideoAd.Platform
+{
+	public class VideoAdSSPEditor : VideoAdSSP
+	{
+		public VideoAdSSPEditor() : base(SspId.None, new AdPlatformEditor())
+		{
+		}
+	}
+}
