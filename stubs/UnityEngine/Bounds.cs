@@ -1,0 +1,76 @@
+// Stand-in for the Unity engine (not rebuilt): Bounds, an axis-aligned box by centre and extents.
+using System;
+
+namespace UnityEngine
+{
+	public struct Bounds : IEquatable<Bounds>
+	{
+		private Vector3 m_Center;
+
+		private Vector3 m_Extents;
+
+		public Bounds(Vector3 center, Vector3 size)
+		{
+			this.m_Center = center;
+			this.m_Extents = size * 0.5f;
+		}
+
+		public Vector3 center { get { return this.m_Center; } set { this.m_Center = value; } }
+
+		public Vector3 size { get { return this.m_Extents * 2f; } set { this.m_Extents = value * 0.5f; } }
+
+		public Vector3 extents { get { return this.m_Extents; } set { this.m_Extents = value; } }
+
+		public Vector3 min { get { return this.m_Center - this.m_Extents; } set { this.SetMinMax(value, this.max); } }
+
+		public Vector3 max { get { return this.m_Center + this.m_Extents; } set { this.SetMinMax(this.min, value); } }
+
+		public void SetMinMax(Vector3 min, Vector3 max)
+		{
+			this.m_Extents = (max - min) * 0.5f;
+			this.m_Center = min + this.m_Extents;
+		}
+
+		public void Encapsulate(Vector3 point)
+		{
+			this.SetMinMax(Vector3.Min(this.min, point), Vector3.Max(this.max, point));
+		}
+
+		public void Encapsulate(Bounds bounds)
+		{
+			this.Encapsulate(bounds.center - bounds.extents);
+			this.Encapsulate(bounds.center + bounds.extents);
+		}
+
+		public bool Contains(Vector3 point)
+		{
+			Vector3 mn = this.min;
+			Vector3 mx = this.max;
+			return point.x >= mn.x && point.x <= mx.x && point.y >= mn.y && point.y <= mx.y && point.z >= mn.z && point.z <= mx.z;
+		}
+
+		public bool Intersects(Bounds bounds)
+		{
+			Vector3 mn = this.min;
+			Vector3 mx = this.max;
+			Vector3 omn = bounds.min;
+			Vector3 omx = bounds.max;
+			return mn.x <= omx.x && mx.x >= omn.x && mn.y <= omx.y && mx.y >= omn.y && mn.z <= omx.z && mx.z >= omn.z;
+		}
+
+		public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }
+
+		public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
+
+		public bool Equals(Bounds other) { return this.m_Center.Equals(other.m_Center) && this.m_Extents.Equals(other.m_Extents); }
+
+		public override bool Equals(object other) { return other is Bounds && this.Equals((Bounds)other); }
+
+		public override int GetHashCode() { return this.m_Center.GetHashCode() ^ (this.m_Extents.GetHashCode() << 2); }
+
+		public override string ToString()
+		{
+			return "Center: " + this.m_Center.ToString() + ", Extents: " + this.m_Extents.ToString();
+		}
+	}
+}

@@ -1,0 +1,41 @@
+// Stand-in for the Unity engine (not rebuilt): LayerMask, layer names and bit masks of layers.
+namespace UnityEngine
+{
+	public struct LayerMask
+	{
+		// Unity's built-in layers, then the project's own layers the game's code names:
+		// GUILower (LWFAnimation.cs) and characterim, layer 10 (LayerBreedingEffect.cs).
+		private static readonly string[] names = new string[]
+		{
+			"Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
+			"GUILower", "", "characterim", "", "", "", "", "",
+			"", "", "", "", "", "", "", "",
+			"", "", "", "", "", "", "", ""
+		};
+
+		private int m_Mask;
+
+		public int value { get { return this.m_Mask; } set { this.m_Mask = value; } }
+
+		public static implicit operator int(LayerMask mask)
+		{
+			return mask.m_Mask;
+		}
+
+		public static implicit operator LayerMask(int intVal)
+		{
+			LayerMask mask = default(LayerMask);
+			mask.m_Mask = intVal;
+			return mask;
+		}
+
+		public static int NameToLayer(string layerName)
+		{
+			if (string.IsNullOrEmpty(layerName))
+			{
+				return -1;
+			}
+			return System.Array.IndexOf(names, layerName);
+		}
+	}
+}
