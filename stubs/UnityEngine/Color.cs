@@ -92,8 +92,6 @@ namespace UnityEngine
 
 		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
-		public float grayscale { get { return 0.299f * this.r + 0.587f * this.g + 0.114f * this.b; } }
-
 		public static Color Lerp(Color a, Color b, float t)
 		{
 			return LerpUnclamped(a, b, Mathf.Clamp01(t));

@@ -119,11 +119,6 @@ namespace UnityEngine
 			return new Matrix4x4(new Vector4(cx.x, cx.y, cx.z, 0f), new Vector4(cy.x, cy.y, cy.z, 0f), new Vector4(cz.x, cz.y, cz.z, 0f), new Vector4(pos.x, pos.y, pos.z, 1f));
 		}
 
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s)
-		{
-			this = TRS(pos, q, s);
-		}
-
 		// Inverse by cofactors; the zero matrix when not invertible.
 		public static Matrix4x4 Inverse(Matrix4x4 m)
 		{

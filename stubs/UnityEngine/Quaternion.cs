@@ -135,26 +135,32 @@ namespace UnityEngine
 			return Euler(euler.x, euler.y, euler.z);
 		}
 
+		// Reads the angles back from the rotation matrix of Euler's order; at x = +-90 degrees z is taken as 0.
 		private static Vector3 ToEuler(Quaternion q)
 		{
 			q = Normalize(q);
-			float m12 = 2f * (q.y * q.z - q.w * q.x);
-			float ex;
-			float ey;
-			float ez;
-			if (Mathf.Abs(m12) < 0.99999f)
+			double x = q.x;
+			double y = q.y;
+			double z = q.z;
+			double w = q.w;
+			double m12 = 2.0 * (y * z - w * x);
+			double m10 = 2.0 * (x * y + w * z);
+			double m11 = 1.0 - 2.0 * (x * x + z * z);
+			double cosX = Math.Sqrt(m10 * m10 + m11 * m11);
+			double ex = Math.Atan2(-m12, cosX);
+			double ey;
+			double ez;
+			if (cosX > 2E-04)
 			{
-				ex = Mathf.Asin(-m12);
-				ey = Mathf.Atan2(2f * (q.x * q.z + q.w * q.y), 1f - 2f * (q.x * q.x + q.y * q.y));
-				ez = Mathf.Atan2(2f * (q.x * q.y + q.w * q.z), 1f - 2f * (q.x * q.x + q.z * q.z));
+				ey = Math.Atan2(2.0 * (x * z + w * y), 1.0 - 2.0 * (x * x + y * y));
+				ez = Math.Atan2(m10, m11);
 			}
 			else
 			{
-				ex = m12 < 0f ? Mathf.PI * 0.5f : -Mathf.PI * 0.5f;
-				ey = Mathf.Atan2(-2f * (q.x * q.z - q.w * q.y), 1f - 2f * (q.y * q.y + q.z * q.z));
-				ez = 0f;
+				ey = Math.Atan2(-2.0 * (x * z - w * y), 1.0 - 2.0 * (y * y + z * z));
+				ez = 0.0;
 			}
-			return new Vector3(WrapDegrees(ex * Mathf.Rad2Deg), WrapDegrees(ey * Mathf.Rad2Deg), WrapDegrees(ez * Mathf.Rad2Deg));
+			return new Vector3(WrapDegrees((float)(ex * Mathf.Rad2Deg)), WrapDegrees((float)(ey * Mathf.Rad2Deg)), WrapDegrees((float)(ez * Mathf.Rad2Deg)));
 		}
 
 		private static float WrapDegrees(float angle)

@@ -22,14 +22,6 @@ namespace UnityEngine
 			this.m_Height = height;
 		}
 
-		public Rect(Vector2 position, Vector2 size)
-		{
-			this.m_XMin = position.x;
-			this.m_YMin = position.y;
-			this.m_Width = size.x;
-			this.m_Height = size.y;
-		}
-
 		public float x { get { return this.m_XMin; } set { this.m_XMin = value; } }
 
 		public float y { get { return this.m_YMin; } set { this.m_YMin = value; } }
@@ -37,26 +29,6 @@ namespace UnityEngine
 		public float width { get { return this.m_Width; } set { this.m_Width = value; } }
 
 		public float height { get { return this.m_Height; } set { this.m_Height = value; } }
-
-		public Vector2 position
-		{
-			get { return new Vector2(this.m_XMin, this.m_YMin); }
-			set
-			{
-				this.m_XMin = value.x;
-				this.m_YMin = value.y;
-			}
-		}
-
-		public Vector2 size
-		{
-			get { return new Vector2(this.m_Width, this.m_Height); }
-			set
-			{
-				this.m_Width = value.x;
-				this.m_Height = value.y;
-			}
-		}
 
 		public Vector2 center
 		{
@@ -110,11 +82,6 @@ namespace UnityEngine
 		public bool Contains(Vector3 point)
 		{
 			return this.Contains((Vector2)point);
-		}
-
-		public bool Overlaps(Rect other)
-		{
-			return other.xMax > this.xMin && other.xMin < this.xMax && other.yMax > this.yMin && other.yMin < this.yMax;
 		}
 
 		public static bool operator ==(Rect lhs, Rect rhs)

@@ -125,10 +125,6 @@ namespace UnityEngine
 
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
-		public static float Magnitude(Vector3 vector) { return vector.magnitude; }
-
-		public static float SqrMagnitude(Vector3 vector) { return vector.sqrMagnitude; }
-
 		public static float Angle(Vector3 from, Vector3 to)
 		{
 			float denominator = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
@@ -147,16 +143,6 @@ namespace UnityEngine
 				return zero;
 			}
 			return onNormal * Dot(vector, onNormal) / sqrMag;
-		}
-
-		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-		{
-			return vector - Project(vector, planeNormal);
-		}
-
-		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
-		{
-			return -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
 		}
 
 		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)

@@ -22,14 +22,6 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		public Vector4(float x, float y, float z)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = z;
-			this.w = 0f;
-		}
-
 		public float this[int index]
 		{
 			get
@@ -79,12 +71,6 @@ namespace UnityEngine
 		public float sqrMagnitude { get { return Dot(this, this); } }
 
 		public static float Dot(Vector4 a, Vector4 b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-
-		public static Vector4 Lerp(Vector4 a, Vector4 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Vector4(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
-		}
 
 		public static Vector4 operator +(Vector4 a, Vector4 b) { return new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w); }
 
