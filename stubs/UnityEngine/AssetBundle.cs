@@ -1,0 +1,106 @@
+// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundles exist here, so loads give nothing.
+using System;
+
+namespace UnityEngine
+{
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone
+		{
+			get { return true; }
+		}
+	}
+
+	public class AssetBundleRequest : AsyncOperation
+	{
+		public Object asset
+		{
+			get { return null; }
+		}
+	}
+
+	public class AssetBundle : Object
+	{
+		public Object LoadAsset(string name)
+		{
+			return null;
+		}
+
+		public Object LoadAsset(string name, Type type)
+		{
+			return null;
+		}
+
+		public T LoadAsset<T>(string name) where T : Object
+		{
+			return null;
+		}
+
+		public AssetBundleRequest LoadAssetAsync(string name)
+		{
+			return new AssetBundleRequest();
+		}
+
+		public string[] GetAllAssetNames()
+		{
+			return new string[0];
+		}
+
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+		}
+	}
+
+	public static class Caching
+	{
+		public static bool ready
+		{
+			get { return true; }
+		}
+
+		public static long spaceFree
+		{
+			get { return Caching.maximumAvailableDiskSpace; }
+		}
+
+		public static long maximumAvailableDiskSpace
+		{
+			get { return 4L * 1024 * 1024 * 1024; }
+		}
+
+		public static bool CleanCache()
+		{
+			return true;
+		}
+
+		public static bool IsVersionCached(string url, int version)
+		{
+			return false;
+		}
+
+		public static bool IsVersionCached(string url, Hash128 hash)
+		{
+			return false;
+		}
+	}
+
+	public struct Hash128
+	{
+		private readonly string hex;
+
+		private Hash128(string hex)
+		{
+			this.hex = hex;
+		}
+
+		public static Hash128 Parse(string hashString)
+		{
+			return new Hash128(hashString);
+		}
+
+		public override string ToString()
+		{
+			return this.hex ?? "00000000000000000000000000000000";
+		}
+	}
+}

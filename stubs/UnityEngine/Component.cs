@@ -1,0 +1,119 @@
+// Stand-in for the Unity engine (not rebuilt): Component, a part attached to a GameObject.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		internal GameObject owner;
+
+		public GameObject gameObject
+		{
+			get { return this.owner; }
+		}
+
+		public Transform transform
+		{
+			get { return this.owner != null ? this.owner.transform : null; }
+		}
+
+		public override string name
+		{
+			get { return this.owner != null ? this.owner.name : base.name; }
+			set
+			{
+				if (this.owner != null)
+				{
+					this.owner.name = value;
+				}
+			}
+		}
+
+		public string tag
+		{
+			get { return this.owner.tag; }
+			set { this.owner.tag = value; }
+		}
+
+		public bool CompareTag(string tag)
+		{
+			return this.owner.CompareTag(tag);
+		}
+
+		public Component GetComponent(Type type)
+		{
+			return this.owner.GetComponent(type);
+		}
+
+		public Component GetComponent(string type)
+		{
+			return this.owner.GetComponent(type);
+		}
+
+		public T GetComponent<T>()
+		{
+			return this.owner.GetComponent<T>();
+		}
+
+		public Component GetComponentInChildren(Type type)
+		{
+			return this.owner.GetComponentInChildren(type);
+		}
+
+		public T GetComponentInChildren<T>()
+		{
+			return this.owner.GetComponentInChildren<T>();
+		}
+
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			return this.owner.GetComponentInChildren<T>(includeInactive);
+		}
+
+		public T GetComponentInParent<T>()
+		{
+			return this.owner.GetComponentInParent<T>();
+		}
+
+		public Component[] GetComponents(Type type)
+		{
+			return this.owner.GetComponents(type);
+		}
+
+		public T[] GetComponents<T>()
+		{
+			return this.owner.GetComponents<T>();
+		}
+
+		public T[] GetComponentsInChildren<T>()
+		{
+			return this.owner.GetComponentsInChildren<T>();
+		}
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			return this.owner.GetComponentsInChildren<T>(includeInactive);
+		}
+
+		public void SendMessage(string methodName)
+		{
+			this.owner.SendMessage(methodName);
+		}
+
+		public void SendMessage(string methodName, object value)
+		{
+			this.owner.SendMessage(methodName, value);
+		}
+
+		public void SendMessage(string methodName, SendMessageOptions options)
+		{
+			this.owner.SendMessage(methodName, options);
+		}
+
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			this.owner.SendMessage(methodName, value, options);
+		}
+	}
+}

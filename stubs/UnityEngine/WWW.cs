@@ -1,0 +1,184 @@
+// Stand-in for the Unity engine (not rebuilt): WWW and WWWForm, real HTTP requests that finish on a later frame.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class WWW : IDisposable
+	{
+		private static readonly HttpClient client = new HttpClient();
+
+		private readonly int startFrame = Time.frameCount;
+		private readonly Task<string> request;
+		private byte[] body = new byte[0];
+
+		public WWW(string url) : this(url, null, null)
+		{
+		}
+
+		public WWW(string url, WWWForm form) : this(url, form.data, form.headers)
+		{
+		}
+
+		private WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			this.url = url;
+			this.request = this.Send(url, postData, headers);
+		}
+
+		// A WWW that ends with the given error.
+		private WWW(string url, string error)
+		{
+			this.url = url;
+			this.request = Task.FromResult(error);
+		}
+
+		public string url { get; private set; }
+
+		// Done once the answer has come and a frame has passed since the request, as in Unity.
+		public bool isDone
+		{
+			get { return this.request.IsCompleted && Time.frameCount > this.startFrame; }
+		}
+
+		public string error
+		{
+			get { return this.isDone ? this.request.Result : null; }
+		}
+
+		public byte[] bytes
+		{
+			get { return this.isDone ? this.body : new byte[0]; }
+		}
+
+		public string text
+		{
+			get { return this.isDone ? new UTF8Encoding(false).GetString(this.body).TrimStart('\uFEFF') : string.Empty; }
+		}
+
+		// No asset bundles exist here, so no bundle ever arrives.
+		public AssetBundle assetBundle
+		{
+			get { return null; }
+		}
+
+		// Images are not decoded: the texture keeps what it holds.
+		public void LoadImageIntoTexture(Texture2D texture)
+		{
+		}
+
+		public void Dispose()
+		{
+		}
+
+		private async Task<string> Send(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			try
+			{
+				Uri uri = new Uri(url);
+				if (uri.Scheme != "http" && uri.Scheme != "https")
+				{
+					return "<url> malformed";
+				}
+				HttpRequestMessage message = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, uri);
+				if (postData != null)
+				{
+					message.Content = new ByteArrayContent(postData);
+				}
+				if (headers != null)
+				{
+					foreach (KeyValuePair<string, string> header in headers)
+					{
+						if (!message.Headers.TryAddWithoutValidation(header.Key, header.Value) && message.Content != null)
+						{
+							message.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
+						}
+					}
+				}
+				using (HttpResponseMessage response = await WWW.client.SendAsync(message).ConfigureAwait(false))
+				{
+					this.body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+					if (!response.IsSuccessStatusCode)
+					{
+						return (int)response.StatusCode + " " + response.ReasonPhrase;
+					}
+				}
+				return null;
+			}
+			catch (HttpRequestException e)
+			{
+				SocketException socket = e.InnerException as SocketException;
+				if (socket != null && (socket.SocketErrorCode == SocketError.HostNotFound || socket.SocketErrorCode == SocketError.TryAgain || socket.SocketErrorCode == SocketError.NoData))
+				{
+					return "Cannot resolve destination host";
+				}
+				return "Cannot connect to destination host";
+			}
+			catch (Exception e)
+			{
+				return e.Message;
+			}
+		}
+
+		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash)
+		{
+			return new WWW(url, "Cannot load the AssetBundle: no asset bundles are available");
+		}
+
+		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
+		{
+			return new WWW(url, "Cannot load the AssetBundle: no asset bundles are available");
+		}
+
+		public static string EscapeURL(string s)
+		{
+			if (string.IsNullOrEmpty(s))
+			{
+				return s;
+			}
+			return Uri.EscapeDataString(s).Replace("%20", "+");
+		}
+
+		public static string UnEscapeURL(string s)
+		{
+			if (string.IsNullOrEmpty(s))
+			{
+				return s;
+			}
+			return Uri.UnescapeDataString(s.Replace('+', ' '));
+		}
+	}
+
+	public sealed class WWWForm
+	{
+		private readonly StringBuilder fields = new StringBuilder();
+
+		public void AddField(string fieldName, string value)
+		{
+			if (this.fields.Length > 0)
+			{
+				this.fields.Append('&');
+			}
+			this.fields.Append(WWW.EscapeURL(fieldName)).Append('=').Append(WWW.EscapeURL(value));
+		}
+
+		public byte[] data
+		{
+			get { return Encoding.UTF8.GetBytes(this.fields.ToString()); }
+		}
+
+		public Dictionary<string, string> headers
+		{
+			get
+			{
+				Dictionary<string, string> result = new Dictionary<string, string>();
+				result["Content-Type"] = "application/x-www-form-urlencoded";
+				return result;
+			}
+		}
+	}
+}
