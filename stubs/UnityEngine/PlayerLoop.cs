@@ -97,6 +97,8 @@ namespace UnityEngine
 					Messages.Call(b, "LateUpdate");
 				}
 			}
+			PlayerLoop.RunGUI(EventType.Layout);
+			PlayerLoop.RunGUI(EventType.Repaint);
 			foreach (Pending destroy in PlayerLoop.destroys.ToArray())
 			{
 				if (destroy.time <= Time.time && PlayerLoop.destroys.Remove(destroy))
@@ -104,7 +106,22 @@ namespace UnityEngine
 					PlayerLoop.DestroyNow(destroy.target);
 				}
 			}
+			Input.EndFrame();
 			Time.Advance();
+		}
+
+		// OnGUI once for each GUI event of a frame without input: Layout, then Repaint.
+		private static void RunGUI(EventType type)
+		{
+			Event.current = new Event { type = type };
+			foreach (MonoBehaviour b in PlayerLoop.behaviours.ToArray())
+			{
+				if (!b.isDestroyed && b.isActiveAndEnabled)
+				{
+					Messages.Call(b, "OnGUI");
+				}
+			}
+			Event.current = null;
 		}
 
 		// Start, once, before the first Update of each enabled script on an active object.
@@ -124,7 +141,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Sends OnApplicationQuit to every script, as the player does when it closes.</summary>
+		/// <summary>Sends OnApplicationQuit to every script and saves PlayerPrefs, as the player does when it closes.</summary>
 		public static void SendApplicationQuit()
 		{
 			foreach (MonoBehaviour b in PlayerLoop.behaviours.ToArray())
@@ -134,6 +151,7 @@ namespace UnityEngine
 					Messages.Call(b, "OnApplicationQuit");
 				}
 			}
+			PlayerPrefs.SaveOnQuit();
 		}
 
 		/// <summary>Destroys every object in the scene at once and resets the clock: a clean start for the next test.</summary>
