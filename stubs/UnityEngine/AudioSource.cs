@@ -57,9 +57,11 @@ namespace UnityEngine
 			this.startTime = Time.unscaledTime + delay;
 		}
 
+		// Stops the clip and the one-shot sounds.
 		public void Stop()
 		{
 			this.playing = false;
+			this.oneShotEndTime = 0f;
 		}
 
 		public void PlayOneShot(AudioClip clip, float volumeScale)

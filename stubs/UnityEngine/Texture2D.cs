@@ -39,11 +39,11 @@ namespace UnityEngine
 
 		public void SetPixels(Color[] colors)
 		{
-			if (colors.Length != this.pixels.Length)
+			if (colors.Length < this.pixels.Length)
 			{
 				throw new ArgumentException("Texture2D.SetPixels: size of data to be filled was larger than the size of data provided");
 			}
-			Array.Copy(colors, this.pixels, colors.Length);
+			Array.Copy(colors, this.pixels, this.pixels.Length);
 		}
 
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
