@@ -22,7 +22,7 @@ namespace UnityEngine
 		}
 
 		// A GameObject (or a component's GameObject) is copied with its children and components; references inside the copy point at the copies.
-		internal static Object Clone(Object original, Transform parent, bool instantiateInWorldSpace)
+		internal static Object Clone(Object original, Transform parent, bool instantiateInWorldSpace, Vector3? position, Quaternion? rotation)
 		{
 			if (!Object.IsAlive(original))
 			{
@@ -46,6 +46,11 @@ namespace UnityEngine
 				{
 					Cloner.CopyFields(from, pair.Value, from.GetType(), map, 0);
 				}
+			}
+			if (position.HasValue)
+			{
+				root.transform.position = position.Value;
+				root.transform.rotation = rotation.Value;
 			}
 			if (parent != null)
 			{

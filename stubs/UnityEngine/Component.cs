@@ -30,15 +30,9 @@ namespace UnityEngine
 			}
 		}
 
-		public string tag
-		{
-			get { return this.owner.tag; }
-			set { this.owner.tag = value; }
-		}
-
 		public bool CompareTag(string tag)
 		{
-			return this.owner.CompareTag(tag);
+			return this.owner.tag == tag;
 		}
 
 		public Component GetComponent(Type type)
@@ -56,29 +50,14 @@ namespace UnityEngine
 			return this.owner.GetComponent<T>();
 		}
 
-		public Component GetComponentInChildren(Type type)
-		{
-			return this.owner.GetComponentInChildren(type);
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return this.owner.GetComponentInChildren<T>();
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return this.owner.GetComponentInChildren<T>(includeInactive);
-		}
-
 		public T GetComponentInParent<T>()
 		{
 			return this.owner.GetComponentInParent<T>();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return this.owner.GetComponents(type);
 		}
 
 		public T[] GetComponents<T>()
@@ -89,11 +68,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>()
 		{
 			return this.owner.GetComponentsInChildren<T>();
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			return this.owner.GetComponentsInChildren<T>(includeInactive);
 		}
 
 		public void SendMessage(string methodName)

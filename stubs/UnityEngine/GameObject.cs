@@ -32,14 +32,6 @@ namespace UnityEngine
 			GameObject.liveObjects.Add(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type type in components)
-			{
-				this.AddComponent(type);
-			}
-		}
-
 		internal static List<GameObject> SceneObjects()
 		{
 			List<GameObject> result = new List<GameObject>();
@@ -74,16 +66,6 @@ namespace UnityEngine
 			set { this.objectTag = value; }
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return this.objectTag == tag;
-		}
-
-		public bool activeSelf
-		{
-			get { return this.isActiveSelf; }
-		}
-
 		internal bool IsInScene()
 		{
 			Transform root = this.transform.root;
@@ -108,10 +90,9 @@ namespace UnityEngine
 			get { return !this.isDestroyed && this.IsActiveChain() && this.IsInScene(); }
 		}
 
-		public bool active
+		public bool activeSelf
 		{
-			get { return this.activeInHierarchy; }
-			set { this.SetActive(value); }
+			get { return this.isActiveSelf; }
 		}
 
 		public void SetActive(bool value)
@@ -191,19 +172,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> result = new List<Component>();
-			foreach (Component c in this.components)
-			{
-				if (type.IsInstanceOfType(c))
-				{
-					result.Add(c);
-				}
-			}
-			return result.ToArray();
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> result = new List<T>();
@@ -238,32 +206,15 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>()
 		{
-			return this.GetComponentInChildren<T>(false);
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
 			List<T> result = new List<T>();
-			this.CollectInChildren<T>(includeInactive, result);
+			this.CollectInChildren<T>(false, result);
 			return result.Count > 0 ? result[0] : default(T);
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			List<Component> result = new List<Component>();
-			this.CollectInChildren<Component>(false, result);
-			return result.Find(c => type.IsInstanceOfType(c));
 		}
 
 		public T[] GetComponentsInChildren<T>()
 		{
-			return this.GetComponentsInChildren<T>(false);
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
 			List<T> result = new List<T>();
-			this.CollectInChildren<T>(includeInactive, result);
+			this.CollectInChildren<T>(false, result);
 			return result.ToArray();
 		}
 
@@ -285,20 +236,25 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName)
 		{
-			this.SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+			this.Send(methodName, false, null, SendMessageOptions.RequireReceiver);
 		}
 
 		public void SendMessage(string methodName, object value)
 		{
-			this.SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+			this.Send(methodName, true, value, SendMessageOptions.RequireReceiver);
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
-			this.SendMessage(methodName, null, options);
+			this.Send(methodName, false, null, options);
 		}
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			this.Send(methodName, true, value, options);
+		}
+
+		private void Send(string methodName, bool hasValue, object value, SendMessageOptions options)
 		{
 			bool received = false;
 			if (this.activeInHierarchy)
@@ -306,7 +262,7 @@ namespace UnityEngine
 				foreach (Component c in this.components.ToArray())
 				{
 					MonoBehaviour behaviour = c as MonoBehaviour;
-					if (behaviour != null && !behaviour.isDestroyed && Messages.Send(behaviour, methodName, value))
+					if (behaviour != null && !behaviour.isDestroyed && Messages.Send(behaviour, methodName, hasValue, value))
 					{
 						received = true;
 					}

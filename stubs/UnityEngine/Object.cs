@@ -28,11 +28,6 @@ namespace UnityEngine
 			return copy;
 		}
 
-		public int GetInstanceID()
-		{
-			return this.instanceId;
-		}
-
 		public override int GetHashCode()
 		{
 			return this.instanceId;
@@ -41,7 +36,7 @@ namespace UnityEngine
 		public override bool Equals(object other)
 		{
 			Object otherObject = other as Object;
-			if (other != null && otherObject == null)
+			if (other != null && (object)otherObject == null)
 			{
 				return false;
 			}
@@ -88,39 +83,22 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			return Cloner.Clone(original, null, false);
+			return Cloner.Clone(original, null, false, null, null);
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			Object clone = Cloner.Clone(original, null, false);
-			GameObject go = Cloner.GameObjectOf(clone);
-			if (go != null)
-			{
-				go.transform.position = position;
-				go.transform.rotation = rotation;
-			}
-			return clone;
+			return Cloner.Clone(original, null, false, position, rotation);
 		}
 
 		public static Object Instantiate(Object original, Transform parent)
 		{
-			return Cloner.Clone(original, parent, false);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Cloner.Clone(original, parent, instantiateInWorldSpace);
+			return Cloner.Clone(original, parent, false, null, null);
 		}
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)Cloner.Clone(original, null, false);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Cloner.Clone(original, parent, false);
+			return (T)Cloner.Clone(original, null, false, null, null);
 		}
 
 		public static void Destroy(Object obj)
@@ -138,11 +116,6 @@ namespace UnityEngine
 
 		public static void DestroyImmediate(Object obj)
 		{
-			Object.DestroyImmediate(obj, false);
-		}
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
 			if (Object.IsAlive(obj))
 			{
 				PlayerLoop.DestroyNow(obj);
@@ -154,11 +127,6 @@ namespace UnityEngine
 			Object.Destroy(obj, 0f);
 		}
 
-		public static void DestroyObject(Object obj, float t)
-		{
-			Object.Destroy(obj, t);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			// Scenes are never unloaded here, so every object already survives.
@@ -168,11 +136,6 @@ namespace UnityEngine
 		{
 			Object[] found = Object.FindObjectsOfType(type);
 			return found.Length > 0 ? found[0] : null;
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)Object.FindObjectOfType(typeof(T));
 		}
 
 		public static Object[] FindObjectsOfType(Type type)
@@ -188,13 +151,11 @@ namespace UnityEngine
 				{
 					found.Add(go);
 				}
+				foreach (Component c in go.components)
 				{
-					foreach (Component c in go.components)
+					if (type.IsInstanceOfType(c))
 					{
-						if (type.IsInstanceOfType(c) && !c.isDestroyed)
-						{
-							found.Add(c);
-						}
+						found.Add(c);
 					}
 				}
 			}
@@ -213,14 +174,6 @@ namespace UnityEngine
 	[Flags]
 	public enum HideFlags
 	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
-		HideAndDontSave = 61
+		None = 0
 	}
 }

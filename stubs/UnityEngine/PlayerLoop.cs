@@ -304,11 +304,11 @@ namespace UnityEngine
 	// Unity's message calls: an instance method of any visibility, found by name on the script's class or a base class.
 	internal static class Messages
 	{
-		private static readonly Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
+		private static readonly Dictionary<(Type, string, int), MethodInfo> cache = new Dictionary<(Type, string, int), MethodInfo>();
 
 		internal static MethodInfo Find(Type type, string name, int parameterCount)
 		{
-			string key = type.FullName + ":" + name + ":" + parameterCount;
+			(Type, string, int) key = (type, name, parameterCount);
 			MethodInfo found;
 			if (Messages.cache.TryGetValue(key, out found))
 			{
@@ -336,10 +336,10 @@ namespace UnityEngine
 			return method != null ? Messages.Invoke(target, method, null) : null;
 		}
 
-		// SendMessage: a method taking the value, or one taking nothing.
-		internal static bool Send(MonoBehaviour target, string name, object value)
+		// SendMessage: a method taking the value (if one is sent), or one taking nothing.
+		internal static bool Send(MonoBehaviour target, string name, bool hasValue, object value)
 		{
-			MethodInfo method = Messages.Find(target.GetType(), name, 1);
+			MethodInfo method = hasValue ? Messages.Find(target.GetType(), name, 1) : null;
 			if (method != null && (value == null ? !method.GetParameters()[0].ParameterType.IsValueType : method.GetParameters()[0].ParameterType.IsInstanceOfType(value)))
 			{
 				Messages.Invoke(target, method, new object[] { value });

@@ -7,26 +7,30 @@ namespace UnityEngine
 		public const float FixedFrameStep = 1f / 30f;
 
 		private static float scale = 1f;
+		private static double scaledSeconds;
+		private static double unscaledSeconds;
 
 		public static int frameCount { get; private set; }
 
-		public static float time { get; private set; }
+		public static float time
+		{
+			get { return (float)Time.scaledSeconds; }
+		}
 
-		public static float unscaledTime { get; private set; }
+		// Game time unaffected by timeScale: frames times the step, not the wall clock.
+		public static float unscaledTime
+		{
+			get { return (float)Time.unscaledSeconds; }
+		}
 
 		public static float realtimeSinceStartup
 		{
-			get { return Time.unscaledTime; }
+			get { return (float)Time.unscaledSeconds; }
 		}
 
 		public static float deltaTime
 		{
 			get { return Time.FixedFrameStep * Time.scale; }
-		}
-
-		public static float unscaledDeltaTime
-		{
-			get { return Time.FixedFrameStep; }
 		}
 
 		public static float timeScale
@@ -38,15 +42,15 @@ namespace UnityEngine
 		internal static void Advance()
 		{
 			Time.frameCount++;
-			Time.time += Time.deltaTime;
-			Time.unscaledTime += Time.FixedFrameStep;
+			Time.scaledSeconds += (double)Time.scale / 30.0;
+			Time.unscaledSeconds = Time.frameCount / 30.0;
 		}
 
 		internal static void Restart()
 		{
 			Time.frameCount = 0;
-			Time.time = 0f;
-			Time.unscaledTime = 0f;
+			Time.scaledSeconds = 0.0;
+			Time.unscaledSeconds = 0.0;
 			Time.scale = 1f;
 		}
 	}

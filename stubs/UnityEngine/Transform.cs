@@ -192,11 +192,6 @@ namespace UnityEngine
 			set { this.rotation = Quaternion.LookRotation(value); }
 		}
 
-		public Vector3 right
-		{
-			get { return this.rotation * Vector3.right; }
-		}
-
 		public Vector3 up
 		{
 			get { return this.rotation * Vector3.up; }
