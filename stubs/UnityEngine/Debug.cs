@@ -5,14 +5,9 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild
-		{
-			get { return false; }
-		}
-
 		public static void Log(object message)
 		{
-			Console.WriteLine(message);
+			Console.WriteLine(message ?? "Null");
 		}
 
 		public static void LogFormat(string format, params object[] args)
@@ -22,7 +17,7 @@ namespace UnityEngine
 
 		public static void LogWarning(object message)
 		{
-			Console.WriteLine("Warning: " + message);
+			Console.WriteLine("Warning: " + (message ?? "Null"));
 		}
 
 		public static void LogWarningFormat(string format, params object[] args)
@@ -32,7 +27,7 @@ namespace UnityEngine
 
 		public static void LogError(object message)
 		{
-			Console.WriteLine("Error: " + message);
+			Console.WriteLine("Error: " + (message ?? "Null"));
 		}
 
 		public static void LogException(Exception exception)

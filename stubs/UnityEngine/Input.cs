@@ -88,6 +88,15 @@ namespace UnityEngine
 			Input.touches = current;
 		}
 
+		internal static void Reset()
+		{
+			Input.buttons.Clear();
+			Input.keys.Clear();
+			Input.EndFrame();
+			Input.touches = new Touch[0];
+			Input.mousePosition = Vector3.zero;
+		}
+
 		// Down and Up last one frame.
 		internal static void EndFrame()
 		{

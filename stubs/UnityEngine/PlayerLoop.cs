@@ -169,6 +169,7 @@ namespace UnityEngine
 			PlayerLoop.invokes.Clear();
 			PlayerLoop.destroys.Clear();
 			PlayerLoop.QuitRequested = false;
+			Input.Reset();
 			Time.Restart();
 		}
 
