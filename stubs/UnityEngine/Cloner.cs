@@ -87,10 +87,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				Component copy = (Component)RuntimeHelpers.GetUninitializedObject(c.GetType());
-				copy.owner = clone;
-				ConstructorInfo constructor = c.GetType().GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-				constructor.Invoke(copy, null);
+				Component copy = GameObject.Construct(c.GetType(), clone);
 				Behaviour behaviour = c as Behaviour;
 				if (behaviour != null)
 				{
@@ -187,7 +184,7 @@ namespace UnityEngine
 			}
 			if (t.Assembly == typeof(Cloner).Assembly && t.Namespace != "UnityEngine" && t.IsDefined(typeof(SerializableAttribute), false) && depth < 7)
 			{
-				object result = RuntimeHelpers.GetUninitializedObject(t);
+				object result = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 				Cloner.CopyFields(value, result, t, map, depth + 1);
 				return result;
 			}

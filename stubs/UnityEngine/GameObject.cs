@@ -123,15 +123,29 @@ namespace UnityEngine
 					this.AddComponent(require.m_Type0);
 				}
 			}
-			Component component = (Component)RuntimeHelpers.GetUninitializedObject(componentType);
-			component.owner = this;
-			ConstructorInfo constructor = componentType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-			constructor.Invoke(component, null);
+			Component component = GameObject.Construct(componentType, this);
 			this.components.Add(component);
 			MonoBehaviour behaviour = component as MonoBehaviour;
 			if (behaviour != null && this.activeInHierarchy)
 			{
 				behaviour.Activate();
+			}
+			return component;
+		}
+
+		// The script's constructor runs with its GameObject already set; an exception in it is logged, as Unity does.
+		internal static Component Construct(Type componentType, GameObject owner)
+		{
+			Component component = (Component)RuntimeHelpers.GetUninitializedObject(componentType);
+			component.owner = owner;
+			ConstructorInfo constructor = componentType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+			try
+			{
+				constructor.Invoke(component, null);
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException);
 			}
 			return component;
 		}
