@@ -359,11 +359,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				return method.Invoke(target, args);
-			}
-			catch (TargetInvocationException e)
-			{
-				Debug.LogException(e.InnerException ?? e);
+				return method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
 			}
 			catch (Exception e)
 			{
