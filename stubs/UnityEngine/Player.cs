@@ -1,4 +1,4 @@
-// Stand-in for the Unity player (the host program, not rebuilt): the program's entry point. It does the first scene's part (the scenes are not written):
+// Stand-in for the Unity engine (not rebuilt): the Unity player, the program's entry point. It does the first scene's part (the scenes are not written):
 // it puts the game's SceneManager in the scene, asks it for the first scene as the game does, and runs frames.
 using System;
 using System.Diagnostics;
