@@ -7,7 +7,7 @@ public class UIAtlas : MonoBehaviour
 	[System.Serializable]
 	public class Sprite
 	{
-		public string name = "Unity Bug";
+		public string name;
 		// Rectangle of the sprite in the atlas texture, and of its middle part when sliced, in pixels.
 		public Rect outer = new Rect(0f, 0f, 1f, 1f);
 		public Rect inner = new Rect(0f, 0f, 1f, 1f);
