@@ -96,7 +96,7 @@ public class JSONObject
 		}
 		catch (System.Exception e)
 		{
-			System.Console.WriteLine("JSONObject: improper JSON formatting (" + e.Message + "): " + str);
+			UnityEngine.Debug.LogWarning("improper JSON formatting (" + e.Message + "): " + str);
 			this.type = Type.NULL;
 			this.list = null;
 			this.keys = null;
