@@ -12,7 +12,7 @@ using UnityEngine;
 /// シーン上オブジェクトの場合直接Inspectorからアタッチしていることを想定し、
 /// FindLayerObject等のメソッドにインスタンスを生成したい文字列のPrefab名を渡す
 /// </summary>
-public class MultiLayerSwitcher : MonoBehaviour
+public class MultiLayerSwitcher : SceneBase
 {
 	public  float DefaultSwitchTime { get { return this.DEFAULT_SWITCH_TIME; } }
 	/// <summary>
