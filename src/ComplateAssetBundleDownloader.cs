@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using Gallop;
 
 /// <summary>
 /// Drives one download run through a per-frame state function: list fetch, optional cache clear,

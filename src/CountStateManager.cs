@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Gallop;
 
 /// <summary>
 /// カウント状態マネージャー

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using Gallop;
 
 /// <summary>
 /// Polls internetReachability each frame and raises OnSwitchStateEvent only on a change.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Serialize;
 /// <summary>
 /// Farm horse that waits a random time, plays one random idle action, then returns to the wait
 /// loop.

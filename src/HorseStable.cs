@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Serialize;
 
 /// <summary>
 /// Stable horse; always uses adult clips and textures and can show a drooping state.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Serialize;
 
 /// <summary>
 /// Status-screen horse; only plays actions when stroked and neighs after the shaking action.

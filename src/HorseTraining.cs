@@ -1,5 +1,4 @@
 using UnityEngine;
-using Serialize;
 
 /// <summary>
 /// Placeholder component with no behaviour of its own.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Farm;
 
 /// <summary>
 /// Empty behaviour; it only gives this layer a component to attach.

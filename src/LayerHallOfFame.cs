@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Farm;
 
 /// <summary>
 /// Added to the horse so the end-of-clip animation events have a component on that object; the

@@ -1,4 +1,3 @@
-using Farm;
 using UnityEngine;
 
 public class LayerMaintenance : MonoBehaviour {

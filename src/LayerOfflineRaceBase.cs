@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Farm;
 
 /// <summary>
 /// Base for offline race layers: registers the top and bottom anchors for resolution handling and

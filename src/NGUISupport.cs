@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// NGUI のウィジェットを操作する便利関数
 /// </summary>
-public class NGUISupport
+public static class NGUISupport
 {
 	/// <summary>
 	/// スプライトの画像を変える
@@ -11,7 +11,7 @@ public class NGUISupport
 	/// <param name="i_spriteObject">UISprite の付いたオブジェクト</param>
 	/// <param name="i_spriteName">スプライト名</param>
 	/// <param name="i_atlas">アトラス. UIAtlas か、アトラスのプレハブの Resources パス. null ならアトラスはそのまま</param>
-	public static void changeSpriteImage(GameObject i_spriteObject, string i_spriteName, object i_atlas = null)
+	public static void changeSpriteImage(this GameObject i_spriteObject, string i_spriteName, object i_atlas = null)
 	{
 		UISprite sprite = i_spriteObject.GetComponent<UISprite>();
 		if (sprite == null)

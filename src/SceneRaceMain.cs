@@ -1,5 +1,4 @@
 using UnityEngine;
-using SupportWidget;
 
 public class SceneRaceMain : SceneBase {
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SupportWidget;
 using System;
 
 public class SceneSetting : SceneBase {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SupportWidget;
 
 /// <summary>
 /// Only pushes the take-over layer.

@@ -1,4 +1,3 @@
-using SupportWidget;
 using UnityEngine;
 
 /// <summary>

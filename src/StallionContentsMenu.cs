@@ -1,5 +1,4 @@
 using UnityEngine;
-using RestNetwork.Horse;
 
 /// <summary>
 /// 厩舎コンテンツメニュー

@@ -88,6 +88,14 @@ public static class TransformExtension
 		i_self.SetLocalPositionY(i_self.localPosition.y + i_y);
 	}
 
+	/// <summary>
+	/// 左右反転する
+	/// </summary>
+	public static void FlipX(this Transform i_self)
+	{
+		i_self.SetScaleX(-i_self.localScale.x);
+	}
+
 	public static void SetScaleX(this Transform i_self, float i_x)
 	{
 		Vector3 scale = i_self.localScale;

@@ -1,7 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
-using Dortalia;
 using Prime31;
 
 using UnityEngine;

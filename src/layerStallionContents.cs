@@ -1,5 +1,4 @@
 using UnityEngine;
-using IBridgeTan;
 
 /// <summary>
 /// レイヤー厩舎コンテンツメニュー.

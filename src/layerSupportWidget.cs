@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using IBridgeTan;
 
 public class layerSupportWidget : LayerBase {
 	
