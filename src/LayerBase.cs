@@ -100,7 +100,7 @@ public class LayerBase : MonoBehaviour {
 	/// <param name="waitTime">
 	/// ウェイトする時間
 	/// </param>
-	public GameObject pushLayer(string layerName, bool immediate, float waitTime) {
+	public GameObject pushLayer(string layerName, bool immediate = true, float waitTime = 0f) {
 		// Assumes the direct parent carries the SceneBase; returns null otherwise.
 		Transform parentTransform = this.gameObject.transform.parent;
 		if(parentTransform) {

@@ -38,7 +38,7 @@ public class MultiSwitchingLayerSceneBase : MultiLayerSwitcher
 	public void EnableBackAndCloseButton(bool i_enable, bool i_immediate)
 	{
 		this.EnableBackButton(i_enable, i_immediate);
-		UtilityNGUI.EnableUIButton(this.closeButtonObject, i_enable, i_immediate);
+		this.enableCloseButton(i_enable, i_immediate);
 	}
 
 	/// <summary>

@@ -124,6 +124,16 @@ public class SceneBase : MonoBehaviour
 		return this.layerStack[this.layerStack.Count - 1];
 	}
 
+	/// <summary>
+	/// 閉じるボタンの有効・無効
+	/// </summary>
+	/// <param name="i_enable">有効にするか</param>
+	/// <param name="i_immediate">ボタンの色を即時に変えるか</param>
+	public void enableCloseButton(bool i_enable, bool i_immediate)
+	{
+		UtilityNGUI.EnableUIButton(this.closeButtonObject, i_enable, i_immediate);
+	}
+
 	private IEnumerator enableLayerAfter(GameObject i_layerObject, float i_waitTime)
 	{
 		yield return new WaitForSeconds(i_waitTime);
