@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.Assertions;
-using Dialog = DialogManager.Dialog;
+using Dialog = global::Dialog;
 
 /// <summary>
 /// 覚醒能力解放層.

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.Assertions;
-using Dialog = DialogManager.Dialog;
+using Dialog = global::Dialog;
 
 /// <summary>
 /// 覚醒強化の強化層.
