@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UtilityLWF;
 
 /// <summary>
 /// 牧場チュートリアル処理
