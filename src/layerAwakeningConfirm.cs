@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.Assertions;
-using Dialog = global::Dialog;
 
 /// <summary>
 /// 覚醒能力解放層.

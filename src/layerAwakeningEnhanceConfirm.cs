@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Assertions;
-using Dialog = global::Dialog;
 
 /// <summary>
 /// 覚醒強化の強化層.

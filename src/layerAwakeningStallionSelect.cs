@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Assertions;
-using Dialog = global::Dialog;
 
 /// <summary>
 /// 覚醒可能な馬選択に使うレイヤクラス.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Assertions;
-using Dialog = global::Dialog;
 
 /// <summary>
 /// 強化層クラスの各パターンの基底クラス.
