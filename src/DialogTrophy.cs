@@ -1,0 +1,90 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// トロフィー獲得ダイアログ. トロフィー名、報酬のメダル数、コメントを出し、
+/// OK で閉じると親レイヤーに次のイベントへ進ませる.
+/// </summary>
+public class DialogTrophy : MonoBehaviour
+{
+	private GameObject parentObj;
+	private int scaleFlag = 0;
+
+	/// <summary>
+	/// 開始
+	/// </summary>
+	/// <param name="obj">呼び出し元 (牧場のレイヤー)</param>
+	/// <param name="z">表示位置</param>
+	/// <param name="info">name, medal(int), system_comment, reward_comment を持つトロフィー情報</param>
+	public static GameObject start(GameObject obj, float z, Hashtable info)
+	{
+		Transform find = obj.transform.Find("CommonDialogTrophy(Clone)");
+		if (find != null)
+		{
+			return find.gameObject;
+		}
+
+		GameObject dlgObj = (GameObject)Instantiate(Resources.Load("prefabs/Common/CommonDialogTrophy"));
+		dlgObj.transform.parent = obj.transform;
+		dlgObj.transform.localScale = new Vector3(1f, 1f, 1f);
+		dlgObj.transform.localPosition = new Vector3(0f, 0f, z);
+
+		DialogTrophy dlg = dlgObj.GetComponent<DialogTrophy>();
+		dlg.parentObj = obj;
+
+		Transform panel = dlgObj.transform.Find("Panel");
+		UtilityNGUI.SetTextToUILabel(UtilityFunction.findChildComponent<UILabel>(panel, "Label(Name)"), (string)info["name"]);
+		UtilityNGUI.SetTextToUILabel(UtilityFunction.findChildComponent<UILabel>(panel, "Label(Medal)"), (int)info["medal"] + "枚");
+		UtilityNGUI.SetTextToUILabel(UtilityFunction.findChildComponent<UILabel>(panel, "Label(SystemComment)"), (string)info["system_comment"]);
+		UtilityNGUI.SetTextToUILabel(UtilityFunction.findChildComponent<UILabel>(panel, "Label(RewardComment)"), (string)info["reward_comment"]);
+
+		SoundManager.playSe(SoundManager.SE.TROPHY_OPEN);
+		return dlgObj;
+	}
+
+	void Start()
+	{
+		// OnDestroy で戻す
+		++SingletonMonoBehaviour<DataManager>.Instance.touchGuardCount;
+	}
+
+	void OnDestroy()
+	{
+		if (!ApplicationDetector.IsApplicationQuitting)
+		{
+			--SingletonMonoBehaviour<DataManager>.Instance.touchGuardCount;
+		}
+	}
+
+	public void pushButtonOK()
+	{
+		// 閉じている途中は受け付けない
+		if (this.scaleFlag == 2)
+		{
+			return;
+		}
+		SoundManager.playSe(SoundManager.SE.OK);
+
+		GameObject panel = this.transform.Find("Panel").gameObject;
+		TweenScale scale = TweenScale.Begin(panel, 0.25f, Vector3.zero);
+		scale.eventReceiver = this.gameObject;
+		scale.callWhenFinished = "tweenScaleFinish";
+		this.scaleFlag = 2;
+	}
+
+	private void tweenScaleFinish(TweenScale scale)
+	{
+		// 0 は開く演出の終わり: 等倍に戻す
+		if (this.scaleFlag == 0)
+		{
+			TweenScale.Begin(scale.gameObject, 0.1f, Vector3.one);
+			this.scaleFlag = 1;
+		}
+		if (this.scaleFlag == 2)
+		{
+			Destroy(this.gameObject);
+			// 牧場のイベント待ちを次へ進める
+			this.parentObj.SendMessage("executeNextEvent", SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}
