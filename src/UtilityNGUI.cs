@@ -327,7 +327,7 @@ public class UtilityNGUI {
 	/// <summary>
 	/// UISpriteにスプライトを適用する
 	/// </summary>
-	public static void ApplySprite(UISprite i_sprite, string i_spriteName, bool i_normalize) {
+	public static void ApplySprite(UISprite i_sprite, string i_spriteName, bool i_normalize = true) {
 		ApplySprite(i_sprite, i_spriteName, i_normalize, null);
 	}
 
