@@ -17,6 +17,7 @@ public class NGUILabelTypewriter : MonoBehaviour
 	private string fullText = string.Empty;
 	private float displayLength = 0f;
 	private int displayIndex = 0;
+	private int displayCharacterCount = 0;
 	private Action onFinished = null;
 	// Nothing is being typed until SetText.
 	private bool isCompleteDisplayText = true;
@@ -51,10 +52,11 @@ public class NGUILabelTypewriter : MonoBehaviour
 		this.fullText = i_text ?? string.Empty;
 		this.displayLength = 0f;
 		this.displayIndex = 0;
+		this.displayCharacterCount = 0;
 		this.onFinished = i_onFinished;
 		this.isCompleteDisplayText = false;
 		this.Label.text = string.Empty;
-		// An empty text is complete at once; the callback still comes on the next update.
+		// Even an empty text completes (and calls back) only on the next update.
 	}
 
 	private void Update()
@@ -65,9 +67,10 @@ public class NGUILabelTypewriter : MonoBehaviour
 		}
 
 		this.displayLength += Time.deltaTime * this.charactersPerSecond;
-		while (this.displayIndex < this.fullText.Length && this.displayIndex < (int)this.displayLength)
+		while (this.displayIndex < this.fullText.Length && this.displayCharacterCount < (int)this.displayLength)
 		{
 			this.displayIndex = this.SkipColorCode(this.displayIndex) + 1;
+			this.displayCharacterCount++;
 		}
 		this.displayIndex = Mathf.Min(this.displayIndex, this.fullText.Length);
 		this.Label.text = this.fullText.Substring(0, this.displayIndex);

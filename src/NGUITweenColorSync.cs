@@ -1,16 +1,13 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Makes the widgets of this object and its children follow the colour of a source TweenColor
+/// Makes the active widgets of this object and its children follow the colour of a source TweenColor
 /// every frame, e.g. the tint a button tweens on its target (NGUIButtonTweenColorSync).
 /// </summary>
 public class NGUITweenColorSync : MonoBehaviour
 {
 	[SerializeField]
 	private TweenColor syncSourceTweenColor = null;
-
-	private List<UIWidget> syncTargetWidgets = null;
 
 	protected virtual void Start()
 	{
@@ -45,17 +42,10 @@ public class NGUITweenColorSync : MonoBehaviour
 		{
 			return;
 		}
-		if (this.syncTargetWidgets == null)
-		{
-			this.syncTargetWidgets = new List<UIWidget>(this.gameObject.GetComponentsInChildren<UIWidget>(true));
-		}
 		Color color = this.syncSourceTweenColor.color;
-		foreach (UIWidget widget in this.syncTargetWidgets)
+		foreach (UIWidget widget in this.GetComponentsInChildren<UIWidget>())
 		{
-			if (widget != null)
-			{
-				widget.color = color;
-			}
+			widget.color = color;
 		}
 	}
 }
