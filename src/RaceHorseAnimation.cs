@@ -4,6 +4,9 @@ public class RaceHorseAnimation : AnimationBase
 {
 	public delegate void EventHandler();
 
+	// 走りのアニメーション（horseJockeyRun, horseJockeyKakari, horseJockeySpurt, horseJockeyGatein）
+	public enum HorseActions { Run, Kakari, Spurt, Gatein }
+
 	private const int DUST_MAX = 6;
 
 	private RaceHorse horse;

@@ -609,7 +609,7 @@ public class RaceSensor : MonoBehaviour {
 	
 	private void setAfterGoalConditions() {
 		if( raceCamera != null ) {
-			raceCamera.targetType = (int)RaceCamera.TARGET_ENUM.TARGET_PLAYER;
+			raceCamera.targetType = RaceCamera.TARGET_PLAYER;
 			raceCamera.automaticView( RaceCamera.FORCE_APPLY_LOOKAT_MODE.NONE, false );
 			Debug.Log( "Switched to TARGET_PLAYER" );
 		}

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using VectorCourse;
+using static VectorCourse;
 
 /// <summary>
 /// Drives the winner sequence after a race: camera spin and zoom onto the winning horse, victory
