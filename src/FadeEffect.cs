@@ -13,6 +13,7 @@ public class FadeEffect : MonoBehaviour {
 	public int _direction = 1;
 	public float _maxLimit = 1.0f;
 	public int _baseColour = 0;
+	public static class BASECOLOUR { public const int BLACK = 0; public const int WHITE = 1; }
 	public bool _selfDestruct;
 	public bool isPlaying;
 	

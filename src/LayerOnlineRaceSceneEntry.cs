@@ -175,7 +175,7 @@ public class LayerOnlineRaceSceneEntry : LayerOnlineRaceSceneBase
 	{
 		HttpConnectionScriptOnlineRaceResultSend httpConnectionScript = new HttpConnectionScriptOnlineRaceResultSend();
 		
-		ArrayList result = layerOnlineRaceMain.getOneRaceData().getResultData();
+		string result = layerOnlineRaceMain.getOneRaceData().getResultData();
 		
 		// The race type is read from the returned race data, not from the online_race_type field
 		// set here.

@@ -5,6 +5,7 @@ namespace RaceAbility {
   /// 汎用がType_1
   /// </summary>
   public enum CutinType {
+    NONE = -1,	// カットインなし（表示優先度に無いので選ばれない）
     Default = 0,
     /// <summary>
     /// Default and Type_0 share the value 0, so they are indistinguishable at run time.
