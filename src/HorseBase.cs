@@ -6,7 +6,7 @@ using UnityEngine;
 /**
  * デザインで使う馬縫製用のスクリプト
  */
-public class HorseBase : MonoBehaviour
+public class HorseBase : HorseAnimationBase
 {
     public class STATUS
     {
