@@ -1,0 +1,55 @@
+using System.Collections;
+
+
+namespace HttpConnectionClubContents
+{
+/// <summary>
+/// クラブへの加入申請を取り消します
+/// </summary>
+public class ConnectionClubCancelExec : ConnectionBase
+{
+	//結果メッセージ
+	public string message = string.Empty;
+
+
+	public ConnectionClubCancelExec(){}
+
+
+	//送信パラメーター.
+	public class SendParameter : SendParameterBase
+	{
+		//クラブID
+		public long clubId = 0;
+
+		public SendParameter(){}
+	}
+
+
+	//モジュールURL取得.
+	public override string getModuleUrl()
+	{
+		return "club/clubCancelExec";
+	}
+
+	//送信するフォームを追加する（オーバーライド用）.
+	protected override void addForm(Hashtable i_form, SendParameterBase i_parameter)
+	{
+		base.addForm(i_form, i_parameter);
+
+		//独自処理.
+		SendParameter parameter = (SendParameter)i_parameter;
+
+		//クラブID
+		i_form.Add("club_id", parameter.clubId);
+	}
+
+	//受信データ処理.
+	public override bool reciveResultData(Hashtable i_reciveData)
+	{
+		//結果メッセージ
+		this.message = JsonUtility.getByHashtableToString(i_reciveData, "message", string.Empty);
+
+		return true;
+	}
+}
+}
