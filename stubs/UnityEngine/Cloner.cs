@@ -22,7 +22,7 @@ namespace UnityEngine
 		}
 
 		// A GameObject (or a component's GameObject) is copied with its children and components; references inside the copy point at the copies.
-		internal static Object Clone(Object original, Transform parent, bool instantiateInWorldSpace)
+		internal static Object Clone(Object original, Transform parent, bool instantiateInWorldSpace, Vector3? position, Quaternion? rotation)
 		{
 			if (!Object.IsAlive(original))
 			{
@@ -46,6 +46,11 @@ namespace UnityEngine
 				{
 					Cloner.CopyFields(from, pair.Value, from.GetType(), map, 0);
 				}
+			}
+			if (position.HasValue)
+			{
+				root.transform.position = position.Value;
+				root.transform.rotation = rotation.Value;
 			}
 			if (parent != null)
 			{
@@ -82,10 +87,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				Component copy = (Component)RuntimeHelpers.GetUninitializedObject(c.GetType());
-				copy.owner = clone;
-				ConstructorInfo constructor = c.GetType().GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-				constructor.Invoke(copy, null);
+				Component copy = GameObject.Construct(c.GetType(), clone);
 				Behaviour behaviour = c as Behaviour;
 				if (behaviour != null)
 				{
@@ -182,7 +184,7 @@ namespace UnityEngine
 			}
 			if (t.Assembly == typeof(Cloner).Assembly && t.Namespace != "UnityEngine" && t.IsDefined(typeof(SerializableAttribute), false) && depth < 7)
 			{
-				object result = RuntimeHelpers.GetUninitializedObject(t);
+				object result = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 				Cloner.CopyFields(value, result, t, map, depth + 1);
 				return result;
 			}
