@@ -14,7 +14,7 @@ namespace UnityEngine
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
+	// Any target, as Unity's: the game marks an auto-property with it.
 	public sealed class SerializeField : Attribute
 	{
 	}
