@@ -15,6 +15,7 @@ public class Dialog : MonoBehaviour
 		OK,
 		NG,
 		SKIP,
+		YES = OK,
 	}
 	
 	//!ダイアログボタン配置タイプ　Disのそと
