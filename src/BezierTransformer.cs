@@ -37,6 +37,12 @@ public class BezierTransformer : MonoBehaviour
 		X		= 0x0001,
 		Y		= 0x0002,
 		Z		= 0x0004,
+		X_Y		= X | Y,
+		ALL		= X | Y | Z,
+		// Names the scaling and mark-moving callers give the x and y pair.
+		LOCAL_SCALE	= X | Y,
+		ONEPOINT	= X | Y,
+		DIRECTION_BEG	= X | Y,
 	}
 
 	public enum TRANSFORM_TYPE {

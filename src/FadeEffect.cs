@@ -14,6 +14,9 @@ public class FadeEffect : MonoBehaviour {
 	public float _maxLimit = 1.0f;
 	public int _baseColour = 0;
 	public static class BASECOLOUR { public const int BLACK = 0; public const int WHITE = 1; }
+	public static class FadeType { public const int FADE_BLACK = 0; public const int FADE_WHITE = 1; }
+	// The screen cover fades out (direction 0, toward clear) or in (direction 1, toward maxLimit).
+	public static class FadeDirection { public const int FADE_OUT = 0; public const int FADE_IN = 1; }
 	public bool _selfDestruct;
 	public bool isPlaying;
 	

@@ -18,6 +18,7 @@ public class HttpConnectionGachaCast : HttpConnectionScriptBase
 		TICKET_NONE = 5, 			//	チケット足りない
 		FAILED_SAVE = 6, 			//	XMLセーブ失敗
 		PRESENTBOX_FILL = 7, 		//	ガチャ結果付与時にプレゼントボックスがいっぱいになった
+		UNEXPECT_ERROR = -1,		//	No server code: the response gave none.
 	}
 
 	public string gachaKey = string.Empty;

@@ -6,6 +6,7 @@ public class TitleDressUpDirector : Hijacker
     {
         None,
         Carrot,
+        exprosion,	// No kit is registered for it, so HijackStart shows nothing.
     }
 
     [SerializeField]
