@@ -171,7 +171,7 @@ public static GameObject start(GameObject obj, float z, Dialog.STYLE style, Dial
 /// <param name="style">ボタンのスタイル</param>
 /// <param name="info">文言</param>
 /// <param name="func">コールバック関数名</param>
-public static GameObject start(GameObject obj, float z, Dialog.STYLE style, Dialog.BUTTON_ALIGN align, string info, string func = "", GameObject callBackTarget = null)
+public static GameObject start(GameObject obj, float z, Dialog.STYLE style, Dialog.BUTTON_ALIGN align, string info = "", string func = "", GameObject callBackTarget = null)
 {
 	return start(obj, z, style, align, Dialog.DIALOG_TYPE.TYPE_NORMAL, info, func, callBackTarget);
 }

@@ -63,7 +63,7 @@ public class LWFAnimation : LWFObject {
 	 * i_parent      : 親オブジェクト
 	 * i_autoPlay    : 自動再生するかどうか
 	 */
-	public static LWFAnimation Create(string i_lwfDataPath, GameObject i_parent, bool i_autoPlay) {
+	public static LWFAnimation Create(string i_lwfDataPath, GameObject i_parent, bool i_autoPlay = false) {
 		return Create(i_lwfDataPath, i_parent, i_autoPlay, Vector3.zero);
 	}
 	
@@ -164,7 +164,7 @@ public class LWFAnimation : LWFObject {
 	/** [遅延再生処理]
 	 * 
 	 */
-	public void DelayPlay(float i_delayTime) {
+	public void DelayPlay(float i_delayTime = 0f) {
 		StartCoroutine( DelayPlayProcess(i_delayTime) );
 	}
 	

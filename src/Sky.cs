@@ -25,7 +25,7 @@ public class Sky : MonoBehaviour {
 	/// <summary>
 	/// 紹彜忽開箭。
 	/// </summary>
-	public static Sky CreateSky(Transform i_parent , Wether i_weather, bool i_isNight)
+	public static Sky CreateSky(Transform i_parent , Wether i_weather, bool i_isNight = false)
 	{
 		// Loads the sky prefab from Resources. The prefab needs a MeshRenderer, because Awake
 		// reads it and ChangeWeather writes to its material.

@@ -76,7 +76,7 @@ public class UIHorizontalScrollTab : UITab
 	}
 
 
-	public void FocusPush(int i_index, float i_focusTime)
+	public void FocusPush(int i_index, float i_focusTime = 0f)
 	{
 		Push(i_index);
 		FocusToTab(i_index, i_focusTime);

@@ -89,7 +89,7 @@ public class webView : LayerBase
 	/// <param name="enableCloseButton">ボタンクローズが有効かフラグ.</param>
 	/// <param name="enableReloadButton">ボタンリロードが有効かフラグ.</param>
 	/// <param name="enableBackButton">ボタンバックが有効かフラグ.</param>
-	public static GameObject Launch(string i_launchSceneName, string i_titleName, string i_url, bool i_enableCloseButton, bool i_enableReloadButton, bool i_enableBackButton)
+	public static GameObject Launch(string i_launchSceneName, string i_titleName, string i_url, bool i_enableCloseButton = true, bool i_enableReloadButton = true, bool i_enableBackButton = true)
 	{
 		List<string> webViewLaunchbleSceneNames = new List<string>()
 		{
@@ -124,7 +124,7 @@ public class webView : LayerBase
 		return go;
 	}
 
-	public static GameObject LaunchMiniWebView(string i_titleName, string i_url, float i_zIndex)
+	public static GameObject LaunchMiniWebView(string i_titleName, string i_url, float i_zIndex = -10f)
 	{
 		GameObject go = Launch("sceneMiniWebView", i_titleName, i_url,
 			true, false, false);
