@@ -80,7 +80,7 @@ public class GachaInformationMenu : UIScrollItem {
 		SoundManager.playSe(SoundManager.SE.OK);
 
 		// ページへ飛ばす.
-		GameObject go = this.webView.Launch("sceneMiniWebView", "出現馬一覧", this.adventListUrl, true, true);
+		GameObject go = webView.Launch("sceneMiniWebView", "出現馬一覧", this.adventListUrl, true, true);
 
 		// webViewをカメラに近づける.
 		go.transform.SetLocalPositionZ(-10.0f);

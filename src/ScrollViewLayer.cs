@@ -90,7 +90,7 @@ public abstract class ScrollViewLayer : LayerBase
 		SoundManager.playSe(SoundManager.SE.CLOSE);
 
 		// 多重処理対策
-		SingletonMonoBehaviour<SceneManager>.Instance.changeScenePopWithEnable(popScene: true);
+		SingletonMonoBehaviour<SceneManager>.Instance.changeScenePopWithEnable(true);
 	}
 
 	// アイテム追加

@@ -39,6 +39,6 @@ public class TownHallOfFameLayer : TownFacilityLayer<HttpConnectionTownContents.
 	private void OnPushButtoHallOfFamePage()
 	{
 		SoundManager.playSe(SoundManager.SE.OK, 1.0f);
-		this.webView.Launch("sceneWebView", "殿堂馬", "status/ownerhalloffame", true, true, true);
+		webView.Launch("sceneWebView", "殿堂馬", "status/ownerhalloffame", true, true, true);
 	}
 }

@@ -51,6 +51,6 @@ public class TownTrophyLayer : TownFacilityLayer<HttpConnectionTownContents.Conn
 		SoundManager.playSe (SoundManager.SE.OK);
 
 		webView.Launch ("sceneWebView", "展示室", "status/exhibitionroom2019", 
-						isVisibleWebViewHeader: true, isVisibleWebViewFooter: true, isAddParamOfRequest: true);
+						true, true, true);
 	}
 }

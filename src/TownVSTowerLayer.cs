@@ -54,6 +54,6 @@ public class TownVSTowerLayer : TownFacilityLayer<HttpConnectionTownContents.Con
 		SoundManager.playSe (SoundManager.SE.OK);
 
 		webView.Launch ("sceneWebView", "VSレーススタジアム", "town/vsTowerRoom", 
-		                isVisibleWebViewHeader: true, isVisibleWebViewFooter: true, isAddParamOfRequest: true);
+		                true, true, true);
 	}
 }

@@ -134,7 +134,7 @@ namespace VideoAd.Platform
 
             // Buttons stay disabled while the request is in flight. The base class load and fail
             // handlers are expected to turn them back on.
-            ViewContents.EnableViewButtons(enabled: false);
+            ViewContents.EnableViewButtons(false);
         }
 
         protected override bool IsInitialized()

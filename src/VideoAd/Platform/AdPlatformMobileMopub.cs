@@ -52,7 +52,7 @@ namespace VideoAd.Platform
                 new MoPub.SupportedNetwork.Facebook(),
                 new MoPub.SupportedNetwork.AdMob(),
                 new MoPub.SupportedNetwork.Unity(),
-                new MoPubExternalMediatedNetwork.AdapterMaio(isTest: false),
+                new MoPubExternalMediatedNetwork.AdapterMaio(false),
             };
             config.MediatedNetworks = networks.ToArray();
 
@@ -108,7 +108,7 @@ namespace VideoAd.Platform
             // Called with location support turned off and coordinates far outside valid latitude
             // and longitude. The null arguments leave targeting to the SDK defaults.
             MoPub.RequestRewardedVideo(GetAdUnitId(), targetingParameters: null, customerId: null, keywords: null, latitude: 99999.0, longitude: 99999.0, mediatedNetworks: null);
-            ViewContents.EnableViewButtons(enabled: false);
+            ViewContents.EnableViewButtons(false);
         }
 
         protected override bool IsInitialized()
