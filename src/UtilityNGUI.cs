@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UtilityNGUI {
+public static class UtilityNGUI {
 
 	// キャッシュ
 	private static System.Action<GameObject> _cacheNGUIButtonTouchCallHolderClickDelegate = null;
@@ -94,13 +94,13 @@ public class UtilityNGUI {
 	/// <param name="i_target"></param>
 	/// <param name="i_eventFunctionName"></param>
 	/// <param name="i_trigger"></param>
-	public static void SetButtonMessageEvent(GameObject i_senderObject, GameObject i_target, string i_eventFunctionName, UIButtonMessage.Trigger i_trigger = UIButtonMessage.Trigger.OnClick) {
+	public static void SetButtonMessageEvent(this GameObject i_senderObject, GameObject i_target, string i_eventFunctionName, UIButtonMessage.Trigger i_trigger = UIButtonMessage.Trigger.OnClick) {
 		if( i_senderObject == null ) {
 			return;
 		}
 		SetButtonMessageEvent(i_senderObject.GetComponent<UIButtonMessage>(), i_target, i_eventFunctionName, i_trigger);
 	}
-	public static void SetButtonMessageEvent(GameObject i_senderObject, GameObject i_target, System.Action i_function, UIButtonMessage.Trigger i_trigger = UIButtonMessage.Trigger.OnClick) {
+	public static void SetButtonMessageEvent(this GameObject i_senderObject, GameObject i_target, System.Action i_function, UIButtonMessage.Trigger i_trigger = UIButtonMessage.Trigger.OnClick) {
 		// Only the method name is kept, because UIButtonMessage sends by name to i_target. The
 		// delegate's own target object is not used.
 		SetButtonMessageEvent(i_senderObject, i_target, i_function.Method.Name, i_trigger);
@@ -108,7 +108,7 @@ public class UtilityNGUI {
 	public static void SetButtonMessageEvent(GameObject i_senderObject, GameObject i_target, System.Action<GameObject> i_function, UIButtonMessage.Trigger i_trigger = UIButtonMessage.Trigger.OnClick) {
 		SetButtonMessageEvent(i_senderObject, i_target, i_function.Method.Name, i_trigger);
 	}
-	public static void SetButtonMessageEvent(UIButtonMessage i_uiButtonMessage, GameObject i_target, string i_eventFunctionName, UIButtonMessage.Trigger i_trigger = UIButtonMessage.Trigger.OnClick) {
+	public static void SetButtonMessageEvent(this UIButtonMessage i_uiButtonMessage, GameObject i_target, string i_eventFunctionName, UIButtonMessage.Trigger i_trigger = UIButtonMessage.Trigger.OnClick) {
 		if( i_uiButtonMessage == null || i_target == null ) {
 			return;
 		}
@@ -327,7 +327,7 @@ public class UtilityNGUI {
 	/// <summary>
 	/// UISpriteにスプライトを適用する
 	/// </summary>
-	public static void ApplySprite(UISprite i_sprite, string i_spriteName, bool i_normalize = true) {
+	public static void ApplySprite(this UISprite i_sprite, string i_spriteName, bool i_normalize = true) {
 		ApplySprite(i_sprite, i_spriteName, i_normalize, null);
 	}
 
