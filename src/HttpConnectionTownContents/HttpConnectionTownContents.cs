@@ -78,6 +78,15 @@ namespace HttpConnectionTownContents
 			/// ドレス着替え条件
 			/// </summary>
 			public Dictionary<int, int> DressConditions{get; private set;}
+
+			/// <summary>
+			/// A dress's state in dress_conditions: 0 not owned, 1 owned, as in TownPartnerObject.DressState.
+			/// </summary>
+			public enum DressState
+			{
+				NotGet,
+				GetCheck,
+			}
 		}
 		public List<ReceivedPartnerData> ReceivedPartnerDataList {get; private set;}
 
