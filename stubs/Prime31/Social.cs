@@ -91,4 +91,10 @@ namespace Prime31
 		{
 		}
 	}
+
+	/// <summary>Never signed in, so no session ever opens.</summary>
+	public static class FacebookManager
+	{
+		public static event Action sessionOpenedEvent;
+	}
 }
