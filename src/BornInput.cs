@@ -147,8 +147,8 @@ public class BornInput : MonoBehaviour
         SingletonMonoBehaviour<DataManager>.Instance.webView.buttonClose = true;
         SingletonMonoBehaviour<DataManager>.Instance.webView.buttonBack = false;
 
-        SingletonMonoBehaviour<SceneManager>.Instance.disable(enableSceneAtPopped: false);
-        SingletonMonoBehaviour<SceneManager>.Instance.push("sceneWebView", enableSceneAtPushed: false);
+        SingletonMonoBehaviour<SceneManager>.Instance.disable(false);
+        SingletonMonoBehaviour<SceneManager>.Instance.push("sceneWebView", false);
     }
 
     // OKボタン

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -164,12 +163,12 @@ public class BreedingBroodMare : BreedingHorseFrame {
 
 	private void OnPushButtonBreedingAdvice() {
 		SoundManager.playSe (SoundManager.SE.OK);
-		this.webView.LaunchMiniWebView ("情報", "breed/advice");
+		webView.LaunchMiniWebView ("情報", "breed/advice");
 	}
 
 	private void OnPushButtonGenerationInformation() {
 		SoundManager.playSe (SoundManager.SE.OK);
-		this.webView.LaunchMiniWebView ("情報", "breed/generationInformation");
+		webView.LaunchMiniWebView ("情報", "breed/generationInformation");
 	}
 
 	public override void EnableAllButtons(bool i_enable) {

@@ -266,7 +266,7 @@ public class ClubInformationChanger : MonoBehaviour
     //シンボル変更決定時
     public void OnDecideClubSymbolChange(DialogClubSymbolChange.BUTTON i_button, int i_symbolNumber)
     {
-        if (DialogClubSymbolChange.BUTTON.YES != i_button)
+        if (DialogClubSymbolChange.BUTTON.OK != i_button)
         {
             return;
         }

@@ -93,7 +93,7 @@ public class FarmBannerReception : UISlideBanner.Reception
 			// value is empty.
 			SingletonMonoBehaviour<DataManager>.Instance.zaltevikIdBridge.lunchWebView(i_actionParameter.title, false, UtilityFunction.makeURL("web", i_actionParameter.url+"?gameUserId="+receiveId), null, null);
 		}else{
-			this.webView.Launch("sceneWebView", i_actionParameter.title, i_actionParameter.url, true, true, true);
+			webView.Launch("sceneWebView", i_actionParameter.title, i_actionParameter.url, true, true, true);
 		}
 	}
 

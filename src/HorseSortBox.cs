@@ -49,7 +49,8 @@ public class HorseSortBox : UIDockWidget {
   }
   public enum BUTTON {
     OK = 0,
-    NG = 1
+    NG = 1,
+    APPLY = OK
   }
   public enum PrefsKeyType
   {

@@ -61,7 +61,7 @@ public class LayerBorn : LayerBase {
 	
 	private void Start () {
 		if( SoundManager.getNowBgm() != SoundManager.BGM.BIRTHDAY )
-			SoundManager.playBgm( SoundManager.BGM.BIRTHDAY, loop:false );
+			SoundManager.playBgm( SoundManager.BGM.BIRTHDAY );
 
 		// 産まれた仔馬のステータス取得。
 		var script0 = new HttpConnectionScriptGetPonyInfo();
@@ -361,7 +361,7 @@ public class LayerBorn : LayerBase {
 
 	public void close()
 	{
-		SingletonMonoBehaviour<SceneManager>.Instance.changeScenePopWithEnable(popScene: true);
+		SingletonMonoBehaviour<SceneManager>.Instance.changeScenePopWithEnable(true);
 	}
 
 	// コメント終了コールバック
@@ -408,7 +408,7 @@ public class LayerBorn : LayerBase {
 			SingletonMonoBehaviour<DataManager>.Instance.webView.buttonBack = true;
 
 			// The scene is popped without re-enabling, so control moves straight to the webview.
-			SingletonMonoBehaviour<SceneManager>.Instance.pop(enableSceneAtPopped:false);
+			SingletonMonoBehaviour<SceneManager>.Instance.pop(false);
 			SingletonMonoBehaviour<SceneManager>.Instance.push( "sceneWebView",false );
 		} else {
 			callFoalWebView();
@@ -423,7 +423,7 @@ public class LayerBorn : LayerBase {
 		SingletonMonoBehaviour<DataManager>.Instance.webView.buttonClose = false;
 		SingletonMonoBehaviour<DataManager>.Instance.webView.buttonBack = true;
 
-		SingletonMonoBehaviour<SceneManager>.Instance.pop(enableSceneAtPopped:false);
+		SingletonMonoBehaviour<SceneManager>.Instance.pop(false);
 		SingletonMonoBehaviour<SceneManager>.Instance.push( "sceneWebView",false );
 	}
 	

@@ -290,7 +290,7 @@ public class LayerClubTopJoin : LayerClubBase
         if (!DataManager.Instance.chatOpenFlag)
         {
             // 開放条件に達していないのでWebViewのクラブ掲示板を表示する
-            this.webView.Launch("sceneWebView", "クラブ", "club/bbs");
+            webView.Launch("sceneWebView", "クラブ", "club/bbs");
         }
         else
         {
@@ -304,7 +304,7 @@ public class LayerClubTopJoin : LayerClubBase
             {
                 Destroy(dockObject);
 
-                this.webView.Launch("sceneWebView", "クラブ", "club/bbs");
+                webView.Launch("sceneWebView", "クラブ", "club/bbs");
             };
             clubChatDock.OnPushButtonChatEvent += () =>
             {
@@ -324,7 +324,7 @@ public class LayerClubTopJoin : LayerClubBase
         SoundManager.playSe(SoundManager.SE.OK, 1f);
 
         // クラブショップ.
-        this.webView.Launch("sceneWebView", "クラブ", "club_shop/index");
+        webView.Launch("sceneWebView", "クラブ", "club_shop/index");
     }
 
     /// <summary>
@@ -336,7 +336,7 @@ public class LayerClubTopJoin : LayerClubBase
         SoundManager.playSe(SoundManager.SE.OK, 1f);
 
         //クラブミッション
-        this.webView.Launch("sceneWebView", "クラブ", "club_mission/missionList");
+        webView.Launch("sceneWebView", "クラブ", "club_mission/missionList");
     }
 
     /// <summary>
@@ -348,7 +348,7 @@ public class LayerClubTopJoin : LayerClubBase
         SoundManager.playSe(SoundManager.SE.OK, 1f);
 
         // 幼駒診断
-        this.webView.Launch("sceneWebView", "クラブ", "horse_analysis/index");
+        webView.Launch("sceneWebView", "クラブ", "horse_analysis/index");
     }
 
     /// <summary>
@@ -360,7 +360,7 @@ public class LayerClubTopJoin : LayerClubBase
         SoundManager.playSe(SoundManager.SE.OK, 1f);
 
         // クラブ調教.
-        this.webView.Launch("sceneWebView", "クラブ", "club_training/index");
+        webView.Launch("sceneWebView", "クラブ", "club_training/index");
     }
 
     /// <summary>
@@ -372,7 +372,7 @@ public class LayerClubTopJoin : LayerClubBase
         SoundManager.playSe(SoundManager.SE.OK, 1f);
 
         // 加入申請者一覧.
-        this.webView.Launch("sceneWebView", "クラブ", "club/enrollList");
+        webView.Launch("sceneWebView", "クラブ", "club/enrollList");
     }
 
     /// <summary>
@@ -390,6 +390,6 @@ public class LayerClubTopJoin : LayerClubBase
         SoundManager.playSe(SoundManager.SE.OK, 1f);
 
         // イベントアイコン
-        this.webView.Launch("sceneWebView", "クラブ", this.eventIcon.url);
+        webView.Launch("sceneWebView", "クラブ", this.eventIcon.url);
     }
 }

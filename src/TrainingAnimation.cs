@@ -281,7 +281,7 @@ public class TrainingAnimation : AnimationBase
 			case GROUND_TYPE_DIRT:
 			// Courses with no ground share the dirt footsteps.
 			case GROUND_TYPE_NONE:
-				retSe = (SoundManager.SE)((int)SoundManager.SE.FOOTSTEPS_DIRT0 + (int)stepIndex);
+				retSe = (SoundManager.SE)((int)SoundManager.SE.FOOTSTEPS_DART0 + (int)stepIndex);
 				break;
 			default:
 				break;

@@ -47,6 +47,27 @@ public class UtilityProject{
 	public const int SEX_STALLION	= 0;
 	public const int SEX_MARE 		= 1;
 	public const int SEX_GELDING 	= 2;
+
+	/// <summary>
+	/// getHorseAgeで求めた年齢
+	/// </summary>
+	public enum HORSE_AGE
+	{
+		NEW_BORN,
+		ONE,
+		TWO,
+	}
+
+	/// <summary>
+	/// 状態の評価
+	/// </summary>
+	public enum QUALITY
+	{
+		BEST,
+		GOOD,
+		NORMAL,
+		BAD,
+	}
 	
 	/// <summary>
 	/// 性別を表す文字を返します

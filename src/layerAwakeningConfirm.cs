@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// 覚醒能力解放層.

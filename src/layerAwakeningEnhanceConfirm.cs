@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// 覚醒強化の強化層.

@@ -359,7 +359,7 @@ public class layerBreedingSelect : layerBreedingBase
 		}
 		if (this.cacheDataManager != null)
 		{
-			this.cacheDataManager.addDate((long)this.nowConnectionPage, httpConnectionBreedingSelect);
+			this.cacheDataManager.addDate(this.nowConnectionPage, httpConnectionBreedingSelect);
 		}
 		int num = 0;
 		bool active = true;

@@ -170,7 +170,7 @@ public class layerDecorationConfirm : layerEnhanceConfirm
 		{
 			//After
 			{
-				HorseStatusVisualizer.Status afterStatusData  = afterHorseStatus.ConvertJsonToStatusData( ref decorationShareData.afterHorseData );
+				HorseStatusVisualizer.StatusData afterStatusData  = afterHorseStatus.ConvertJsonToStatusData( ref decorationShareData.afterHorseData );
 				//ステータス反映
 				afterHorseStatus.Apply( afterStatusData );
 				frameEnhanceStallionAfter.InfoButtonUrl = "horse/decorationCard";
