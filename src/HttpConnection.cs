@@ -349,11 +349,13 @@ public class HttpConnection
     {
         var request = (HttpWebRequestData)i_result.AsyncState;
 
-        var stream = request.webRequest.EndGetRequestStream(i_result);
+        System.IO.Stream stream = null;
 
         try
         {
-            stream.WriteTimeout = 5000; // Write Time Out 5 second
+            stream = request.webRequest.EndGetRequestStream(i_result);
+            // .NET's request stream has no write timeout and refuses one.
+            if (stream.CanTimeout) stream.WriteTimeout = 5000; // Write Time Out 5 second
             if (request.stateGetRequestStream.retry > 0)
             {
                 Debug.Log("CallbackGetRequestStream Retry : " + request.stateGetRequestStream.retry);
@@ -399,12 +401,14 @@ public class HttpConnection
     {
 
         var request = (HttpWebRequestData)i_result.AsyncState;
-        var response = (HttpWebResponse)request.webRequest.EndGetResponse (i_result);
-
-        var stream = response.GetResponseStream();
+        HttpWebResponse response = null;
+        System.IO.Stream stream = null;
 
         try
         {
+            response = (HttpWebResponse)request.webRequest.EndGetResponse (i_result);
+            stream = response.GetResponseStream();
+
             // 受信完了したらReadStreamに読み込んで処理
             var reader = new System.IO.StreamReader (stream, System.Text.Encoding.UTF8);
             request.receiveString = reader.ReadToEnd ();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): the Java bridge of Android players; there is no Android here, so calls do nothing and return defaults.
+// Stand-in for the Unity engine (not rebuilt): the Java bridge of Android players; there is no Android here, so calls do nothing and return defaults (a Java object asked for is a blank one).
 namespace UnityEngine
 {
 	public class AndroidJavaObject
@@ -13,7 +13,12 @@ namespace UnityEngine
 
 		public T Call<T>(string methodName, params object[] args)
 		{
-			return default(T);
+			return AndroidJavaObject.Blank<T>();
+		}
+
+		private static T Blank<T>()
+		{
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(null) : default(T);
 		}
 
 		public void CallStatic(string methodName, params object[] args)
@@ -22,7 +27,7 @@ namespace UnityEngine
 
 		public T GetStatic<T>(string fieldName)
 		{
-			return default(T);
+			return AndroidJavaObject.Blank<T>();
 		}
 	}
 

@@ -69,12 +69,17 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			MethodInfo method = Messages.Find(this.GetType(), methodName, value != null ? 1 : 0);
-			if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
+			if (method == null)
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			IEnumerator routine = (IEnumerator)method.Invoke(this, method.GetParameters().Length == 1 ? new object[] { value } : null);
+			// As Unity, a method that is not a coroutine is just called.
+			IEnumerator routine = method.Invoke(this, method.GetParameters().Length == 1 ? new object[] { value } : null) as IEnumerator;
+			if (routine == null)
+			{
+				return null;
+			}
 			return this.StartCoroutine(routine, methodName);
 		}
 
