@@ -1,14 +1,14 @@
 /// <summary>
-/// ゲーム全体で共有する定義
+/// ゲーム全体で共有するパラメータ
 /// </summary>
-public class GameGlobalParameter
+public static class GameGlobalParameter
 {
 	/// <summary>
-	/// レース中の馬の上に出す目印（RaceHorseDiamond.DP_*と同じ値）
+	/// レース中に馬の頭上に出すポインタの種類 (RaceHorseDiamond の DP_ 定数と同じ値)
 	/// </summary>
-	public enum PointerType : int
+	public enum PointerType
 	{
-		None = RaceHorseDiamond.DP_NONE,
-		Player = RaceHorseDiamond.DP_PLAYER_RED,
+		None = RaceHorseDiamond.DP_NONE,			// 表示しない
+		Player = RaceHorseDiamond.DP_PLAYER_RED,	// プレイヤーの馬
 	}
 }
