@@ -143,7 +143,7 @@ public class UIRacePace : MonoBehaviour
 		}
 
 		this.paceSprite.gameObject.SetActive(true);
-		this.paceSprite.ApplySprite(spriteName, true);
+		UtilityNGUI.ApplySprite(this.paceSprite, spriteName, true);
 
 		BezierTransformer transformer = this.paceSprite.GetComponent<BezierTransformer>();
 
