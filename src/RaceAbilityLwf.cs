@@ -44,7 +44,7 @@ public abstract class RaceAbilityLwf
     /// </summary>
     public void Create(GameObject i_parent, List<RaceAbility.CutinInformation> i_cutinInformations)
     {
-        this.animation = LWFAnimation.Create(this.MakeLwfPath(), i_parent);
+        this.animation = LWFAnimation.Create(this.MakeLwfPath(), i_parent, false);
         this.animation.transform.localPosition = this.ViewPosition;
         // The animation hides itself once it reaches its last frame; Play restarts it.
         this.animation.OnArrivedTotalFramesEvent += () =>
