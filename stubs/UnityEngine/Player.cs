@@ -21,16 +21,21 @@ namespace UnityEngine
 			"SceneManager: SceneManager",
 		};
 
+		// The first scene's objects that the game's code finds by name, then its SceneManager, asked for the scene as the game changes scene.
+		public static void LoadFirstScene(string scene)
+		{
+			Resources.BuildView(null, Player.firstScene);
+			Console.WriteLine("Player: SceneManager pushes " + scene);
+			SingletonMonoBehaviour<SceneManager>.Instance.changeScenePopWithPush(scene);
+		}
+
 		// dotnet run --project Game.csproj -- [scene] [frames]
 		public static int Main(string[] args)
 		{
 			string scene = args.Length > 0 ? args[0] : "sceneTitle";
 			int frames = args.Length > 1 ? int.Parse(args[1]) : 300;
 			Console.WriteLine("Player: start, scene " + scene + ", " + frames + " frames");
-			// The first scene's objects that the game's code finds by name, then its SceneManager, asked for the scene as the game changes scene.
-			Resources.BuildView(null, Player.firstScene);
-			Console.WriteLine("Player: SceneManager pushes " + scene);
-			SingletonMonoBehaviour<SceneManager>.Instance.changeScenePopWithPush(scene);
+			Player.LoadFirstScene(scene);
 			// Frames are paced to the wall clock at the fixed step, so network answers arrive as they would in the player.
 			Stopwatch clock = Stopwatch.StartNew();
 			int ran = 0;
