@@ -1,0 +1,131 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The game's own NGUI widgets: the typewriter, a button's click and the aligner. One frame is 1/30 s.
+public class UiWidgetTests : EngineTest
+{
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.parent = parent.transform;
+		return child;
+	}
+
+	// LayerRoulette's and LayerClubTopNotJoin's comments: each is typed at 30 characters a second, the next
+	// follows 2 s after the last finished, and the window tells its layer once the last one is shown.
+	[Fact]
+	public void FaceCommentWindowTypesItsCommentsAndTellsWhenDone()
+	{
+		GameObject root = new GameObject("FaceCommentWindow");
+		root.SetActive(false);
+		UILayoutFaceCommentWindow window = root.AddComponent<UILayoutFaceCommentWindow>();
+		NGUILabelTypewriter typewriter = Child(root, "Comment").AddComponent<NGUILabelTypewriter>();
+		Set(window, "commentTypewriter", typewriter);
+		root.SetActive(true);
+		int finished = 0;
+		window.OnFinishedCommentEvent += () => finished++;
+
+		window.SetComment(new[] { "ab", "cd" });
+		PlayerLoop.RunFrames(2);
+		Assert.Equal("ab", typewriter.GetComponent<UILabel>().text);
+		PlayerLoop.RunFrames(61);
+		Assert.Equal(0, finished);
+		PlayerLoop.RunFrame();
+		Assert.Equal("cd", typewriter.GetComponent<UILabel>().text);
+		Assert.Equal(1, finished);
+		PlayerLoop.RunFrames(90);
+		Assert.Equal(1, finished);
+	}
+
+	// A colour code is shown whole with the character after it, and the callback comes with the last character.
+	[Fact]
+	public void TypewriterNeverCutsAColourCode()
+	{
+		NGUILabelTypewriter typewriter = new GameObject("Text").AddComponent<NGUILabelTypewriter>();
+		int finished = 0;
+		typewriter.SetText("ab[ff0000]cd[-]ef", () => finished++);
+
+		List<string> shown = new List<string>();
+		for (int i = 0; i < 6; i++)
+		{
+			Assert.False(typewriter.IsCompleteDisplayText);
+			PlayerLoop.RunFrame();
+			shown.Add(typewriter.GetComponent<UILabel>().text);
+		}
+		Assert.Equal(new[] { "a", "ab", "ab[ff0000]c", "ab[ff0000]cd", "ab[ff0000]cd[-]e", "ab[ff0000]cd[-]ef" }, shown);
+		Assert.True(typewriter.IsCompleteDisplayText);
+		Assert.Equal(1, finished);
+	}
+
+	// NGUI's OnClick on a stamp of a FramePackageLine reaches the line's selection handler with that stamp;
+	// the empty slots that pad the line to four answer no click.
+	[Fact]
+	public void ClickOnAStampReachesTheSelectionHandler()
+	{
+		GameObject sound = new GameObject("SoundManager");
+		sound.SetActive(false);
+		foreach (string name in new[] { "BgmIntr", "BgmLoop", "Se", "Jingle" })
+		{
+			Child(sound, name).AddComponent<AudioSource>();
+		}
+		sound.AddComponent<SoundManager>().seList = new AudioClip[(int)SoundManager.SE.CRACK + 1];
+		sound.SetActive(true);
+
+		GameObject lineObject = new GameObject("FramePackageLine");
+		lineObject.SetActive(false);
+		FramePackageLine line = lineObject.AddComponent<FramePackageLine>();
+		GameObject template = Child(lineObject, "Stamp");
+		template.AddComponent<UIButtonAction>();
+		GameObject image = Child(template, "Image");
+		image.AddComponent<UITexture>();
+		image.AddComponent<UISprite>();
+		image.transform.localScale = new Vector3(50f, 50f, 1f);
+		Transform alignRoot = Child(lineObject, "Stamps").transform;
+		Set(line, "originStampObject", template);
+		Set(line, "alignRoot", alignRoot);
+		lineObject.SetActive(true);
+		StampObject stamp = (StampObject)ScriptableObject.CreateInstance(typeof(StampObject));
+		Set(stamp, "texture", new Texture2D(2, 2));
+		Set(stamp, "textureFileExtension", ".png");
+		List<(string, GameObject)> selected = new List<(string, GameObject)>();
+		line.OnSelectedStampEvent += (mediaId, target) => selected.Add((mediaId, target));
+
+		line.Apply(new List<StampObject> { stamp });
+		Assert.Equal(4, alignRoot.childCount);
+		GameObject first = alignRoot.GetChild(0).gameObject;
+		first.SendMessage("OnClick");
+		alignRoot.GetChild(1).gameObject.SendMessage("OnClick");
+
+		Assert.Equal(new[] { (stamp.Guid + ".png", first) }, selected);
+	}
+
+	// BreedingChild's page counter: the marks are centred on the counter, one every mark width + 5.
+	[Fact]
+	public void PageCounterCentresItsMarks()
+	{
+		GameObject counterObject = new GameObject("PageCounter");
+		counterObject.SetActive(false);
+		UIPageCounter counter = counterObject.AddComponent<UIPageCounter>();
+		GameObject mark = new GameObject("Mark");
+		GameObject background = Child(mark, "Background");
+		background.AddComponent<UISprite>();
+		background.transform.localScale = new Vector3(20f, 20f, 1f);
+		Set(counter, "markObjectOrigin", mark);
+		counterObject.SetActive(true);
+
+		counter.CreatePageCounter(3);
+
+		Transform t = counterObject.transform;
+		Assert.Equal(3, t.childCount);
+		Assert.Equal(new Vector3(-25f, 0f, 0f), t.GetChild(0).localPosition);
+		Assert.Equal(new Vector3(0f, 0f, 0f), t.GetChild(1).localPosition);
+		Assert.Equal(new Vector3(25f, 0f, 0f), t.GetChild(2).localPosition);
+	}
+}
