@@ -146,16 +146,5 @@ namespace Matrix.Xml
 		{
 			types[XName.Get(tagName, ns ?? string.Empty)] = typeof(T);
 		}
-
-		/// <summary>A new element of the class registered for that namespace and tag, or a plain one.</summary>
-		public static XmppXElement GetElement(string ns, string tagName)
-		{
-			Type type;
-			if (types.TryGetValue(XName.Get(tagName, ns ?? string.Empty), out type))
-			{
-				return (XmppXElement)Activator.CreateInstance(type);
-			}
-			return new XmppXElement(ns, tagName);
-		}
 	}
 }
