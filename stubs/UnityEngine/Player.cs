@@ -11,6 +11,7 @@ namespace UnityEngine
 		// What the first scene holds, in the form of Resources' views: the cameras and the sound objects with their sources.
 		private static readonly string[] firstScene =
 		{
+			"Camera(3D): Camera, AudioListener, SuperCamera",
 			"Camera(2D): Camera",
 			"Camera(2D)/Camera(GUI): Camera, UICamera, ResolutionSupport",
 			"SoundManager/BgmIntr: AudioSource",
@@ -21,10 +22,13 @@ namespace UnityEngine
 			"SceneManager: SceneManager",
 		};
 
-		// The first scene's objects that the game's code finds by name, then its SceneManager, asked for the scene as the game changes scene.
+		// The first scene's objects that the game's code finds by name or tag, then its SceneManager, asked for the scene as the game changes scene.
 		public static void LoadFirstScene(string scene)
 		{
 			Resources.BuildView(null, Player.firstScene);
+			// The cameras are tagged after their names, as the game finds them by tag too.
+			GameObject.Find("Camera(3D)").tag = "Camera(3D)";
+			GameObject.Find("Camera(2D)/Camera(GUI)").tag = "Camera(GUI)";
 			Console.WriteLine("Player: SceneManager pushes " + scene);
 			SingletonMonoBehaviour<SceneManager>.Instance.changeScenePopWithPush(scene);
 		}
