@@ -29,6 +29,13 @@ namespace UnityEngine
 			// The cameras are tagged after their names, as the game finds them by tag too.
 			GameObject.Find("Camera(3D)").tag = "Camera(3D)";
 			GameObject.Find("Camera(2D)/Camera(GUI)").tag = "Camera(GUI)";
+			// The scene sets the sound effects' clips on the SoundManager: blank clips here, one a sound effect.
+			SoundManager soundManager = SingletonMonoBehaviour<SoundManager>.Instance;
+			soundManager.seList = new AudioClip[Enum.GetValues(typeof(SoundManager.SE)).Length];
+			for (int i = 0; i < soundManager.seList.Length; i++)
+			{
+				soundManager.seList[i] = new AudioClip();
+			}
 			Console.WriteLine("Player: SceneManager pushes " + scene);
 			SingletonMonoBehaviour<SceneManager>.Instance.changeScenePopWithPush(scene);
 		}
