@@ -16,10 +16,10 @@ namespace UnityEngine
 			get { return true; }
 		}
 
-		// The player is the build as made: not altered.
+		// This program is not the player as it was built and signed, so the integrity check the game reports does not pass.
 		public static bool genuine
 		{
-			get { return true; }
+			get { return false; }
 		}
 
 		// The one scene of the player; the game's own scenes are prefabs pushed by its SceneManager.
