@@ -45,13 +45,8 @@ public class FarmTests : EngineTest
 	[Fact]
 	public void FarmNameIsCheckedAgainstFontcode()
 	{
-		GameObject sound = new GameObject("SoundManager");
-		foreach (string source in new[] { "BgmIntr", "BgmLoop", "Se", "Jingle" })
-		{
-			Child(sound, source).AddComponent<AudioSource>();
-		}
-		sound.AddComponent<SoundManager>().seList = new AudioClip[(int)SoundManager.SE.CRACK + 1];
-		Child(new GameObject("Camera(2D)"), "Camera(GUI)");
+		// The first scene's SoundManager and cameras; no frame runs, so the scene is built here, not pushed.
+		Player.LoadFirstScene("sceneSetting");
 		GameObject sceneObject = new GameObject("sceneSetting");
 		sceneObject.SetActive(false);
 		SceneSetting scene = sceneObject.AddComponent<SceneSetting>();

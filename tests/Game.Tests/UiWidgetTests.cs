@@ -69,14 +69,8 @@ public class UiWidgetTests : EngineTest
 	[Fact]
 	public void ClickOnAStampReachesTheSelectionHandler()
 	{
-		GameObject sound = new GameObject("SoundManager");
-		sound.SetActive(false);
-		foreach (string name in new[] { "BgmIntr", "BgmLoop", "Se", "Jingle" })
-		{
-			Child(sound, name).AddComponent<AudioSource>();
-		}
-		sound.AddComponent<SoundManager>().seList = new AudioClip[(int)SoundManager.SE.CRACK + 1];
-		sound.SetActive(true);
+		// The first scene's SoundManager for the click's sound; no frame runs, so no scene is pushed.
+		Player.LoadFirstScene("sceneTitle");
 
 		GameObject lineObject = new GameObject("FramePackageLine");
 		lineObject.SetActive(false);
