@@ -38,44 +38,32 @@ public static class TransformExtension
 
 	public static void SetPositionX(this Transform i_self, float i_x)
 	{
-		Vector3 position = i_self.position;
-		position.x = i_x;
-		i_self.position = position;
+		i_self.position = With(i_self.position, 0, i_x);
 	}
 
 	public static void SetPositionY(this Transform i_self, float i_y)
 	{
-		Vector3 position = i_self.position;
-		position.y = i_y;
-		i_self.position = position;
+		i_self.position = With(i_self.position, 1, i_y);
 	}
 
 	public static void SetPositionZ(this Transform i_self, float i_z)
 	{
-		Vector3 position = i_self.position;
-		position.z = i_z;
-		i_self.position = position;
+		i_self.position = With(i_self.position, 2, i_z);
 	}
 
 	public static void SetLocalPositionX(this Transform i_self, float i_x)
 	{
-		Vector3 position = i_self.localPosition;
-		position.x = i_x;
-		i_self.localPosition = position;
+		i_self.localPosition = With(i_self.localPosition, 0, i_x);
 	}
 
 	public static void SetLocalPositionY(this Transform i_self, float i_y)
 	{
-		Vector3 position = i_self.localPosition;
-		position.y = i_y;
-		i_self.localPosition = position;
+		i_self.localPosition = With(i_self.localPosition, 1, i_y);
 	}
 
 	public static void SetLocalPositionZ(this Transform i_self, float i_z)
 	{
-		Vector3 position = i_self.localPosition;
-		position.z = i_z;
-		i_self.localPosition = position;
+		i_self.localPosition = With(i_self.localPosition, 2, i_z);
 	}
 
 	public static void AddLocalPositionX(this Transform i_self, float i_x)
@@ -98,22 +86,25 @@ public static class TransformExtension
 
 	public static void SetScaleX(this Transform i_self, float i_x)
 	{
-		Vector3 scale = i_self.localScale;
-		scale.x = i_x;
-		i_self.localScale = scale;
+		i_self.localScale = With(i_self.localScale, 0, i_x);
 	}
 
 	public static void SetScaleY(this Transform i_self, float i_y)
 	{
-		Vector3 scale = i_self.localScale;
-		scale.y = i_y;
-		i_self.localScale = scale;
+		i_self.localScale = With(i_self.localScale, 1, i_y);
 	}
 
 	public static void SetScaleZ(this Transform i_self, float i_z)
 	{
-		Vector3 scale = i_self.localScale;
-		scale.z = i_z;
-		i_self.localScale = scale;
+		i_self.localScale = With(i_self.localScale, 2, i_z);
+	}
+
+	/// <summary>
+	/// 一つの軸 (0:x 1:y 2:z) だけを替えたベクトル
+	/// </summary>
+	private static Vector3 With(Vector3 i_vector, int i_axis, float i_value)
+	{
+		i_vector[i_axis] = i_value;
+		return i_vector;
 	}
 }
