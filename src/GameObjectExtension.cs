@@ -11,12 +11,7 @@ public static class GameObjectExtension
 	/// </summary>
 	public static GameObject FindChildObject(this GameObject i_self, string i_path)
 	{
-		if (i_self == null)
-		{
-			return null;
-		}
-		Transform child = i_self.transform.Find(i_path);
-		return (child != null) ? child.gameObject : null;
+		return UtilityFunction.findChildGameObject(i_self, i_path);
 	}
 
 	/// <summary>
