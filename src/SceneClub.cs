@@ -16,8 +16,6 @@ public class SceneClub : MultiSwitchingLayerSceneBase
 	public string layerNameClubManage { get; private set; }
 	public string layerNameClubSearch { get; private set; }
 
-	public GameObject AnchorUp { get { return this.anchorUpObject; } }
-
 	protected override void Awake()
 	{
 		base.Awake();
