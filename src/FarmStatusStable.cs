@@ -17,22 +17,16 @@ public class FarmStatusStable : FarmStatusBase
 
 		//スケールが0になったボタンを元に戻す
 		Transform panelPos = this.transform.Find("Panel(Command)");
-		Transform button = panelPos.Find("Button(Training)");
+		this.restoreButton(panelPos.Find("Button(Training)"), -120f);
+		this.restoreButton(panelPos.Find("Button(Run)"), 120f);
+		this.restoreButton(panelPos.Find("Button(Info)"), 273f);
+	}
+
+	private void restoreButton(Transform button, float x)
+	{
 		if (button.localScale.x == 0f)
 		{
-			button.localPosition = new Vector3(-120f, 95f, 0f);
-			button.localScale = new Vector3(1f, 1f, 1f);
-		}
-		button = panelPos.Find("Button(Run)");
-		if (button.localScale.x == 0f)
-		{
-			button.localPosition = new Vector3(120f, 95f, 0f);
-			button.localScale = new Vector3(1f, 1f, 1f);
-		}
-		button = panelPos.Find("Button(Info)");
-		if (button.localScale.x == 0f)
-		{
-			button.localPosition = new Vector3(273f, 95f, 0f);
+			button.localPosition = new Vector3(x, 95f, 0f);
 			button.localScale = new Vector3(1f, 1f, 1f);
 		}
 	}
@@ -89,14 +83,7 @@ public class FarmStatusStable : FarmStatusBase
 		{
 			SoundManager.playSe(SoundManager.SE.OK);
 
-			SingletonMonoBehaviour<DataManager>.Instance.webView.titlName = "出走";
-			SingletonMonoBehaviour<DataManager>.Instance.webView.apps = "web";
-			SingletonMonoBehaviour<DataManager>.Instance.webView.page = "race/recommendation" + "?horse_id=" + horseInfo.Status.Id;
-			SingletonMonoBehaviour<DataManager>.Instance.webView.buttonClose = true;
-			SingletonMonoBehaviour<DataManager>.Instance.webView.buttonBack = true;
-
-			SingletonMonoBehaviour<SceneManager>.Instance.disable(false);
-			SingletonMonoBehaviour<SceneManager>.Instance.push("sceneWebView", false);
+			this.openHorseWebView("出走", "race/recommendation");
 		}
 	}
 
@@ -108,14 +95,22 @@ public class FarmStatusStable : FarmStatusBase
 			SoundManager.playSe(SoundManager.SE.OK);
 
 			//->競走馬情報生成（情報画面）
-			SingletonMonoBehaviour<DataManager>.Instance.webView.titlName = "情報";
-			SingletonMonoBehaviour<DataManager>.Instance.webView.apps = "web";
-			SingletonMonoBehaviour<DataManager>.Instance.webView.page = "status/horseinformation" + "?horse_id=" + horseInfo.Status.Id;
-			SingletonMonoBehaviour<DataManager>.Instance.webView.buttonClose = true;
-			SingletonMonoBehaviour<DataManager>.Instance.webView.buttonBack = true;
-
-			SingletonMonoBehaviour<SceneManager>.Instance.disable(false);
-			SingletonMonoBehaviour<SceneManager>.Instance.push("sceneWebView", false);
+			this.openHorseWebView("情報", "status/horseinformation");
 		}
+	}
+
+	/// <summary>
+	/// この馬のページを WebView シーンで開く.
+	/// </summary>
+	private void openHorseWebView(string titleName, string page)
+	{
+		SingletonMonoBehaviour<DataManager>.Instance.webView.titlName = titleName;
+		SingletonMonoBehaviour<DataManager>.Instance.webView.apps = "web";
+		SingletonMonoBehaviour<DataManager>.Instance.webView.page = page + "?horse_id=" + horseInfo.Status.Id;
+		SingletonMonoBehaviour<DataManager>.Instance.webView.buttonClose = true;
+		SingletonMonoBehaviour<DataManager>.Instance.webView.buttonBack = true;
+
+		SingletonMonoBehaviour<SceneManager>.Instance.disable(false);
+		SingletonMonoBehaviour<SceneManager>.Instance.push("sceneWebView", false);
 	}
 }
