@@ -4,11 +4,10 @@ using UnityEngine;
 /// 秘書ミッション(段階報酬)を達成した時の報酬ダイアログ.
 /// OK で閉じると setCallBack で指定した関数を呼ぶ. 全ての段階を終えていればその旨を計測に送る.
 /// </summary>
-public class DialogSecretaryMission : MonoBehaviour
+public class DialogSecretaryMission : DialogScaleBase
 {
 	private GameObject target = null;				//!コールバック口
 	private string funcName = string.Empty;			//!コールバック関数名
-	private int scaleFlag = 0;
 
 	/// <summary>
 	/// 報酬ダイアログの開始
@@ -53,52 +52,19 @@ public class DialogSecretaryMission : MonoBehaviour
 		this.funcName = inFuncName;
 	}
 
-	void Start()
-	{
-		// OnDestroy で戻す
-		++SingletonMonoBehaviour<DataManager>.Instance.touchGuardCount;
-	}
-
-	void OnDestroy()
-	{
-		if (!ApplicationDetector.IsApplicationQuitting)
-		{
-			--SingletonMonoBehaviour<DataManager>.Instance.touchGuardCount;
-		}
-	}
-
 	public void pushButtonOK()
 	{
 		// 閉じている途中は受け付けない
-		if (this.scaleFlag == 2)
+		if (this.isClosing)
 		{
 			return;
 		}
 		SoundManager.playSe(SoundManager.SE.OK);
 
-		GameObject panel = this.transform.Find("Panel").gameObject;
-		TweenScale scale = TweenScale.Begin(panel, 0.25f, Vector3.zero);
-		scale.eventReceiver = this.gameObject;
-		scale.callWhenFinished = "tweenScaleFinish";
-		this.scaleFlag = 2;
-
+		this.close();
 		if (this.target != null && !string.IsNullOrEmpty(this.funcName))
 		{
 			this.target.SendMessage(this.funcName);
-		}
-	}
-
-	private void tweenScaleFinish(TweenScale scale)
-	{
-		// 0 は開く演出の終わり: 等倍に戻す
-		if (this.scaleFlag == 0)
-		{
-			TweenScale.Begin(scale.gameObject, 0.1f, Vector3.one);
-			this.scaleFlag = 1;
-		}
-		if (this.scaleFlag == 2)
-		{
-			Destroy(this.gameObject);
 		}
 	}
 }

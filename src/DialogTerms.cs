@@ -4,11 +4,10 @@ using UnityEngine;
 /// 利用規約が更新された時のダイアログ.
 /// 規約はミニブラウザで読め、同意ボタンで閉じてコールバックを呼ぶ (同意するまで閉じない).
 /// </summary>
-public class DialogTerms : MonoBehaviour
+public class DialogTerms : DialogScaleBase
 {
 	private GameObject target = null;				//!コールバック口
 	private string funcName = string.Empty;			//!コールバック関数名
-	private int scaleFlag = 0;
 
 	/// <summary>
 	/// 開始
@@ -36,20 +35,6 @@ public class DialogTerms : MonoBehaviour
 		return dialogObj;
 	}
 
-	void Start()
-	{
-		// OnDestroy で戻す
-		SingletonMonoBehaviour<DataManager>.Instance.touchGuardCount++;
-	}
-
-	void OnDestroy()
-	{
-		if (!ApplicationDetector.IsApplicationQuitting)
-		{
-			SingletonMonoBehaviour<DataManager>.Instance.touchGuardCount--;
-		}
-	}
-
 	//! @brief 規約を読むボタン
 	public void pushButtonTerms()
 	{
@@ -62,35 +47,12 @@ public class DialogTerms : MonoBehaviour
 	{
 		SoundManager.playSe(SoundManager.SE.OK, 1.0f);
 
+		// The rename lets start open a new dialog while this one is closing.
+		this.gameObject.name = "CommonDialogTerms(Clone)close";
 		this.close();
 		if (this.target != null && !string.IsNullOrEmpty(this.funcName))
 		{
 			this.target.SendMessage(this.funcName);
-		}
-	}
-
-	private void close()
-	{
-		// The rename lets start open a new dialog while this one is closing.
-		this.gameObject.name = "CommonDialogTerms(Clone)close";
-		GameObject panel = this.transform.Find("Panel").gameObject;
-		TweenScale scale = TweenScale.Begin(panel, 0.25f, Vector3.zero);
-		scale.eventReceiver = this.gameObject;
-		scale.callWhenFinished = "tweenScaleFinish";
-		this.scaleFlag = 2;
-	}
-
-	private void tweenScaleFinish(TweenScale scale)
-	{
-		// 0 は開く演出の終わり: 等倍に戻す
-		if (this.scaleFlag == 0)
-		{
-			TweenScale.Begin(scale.gameObject, 0.1f, Vector3.one);
-			this.scaleFlag = 1;
-		}
-		if (this.scaleFlag == 2)
-		{
-			Destroy(this.gameObject);
 		}
 	}
 }

@@ -5,10 +5,9 @@ using System.Collections;
 /// トロフィー獲得ダイアログ. トロフィー名、報酬のメダル数、コメントを出し、
 /// OK で閉じると親レイヤーに次のイベントへ進ませる.
 /// </summary>
-public class DialogTrophy : MonoBehaviour
+public class DialogTrophy : DialogScaleBase
 {
 	private GameObject parentObj;
-	private int scaleFlag = 0;
 
 	/// <summary>
 	/// 開始
@@ -42,49 +41,21 @@ public class DialogTrophy : MonoBehaviour
 		return dlgObj;
 	}
 
-	void Start()
-	{
-		// OnDestroy で戻す
-		++SingletonMonoBehaviour<DataManager>.Instance.touchGuardCount;
-	}
-
-	void OnDestroy()
-	{
-		if (!ApplicationDetector.IsApplicationQuitting)
-		{
-			--SingletonMonoBehaviour<DataManager>.Instance.touchGuardCount;
-		}
-	}
-
 	public void pushButtonOK()
 	{
 		// 閉じている途中は受け付けない
-		if (this.scaleFlag == 2)
+		if (this.isClosing)
 		{
 			return;
 		}
 		SoundManager.playSe(SoundManager.SE.OK);
 
-		GameObject panel = this.transform.Find("Panel").gameObject;
-		TweenScale scale = TweenScale.Begin(panel, 0.25f, Vector3.zero);
-		scale.eventReceiver = this.gameObject;
-		scale.callWhenFinished = "tweenScaleFinish";
-		this.scaleFlag = 2;
+		this.close();
 	}
 
-	private void tweenScaleFinish(TweenScale scale)
+	protected override void closed()
 	{
-		// 0 は開く演出の終わり: 等倍に戻す
-		if (this.scaleFlag == 0)
-		{
-			TweenScale.Begin(scale.gameObject, 0.1f, Vector3.one);
-			this.scaleFlag = 1;
-		}
-		if (this.scaleFlag == 2)
-		{
-			Destroy(this.gameObject);
-			// 牧場のイベント待ちを次へ進める
-			this.parentObj.SendMessage("executeNextEvent", SendMessageOptions.DontRequireReceiver);
-		}
+		// 牧場のイベント待ちを次へ進める
+		this.parentObj.SendMessage("executeNextEvent", SendMessageOptions.DontRequireReceiver);
 	}
 }
