@@ -42,11 +42,7 @@ public static class NGUISupport
 	/// </summary>
 	public static void changeSpriteColor(GameObject i_spriteObject, Color i_color)
 	{
-		UIWidget widget = i_spriteObject.GetComponent<UIWidget>();
-		if (widget != null)
-		{
-			widget.color = i_color;
-		}
+		UtilityNGUI.SetUIWidgetColor(i_spriteObject.GetComponent<UIWidget>(), i_color);
 	}
 
 	/// <summary>
