@@ -45,10 +45,7 @@ public class UIBackLogView : MonoBehaviour
 	public void ShowBackLog()
 	{
 		this.gameObject.SetActive(true);
-		if (this.logLabel != null)
-		{
-			this.logLabel.text = string.Join("\n\n", this.logList.ToArray());
-		}
+		UtilityNGUI.SetTextToUILabel(this.logLabel, string.Join("\n\n", this.logList.ToArray()));
 	}
 
 	private void OnPushCloseButton()
