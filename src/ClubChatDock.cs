@@ -31,18 +31,9 @@ public class ClubChatDock : MonoBehaviour
 
 	private void Awake()
 	{
-		if (this.bbsButtonObject != null)
-		{
-			UtilityNGUI.SetButtonMessageEvent(this.bbsButtonObject, this.gameObject, this.OnPushButtonBbs);
-		}
-		if (this.chatButtonObject != null)
-		{
-			UtilityNGUI.SetButtonMessageEvent(this.chatButtonObject, this.gameObject, this.OnPushButtonChat);
-		}
-		if (this.closeButtonObject != null)
-		{
-			UtilityNGUI.SetButtonMessageEvent(this.closeButtonObject, this.gameObject, this.OnPushButtonClose);
-		}
+		UtilityNGUI.SetButtonMessageEvent(this.bbsButtonObject, this.gameObject, this.OnPushButtonBbs);
+		UtilityNGUI.SetButtonMessageEvent(this.chatButtonObject, this.gameObject, this.OnPushButtonChat);
+		UtilityNGUI.SetButtonMessageEvent(this.closeButtonObject, this.gameObject, this.OnPushButtonClose);
 	}
 
 	private void OnPushButtonBbs()

@@ -138,10 +138,10 @@ public class FarmContentsDock : ContentsDock
 
 		SingletonMonoBehaviour<EffectManager>.Instance.createEffect(EffectManager.TYPE.WAVE, EFFECT_TAG_PICKUP_TOWN);
 
-		this.SetButton(this.townButtonObject, this.OnPushButtonTown);
-		this.SetButton(this.vsButtonObject, this.OnPushButtonVS);
-		this.SetButton(this.eventListButtonObject, this.OnPushButtonEventList);
-		this.SetButton(this.clubButtonObject, this.OnPushButtonClub);
+		UtilityNGUI.SetButtonMessageEvent(this.townButtonObject, this.gameObject, this.OnPushButtonTown);
+		UtilityNGUI.SetButtonMessageEvent(this.vsButtonObject, this.gameObject, this.OnPushButtonVS);
+		UtilityNGUI.SetButtonMessageEvent(this.eventListButtonObject, this.gameObject, this.OnPushButtonEventList);
+		UtilityNGUI.SetButtonMessageEvent(this.clubButtonObject, this.gameObject, this.OnPushButtonClub);
 	}
 
 	protected override void OnDestroy()
@@ -233,15 +233,6 @@ public class FarmContentsDock : ContentsDock
 			}
 			break;
 		}
-	}
-
-	private void SetButton(GameObject i_buttonObject, Action i_function)
-	{
-		if (i_buttonObject == null)
-		{
-			return;
-		}
-		UtilityNGUI.SetButtonMessageEvent(i_buttonObject, this.gameObject, i_function);
 	}
 
 	private void ApplyBadge(GameObject i_buttonObject, int i_count)

@@ -35,10 +35,7 @@ public class ItemListDock : MonoBehaviour
 
 	private void Awake()
 	{
-		if (this.closeButtonObject != null)
-		{
-			UtilityNGUI.SetButtonMessageEvent(this.closeButtonObject, this.gameObject, this.OnPushButtonClose);
-		}
+		UtilityNGUI.SetButtonMessageEvent(this.closeButtonObject, this.gameObject, this.OnPushButtonClose);
 	}
 
 	/// <summary>
