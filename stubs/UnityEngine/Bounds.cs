@@ -42,26 +42,6 @@ namespace UnityEngine
 			this.Encapsulate(bounds.center + bounds.extents);
 		}
 
-		public bool Contains(Vector3 point)
-		{
-			Vector3 mn = this.min;
-			Vector3 mx = this.max;
-			return point.x >= mn.x && point.x <= mx.x && point.y >= mn.y && point.y <= mx.y && point.z >= mn.z && point.z <= mx.z;
-		}
-
-		public bool Intersects(Bounds bounds)
-		{
-			Vector3 mn = this.min;
-			Vector3 mx = this.max;
-			Vector3 omn = bounds.min;
-			Vector3 omx = bounds.max;
-			return mn.x <= omx.x && mx.x >= omn.x && mn.y <= omx.y && mx.y >= omn.y && mn.z <= omx.z && mx.z >= omn.z;
-		}
-
-		public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }
-
-		public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
-
 		public bool Equals(Bounds other) { return this.m_Center.Equals(other.m_Center) && this.m_Extents.Equals(other.m_Extents); }
 
 		public override bool Equals(object other) { return other is Bounds && this.Equals((Bounds)other); }

@@ -30,46 +30,6 @@ namespace UnityEngine
 			this.a = 1f;
 		}
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-				case 0:
-					return this.r;
-				case 1:
-					return this.g;
-				case 2:
-					return this.b;
-				case 3:
-					return this.a;
-				default:
-					throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-				case 0:
-					this.r = value;
-					break;
-				case 1:
-					this.g = value;
-					break;
-				case 2:
-					this.b = value;
-					break;
-				case 3:
-					this.a = value;
-					break;
-				default:
-					throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!");
-				}
-			}
-		}
-
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
 
 		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
@@ -82,15 +42,11 @@ namespace UnityEngine
 
 		public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
 
-		public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
-
 		public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
 
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 
 		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
 		public static Color Lerp(Color a, Color b, float t)
 		{
@@ -106,11 +62,7 @@ namespace UnityEngine
 
 		public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
 
-		public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
-
 		public static Color operator *(Color a, float b) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
-
-		public static Color operator *(float b, Color a) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
 
 		public static Color operator /(Color a, float b) { return new Color(a.r / b, a.g / b, a.b / b, a.a / b); }
 
@@ -119,8 +71,6 @@ namespace UnityEngine
 		public static bool operator !=(Color lhs, Color rhs) { return !(lhs == rhs); }
 
 		public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
-
-		public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
 
 		public bool Equals(Color other) { return this.r.Equals(other.r) && this.g.Equals(other.g) && this.b.Equals(other.b) && this.a.Equals(other.a); }
 

@@ -13,22 +13,6 @@ namespace UnityEngine
 			"", "", "", "", "", "", "", ""
 		};
 
-		private int m_Mask;
-
-		public int value { get { return this.m_Mask; } set { this.m_Mask = value; } }
-
-		public static implicit operator int(LayerMask mask)
-		{
-			return mask.m_Mask;
-		}
-
-		public static implicit operator LayerMask(int intVal)
-		{
-			LayerMask mask = default(LayerMask);
-			mask.m_Mask = intVal;
-			return mask;
-		}
-
 		public static int NameToLayer(string layerName)
 		{
 			if (string.IsNullOrEmpty(layerName))

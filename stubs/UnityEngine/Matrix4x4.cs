@@ -108,8 +108,6 @@ namespace UnityEngine
 			get { return new Matrix4x4(new Vector4(1f, 0f, 0f, 0f), new Vector4(0f, 1f, 0f, 0f), new Vector4(0f, 0f, 1f, 0f), new Vector4(0f, 0f, 0f, 1f)); }
 		}
 
-		public Matrix4x4 inverse { get { return Inverse(this); } }
-
 		// Translation * rotation * scale: scales, then rotates, then moves a point.
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
@@ -117,69 +115,6 @@ namespace UnityEngine
 			Vector3 cy = q * new Vector3(0f, s.y, 0f);
 			Vector3 cz = q * new Vector3(0f, 0f, s.z);
 			return new Matrix4x4(new Vector4(cx.x, cx.y, cx.z, 0f), new Vector4(cy.x, cy.y, cy.z, 0f), new Vector4(cz.x, cz.y, cz.z, 0f), new Vector4(pos.x, pos.y, pos.z, 1f));
-		}
-
-		// Inverse by cofactors; the zero matrix when not invertible.
-		public static Matrix4x4 Inverse(Matrix4x4 m)
-		{
-			float[] a = new float[16];
-			for (int i = 0; i < 16; i++)
-			{
-				a[i] = m[i];
-			}
-			float[] inv = new float[16];
-			inv[0] = a[5] * a[10] * a[15] - a[5] * a[11] * a[14] - a[9] * a[6] * a[15] + a[9] * a[7] * a[14] + a[13] * a[6] * a[11] - a[13] * a[7] * a[10];
-			inv[4] = -a[4] * a[10] * a[15] + a[4] * a[11] * a[14] + a[8] * a[6] * a[15] - a[8] * a[7] * a[14] - a[12] * a[6] * a[11] + a[12] * a[7] * a[10];
-			inv[8] = a[4] * a[9] * a[15] - a[4] * a[11] * a[13] - a[8] * a[5] * a[15] + a[8] * a[7] * a[13] + a[12] * a[5] * a[11] - a[12] * a[7] * a[9];
-			inv[12] = -a[4] * a[9] * a[14] + a[4] * a[10] * a[13] + a[8] * a[5] * a[14] - a[8] * a[6] * a[13] - a[12] * a[5] * a[10] + a[12] * a[6] * a[9];
-			inv[1] = -a[1] * a[10] * a[15] + a[1] * a[11] * a[14] + a[9] * a[2] * a[15] - a[9] * a[3] * a[14] - a[13] * a[2] * a[11] + a[13] * a[3] * a[10];
-			inv[5] = a[0] * a[10] * a[15] - a[0] * a[11] * a[14] - a[8] * a[2] * a[15] + a[8] * a[3] * a[14] + a[12] * a[2] * a[11] - a[12] * a[3] * a[10];
-			inv[9] = -a[0] * a[9] * a[15] + a[0] * a[11] * a[13] + a[8] * a[1] * a[15] - a[8] * a[3] * a[13] - a[12] * a[1] * a[11] + a[12] * a[3] * a[9];
-			inv[13] = a[0] * a[9] * a[14] - a[0] * a[10] * a[13] - a[8] * a[1] * a[14] + a[8] * a[2] * a[13] + a[12] * a[1] * a[10] - a[12] * a[2] * a[9];
-			inv[2] = a[1] * a[6] * a[15] - a[1] * a[7] * a[14] - a[5] * a[2] * a[15] + a[5] * a[3] * a[14] + a[13] * a[2] * a[7] - a[13] * a[3] * a[6];
-			inv[6] = -a[0] * a[6] * a[15] + a[0] * a[7] * a[14] + a[4] * a[2] * a[15] - a[4] * a[3] * a[14] - a[12] * a[2] * a[7] + a[12] * a[3] * a[6];
-			inv[10] = a[0] * a[5] * a[15] - a[0] * a[7] * a[13] - a[4] * a[1] * a[15] + a[4] * a[3] * a[13] + a[12] * a[1] * a[7] - a[12] * a[3] * a[5];
-			inv[14] = -a[0] * a[5] * a[14] + a[0] * a[6] * a[13] + a[4] * a[1] * a[14] - a[4] * a[2] * a[13] - a[12] * a[1] * a[6] + a[12] * a[2] * a[5];
-			inv[3] = -a[1] * a[6] * a[11] + a[1] * a[7] * a[10] + a[5] * a[2] * a[11] - a[5] * a[3] * a[10] - a[9] * a[2] * a[7] + a[9] * a[3] * a[6];
-			inv[7] = a[0] * a[6] * a[11] - a[0] * a[7] * a[10] - a[4] * a[2] * a[11] + a[4] * a[3] * a[10] + a[8] * a[2] * a[7] - a[8] * a[3] * a[6];
-			inv[11] = -a[0] * a[5] * a[11] + a[0] * a[7] * a[9] + a[4] * a[1] * a[11] - a[4] * a[3] * a[9] - a[8] * a[1] * a[7] + a[8] * a[3] * a[5];
-			inv[15] = a[0] * a[5] * a[10] - a[0] * a[6] * a[9] - a[4] * a[1] * a[10] + a[4] * a[2] * a[9] + a[8] * a[1] * a[6] - a[8] * a[2] * a[5];
-			float det = a[0] * inv[0] + a[1] * inv[4] + a[2] * inv[8] + a[3] * inv[12];
-			Matrix4x4 result = zero;
-			if (det == 0f)
-			{
-				return result;
-			}
-			for (int i = 0; i < 16; i++)
-			{
-				result[i] = inv[i] / det;
-			}
-			return result;
-		}
-
-		public Vector3 MultiplyPoint(Vector3 point)
-		{
-			float x = this.m00 * point.x + this.m01 * point.y + this.m02 * point.z + this.m03;
-			float y = this.m10 * point.x + this.m11 * point.y + this.m12 * point.z + this.m13;
-			float z = this.m20 * point.x + this.m21 * point.y + this.m22 * point.z + this.m23;
-			float w = 1f / (this.m30 * point.x + this.m31 * point.y + this.m32 * point.z + this.m33);
-			return new Vector3(x * w, y * w, z * w);
-		}
-
-		public Vector3 MultiplyPoint3x4(Vector3 point)
-		{
-			return new Vector3(
-				this.m00 * point.x + this.m01 * point.y + this.m02 * point.z + this.m03,
-				this.m10 * point.x + this.m11 * point.y + this.m12 * point.z + this.m13,
-				this.m20 * point.x + this.m21 * point.y + this.m22 * point.z + this.m23);
-		}
-
-		public Vector3 MultiplyVector(Vector3 vector)
-		{
-			return new Vector3(
-				this.m00 * vector.x + this.m01 * vector.y + this.m02 * vector.z,
-				this.m10 * vector.x + this.m11 * vector.y + this.m12 * vector.z,
-				this.m20 * vector.x + this.m21 * vector.y + this.m22 * vector.z);
 		}
 
 		public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
@@ -194,19 +129,6 @@ namespace UnityEngine
 			}
 			return result;
 		}
-
-		public static Vector4 operator *(Matrix4x4 lhs, Vector4 vector)
-		{
-			return new Vector4(
-				lhs.m00 * vector.x + lhs.m01 * vector.y + lhs.m02 * vector.z + lhs.m03 * vector.w,
-				lhs.m10 * vector.x + lhs.m11 * vector.y + lhs.m12 * vector.z + lhs.m13 * vector.w,
-				lhs.m20 * vector.x + lhs.m21 * vector.y + lhs.m22 * vector.z + lhs.m23 * vector.w,
-				lhs.m30 * vector.x + lhs.m31 * vector.y + lhs.m32 * vector.z + lhs.m33 * vector.w);
-		}
-
-		public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs) { return lhs.Equals(rhs); }
-
-		public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs) { return !lhs.Equals(rhs); }
 
 		public bool Equals(Matrix4x4 other)
 		{

@@ -22,67 +22,12 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-				case 0:
-					return this.x;
-				case 1:
-					return this.y;
-				case 2:
-					return this.z;
-				case 3:
-					return this.w;
-				default:
-					throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-				case 0:
-					this.x = value;
-					break;
-				case 1:
-					this.y = value;
-					break;
-				case 2:
-					this.z = value;
-					break;
-				case 3:
-					this.w = value;
-					break;
-				default:
-					throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-		}
-
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
 		public Vector3 eulerAngles
 		{
 			get { return ToEuler(this); }
 			set { this = Euler(value); }
-		}
-
-		public Quaternion normalized { get { return Normalize(this); } }
-
-		public void Set(float newX, float newY, float newZ, float newW)
-		{
-			this.x = newX;
-			this.y = newY;
-			this.z = newZ;
-			this.w = newW;
-		}
-
-		public void Normalize()
-		{
-			this = Normalize(this);
 		}
 
 		public static Quaternion Normalize(Quaternion q)
@@ -98,12 +43,6 @@ namespace UnityEngine
 		public static float Dot(Quaternion a, Quaternion b)
 		{
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		}
-
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float dot = Mathf.Min(Mathf.Abs(Dot(a, b)), 1f);
-			return dot > 0.999999f ? 0f : Mathf.Acos(dot) * 2f * Mathf.Rad2Deg;
 		}
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
@@ -248,16 +187,6 @@ namespace UnityEngine
 			return Normalize(new Quaternion(c.x, c.y, c.z, 1f + dot));
 		}
 
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f)
-			{
-				return to;
-			}
-			return SlerpUnclamped(from, to, Mathf.Min(1f, maxDegreesDelta / angle));
-		}
-
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
 		{
 			return SlerpUnclamped(a, b, Mathf.Clamp01(t));
@@ -316,10 +245,6 @@ namespace UnityEngine
 			Vector3 t = 2f * Vector3.Cross(u, point);
 			return point + rotation.w * t + Vector3.Cross(u, t);
 		}
-
-		public static bool operator ==(Quaternion lhs, Quaternion rhs) { return Dot(lhs, rhs) > 0.999999f; }
-
-		public static bool operator !=(Quaternion lhs, Quaternion rhs) { return !(lhs == rhs); }
 
 		public bool Equals(Quaternion other) { return this.x.Equals(other.x) && this.y.Equals(other.y) && this.z.Equals(other.z) && this.w.Equals(other.w); }
 

@@ -11,11 +11,6 @@ namespace UnityEngine
 			get { return generator.Next(0, 16777217) / 16777216f; }
 		}
 
-		public static void InitState(int seed)
-		{
-			generator = new System.Random(seed);
-		}
-
 		// A float in [min, max], both ends included.
 		public static float Range(float min, float max)
 		{

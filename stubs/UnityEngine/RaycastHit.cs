@@ -10,10 +10,5 @@ namespace UnityEngine
 		public float distance { get; set; }
 
 		public Collider collider { get; set; }
-
-		public Transform transform
-		{
-			get { return this.collider != null ? this.collider.transform : null; }
-		}
 	}
 }

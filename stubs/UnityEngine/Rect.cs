@@ -30,60 +30,6 @@ namespace UnityEngine
 
 		public float height { get { return this.m_Height; } set { this.m_Height = value; } }
 
-		public Vector2 center
-		{
-			get { return new Vector2(this.m_XMin + this.m_Width / 2f, this.m_YMin + this.m_Height / 2f); }
-			set
-			{
-				this.m_XMin = value.x - this.m_Width / 2f;
-				this.m_YMin = value.y - this.m_Height / 2f;
-			}
-		}
-
-		public float xMin
-		{
-			get { return this.m_XMin; }
-			set
-			{
-				float oldXMax = this.xMax;
-				this.m_XMin = value;
-				this.m_Width = oldXMax - this.m_XMin;
-			}
-		}
-
-		public float yMin
-		{
-			get { return this.m_YMin; }
-			set
-			{
-				float oldYMax = this.yMax;
-				this.m_YMin = value;
-				this.m_Height = oldYMax - this.m_YMin;
-			}
-		}
-
-		public float xMax
-		{
-			get { return this.m_Width + this.m_XMin; }
-			set { this.m_Width = value - this.m_XMin; }
-		}
-
-		public float yMax
-		{
-			get { return this.m_Height + this.m_YMin; }
-			set { this.m_Height = value - this.m_YMin; }
-		}
-
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= this.xMin && point.x < this.xMax && point.y >= this.yMin && point.y < this.yMax;
-		}
-
-		public bool Contains(Vector3 point)
-		{
-			return this.Contains((Vector2)point);
-		}
-
 		public static bool operator ==(Rect lhs, Rect rhs)
 		{
 			return lhs.x == rhs.x && lhs.y == rhs.y && lhs.width == rhs.width && lhs.height == rhs.height;

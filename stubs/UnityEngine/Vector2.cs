@@ -16,138 +16,21 @@ namespace UnityEngine
 			this.y = y;
 		}
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-				case 0:
-					return this.x;
-				case 1:
-					return this.y;
-				default:
-					throw new IndexOutOfRangeException("Invalid Vector2 index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-				case 0:
-					this.x = value;
-					break;
-				case 1:
-					this.y = value;
-					break;
-				default:
-					throw new IndexOutOfRangeException("Invalid Vector2 index!");
-				}
-			}
-		}
-
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 
 		public static Vector2 one { get { return new Vector2(1f, 1f); } }
-
-		public static Vector2 up { get { return new Vector2(0f, 1f); } }
-
-		public static Vector2 down { get { return new Vector2(0f, -1f); } }
-
-		public static Vector2 left { get { return new Vector2(-1f, 0f); } }
 
 		public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
 		public float magnitude { get { return Mathf.Sqrt(this.x * this.x + this.y * this.y); } }
 
-		public float sqrMagnitude { get { return this.x * this.x + this.y * this.y; } }
-
-		public Vector2 normalized
-		{
-			get
-			{
-				Vector2 v = this;
-				v.Normalize();
-				return v;
-			}
-		}
-
-		public void Set(float newX, float newY)
-		{
-			this.x = newX;
-			this.y = newY;
-		}
-
-		public void Normalize()
-		{
-			float mag = this.magnitude;
-			if (mag > 1E-05f)
-			{
-				this = this / mag;
-			}
-			else
-			{
-				this = zero;
-			}
-		}
-
 		public static float Dot(Vector2 lhs, Vector2 rhs) { return lhs.x * rhs.x + lhs.y * rhs.y; }
-
-		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-
-		public static float Angle(Vector2 from, Vector2 to)
-		{
-			float denominator = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			if (denominator < 1E-15f)
-			{
-				return 0f;
-			}
-			return Mathf.Acos(Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f)) * Mathf.Rad2Deg;
-		}
-
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-		}
-
-		public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t)
-		{
-			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-		}
-
-		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-		{
-			Vector2 toVector = target - current;
-			float dist = toVector.magnitude;
-			if (dist <= maxDistanceDelta || dist == 0f)
-			{
-				return target;
-			}
-			return current + toVector / dist * maxDistanceDelta;
-		}
-
-		public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
 
-		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
-
-		public static Vector2 operator *(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
-
-		public static Vector2 operator /(Vector2 a, Vector2 b) { return new Vector2(a.x / b.x, a.y / b.y); }
-
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-
-		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
-
-		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-
-		public static bool operator ==(Vector2 lhs, Vector2 rhs) { return (lhs - rhs).sqrMagnitude < 9.99999944E-11f; }
-
-		public static bool operator !=(Vector2 lhs, Vector2 rhs) { return !(lhs == rhs); }
 
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
@@ -160,7 +43,5 @@ namespace UnityEngine
 		public override int GetHashCode() { return this.x.GetHashCode() ^ (this.y.GetHashCode() << 2); }
 
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", this.x, this.y); }
-
-		public string ToString(string format) { return string.Format("({0}, {1})", this.x.ToString(format, CultureInfo.InvariantCulture), this.y.ToString(format, CultureInfo.InvariantCulture)); }
 	}
 }

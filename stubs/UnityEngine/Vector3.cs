@@ -69,28 +69,15 @@ namespace UnityEngine
 
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
 
-		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
-
-		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
-
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-
-		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
 		public float magnitude { get { return Mathf.Sqrt(this.x * this.x + this.y * this.y + this.z * this.z); } }
 
 		public float sqrMagnitude { get { return this.x * this.x + this.y * this.y + this.z * this.z; } }
 
 		public Vector3 normalized { get { return Normalize(this); } }
-
-		public void Set(float newX, float newY, float newZ)
-		{
-			this.x = newX;
-			this.y = newY;
-			this.z = newZ;
-		}
 
 		public void Normalize()
 		{
@@ -107,13 +94,6 @@ namespace UnityEngine
 			return zero;
 		}
 
-		public void Scale(Vector3 scale)
-		{
-			this.x *= scale.x;
-			this.y *= scale.y;
-			this.z *= scale.z;
-		}
-
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
 		public static float Dot(Vector3 lhs, Vector3 rhs) { return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z; }
@@ -125,16 +105,6 @@ namespace UnityEngine
 
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			float denominator = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			if (denominator < 1E-15f)
-			{
-				return 0f;
-			}
-			return Mathf.Acos(Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f)) * Mathf.Rad2Deg;
-		}
-
 		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
 		{
 			float sqrMag = Dot(onNormal, onNormal);
@@ -143,15 +113,6 @@ namespace UnityEngine
 				return zero;
 			}
 			return onNormal * Dot(vector, onNormal) / sqrMag;
-		}
-
-		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-		{
-			if (vector.sqrMagnitude > maxLength * maxLength)
-			{
-				return vector.normalized * maxLength;
-			}
-			return vector;
 		}
 
 		public static Vector3 Min(Vector3 lhs, Vector3 rhs) { return new Vector3(Mathf.Min(lhs.x, rhs.x), Mathf.Min(lhs.y, rhs.y), Mathf.Min(lhs.z, rhs.z)); }
@@ -236,26 +197,6 @@ namespace UnityEngine
 			return current + toVector / dist * maxDistanceDelta;
 		}
 
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			smoothTime = Mathf.Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime;
-			float x = omega * deltaTime;
-			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			Vector3 change = ClampMagnitude(current - target, maxSpeed * smoothTime);
-			Vector3 originalTo = target;
-			target = current - change;
-			Vector3 temp = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * exp;
-			Vector3 output = target + (change + temp) * exp;
-			if (Dot(originalTo - current, output - originalTo) > 0f)
-			{
-				output = originalTo;
-				currentVelocity = (output - originalTo) / deltaTime;
-			}
-			return output;
-		}
-
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -281,11 +222,6 @@ namespace UnityEngine
 		public override string ToString()
 		{
 			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", this.x, this.y, this.z);
-		}
-
-		public string ToString(string format)
-		{
-			return string.Format("({0}, {1}, {2})", this.x.ToString(format, CultureInfo.InvariantCulture), this.y.ToString(format, CultureInfo.InvariantCulture), this.z.ToString(format, CultureInfo.InvariantCulture));
 		}
 	}
 }
