@@ -40,11 +40,6 @@ namespace UnityEngine
 			return this.owner.GetComponent(type);
 		}
 
-		public Component GetComponent(string type)
-		{
-			return this.owner.GetComponent(type);
-		}
-
 		public T GetComponent<T>()
 		{
 			return this.owner.GetComponent<T>();
@@ -60,11 +55,6 @@ namespace UnityEngine
 			return this.owner.GetComponentInParent<T>();
 		}
 
-		public T[] GetComponents<T>()
-		{
-			return this.owner.GetComponents<T>();
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return this.owner.GetComponentsInChildren<T>();
@@ -78,16 +68,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value)
 		{
 			this.owner.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			this.owner.SendMessage(methodName, options);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			this.owner.SendMessage(methodName, value, options);
 		}
 	}
 }

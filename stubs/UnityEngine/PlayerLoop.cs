@@ -106,7 +106,6 @@ namespace UnityEngine
 					PlayerLoop.DestroyNow(destroy.target);
 				}
 			}
-			Input.EndFrame();
 			Time.Advance();
 		}
 
@@ -141,7 +140,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Sends OnApplicationQuit to every script and saves PlayerPrefs, as the player does when it closes.</summary>
+		/// <summary>Sends OnApplicationQuit to every script, as the player does when it closes.</summary>
 		public static void SendApplicationQuit()
 		{
 			foreach (MonoBehaviour b in PlayerLoop.behaviours.ToArray())
@@ -151,7 +150,6 @@ namespace UnityEngine
 					Messages.Call(b, "OnApplicationQuit");
 				}
 			}
-			PlayerPrefs.SaveOnQuit();
 		}
 
 		/// <summary>Destroys every object in the scene at once and resets the clock: a clean start for the next test.</summary>
@@ -169,7 +167,6 @@ namespace UnityEngine
 			PlayerLoop.invokes.Clear();
 			PlayerLoop.destroys.Clear();
 			PlayerLoop.QuitRequested = false;
-			Input.Reset();
 			Time.Restart();
 		}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): PlayerPrefs, saved preferences kept in a file under persistentDataPath and read back at the next start.
+// Stand-in for the Unity engine (not rebuilt): PlayerPrefs, saved preferences read from a file under persistentDataPath (the game's code only reads them).
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -38,11 +38,6 @@ namespace UnityEngine
 			}
 		}
 
-		private static string Escape(string s)
-		{
-			return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
-		}
-
 		private static string Unescape(string s)
 		{
 			System.Text.StringBuilder result = new System.Text.StringBuilder();
@@ -66,66 +61,10 @@ namespace UnityEngine
 			return PlayerPrefs.Values.TryGetValue(key, out value) && int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : defaultValue;
 		}
 
-		public static void SetInt(string key, int value)
-		{
-			PlayerPrefs.Values[key] = value.ToString(CultureInfo.InvariantCulture);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			string value;
-			float result;
-			return PlayerPrefs.Values.TryGetValue(key, out value) && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : defaultValue;
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			PlayerPrefs.Values[key] = value.ToString("R", CultureInfo.InvariantCulture);
-		}
-
 		public static string GetString(string key, string defaultValue)
 		{
 			string value;
 			return PlayerPrefs.Values.TryGetValue(key, out value) ? value : defaultValue;
-		}
-
-		public static void SetString(string key, string value)
-		{
-			PlayerPrefs.Values[key] = value;
-		}
-
-		public static bool HasKey(string key)
-		{
-			return PlayerPrefs.Values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			PlayerPrefs.Values.Remove(key);
-		}
-
-		public static void DeleteAll()
-		{
-			PlayerPrefs.Values.Clear();
-		}
-
-		internal static void SaveOnQuit()
-		{
-			if (PlayerPrefs.values != null)
-			{
-				PlayerPrefs.Save();
-			}
-		}
-
-		// Unity writes on Save and when the player quits.
-		public static void Save()
-		{
-			List<string> lines = new List<string>();
-			foreach (KeyValuePair<string, string> pair in PlayerPrefs.Values)
-			{
-				lines.Add(PlayerPrefs.Escape(pair.Key) + "\t" + PlayerPrefs.Escape(pair.Value));
-			}
-			File.WriteAllLines(PlayerPrefs.FilePath, lines);
 		}
 	}
 }

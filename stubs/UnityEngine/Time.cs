@@ -6,7 +6,6 @@ namespace UnityEngine
 		// One frame is 1/30 s of game time, whatever the wall clock does.
 		public const float FixedFrameStep = 1f / 30f;
 
-		private static float scale = 1f;
 		private static double scaledSeconds;
 		private static double unscaledSeconds;
 
@@ -30,19 +29,13 @@ namespace UnityEngine
 
 		public static float deltaTime
 		{
-			get { return Time.FixedFrameStep * Time.scale; }
-		}
-
-		public static float timeScale
-		{
-			get { return Time.scale; }
-			set { Time.scale = value; }
+			get { return Time.FixedFrameStep; }
 		}
 
 		internal static void Advance()
 		{
 			Time.frameCount++;
-			Time.scaledSeconds += (double)Time.scale / 30.0;
+			Time.scaledSeconds += 1.0 / 30.0;
 			Time.unscaledSeconds = Time.frameCount / 30.0;
 		}
 
@@ -51,7 +44,6 @@ namespace UnityEngine
 			Time.frameCount = 0;
 			Time.scaledSeconds = 0.0;
 			Time.unscaledSeconds = 0.0;
-			Time.scale = 1f;
 		}
 	}
 }
