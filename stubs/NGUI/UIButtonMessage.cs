@@ -17,33 +17,9 @@ public class UIButtonMessage : MonoBehaviour
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
 
-	void OnHover(bool isOver)
-	{
-		if (this.enabled && ((isOver && this.trigger == Trigger.OnMouseOver) || (!isOver && this.trigger == Trigger.OnMouseOut)))
-		{
-			this.Send();
-		}
-	}
-
-	void OnPress(bool isPressed)
-	{
-		if (this.enabled && ((isPressed && this.trigger == Trigger.OnPress) || (!isPressed && this.trigger == Trigger.OnRelease)))
-		{
-			this.Send();
-		}
-	}
-
 	void OnClick()
 	{
 		if (this.enabled && this.trigger == Trigger.OnClick)
-		{
-			this.Send();
-		}
-	}
-
-	void OnDoubleClick()
-	{
-		if (this.enabled && this.trigger == Trigger.OnDoubleClick)
 		{
 			this.Send();
 		}

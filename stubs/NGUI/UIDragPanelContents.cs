@@ -1,4 +1,4 @@
-// Stand-in for NGUI (not in the repository, not served by a registry): UIDragPanelContents, passes presses and drags on its object to the draggable panel above it.
+// Stand-in for NGUI (not in the repository, not served by a registry): UIDragPanelContents, ties its object to the draggable panel above it (no input here, so no press or drag is passed on).
 using UnityEngine;
 
 public class UIDragPanelContents : MonoBehaviour
@@ -10,22 +10,6 @@ public class UIDragPanelContents : MonoBehaviour
 		if (this.draggablePanel == null)
 		{
 			this.draggablePanel = NGUITools.FindInParents<UIDraggablePanel>(this.gameObject);
-		}
-	}
-
-	void OnPress(bool pressed)
-	{
-		if (this.enabled && this.draggablePanel != null)
-		{
-			this.draggablePanel.Press(pressed);
-		}
-	}
-
-	void OnDrag(Vector2 delta)
-	{
-		if (this.enabled && this.draggablePanel != null)
-		{
-			this.draggablePanel.Drag(delta);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for NGUI (not in the repository, not served by a registry): UIDraggablePanel, makes a clipped panel's contents draggable; moves the panel and its clip range together, keeps the content within the view, carries momentum after a drag.
+// Stand-in for NGUI (not in the repository, not served by a registry): UIDraggablePanel, scrolls a clipped panel's contents: moves the panel and its clip range together, keeps the content within the view, carries on by its momentum (no input here, so nothing drags it).
 using UnityEngine;
 
 public class UIDraggablePanel : MonoBehaviour
@@ -18,7 +18,6 @@ public class UIDraggablePanel : MonoBehaviour
 	public Vector3 currentMomentum = Vector3.zero;
 
 	UIPanel mPanel;
-	bool mPressed = false;
 
 	public UIPanel panel
 	{
@@ -40,21 +39,6 @@ public class UIDraggablePanel : MonoBehaviour
 	Bounds bounds
 	{
 		get { return NGUIMath.CalculateRelativeWidgetBounds(this.transform, this.transform); }
-	}
-
-	// Whether the contents are larger than the view along a dragged axis.
-	bool shouldMove
-	{
-		get
-		{
-			if (!this.disableDragIfFits)
-			{
-				return true;
-			}
-			Bounds b = this.bounds;
-			Vector4 cr = this.panel.clipRange;
-			return (this.scale.x != 0f && b.size.x > cr.z) || (this.scale.y != 0f && b.size.y > cr.w);
-		}
 	}
 
 	// Moves the contents by relative while the view (clip range) stays where it is on screen.
@@ -109,45 +93,10 @@ public class UIDraggablePanel : MonoBehaviour
 		this.MoveRelative(offset);
 	}
 
-	public void Press(bool pressed)
-	{
-		if (!this.enabled || !this.gameObject.activeInHierarchy)
-		{
-			return;
-		}
-		this.mPressed = pressed;
-		if (pressed)
-		{
-			this.currentMomentum = Vector3.zero;
-		}
-		else if (this.dragEffect != DragEffect.Momentum)
-		{
-			this.RestrictWithinBounds(this.dragEffect == DragEffect.None);
-		}
-	}
-
-	public void Drag(Vector2 delta)
-	{
-		if (!this.enabled || !this.gameObject.activeInHierarchy || !this.shouldMove)
-		{
-			return;
-		}
-		Vector3 offset = Vector3.Scale(new Vector3(delta.x, delta.y, 0f), this.scale);
-		this.MoveRelative(offset);
-		if (this.dragEffect != DragEffect.None)
-		{
-			this.currentMomentum += offset * (0.01f * this.momentumAmount);
-		}
-		if (this.dragEffect != DragEffect.MomentumAndSpring)
-		{
-			this.RestrictWithinBounds(true);
-		}
-	}
-
 	// After a drag the contents glide on by their momentum, which dies away.
 	void LateUpdate()
 	{
-		if (this.mPressed || this.currentMomentum.magnitude < 0.0001f)
+		if (this.currentMomentum.magnitude < 0.0001f)
 		{
 			return;
 		}

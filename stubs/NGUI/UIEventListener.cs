@@ -23,30 +23,6 @@ public class UIEventListener : MonoBehaviour
 		}
 	}
 
-	void OnHover(bool isOver)
-	{
-		if (this.onHover != null)
-		{
-			this.onHover(this.gameObject, isOver);
-		}
-	}
-
-	void OnPress(bool isPressed)
-	{
-		if (this.onPress != null)
-		{
-			this.onPress(this.gameObject, isPressed);
-		}
-	}
-
-	void OnDrag(Vector2 delta)
-	{
-		if (this.onDrag != null)
-		{
-			this.onDrag(this.gameObject, delta);
-		}
-	}
-
 	// The listener on go, added if it has none.
 	public static UIEventListener Get(GameObject go)
 	{
