@@ -74,11 +74,6 @@ namespace LWF.UnityRenderer
 	{
 		private readonly TextureContext context;
 
-		public TextureItem(TextureContext context)
-		{
-			this.context = context;
-		}
-
 		public TextureContext Entity()
 		{
 			return this.context;

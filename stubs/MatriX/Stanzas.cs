@@ -43,12 +43,6 @@ namespace Matrix.Xmpp.Client
 			set { this.SetAttribute("from", (string)value); }
 		}
 
-		public string Id
-		{
-			get { return this.GetAttribute("id"); }
-			set { this.SetAttribute("id", value); }
-		}
-
 		protected T GetTypeAttribute<T>(T i_default) where T : struct
 		{
 			T value;
@@ -126,21 +120,11 @@ namespace Matrix.Xmpp.Client
 
 	public class MessageEventArgs : EventArgs
 	{
-		public Message Message { get; private set; }
-
-		public MessageEventArgs(Message message)
-		{
-			this.Message = message;
-		}
+		public Message Message { get; }
 	}
 
 	public class PresenceEventArgs : EventArgs
 	{
-		public Presence Presence { get; private set; }
-
-		public PresenceEventArgs(Presence presence)
-		{
-			this.Presence = presence;
-		}
+		public Presence Presence { get; }
 	}
 }

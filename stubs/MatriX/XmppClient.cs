@@ -18,12 +18,6 @@ namespace Matrix
 
 	public class JidEventArgs : EventArgs
 	{
-		public Jid Jid { get; private set; }
-
-		public JidEventArgs(Jid jid)
-		{
-			this.Jid = jid;
-		}
 	}
 }
 
@@ -39,11 +33,6 @@ namespace Matrix.Xmpp.Client
 		public string Password { get; set; }
 		public string XmppDomain { get; set; }
 		public string Hostname { get; set; }
-		public int Port { get; set; } = 5222;
-		public string Resource { get; set; }
-
-		/// <summary>Always false: there is no server to hold a stream with.</summary>
-		public bool StreamActive { get { return false; } }
 
 		public IqFilter IqFilter { get; private set; } = new IqFilter();
 		public Filter<PresenceEventArgs> PresenceFilter { get; private set; } = new Filter<PresenceEventArgs>();
@@ -52,12 +41,9 @@ namespace Matrix.Xmpp.Client
 		public event EventHandler<EventArgs> OnLogin;
 		public event EventHandler<JidEventArgs> OnBind;
 		public event EventHandler<EventArgs> OnAuthError;
-		public event EventHandler<EventArgs> OnRosterEnd;
 		public event EventHandler<ExceptionEventArgs> OnError;
 		public event EventHandler<EventArgs> OnClose;
 		public event EventHandler<IqEventArgs> OnIq;
-		public event EventHandler<MessageEventArgs> OnMessage;
-		public event EventHandler<PresenceEventArgs> OnPresence;
 
 		public void Open()
 		{

@@ -27,35 +27,9 @@ namespace Matrix.Xml
 			return int.TryParse(this.GetAttribute(name), out value) ? value : 0;
 		}
 
-		public bool GetAttributeBool(string name)
-		{
-			string value = this.GetAttribute(name);
-			return value == "true" || value == "1";
-		}
-
-		public bool HasAttribute(string name)
-		{
-			return this.Attribute(name) != null;
-		}
-
 		public void SetAttribute(string name, string value)
 		{
 			this.SetAttributeValue(name, value);
-		}
-
-		public void SetAttribute(string name, int value)
-		{
-			this.SetAttributeValue(name, value);
-		}
-
-		public void SetAttribute(string name, bool value)
-		{
-			this.SetAttributeValue(name, value ? "true" : "false");
-		}
-
-		public void RemoveAttribute(string name)
-		{
-			this.SetAttributeValue(name, null);
 		}
 
 		/// <summary>Text of the first child tag of that name (in this element's namespace), or null.</summary>
@@ -63,11 +37,6 @@ namespace Matrix.Xml
 		{
 			XElement tag = this.Element(this.Name.Namespace + tagName);
 			return tag == null ? null : tag.Value;
-		}
-
-		public bool HasTag(string tagName)
-		{
-			return this.Element(this.Name.Namespace + tagName) != null;
 		}
 
 		public XElement SetTag(string tagName, string value)
@@ -101,11 +70,6 @@ namespace Matrix.Xml
 		public IEnumerable<T> Elements<T>() where T : XElement
 		{
 			return this.Elements().OfType<T>();
-		}
-
-		public bool HasTag<T>() where T : XElement
-		{
-			return this.Element<T>() != null;
 		}
 
 		public void RemoveTag<T>() where T : XElement

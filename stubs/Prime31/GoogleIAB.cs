@@ -86,15 +86,6 @@ namespace Prime31
 				handler(error);
 			}
 		}
-
-		// Not reachable from the game's code: a test calls it by reflection to stand for a store purchase.
-		private static void raisePurchaseSucceeded(GooglePurchase purchase)
-		{
-			if (purchaseSucceededEvent != null)
-			{
-				purchaseSucceededEvent(purchase);
-			}
-		}
 	}
 
 	public class GooglePurchase
