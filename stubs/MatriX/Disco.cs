@@ -21,7 +21,6 @@ namespace Matrix.Xmpp.Disco
 		public Matrix.Xmpp.XData.Data XData
 		{
 			get { return this.Element<Matrix.Xmpp.XData.Data>(); }
-			set { this.Replace(value); }
 		}
 	}
 
@@ -35,7 +34,6 @@ namespace Matrix.Xmpp.Disco
 		public new string Name
 		{
 			get { return this.GetAttribute("name"); }
-			set { this.SetAttribute("name", value); }
 		}
 	}
 }

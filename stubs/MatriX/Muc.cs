@@ -28,7 +28,6 @@ namespace Matrix.Xmpp.Muc.User
 		public Item Item
 		{
 			get { return this.Element<Item>(); }
-			set { this.Replace(value); }
 		}
 
 		public bool HasStatus(int code)
@@ -46,7 +45,6 @@ namespace Matrix.Xmpp.Muc.User
 		public Jid Jid
 		{
 			get { return this.GetAttribute("jid"); }
-			set { this.SetAttribute("jid", (string)value); }
 		}
 
 		public Matrix.Xmpp.Muc.Role Role
@@ -56,7 +54,6 @@ namespace Matrix.Xmpp.Muc.User
 				Matrix.Xmpp.Muc.Role role;
 				return Enum.TryParse(this.GetAttribute("role"), true, out role) ? role : Matrix.Xmpp.Muc.Role.None;
 			}
-			set { this.SetAttribute("role", value.ToString().ToLowerInvariant()); }
 		}
 	}
 }
@@ -73,7 +70,6 @@ namespace Matrix.Xmpp.Muc.Owner
 		public Matrix.Xmpp.XData.Data XData
 		{
 			get { return this.Element<Matrix.Xmpp.XData.Data>(); }
-			set { this.Replace(value); }
 		}
 	}
 }

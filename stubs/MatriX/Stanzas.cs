@@ -40,7 +40,6 @@ namespace Matrix.Xmpp.Client
 		public Jid From
 		{
 			get { return this.GetAttribute("from"); }
-			set { this.SetAttribute("from", (string)value); }
 		}
 
 		protected T GetTypeAttribute<T>(T i_default) where T : struct
@@ -71,7 +70,6 @@ namespace Matrix.Xmpp.Client
 		public XmppXElement Query
 		{
 			get { return this.Element<XmppXElement>(); }
-			set { this.Replace<XmppXElement>(value); }
 		}
 	}
 
@@ -104,7 +102,6 @@ namespace Matrix.Xmpp.Client
 		public Matrix.Xmpp.Muc.User.X MucUser
 		{
 			get { return this.Element<Matrix.Xmpp.Muc.User.X>(); }
-			set { this.Replace(value); }
 		}
 	}
 

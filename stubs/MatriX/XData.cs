@@ -50,7 +50,6 @@ namespace Matrix.Xmpp.XData
 		public string Var
 		{
 			get { return this.GetAttribute("var"); }
-			set { this.SetAttribute("var", value); }
 		}
 
 		/// <summary>The first value, or null.</summary>

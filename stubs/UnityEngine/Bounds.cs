@@ -15,15 +15,15 @@ namespace UnityEngine
 			this.m_Extents = size * 0.5f;
 		}
 
-		public Vector3 center { get { return this.m_Center; } set { this.m_Center = value; } }
+		public Vector3 center { get { return this.m_Center; } }
 
-		public Vector3 size { get { return this.m_Extents * 2f; } set { this.m_Extents = value * 0.5f; } }
+		public Vector3 size { get { return this.m_Extents * 2f; } }
 
-		public Vector3 extents { get { return this.m_Extents; } set { this.m_Extents = value; } }
+		public Vector3 extents { get { return this.m_Extents; } }
 
-		public Vector3 min { get { return this.m_Center - this.m_Extents; } set { this.SetMinMax(value, this.max); } }
+		public Vector3 min { get { return this.m_Center - this.m_Extents; } }
 
-		public Vector3 max { get { return this.m_Center + this.m_Extents; } set { this.SetMinMax(this.min, value); } }
+		public Vector3 max { get { return this.m_Center + this.m_Extents; } }
 
 		public void SetMinMax(Vector3 min, Vector3 max)
 		{

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (not rebuilt): Component, a part attached to a GameObject.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

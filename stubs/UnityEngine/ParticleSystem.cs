@@ -93,7 +93,6 @@ namespace UnityEngine
 			public Mesh mesh
 			{
 				get { return this.system.shapeMesh; }
-				set { this.system.shapeMesh = value; }
 			}
 
 			public float meshScale

@@ -22,13 +22,13 @@ namespace UnityEngine
 			this.m_Height = height;
 		}
 
-		public float x { get { return this.m_XMin; } set { this.m_XMin = value; } }
+		public float x { get { return this.m_XMin; } }
 
-		public float y { get { return this.m_YMin; } set { this.m_YMin = value; } }
+		public float y { get { return this.m_YMin; } }
 
-		public float width { get { return this.m_Width; } set { this.m_Width = value; } }
+		public float width { get { return this.m_Width; } }
 
-		public float height { get { return this.m_Height; } set { this.m_Height = value; } }
+		public float height { get { return this.m_Height; } }
 
 		public static bool operator ==(Rect lhs, Rect rhs)
 		{

@@ -35,7 +35,6 @@ namespace UnityEngine
 		public Material[] sharedMaterials
 		{
 			get { return this.materials; }
-			set { this.materials = value; }
 		}
 
 		public Material material
