@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): LayerMask, layer names and bit masks of layers.
+// Stand-in for the Unity engine (not rebuilt): LayerMask, of which the game looks up layers by name.
 namespace UnityEngine
 {
 	public struct LayerMask

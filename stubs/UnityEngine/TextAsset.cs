@@ -5,10 +5,6 @@ namespace UnityEngine
 	{
 		private readonly byte[] data;
 
-		public TextAsset() : this(new byte[0])
-		{
-		}
-
 		internal TextAsset(byte[] data)
 		{
 			this.data = data;
