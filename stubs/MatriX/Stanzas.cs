@@ -40,13 +40,6 @@ namespace Matrix.Xmpp.Client
 		public Jid From
 		{
 			get { return this.GetAttribute("from"); }
-			set { this.SetAttribute("from", (string)value); }
-		}
-
-		public string Id
-		{
-			get { return this.GetAttribute("id"); }
-			set { this.SetAttribute("id", value); }
 		}
 
 		protected T GetTypeAttribute<T>(T i_default) where T : struct
@@ -77,7 +70,6 @@ namespace Matrix.Xmpp.Client
 		public XmppXElement Query
 		{
 			get { return this.Element<XmppXElement>(); }
-			set { this.Replace<XmppXElement>(value); }
 		}
 	}
 
@@ -110,7 +102,6 @@ namespace Matrix.Xmpp.Client
 		public Matrix.Xmpp.Muc.User.X MucUser
 		{
 			get { return this.Element<Matrix.Xmpp.Muc.User.X>(); }
-			set { this.Replace(value); }
 		}
 	}
 
@@ -126,21 +117,11 @@ namespace Matrix.Xmpp.Client
 
 	public class MessageEventArgs : EventArgs
 	{
-		public Message Message { get; private set; }
-
-		public MessageEventArgs(Message message)
-		{
-			this.Message = message;
-		}
+		public Message Message { get; }
 	}
 
 	public class PresenceEventArgs : EventArgs
 	{
-		public Presence Presence { get; private set; }
-
-		public PresenceEventArgs(Presence presence)
-		{
-			this.Presence = presence;
-		}
+		public Presence Presence { get; }
 	}
 }

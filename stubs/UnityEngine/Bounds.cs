@@ -15,15 +15,15 @@ namespace UnityEngine
 			this.m_Extents = size * 0.5f;
 		}
 
-		public Vector3 center { get { return this.m_Center; } set { this.m_Center = value; } }
+		public Vector3 center { get { return this.m_Center; } }
 
-		public Vector3 size { get { return this.m_Extents * 2f; } set { this.m_Extents = value * 0.5f; } }
+		public Vector3 size { get { return this.m_Extents * 2f; } }
 
-		public Vector3 extents { get { return this.m_Extents; } set { this.m_Extents = value; } }
+		public Vector3 extents { get { return this.m_Extents; } }
 
-		public Vector3 min { get { return this.m_Center - this.m_Extents; } set { this.SetMinMax(value, this.max); } }
+		public Vector3 min { get { return this.m_Center - this.m_Extents; } }
 
-		public Vector3 max { get { return this.m_Center + this.m_Extents; } set { this.SetMinMax(this.min, value); } }
+		public Vector3 max { get { return this.m_Center + this.m_Extents; } }
 
 		public void SetMinMax(Vector3 min, Vector3 max)
 		{
@@ -41,26 +41,6 @@ namespace UnityEngine
 			this.Encapsulate(bounds.center - bounds.extents);
 			this.Encapsulate(bounds.center + bounds.extents);
 		}
-
-		public bool Contains(Vector3 point)
-		{
-			Vector3 mn = this.min;
-			Vector3 mx = this.max;
-			return point.x >= mn.x && point.x <= mx.x && point.y >= mn.y && point.y <= mx.y && point.z >= mn.z && point.z <= mx.z;
-		}
-
-		public bool Intersects(Bounds bounds)
-		{
-			Vector3 mn = this.min;
-			Vector3 mx = this.max;
-			Vector3 omn = bounds.min;
-			Vector3 omx = bounds.max;
-			return mn.x <= omx.x && mx.x >= omn.x && mn.y <= omx.y && mx.y >= omn.y && mn.z <= omx.z && mx.z >= omn.z;
-		}
-
-		public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }
-
-		public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
 
 		public bool Equals(Bounds other) { return this.m_Center.Equals(other.m_Center) && this.m_Extents.Equals(other.m_Extents); }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): LayerMask, layer names and bit masks of layers.
+// Stand-in for the Unity engine (not rebuilt): LayerMask, of which the game looks up layers by name.
 namespace UnityEngine
 {
 	public struct LayerMask
@@ -12,22 +12,6 @@ namespace UnityEngine
 			"", "", "", "", "", "", "", "",
 			"", "", "", "", "", "", "", ""
 		};
-
-		private int m_Mask;
-
-		public int value { get { return this.m_Mask; } set { this.m_Mask = value; } }
-
-		public static implicit operator int(LayerMask mask)
-		{
-			return mask.m_Mask;
-		}
-
-		public static implicit operator LayerMask(int intVal)
-		{
-			LayerMask mask = default(LayerMask);
-			mask.m_Mask = intVal;
-			return mask;
-		}
 
 		public static int NameToLayer(string layerName)
 		{
