@@ -46,6 +46,7 @@ namespace UnityEngine
 			string scene = args.Length > 0 ? args[0] : "sceneTitle";
 			int frames = args.Length > 1 ? int.Parse(args[1]) : 300;
 			Console.WriteLine("Player: start, scene " + scene + ", " + frames + " frames");
+			GameServer.Start();
 			Player.LoadFirstScene(scene);
 			// Frames are paced to the wall clock at the fixed step, so network answers arrive as they would in the player.
 			Stopwatch clock = Stopwatch.StartNew();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): WWW and WWWForm, real HTTP requests that finish on a later frame.
+// Stand-in for the Unity engine (not rebuilt): WWW and WWWForm, real HTTP requests that finish on a later frame; an asset bundle downloaded arrives blank.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -15,6 +15,7 @@ namespace UnityEngine
 		private readonly int startFrame = Time.frameCount;
 		private readonly Task<string> request;
 		private byte[] body = new byte[0];
+		private AssetBundle bundle;
 
 		public WWW(string url) : this(url, null, null)
 		{
@@ -28,13 +29,6 @@ namespace UnityEngine
 		{
 			this.url = url;
 			this.request = this.Send(url, postData, headers);
-		}
-
-		// A WWW that ends with the given error.
-		private WWW(string url, string error)
-		{
-			this.url = url;
-			this.request = Task.FromResult(error);
 		}
 
 		public string url { get; private set; }
@@ -60,10 +54,10 @@ namespace UnityEngine
 			get { return this.isDone ? new UTF8Encoding(false).GetString(this.body).TrimStart('\uFEFF') : string.Empty; }
 		}
 
-		// No asset bundles exist here, so no bundle ever arrives.
+		// A bundle asked for by LoadFromCacheOrDownload, once downloaded: blank, as no bundle's assets exist here.
 		public AssetBundle assetBundle
 		{
-			get { return null; }
+			get { return this.isDone && this.error == null ? this.bundle : null; }
 		}
 
 		// Images are not decoded: the texture keeps what it holds.
@@ -126,12 +120,12 @@ namespace UnityEngine
 
 		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash)
 		{
-			return new WWW(url, "Cannot load the AssetBundle: no asset bundles are available");
+			return new WWW(url) { bundle = new AssetBundle() };
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
 		{
-			return new WWW(url, "Cannot load the AssetBundle: no asset bundles are available");
+			return new WWW(url) { bundle = new AssetBundle() };
 		}
 
 		public static string EscapeURL(string s)

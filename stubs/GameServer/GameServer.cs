@@ -1,0 +1,178 @@
+// Stand-in for the game's server (not rebuilt): an HTTP listener on 127.0.0.1 at a free port inside the program.
+// Each request /<apps>/<path> is answered from replies/<apps>/<path>.json beside the program, URL-encoded as the game's server
+// sends it, with "{server}" read as the stand-in's own address. session/create hands out a hash key encrypted with the game's
+// public key; a reply's "data" object goes out 3DES-encrypted with that key, as the protocol has it. web/ pages are blank, and
+// so are the asset bundles. Its only state: the devices that created or took over the sample farm, in a file beside PlayerPrefs.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
+
+public static class GameServer
+{
+	private static HttpListener listener;
+	private static string hashKey = string.Empty;
+
+	public static string Domain { get; private set; }
+
+	public static string DevicesFile
+	{
+		get { return Path.Combine(UnityEngine.Application.persistentDataPath, "GameServerDevices.txt"); }
+	}
+
+	// Starts the listener once, and points the game's API and resource domains at it.
+	public static void Start()
+	{
+		if (GameServer.listener == null)
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			GameServer.Domain = "127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			GameServer.listener = new HttpListener();
+			GameServer.listener.Prefixes.Add("http://" + GameServer.Domain + "/");
+			GameServer.listener.Start();
+			Task.Run(GameServer.Listen);
+		}
+		ConnectionData.getInstance().setBaseDomain(GameServer.Domain);
+		ConnectionData.getInstance().setResourceBaseDomein(GameServer.Domain);
+	}
+
+	private static void Listen()
+	{
+		while (true)
+		{
+			HttpListenerContext context;
+			try
+			{
+				context = GameServer.listener.GetContext();
+			}
+			catch (Exception)
+			{
+				return;
+			}
+			try
+			{
+				byte[] body = GameServer.Answer(context.Request);
+				context.Response.OutputStream.Write(body, 0, body.Length);
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("GameServer: " + context.Request.Url.AbsolutePath + " failed: " + e.Message);
+				context.Response.StatusCode = 500;
+			}
+			context.Response.Close();
+		}
+	}
+
+	private static byte[] Answer(HttpListenerRequest request)
+	{
+		string path = request.Url.AbsolutePath.TrimStart('/');
+		if (path.StartsWith("web/") || path.StartsWith("assetbundle/"))
+		{
+			Console.WriteLine("GameServer: " + path + " (blank)");
+			return new byte[0];
+		}
+		string file = Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "replies", path + ".json");
+		string reply;
+		if (File.Exists(file))
+		{
+			Console.WriteLine("GameServer: " + path);
+			string form = new StreamReader(request.InputStream).ReadToEnd();
+			reply = GameServer.Reply(path, new JSONObject(File.ReadAllText(file).Replace("{server}", GameServer.Domain)), form, request.Headers["X-Custom-Identifier"]);
+		}
+		else
+		{
+			Console.WriteLine("GameServer: no reply for " + path);
+			reply = "{\"connection_result\":\"4\",\"connection_message\":\"" + path + " は準備中です。\"}";
+		}
+		return Encoding.UTF8.GetBytes(Uri.EscapeDataString(reply));
+	}
+
+	private static string Reply(string path, JSONObject reply, string form, string device)
+	{
+		switch (path)
+		{
+		case "game/session/create":
+			// The game sends its public key as URL-escaped Base64 of its XML.
+			GameServer.hashKey = RandomNumberGenerator.GetString("ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789", 24);
+			using (System.Security.Cryptography.RSA rsa = System.Security.Cryptography.RSA.Create())
+			{
+				rsa.FromXmlString(Encoding.UTF8.GetString(Convert.FromBase64String(Uri.UnescapeDataString(GameServer.Field(form, "pk")))));
+				byte[] hash = rsa.Encrypt(Encoding.UTF8.GetBytes(GameServer.hashKey), RSAEncryptionPadding.Pkcs1);
+				reply.SetField("hash", GameServer.Text(Uri.EscapeDataString(Convert.ToBase64String(hash))));
+			}
+			break;
+		case "game/session/auth":
+			if (!GameServer.Devices().Contains(device))
+			{
+				reply.SetField("auth_result", GameServer.Text("no_data"));
+			}
+			break;
+		case "game/make/createfarm":
+			GameServer.AddDevice(device);
+			break;
+		case "game/make/takeOverDeviceToken":
+			GameServer.AddDevice(GameServer.Field(form, "uiid"));
+			break;
+		}
+		JSONObject data = reply.GetField("data");
+		if (data != null && data.type == JSONObject.Type.OBJECT)
+		{
+			reply.SetField("data", GameServer.Text(GameServer.Encrypt(Uri.EscapeDataString(data.Print(false)))));
+		}
+		return reply.Print(false);
+	}
+
+	// As UtilityFunction.tdesDecrypt reads it: 3DES, ECB, PKCS7, the key the hash key's first 24 bytes, Base64.
+	private static string Encrypt(string text)
+	{
+		byte[] key = new byte[24];
+		byte[] hash = Encoding.UTF8.GetBytes(GameServer.hashKey);
+		Array.Copy(hash, key, Math.Min(hash.Length, key.Length));
+		using (TripleDES tdes = TripleDES.Create())
+		{
+			tdes.Mode = CipherMode.ECB;
+			tdes.Padding = PaddingMode.PKCS7;
+			tdes.Key = key;
+			byte[] plain = Encoding.UTF8.GetBytes(text);
+			return Convert.ToBase64String(tdes.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length));
+		}
+	}
+
+	// A field of the form the game posts: "key=value&key=value", values as the game wrote them.
+	private static string Field(string form, string key)
+	{
+		foreach (string pair in form.Split('&'))
+		{
+			if (pair.StartsWith(key + "="))
+			{
+				return pair.Substring(key.Length + 1);
+			}
+		}
+		return string.Empty;
+	}
+
+	private static JSONObject Text(string text)
+	{
+		return new JSONObject(JSONObject.Type.STRING) { str = text };
+	}
+
+	private static List<string> Devices()
+	{
+		return File.Exists(GameServer.DevicesFile) ? File.ReadAllLines(GameServer.DevicesFile).ToList() : new List<string>();
+	}
+
+	private static void AddDevice(string device)
+	{
+		if (!GameServer.Devices().Contains(device))
+		{
+			File.AppendAllText(GameServer.DevicesFile, device + "\n");
+		}
+	}
+}
