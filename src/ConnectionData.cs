@@ -13,7 +13,6 @@ public class ConnectionData
 	private string baseDomain = Define.EVN_DOMAIN_GET_APP_VERSION;		//!< APIの接続先. バージョンチェックでサーバーから受け取る
 	private string resourceBaseDomein = Define.EVN_DOMAIN;				//!< リソースの接続先. バージョンチェックでサーバーから受け取る
 	private Cookie cookie = null;										//!< セッションのCookie
-	private string deviceToken = string.Empty;							//!< プッシュ通知用デバイストークン
 	private string privateKey = string.Empty;							//!< RSA秘密鍵
 	private string publicKey = string.Empty;							//!< RSA公開鍵
 	private string hashKey = string.Empty;								//!< データ暗号化用のキー
@@ -69,14 +68,17 @@ public class ConnectionData
 		return this.cookie.Name + "=" + this.cookie.Value + "; Path=" + this.cookie.Path + "; Domain=" + this.cookie.Domain;
 	}
 
+	/// <summary>
+	/// プッシュ通知用デバイストークン. DataManager.appInfo.deviceToken に持つ (無ければ空文字)
+	/// </summary>
 	public void setDeviceToken(string i_deviceToken)
 	{
-		this.deviceToken = i_deviceToken;
+		SingletonMonoBehaviour<DataManager>.Instance.appInfo.deviceToken = i_deviceToken ?? string.Empty;
 	}
 
 	public string getDeviceToken()
 	{
-		return this.deviceToken;
+		return SingletonMonoBehaviour<DataManager>.Instance.appInfo.deviceToken;
 	}
 
 	public void setPrivateKeyAndPublicKey(string i_privateKey, string i_publicKey)

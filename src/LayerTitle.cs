@@ -54,6 +54,7 @@ public class LayerTitle : LayerBase
 	{
 		/// NeighUtilityPluginの初期化
 		NeighUtilityPlugin.init();
+		SingletonMonoBehaviour<MbaasManager>.Instance.Initialize();
 
 		/// バッジをリセットする
 		try{
