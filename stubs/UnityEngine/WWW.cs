@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): WWW and WWWForm, real HTTP requests that finish on a later frame; an asset bundle downloaded arrives blank.
+// Stand-in for the Unity engine (not rebuilt): WWW and WWWForm, real HTTP requests to this machine that finish on a later frame; an asset bundle downloaded arrives blank.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -77,6 +77,11 @@ namespace UnityEngine
 				if (uri.Scheme != "http" && uri.Scheme != "https")
 				{
 					return "<url> malformed";
+				}
+				// The player's network ends at this machine, where the game-server stand-in answers: no other host resolves.
+				if (!uri.IsLoopback)
+				{
+					return "Cannot resolve destination host";
 				}
 				HttpRequestMessage message = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, uri);
 				if (postData != null)
