@@ -69,6 +69,7 @@ namespace UnityEngine
 			GameObject clone = new GameObject(source.name);
 			map[source] = clone;
 			clone.inScene = parent != null;
+			clone.isPlaceholder = source.isPlaceholder;
 			clone.SetActiveQuietly(source.activeSelf);
 			clone.tag = source.tag;
 			clone.layer = source.layer;
@@ -120,7 +121,7 @@ namespace UnityEngine
 			}
 		}
 
-		private static bool IsSerialized(FieldInfo f)
+		internal static bool IsSerialized(FieldInfo f)
 		{
 			return !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Cloner.IsSerializable(f.FieldType);
 		}

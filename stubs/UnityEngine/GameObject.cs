@@ -15,6 +15,8 @@ namespace UnityEngine
 		private bool isActiveSelf = true;
 		// False for a prefab template (Resources.Load): it is not in the scene, so nothing in it runs.
 		internal bool inScene = true;
+		// A blank object standing for one the asset holds (Placeholders): Find by path passes it by.
+		internal bool isPlaceholder;
 		private string objectTag = "Untagged";
 
 		public int layer { get; set; }
@@ -294,7 +296,7 @@ namespace UnityEngine
 			bool fromRoot = name.StartsWith("/");
 			foreach (GameObject go in GameObject.SceneObjects())
 			{
-				if (go.activeInHierarchy && go.MatchesPath(parts, fromRoot))
+				if (go.activeInHierarchy && !go.isPlaceholder && go.MatchesPath(parts, fromRoot))
 				{
 					return go;
 				}

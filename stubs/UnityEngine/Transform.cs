@@ -124,7 +124,7 @@ namespace UnityEngine
 				Transform next = null;
 				foreach (Transform child in t.children)
 				{
-					if (child.name == part)
+					if (child.name == part && !child.gameObject.isPlaceholder)
 					{
 						next = child;
 						break;

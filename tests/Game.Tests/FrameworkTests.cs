@@ -34,34 +34,35 @@ public class FrameworkTests : EngineTest
 	}
 
 	// A scene pushed over another disables it, a pop enables it again, a pop-till goes back to the named
-	// scene, a pop-with-push replaces the top and popAll empties the stack.
+	// scene, a pop-with-push replaces the top and popAll empties the stack. The take-over scene sends no
+	// request when it is enabled again (the town asks the server), so no switch waits for a server.
 	[Fact]
 	public void SceneManagerPushesDisablesAndPopsScenes()
 	{
-		Switch(() => Player.LoadFirstScene("sceneTown"));
+		Switch(() => Player.LoadFirstScene("sceneTakeOver"));
 		SceneManager scenes = SceneManager.Instance;
-		GameObject town = scenes.peek();
+		GameObject takeOver = scenes.peek();
 
 		Switch(() => scenes.changeSceneDisableWithPush("sceneStallionContents"));
 		GameObject stallion = scenes.peek();
-		Assert.Equal(new[] { "sceneStallionContents(Clone)", "sceneTown(Clone)" }, scenes.StackSceneNames);
-		Assert.False(town.activeSelf);
+		Assert.Equal(new[] { "sceneStallionContents(Clone)", "sceneTakeOver(Clone)" }, scenes.StackSceneNames);
+		Assert.False(takeOver.activeSelf);
 		Assert.True(stallion.activeSelf);
 
 		Switch(() => scenes.changeScenePopWithEnable());
-		Assert.Equal(new[] { "sceneTown(Clone)" }, scenes.StackSceneNames);
-		Assert.True(town.activeSelf);
+		Assert.Equal(new[] { "sceneTakeOver(Clone)" }, scenes.StackSceneNames);
+		Assert.True(takeOver.activeSelf);
 		Assert.True(stallion == null);
 
 		Switch(() => scenes.changeSceneDisableWithPush("sceneStallionContents"));
 		Switch(() => scenes.changeSceneDisableWithPush("sceneWebView"));
-		Switch(() => scenes.changeScenePopTillWithEnable("sceneTown(Clone)"));
-		Assert.Equal(new[] { "sceneTown(Clone)" }, scenes.StackSceneNames);
-		Assert.True(town.activeSelf);
+		Switch(() => scenes.changeScenePopTillWithEnable("sceneTakeOver(Clone)"));
+		Assert.Equal(new[] { "sceneTakeOver(Clone)" }, scenes.StackSceneNames);
+		Assert.True(takeOver.activeSelf);
 
 		Switch(() => scenes.changeScenePopWithPush("sceneWebView"));
 		Assert.Equal(new[] { "sceneWebView(Clone)" }, scenes.StackSceneNames);
-		Assert.True(town == null);
+		Assert.True(takeOver == null);
 
 		scenes.popAll();
 		Assert.Empty(scenes.StackSceneNames);
