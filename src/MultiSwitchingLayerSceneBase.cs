@@ -8,18 +8,14 @@ using UnityEngine;
 public class MultiSwitchingLayerSceneBase : MultiLayerSwitcher
 {
 	/// <summary>
-	/// 対象のレイヤをAddする. レイヤーから親シーンを参照できるようにしておく.
+	/// 対象のレイヤをAddする. シーンのレイヤーとして積み、レイヤーから親シーンを参照できるようにしておく.
 	/// </summary>
 	public new GameObject AddLayer(string i_prefabPath)
 	{
 		GameObject layerObject = base.AddLayer(i_prefabPath);
 		if (layerObject != null)
 		{
-			LayerBase layer = layerObject.GetComponent<LayerBase>();
-			if (layer != null)
-			{
-				layer.DependentScene = this;
-			}
+			this.addLayer(layerObject);
 		}
 		return layerObject;
 	}

@@ -16,6 +16,20 @@ public class SceneBase : MonoBehaviour
 	private List<GameObject> layerStack = new List<GameObject>();	//!< 積んだレイヤー
 
 	/// <summary>
+	/// シーンのアセットに置かれたレイヤー (スクリプトを持つ子) を積む
+	/// </summary>
+	private void Awake()
+	{
+		foreach (Transform child in this.transform)
+		{
+			if (child.GetComponent<MonoBehaviour>() != null)
+			{
+				this.addLayer(child.gameObject);
+			}
+		}
+	}
+
+	/// <summary>
 	/// シーン破棄時
 	/// </summary>
 	protected virtual void OnDestroy()
@@ -66,13 +80,7 @@ public class SceneBase : MonoBehaviour
 		layerObject.transform.localPosition = localPosition;
 		layerObject.transform.localScale = Vector3.one;
 
-		LayerBase layer = layerObject.GetComponent<LayerBase>();
-		if (layer != null)
-		{
-			layer.DependentScene = this;
-		}
-
-		this.layerStack.Add(layerObject);
+		this.addLayer(layerObject);
 
 		if (!immediate)
 		{
@@ -80,6 +88,19 @@ public class SceneBase : MonoBehaviour
 			this.StartCoroutine(this.enableLayerAfter(layerObject, waitTime));
 		}
 		return layerObject;
+	}
+
+	/// <summary>
+	/// シーンの子になったレイヤーを積み、レイヤーから親シーンを参照できるようにする
+	/// </summary>
+	protected void addLayer(GameObject i_layerObject)
+	{
+		LayerBase layer = i_layerObject.GetComponent<LayerBase>();
+		if (layer != null)
+		{
+			layer.DependentScene = this;
+		}
+		this.layerStack.Add(i_layerObject);
 	}
 
 	/// <summary>

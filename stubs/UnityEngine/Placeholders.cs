@@ -50,9 +50,18 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (Cloner.IsSerialized(f) && f.GetValue(target) == null)
+					if (!Cloner.IsSerialized(f))
+					{
+						continue;
+					}
+					object value = f.GetValue(target);
+					if (value == null)
 					{
 						f.SetValue(target, Placeholders.Create(f.FieldType, f.Name, owner, depth, classDepth));
+					}
+					else if (Placeholders.IsClass(f.FieldType) && classDepth < Placeholders.MaxClassDepth)
+					{
+						Placeholders.FillFields(value, value.GetType(), owner, depth, classDepth + 1);
 					}
 				}
 			}
@@ -143,6 +152,12 @@ namespace UnityEngine
 				}
 			}
 			return component;
+		}
+
+		// A [Serializable] class of the game's, which the script's field holds whether the code created it or not.
+		private static bool IsClass(Type type)
+		{
+			return !type.IsValueType && type != typeof(string) && !type.IsArray && !type.IsGenericType && !typeof(Object).IsAssignableFrom(type);
 		}
 
 		private static bool IsSingleton(Type type)
