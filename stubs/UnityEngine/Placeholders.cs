@@ -59,9 +59,16 @@ namespace UnityEngine
 					{
 						f.SetValue(target, Placeholders.Create(f.FieldType, f.Name, owner, depth, classDepth));
 					}
-					else if (Placeholders.IsClass(f.FieldType) && classDepth < Placeholders.MaxClassDepth)
+					else if (classDepth < Placeholders.MaxClassDepth)
 					{
-						Placeholders.FillFields(value, value.GetType(), owner, depth, classDepth + 1);
+						// The classes the code or the view created, and those in a list the view filled.
+						foreach (object item in Placeholders.IsClass(f.FieldType) ? new[] { value } : value as IList ?? new object[0])
+						{
+							if (item != null && Placeholders.IsClass(item.GetType()))
+							{
+								Placeholders.FillFields(item, item.GetType(), owner, depth, classDepth + 1);
+							}
+						}
 					}
 				}
 			}
