@@ -1,11 +1,13 @@
-// Stand-in for NGUI (not in the repository, not served by a registry): UIButton, tints its target widget for the disabled state (no input here, so no hover or press); enabled while its collider is (or by its own flag when it has none).
+// Stand-in for NGUI (not in the repository, not served by a registry): UIButton, tints its target widget while pressed and for the disabled state (no pointer here, so no hover); enabled while its collider is (or by its own flag when it has none).
 using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
 	public GameObject tweenTarget;
 	public Color hover = new Color(0.88f, 0.78f, 0.59f, 1f);
+	public Color pressed = new Color(0.72f, 0.64f, 0.48f, 1f);
 	public Color disabledColor = Color.grey;
+	public float duration = 0.2f;
 
 	Color mColor = Color.white;
 	bool mInit = false;
@@ -82,6 +84,15 @@ public class UIButton : MonoBehaviour
 		{
 			tc.color = c;
 			tc.enabled = false;
+		}
+	}
+
+	void OnPress(bool isPressed)
+	{
+		if (this.enabled && this.isEnabled)
+		{
+			this.Init();
+			TweenColor.Begin(this.tweenTarget, this.duration, isPressed ? this.pressed : this.mColor);
 		}
 	}
 }

@@ -17,6 +17,14 @@ public class UIButtonMessage : MonoBehaviour
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
 
+	void OnPress(bool isPressed)
+	{
+		if (this.enabled && ((isPressed && this.trigger == Trigger.OnPress) || (!isPressed && this.trigger == Trigger.OnRelease)))
+		{
+			this.Send();
+		}
+	}
+
 	void OnClick()
 	{
 		if (this.enabled && this.trigger == Trigger.OnClick)

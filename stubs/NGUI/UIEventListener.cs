@@ -23,6 +23,14 @@ public class UIEventListener : MonoBehaviour
 		}
 	}
 
+	void OnPress(bool isPressed)
+	{
+		if (this.onPress != null)
+		{
+			this.onPress(this.gameObject, isPressed);
+		}
+	}
+
 	// The listener on go, added if it has none.
 	public static UIEventListener Get(GameObject go)
 	{

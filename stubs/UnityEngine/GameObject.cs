@@ -304,7 +304,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		private bool MatchesPath(string[] parts, bool fromRoot)
+		internal bool MatchesPath(string[] parts, bool fromRoot)
 		{
 			Transform t = this.transform;
 			int i = parts.Length - 1;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): Input; no device is attached, so nothing is pressed or touched.
+// Stand-in for the Unity engine (not rebuilt): Input; no device is attached, so nothing is pressed or touched; the text typed this frame comes from a tap (Taps).
 using System;
 
 namespace UnityEngine
@@ -10,10 +10,7 @@ namespace UnityEngine
 			get { return Vector3.zero; }
 		}
 
-		public static string inputString
-		{
-			get { return string.Empty; }
-		}
+		public static string inputString { get; internal set; } = string.Empty;
 
 		public static bool multiTouchEnabled { get; set; } = true;
 

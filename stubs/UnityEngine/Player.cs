@@ -40,13 +40,14 @@ namespace UnityEngine
 			SingletonMonoBehaviour<SceneManager>.Instance.changeScenePopWithPush(scene);
 		}
 
-		// dotnet run --project Game.csproj -- [scene] [frames]
+		// dotnet run --project Game.csproj -- [scene] [frames] < taps
 		public static int Main(string[] args)
 		{
 			string scene = args.Length > 0 ? args[0] : "sceneTitle";
 			int frames = args.Length > 1 ? int.Parse(args[1]) : 300;
 			Console.WriteLine("Player: start, scene " + scene + ", " + frames + " frames");
 			Player.LoadFirstScene(scene);
+			Taps.ReadFrom(Console.In);
 			// Frames are paced to the wall clock at the fixed step, so network answers arrive as they would in the player.
 			Stopwatch clock = Stopwatch.StartNew();
 			int ran = 0;

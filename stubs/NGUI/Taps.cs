@@ -1,0 +1,132 @@
+// Stand-in for the touch screen (the device is not rebuilt): taps read a line each from a text (standard input for the player), delivered
+// by UICamera in order, each once its object has been in the scene and active for a third of a second (the time a user takes to see it
+// and tap; so are taps paced), and logged as "Tap: <line>":
+//   Path/Of/Object          a tap on the object (OnSelect, OnPress, OnClick, as NGUI delivers it);
+//   Path/Of/Object Method   the message a button that only the asset wires would send that object (SendMessage, the object as its value);
+//   Path/Of/Input=text      the text typed into that UIInput and submitted (Enter);
+//   web {json}              the message the open web view's page sends when the user taps in it.
+// A path is matched as GameObject.Find matches it (from any depth, from the root with a leading "/"), placeholders included;
+// where several objects match, the newest is the one on top.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+public static class Taps
+{
+	// Frames a tap's object is there before the tap (a third of a second).
+	private const int FramesToSee = 10;
+
+	private static readonly Queue<string> pending = new Queue<string>();
+	private static int framesSeen;
+
+	// Reads the taps in the background, a line each, until the text ends.
+	public static void ReadFrom(TextReader reader)
+	{
+		Thread thread = new Thread(() =>
+		{
+			string line;
+			while ((line = reader.ReadLine()) != null)
+			{
+				Taps.Add(line);
+			}
+		});
+		thread.IsBackground = true;
+		thread.Start();
+	}
+
+	public static void Add(string line)
+	{
+		if (line.Trim().Length > 0)
+		{
+			lock (Taps.pending)
+			{
+				Taps.pending.Enqueue(line.Trim());
+			}
+		}
+	}
+
+	// Delivers the first waiting tap once its target has been there long enough; the text typed last frame is gone.
+	internal static void DeliverNext(UICamera camera)
+	{
+		Input.inputString = string.Empty;
+		string line;
+		lock (Taps.pending)
+		{
+			if (Taps.pending.Count == 0)
+			{
+				return;
+			}
+			line = Taps.pending.Peek();
+		}
+		Action tap = Taps.Resolve(camera, line);
+		if (tap == null)
+		{
+			Taps.framesSeen = 0;
+			return;
+		}
+		if (++Taps.framesSeen <= Taps.FramesToSee)
+		{
+			return;
+		}
+		Debug.Log("Tap: " + line);
+		tap();
+		Taps.framesSeen = 0;
+		lock (Taps.pending)
+		{
+			Taps.pending.Dequeue();
+		}
+	}
+
+	// What the tap does to its target, or null while the target is not there.
+	private static Action Resolve(UICamera camera, string line)
+	{
+		if (line.StartsWith("web "))
+		{
+			WebViewObject page = WebViewObject.Open();
+			return page == null ? null : (Action)(() => page.Callback(line.Substring(4).Trim()));
+		}
+		int equals = line.IndexOf('=');
+		if (equals > 0)
+		{
+			GameObject field = Taps.Find(line.Substring(0, equals));
+			UIInput input = field != null ? field.GetComponent<UIInput>() : null;
+			if (input == null)
+			{
+				return null;
+			}
+			return () =>
+			{
+				camera.Tap(field);
+				input.selected = true;
+				Input.inputString = line.Substring(equals + 1) + "\n";
+			};
+		}
+		GameObject target = Taps.Find(line);
+		if (target != null)
+		{
+			return () => camera.Tap(target);
+		}
+		int space = line.LastIndexOf(' ');
+		target = space > 0 ? Taps.Find(line.Substring(0, space)) : null;
+		if (target == null)
+		{
+			return null;
+		}
+		return () => target.SendMessage(line.Substring(space + 1), target, SendMessageOptions.DontRequireReceiver);
+	}
+
+	private static GameObject Find(string path)
+	{
+		GameObject found = null;
+		foreach (GameObject go in GameObject.SceneObjects())
+		{
+			if (go.activeInHierarchy && go.MatchesPath(path.Split('/'), path.StartsWith("/")))
+			{
+				found = go;
+			}
+		}
+		return found;
+	}
+}
