@@ -3,7 +3,8 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The engine stand-in keeps one scene for the process: tests run one at a time, each on an empty scene.
+// The engine stand-in keeps one scene for the process: tests run one at a time, each on an empty scene
+// with no connection left queued by the test before.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public abstract class EngineTest
@@ -11,6 +12,7 @@ public abstract class EngineTest
 	protected EngineTest()
 	{
 		PlayerLoop.Reset();
+		LayerConnection.connectionAllRemove();
 	}
 
 	// Runs frames, paced to the wall clock, until the condition holds or the seconds pass.

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -49,5 +50,62 @@ public class SceneStartTests : EngineTest
 			}
 			return false;
 		}));
+	}
+
+	// Every scene the game names starts, with a server that answers each request with an error, and
+	// runs a second with no exception: what its asset would hold (the scripts' fields, the children
+	// the code finds) is there. The gacha receipt and merge, breeding effect and hall of fame scenes
+	// start from what the scene before hands them, and are left out.
+	[Theory]
+	[InlineData("sceneTitle")]
+	[InlineData("sceneTakeOver")]
+	[InlineData("scenePrologue")]
+	[InlineData("sceneSetting")]
+	[InlineData("sceneFarm")]
+	[InlineData("sceneRaceTitle")]
+	[InlineData("scenePaddock")]
+	[InlineData("sceneRaceIntro")]
+	[InlineData("sceneRaceMain")]
+	[InlineData("sceneOfflineRaceMain")]
+	[InlineData("sceneOnlineRaceMain")]
+	[InlineData("sceneRaceResult")]
+	[InlineData("sceneMaintenance")]
+	[InlineData("sceneTraining")]
+	[InlineData("sceneBorn")]
+	[InlineData("sceneOption")]
+	[InlineData("sceneGachaCutscene")]
+	[InlineData("sceneGachaTop")]
+	[InlineData("sceneWebView")]
+	[InlineData("sceneMiniWebView")]
+	[InlineData("sceneMinusculeWebView")]
+	[InlineData("sceneSupportWidget")]
+	[InlineData("sceneTown")]
+	[InlineData("sceneBreeding")]
+	[InlineData("sceneStallionContents")]
+	[InlineData("sceneStallionAwakening")]
+	[InlineData("sceneStallionDecoration")]
+	[InlineData("sceneVideoAdGachaTop")]
+	[InlineData("sceneClub")]
+	[InlineData("sceneRacingLottery")]
+	[InlineData("sceneChat")]
+	[InlineData("sceneCharacterTalk")]
+	public void SceneStartsWithNoExceptionFromWhatItsAssetHolds(string scene)
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			using (new LocalServer(path => "{\"connection_result\":\"4\",\"connection_message\":\"\"}"))
+			{
+				Player.LoadFirstScene(scene);
+				RunUntil(() => false, 1);
+			}
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.DoesNotContain("Exception: ", log.ToString());
 	}
 }
