@@ -7,7 +7,8 @@ public class SceneStartTests : EngineTest
 {
 	// Every scene with a class starts from the first scene as the game changes scene: the scene's prefab
 	// carries its class (named after the scene, case aside), and its Awake/Start push the first layer,
-	// whose prefab carries the layer's class.
+	// whose prefab carries the layer's class, onto the scene's layer stack (SceneManager's switch waits
+	// for it; the scenes that switch layers sideways add theirs too).
 	[Theory]
 	[InlineData("sceneTitle", "LayerTitle")]
 	[InlineData("scenePrologue", "layerPrologue")]
@@ -37,7 +38,7 @@ public class SceneStartTests : EngineTest
 		Assert.True(RunUntil(() =>
 		{
 			GameObject sceneObject = GameObject.Find(scene + "(Clone)");
-			if (sceneObject == null || sceneObject.GetComponent(sceneType) == null)
+			if (sceneObject == null || sceneObject.GetComponent(sceneType) == null || !sceneObject.GetComponent<SceneBase>().hasLayer())
 			{
 				return false;
 			}
