@@ -13,7 +13,7 @@ namespace UnityEngine
 		{
 			"Camera(3D): Camera, AudioListener, SuperCamera",
 			"Camera(2D): Camera",
-			"Camera(2D)/Camera(GUI): Camera, UICamera, ResolutionSupport",
+			"Camera(2D)/Camera(GUI): Camera, UICamera, ResolutionSupport, Fade",
 			"SoundManager/BgmIntr: AudioSource",
 			"SoundManager/BgmLoop: AudioSource",
 			"SoundManager/Se: AudioSource",
@@ -40,7 +40,7 @@ namespace UnityEngine
 			SingletonMonoBehaviour<SceneManager>.Instance.changeScenePopWithPush(scene);
 		}
 
-		// dotnet run --project Game.csproj -- [scene] [frames]
+		// dotnet run --project Game.csproj -- [scene] [frames] < taps
 		public static int Main(string[] args)
 		{
 			string scene = args.Length > 0 ? args[0] : "sceneTitle";
@@ -48,6 +48,7 @@ namespace UnityEngine
 			Console.WriteLine("Player: start, scene " + scene + ", " + frames + " frames");
 			GameServer.Start();
 			Player.LoadFirstScene(scene);
+			Taps.ReadFrom(Console.In);
 			// Frames are paced to the wall clock at the fixed step, so network answers arrive as they would in the player.
 			Stopwatch clock = Stopwatch.StartNew();
 			int ran = 0;
