@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): the Java bridge of Android players; there is no Android here, so calls do nothing and return defaults (a Java object asked for is a blank one).
+// Stand-in for the Unity engine (not rebuilt): the Java bridge of Android players; there is no Android here, so calls do nothing and return defaults (a Java object asked for is a blank one, a Java string an empty one).
 namespace UnityEngine
 {
 	public class AndroidJavaObject
@@ -18,7 +18,7 @@ namespace UnityEngine
 
 		private static T Blank<T>()
 		{
-			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(null) : default(T);
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(null) : typeof(T) == typeof(string) ? (T)(object)string.Empty : default(T);
 		}
 
 		public void CallStatic(string methodName, params object[] args)
