@@ -84,7 +84,8 @@ public static class GameServer
 		{
 			Console.WriteLine("GameServer: " + path);
 			string form = new StreamReader(request.InputStream).ReadToEnd();
-			reply = GameServer.Reply(path, new JSONObject(File.ReadAllText(file).Replace("{server}", GameServer.Domain)), form, request.Headers["X-Custom-Identifier"]);
+			JSONObject json = GameServer.Variant(file, form, new JSONObject(File.ReadAllText(file).Replace("{server}", GameServer.Domain)));
+			reply = GameServer.Reply(path, json, form, request.Headers["X-Custom-Identifier"]);
 		}
 		else
 		{
@@ -120,6 +121,10 @@ public static class GameServer
 		case "game/make/takeOverDeviceToken":
 			GameServer.AddDevice(GameServer.Field(form, "uiid"));
 			break;
+		case "game/farm/get":
+			// The farm's calendar is at the date the game asks for (the next week's when it advances).
+			reply.GetField("data").SetField("date", GameServer.Text(GameServer.Field(form, "next_date")));
+			break;
 		}
 		JSONObject data = reply.GetField("data");
 		if (data != null && data.type == JSONObject.Type.OBJECT)
@@ -127,6 +132,36 @@ public static class GameServer
 			reply.SetField("data", GameServer.Text(GameServer.Encrypt(Uri.EscapeDataString(data.Print(false)))));
 		}
 		return reply.Print(false);
+	}
+
+	// A variant "<path>@<field>=<value>[&<field>=<value>].json" beside the reply answers a form that has those values: its fields
+	// (and those of its data object) replace the reply's, e.g. farm/get@week=1&next_date=12.json names the events of that week.
+	private static JSONObject Variant(string file, string form, JSONObject reply)
+	{
+		string stem = Path.GetFileNameWithoutExtension(file) + "@";
+		foreach (string variant in Directory.GetFiles(Path.GetDirectoryName(file), stem + "*.json"))
+		{
+			string[] values = Path.GetFileNameWithoutExtension(variant).Substring(stem.Length).Split('&');
+			if (Array.TrueForAll(values, v => ("&" + form + "&").Contains("&" + v + "&")))
+			{
+				Console.WriteLine("GameServer: variant " + Path.GetFileName(variant));
+				JSONObject fields = new JSONObject(File.ReadAllText(variant));
+				for (int i = 0; i < fields.Count; i++)
+				{
+					if (fields.keys[i] != "data")
+					{
+						reply.SetField(fields.keys[i], fields.list[i]);
+						continue;
+					}
+					JSONObject data = fields.list[i];
+					for (int j = 0; j < data.Count; j++)
+					{
+						reply.GetField("data").SetField(data.keys[j], data.list[j]);
+					}
+				}
+			}
+		}
+		return reply;
 	}
 
 	// As UtilityFunction.tdesDecrypt reads it: 3DES, ECB, PKCS7, the key the hash key's first 24 bytes, Base64.
