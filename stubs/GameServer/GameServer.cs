@@ -20,6 +20,9 @@ public static class GameServer
 
 	public static string Domain { get; private set; }
 
+	// The sample farm's week that a run plays (GAME_SERVER_SCENARIO, e.g. "born"): a variant named "@scenario=<name>" answers it.
+	public static string Scenario = Environment.GetEnvironmentVariable("GAME_SERVER_SCENARIO") ?? string.Empty;
+
 	public static string DevicesFile
 	{
 		get { return Path.Combine(UnityEngine.Application.persistentDataPath, "GameServerDevices.txt"); }
@@ -135,14 +138,15 @@ public static class GameServer
 	}
 
 	// A variant "<path>@<field>=<value>[&<field>=<value>].json" beside the reply answers a form that has those values: its fields
-	// (and those of its data object) replace the reply's, e.g. farm/get@week=1&next_date=12.json names the events of that week.
+	// (and those of its data object) replace the reply's, e.g. farm/get@week=1&next_date=12.json names the events of that week;
+	// "scenario=<name>" matches the run's Scenario, e.g. farm/get@scenario=born&week=1.json.
 	private static JSONObject Variant(string file, string form, JSONObject reply)
 	{
 		string stem = Path.GetFileNameWithoutExtension(file) + "@";
 		foreach (string variant in Directory.GetFiles(Path.GetDirectoryName(file), stem + "*.json"))
 		{
 			string[] values = Path.GetFileNameWithoutExtension(variant).Substring(stem.Length).Split('&');
-			if (Array.TrueForAll(values, v => ("&" + form + "&").Contains("&" + v + "&")))
+			if (Array.TrueForAll(values, v => ("&" + form + "&scenario=" + GameServer.Scenario + "&").Contains("&" + v + "&")))
 			{
 				Console.WriteLine("GameServer: variant " + Path.GetFileName(variant));
 				JSONObject fields = new JSONObject(File.ReadAllText(variant));
