@@ -114,9 +114,11 @@ public class WebViewObject : MonoBehaviour
 		this.Cookies[domain + "/" + cookieName] = cookie;
 	}
 
+	// The page is not run here: the script asked for is kept and logged.
 	public void EvaluateJS(string js)
 	{
 		this.LastEvaluatedJS = js;
+		Debug.Log("WebViewObject: the page is asked to run " + js);
 	}
 
 	public void SetMargins(int left, int top, int right, int bottom)
