@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// 秘書ミッション(段階報酬)を達成した時の報酬ダイアログ.
-/// OK で閉じると setCallBack で指定した関数を呼ぶ. 全ての段階を終えていればその旨を計測に送る.
+/// OK で報酬を受け取り、閉じると setCallBack で指定した関数を呼ぶ. 全ての段階を終えていればその旨を計測に送る.
 /// </summary>
 public class DialogSecretaryMission : DialogScaleBase
 {
@@ -61,6 +61,10 @@ public class DialogSecretaryMission : DialogScaleBase
 		}
 		SoundManager.playSe(SoundManager.SE.OK);
 
+		// 報酬を受け取る
+		HttpConnectionFarmSecretaryReceive receive = new HttpConnectionFarmSecretaryReceive();
+		receive.initSendData();
+		LayerConnection.ConnectionStart(receive);
 		this.close();
 		if (this.target != null && !string.IsNullOrEmpty(this.funcName))
 		{

@@ -3,18 +3,19 @@ using System.Collections;
 
 /// <summary>
 /// トロフィー獲得ダイアログ. トロフィー名、報酬のメダル数、コメントを出し、
-/// OK で閉じると親レイヤーに次のイベントへ進ませる.
+/// OK で受け取りをサーバに伝えて閉じ、親レイヤーに次のイベントへ進ませる.
 /// </summary>
 public class DialogTrophy : DialogScaleBase
 {
 	private GameObject parentObj;
+	private string trophyId;
 
 	/// <summary>
 	/// 開始
 	/// </summary>
 	/// <param name="obj">呼び出し元 (牧場のレイヤー)</param>
 	/// <param name="z">表示位置</param>
-	/// <param name="info">name, medal(int), system_comment, reward_comment を持つトロフィー情報</param>
+	/// <param name="info">id, name, medal(int), system_comment, reward_comment を持つトロフィー情報</param>
 	public static GameObject start(GameObject obj, float z, Hashtable info)
 	{
 		Transform find = obj.transform.Find("CommonDialogTrophy(Clone)");
@@ -30,6 +31,7 @@ public class DialogTrophy : DialogScaleBase
 
 		DialogTrophy dlg = dlgObj.GetComponent<DialogTrophy>();
 		dlg.parentObj = obj;
+		dlg.trophyId = (string)info["id"];
 
 		Transform panel = dlgObj.transform.Find("Panel");
 		UtilityNGUI.SetTextToUILabel(UtilityFunction.findChildComponent<UILabel>(panel, "Label(Name)"), (string)info["name"]);
@@ -50,6 +52,10 @@ public class DialogTrophy : DialogScaleBase
 		}
 		SoundManager.playSe(SoundManager.SE.OK);
 
+		// 受け取ったことをサーバに伝える
+		HttpConnectionFarmTrophyFinish finish = new HttpConnectionFarmTrophyFinish();
+		finish.initSendData(this.trophyId);
+		LayerConnection.ConnectionStart(finish);
 		this.close();
 	}
 

@@ -279,6 +279,13 @@ public class FarmEventManager {
                 SingletonMonoBehaviour<SceneManager>.Instance.disable(false);
                 SingletonMonoBehaviour<SceneManager>.Instance.push("sceneWebView", false);
                 break;
+            case EVENT_ID.TROPHY:
+            {
+                HttpConnectionFarmGetTrophyInfo script = new HttpConnectionFarmGetTrophyInfo();
+                script.initSendData();
+                LayerConnection.ConnectionStart(script, new HttpConnection.CallBack(recvTrophy));
+            }
+                break;
             case EVENT_ID.ONLINE_RACE_OPEN:
                 {
                     String[] buff = {"重賞レースに勝ったことで、VSモードの一部が開放されました。", "VSレースに挑んでみましょう！", "全国のオーナーと、最強馬を決する、果て無き戦いが始まります！"};

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundles exist here, so loads give nothing.
+// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundles exist here, so loads give nothing but a blank prefab where one is asked for by type.
 using System;
 
 namespace UnityEngine
@@ -26,9 +26,10 @@ namespace UnityEngine
 			return null;
 		}
 
+		// A prefab asked for by type (an atlas, a board) is a blank one, as missing art is.
 		public Object LoadAsset(string name, Type type)
 		{
-			return null;
+			return type == typeof(GameObject) ? new GameObject(name) { inScene = false } : null;
 		}
 
 		public T LoadAsset<T>(string name) where T : Object
