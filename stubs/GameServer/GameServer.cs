@@ -138,7 +138,7 @@ public static class GameServer
 	}
 
 	// A variant "<path>@<field>=<value>[&<field>=<value>].json" beside the reply answers a form that has those values: its fields
-	// (and those of its data object) replace the reply's, e.g. farm/get@week=1&next_date=12.json names the events of that week;
+	// (and those of its data object) replace the reply's, e.g. farm/get@scenario=farm&week=1&next_date=12.json names the events of that week;
 	// "scenario=<name>" matches the run's Scenario, e.g. farm/get@scenario=born&week=1.json.
 	private static JSONObject Variant(string file, string form, JSONObject reply)
 	{

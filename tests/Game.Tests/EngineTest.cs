@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -13,6 +14,36 @@ public abstract class EngineTest
 	{
 		PlayerLoop.Reset();
 		LayerConnection.connectionAllRemove();
+	}
+
+	// The start of a returning player (a device the game-server stand-in knows, on a fresh install) from
+	// the title's Start button to the farm, the horses' icons shown and the farm's requests answered;
+	// the server plays the sample farm's week named (GAME_SERVER_SCENARIO's value).
+	protected static void StartAtFarm(string scenario = "")
+	{
+		GameServer.Start();
+		GameServer.Scenario = scenario;
+		PreviewLabs.PlayerPrefs.DeleteAll();
+		PreviewLabs.PlayerPrefs.SetInt("TERMS_VERSION", 1);
+		File.WriteAllText(GameServer.DevicesFile, SingletonMonoBehaviour<PluginManager>.Instance.getUIID() + "\n");
+		Player.LoadFirstScene("sceneTitle");
+		Taps.Add("Default/Button(Start)");
+		Assert.True(RunUntil(() => GameObject.Find("FarmHorseIcon03") != null, 30));
+		WaitForUser();
+	}
+
+	// Runs until the game waits for the user: no request running, no loading screen.
+	protected static void WaitForUser()
+	{
+		RunUntil(() => false, 0.3);
+		Assert.True(RunUntil(() => !LayerConnection.isConnecting() && !SingletonMonoBehaviour<SceneManager>.Instance.hasLayerNowLoading()));
+	}
+
+	// A tap once the game waits for the user, as a player taps after the loading screen.
+	protected static void Tap(string line)
+	{
+		WaitForUser();
+		Taps.Add(line);
 	}
 
 	// Runs frames, paced to the wall clock, until the condition holds or the seconds pass.
