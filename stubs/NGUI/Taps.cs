@@ -6,7 +6,7 @@
 //   Path/Of/Input=text      the text typed into that UIInput and submitted (Enter);
 //   web {json}              the message the open web view's page sends when the user taps in it.
 // A path is matched as GameObject.Find matches it (from any depth, from the root with a leading "/"), placeholders included;
-// where several objects match, the newest is the one on top.
+// where several objects match, the newest is the one on top. While a request runs, only what the connection layer shows takes a tap.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -120,13 +120,27 @@ public static class Taps
 	private static GameObject Find(string path)
 	{
 		GameObject found = null;
+		GameObject connecting = GameObject.Find("/Camera(2D)/Camera(GUI)/layerConnection(Clone)");
 		foreach (GameObject go in GameObject.SceneObjects())
 		{
-			if (go.activeInHierarchy && go.MatchesPath(path.Split('/'), path.StartsWith("/")))
+			if (go.activeInHierarchy && go.MatchesPath(path.Split('/'), path.StartsWith("/")) && (connecting == null || Taps.Within(go.transform, connecting.transform)))
 			{
 				found = go;
 			}
 		}
 		return found;
+	}
+
+	// While a request runs, the connection layer's loading screen covers the screen and takes every touch but those on what it shows.
+	private static bool Within(Transform t, Transform ancestor)
+	{
+		for (; t != null; t = t.parent)
+		{
+			if (t == ancestor)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 }
