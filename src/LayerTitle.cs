@@ -95,7 +95,7 @@ public class LayerTitle : LayerBase
 		
 		fadeStart(Color.black, 0.0f, E_FADE_TYPE.OUT, null  );
 		
-		SoundManager.playBgm(SoundManager.BGM.TITLE);
+		SingletonMonoBehaviour<AssetBundleListUpdater>.Instance.Request(() => SoundManager.playBgm(SoundManager.BGM.TITLE));
 		UtilityNGUI.SetTextToUILabel( appVersionLabel, MakeAppVersionText() );
 		UtilityNGUI.SetTextToUILabel( inviteIdLabel, MakeInviteIdText() );
 		UtilityNGUI.SetTextToUILabel( uuidLabel, MakeUUIDText() );

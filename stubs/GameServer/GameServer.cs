@@ -124,6 +124,11 @@ public static class GameServer
 		case "game/make/takeOverDeviceToken":
 			GameServer.AddDevice(GameServer.Field(form, "uiid"));
 			break;
+		case "game/init/isupdateassetbundlelist":
+			// The list is newer than the game's when the game holds another version of it (0: none).
+			JSONObject list = new JSONObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "replies", "game", "init", "assetbundlelist.json")));
+			reply.SetField("is_update", GameServer.Text(GameServer.Field(form, "list_version") == list.GetField("list_version").str ? "0" : "1"));
+			break;
 		case "game/farm/get":
 			// The farm's calendar is at the date the game asks for (the next week's when it advances).
 			reply.GetField("data").SetField("date", GameServer.Text(GameServer.Field(form, "next_date")));

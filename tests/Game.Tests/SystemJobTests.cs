@@ -10,19 +10,31 @@ public class SystemJobTests : EngineTest, IDisposable
 {
 	private const string ShopButton = "layerFarmStableStatus(Clone)/layerFarmMenu/buttonGotoShopObject";
 
+	private StringWriter log;
+
 	public void Dispose()
 	{
 		GameServer.Scenario = string.Empty;
+		if (this.log != null)
+		{
+			Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+		}
 	}
 
-	// A device the server knows, on a fresh install, from the title to the farm; the server plays the scenario named.
-	private static void StartAtTheFarm(string scenario = "")
+	// What the program writes from here on (the game's own log lines).
+	private StringWriter CaptureLog()
 	{
-		StartAtTheTitle(scenario);
-		Taps.Add("Default/Button(Start)");
-		Assert.True(RunUntil(() => Scenes.SequenceEqual(new[] { "sceneFarm(Clone)" }) && Idle(), 30));
+		this.log = new StringWriter();
+		Console.SetOut(TextWriter.Synchronized(this.log));
+		return this.log;
 	}
 
+	private static int Count(StringWriter log, string line)
+	{
+		return log.ToString().Split(Environment.NewLine).Count(l => l == line);
+	}
+
+	// A device the server knows, at the title (a fresh install unless the prefs are kept); the server plays the scenario named.
 	private static void StartAtTheTitle(string scenario = "", bool keepPrefs = false)
 	{
 		GameServer.Start();
@@ -34,6 +46,30 @@ public class SystemJobTests : EngineTest, IDisposable
 		}
 		File.WriteAllText(GameServer.DevicesFile, SingletonMonoBehaviour<PluginManager>.Instance.getUIID() + "\n");
 		Player.LoadFirstScene("sceneTitle");
+	}
+
+	private static string DialogText()
+	{
+		return Text("CommonDialog(Clone)/Panel/Label");
+	}
+
+	private static string[] OnlyScenes(params string[] scenes)
+	{
+		return scenes.Select(scene => scene + "(Clone)").ToArray();
+	}
+
+	// Runs until the condition holds, keeping each text the download window's count label shows.
+	private static bool RunWatchingDownloads(Func<bool> condition, System.Collections.Generic.List<string> counts, double seconds = 30)
+	{
+		return RunUntil(() =>
+		{
+			string count = Text("layerTitlePreLoadWindow(Clone)/Label(Count)");
+			if (!string.IsNullOrEmpty(count) && !counts.Contains(count))
+			{
+				counts.Add(count);
+			}
+			return condition();
+		}, seconds);
 	}
 
 	private static bool Idle()
@@ -89,7 +125,7 @@ public class SystemJobTests : EngineTest, IDisposable
 	[Fact]
 	public void WebViewFromTheFarm()
 	{
-		StartAtTheFarm();
+		StartAtFarm();
 		TapAll(ShopButton, Page("setTitle", "{\"title\":\"ショップ\"}"), Page("setUrlLog", "{\"url\":\"shop/item\",\"data\":\"\"}"));
 		Assert.True(RunUntil(() => GameObject.Find("webViewButtonBack(Clone)/Button") != null));
 		Assert.Equal("ショップ", Text("headerObject/Title/Label"));
@@ -108,7 +144,7 @@ public class SystemJobTests : EngineTest, IDisposable
 	[Fact]
 	public void SettingsFromAPage()
 	{
-		StartAtTheFarm();
+		StartAtFarm();
 		TapAll(ShopButton, Page("callbackScenePush", "{\"scene\":\"sceneSetting\",\"arg\":\"1\"}"), "SettingDressSelect(Clone)/Button(Green)", "SettingDressSelect(Clone)/Button(Next)",
 			"SettingColorSelect(Clone)/Button(Blue)", "SettingColorSelect(Clone)/Button(Next)", "SettingColorSelect(Clone)/Button(White)");
 		Assert.True(RunUntil(() => Picked(s => new[] { s.DressDesign, s.DressColor, s.DressPatternColor }, 3, 4, 1)));
@@ -125,5 +161,44 @@ public class SystemJobTests : EngineTest, IDisposable
 
 		Taps.Add("SettingColorSelect(Clone)/Button(Next)");
 		Assert.True(RunUntil(() => Scenes.SequenceEqual(new[] { "sceneWebView(Clone)", "sceneFarm(Clone)" }) && PageLoaded("shop/index")));
+	}
+
+	private const string OptionPush = "{\"scene\":\"sceneOption\",\"arg\":\"\"}";
+
+	private static string[] OptionLabels()
+	{
+		return new[] { "Bgm", "Se", "MonthTraining", "MonthRace", "RaceEffect", "BreedCommentAuto" }.Select(button => Text("Button(" + button + ")/Label")).ToArray();
+	}
+
+	// The title brings the asset-bundle list up to date (isupdateassetbundlelist, assetbundlelist) before its
+	// music loads, so no bundle is missing; Start downloads the pre-load bundles with their count to the farm.
+	[Fact]
+	public void AssetBundlesAtTheTitle()
+	{
+		StartAtTheTitle();
+		AudioSource music = GameObject.Find("SoundManager/BgmLoop").GetComponent<AudioSource>();
+		Assert.True(RunUntil(() => music.volume == 0.2f && Idle()));
+		Assert.False(SingletonMonoBehaviour<AssetBundleManager>.Instance.IsError);
+		Assert.Null(DialogText());
+
+		Taps.Add("Default/Button(Start)");
+		System.Collections.Generic.List<string> counts = new System.Collections.Generic.List<string>();
+		Assert.True(RunWatchingDownloads(() => Scenes.SequenceEqual(OnlyScenes("sceneFarm")), counts));
+		int preLoad = SingletonMonoBehaviour<AssetBundleManager>.Instance.PreDownloadAssetListCount;
+		Assert.Equal(preLoad, SingletonMonoBehaviour<AssetBundleManager>.Instance.DownloadedAssetCount);
+		Assert.Contains(counts, count => count.EndsWith("/" + preLoad));
+	}
+
+	// A list that does not name a bundle the farm loads (its music): AssetBundleManager's error dialog, and OK
+	// goes back to the title.
+	[Fact]
+	public void ABundleMissingFromTheListGoesBackToTheTitle()
+	{
+		StartAtTheTitle("oldlist");
+		Taps.Add("Default/Button(Start)");
+		Assert.True(RunUntil(() => DialogText() == "[ff0000]エラー[000000]\n新しいデータがあります\n再取得を行います\n\n一度、タイトルへ戻ります", 30));
+
+		Taps.Add("CommonDialog(Clone) pushButtonOK");
+		Assert.True(RunUntil(() => Scenes.SequenceEqual(OnlyScenes("sceneTitle")) && DialogText() == null));
 	}
 }
