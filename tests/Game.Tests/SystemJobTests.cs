@@ -170,6 +170,46 @@ public class SystemJobTests : EngineTest, IDisposable
 		return new[] { "Bgm", "Se", "MonthTraining", "MonthRace", "RaceEffect", "BreedCommentAuto" }.Select(button => Text("Button(" + button + ")/Label")).ToArray();
 	}
 
+	// A page pushes the options (farm/optionread shows the breed comment's button too): BGM, SE, the two month
+	// displays, the 3D quality, race effects and the breed comment toggled, kept in PlayerPrefs' file when the
+	// options close, and shown as kept at the next start.
+	[Fact]
+	public void OptionsAreKeptForTheNextStart()
+	{
+		StartAtFarm();
+		TapAll(ShopButton, Page("callbackScenePush", OptionPush));
+		Assert.True(RunUntil(() => Text("Button(BreedCommentAuto)/Label") == "ON" && Idle()));
+		Assert.Equal(new[] { "ON", "ON", "OFF", "OFF", "ON", "ON" }, OptionLabels());
+
+		TapAll("Button(Bgm)", "Button(Se)", "Button(MonthTraining)", "Button(MonthRace)", "Button(QualityHeight)", "Button(RaceEffect)", "Button(BreedCommentAuto)", "layerOption(Clone) pushButtonClose");
+		Assert.True(RunUntil(() => Scenes.SequenceEqual(OnlyScenes("sceneWebView", "sceneFarm"))));
+		string[] kept = File.ReadAllLines(Path.Combine(Application.persistentDataPath, "PreviewLabsPlayerPrefs.txt"));
+		foreach (string line in new[] { "SOUND_MANAGER_FLAG_BGM\ti\t1", "SOUND_MANAGER_FLAG_SE\ti\t1", "ADVANCES_MONTH_FLAG_TRAINING\ti\t0", "ADVANCES_MONTH_FLAG_RACE\ti\t0", "QUALITY_LV\ti\t2", "RACE_ABILITY_VIEW\ti\t1", "AUTO_BREED_COMMENT\ti\t1" })
+		{
+			Assert.Contains(line, kept);
+		}
+
+		PlayerLoop.Reset();
+		StartAtTheTitle(keepPrefs: true);
+		TapAll("Default/Button(Start)", ShopButton, Page("callbackScenePush", OptionPush));
+		Assert.True(RunUntil(() => Text("Button(BreedCommentAuto)/Label") == "OFF" && Idle(), 30));
+		Assert.Equal(new[] { "OFF", "OFF", "ON", "ON", "OFF", "OFF" }, OptionLabels());
+		Assert.Equal("CommonButtonBlue", GameObject.Find("Button(QualityHeight)/Background").GetComponent<UISprite>().spriteName);
+	}
+
+	// The options' cache download: the list, every bundle it names with the count shown, the completion dialog.
+	[Fact]
+	public void CacheDownloadFromTheOptions()
+	{
+		StartAtFarm();
+		TapAll(ShopButton, Page("callbackScenePush", OptionPush), "Button(ChacheLoad)");
+		System.Collections.Generic.List<string> counts = new System.Collections.Generic.List<string>();
+		Assert.True(RunWatchingDownloads(() => DialogText() == "キャッシュの読み込みが完了しました", counts));
+		int all = SingletonMonoBehaviour<AssetBundleManager>.Instance.DownloadAssetListCount;
+		Assert.Equal(all, SingletonMonoBehaviour<AssetBundleManager>.Instance.DownloadedAssetCount);
+		Assert.Contains(counts, count => count.EndsWith("/" + all) && count != "0/" + all);
+	}
+
 	// The title brings the asset-bundle list up to date (isupdateassetbundlelist, assetbundlelist) before its
 	// music loads, so no bundle is missing; Start downloads the pre-load bundles with their count to the farm.
 	[Fact]
