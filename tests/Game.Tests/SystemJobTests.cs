@@ -210,6 +210,44 @@ public class SystemJobTests : EngineTest, IDisposable
 		Assert.Contains(counts, count => count.EndsWith("/" + all) && count != "0/" + all);
 	}
 
+	// The title's support button: the inquiry page with the invite id, the terms page, the cache repair (the
+	// list, the cache cleared, every bundle downloaded again, the completion dialog), and close to the title.
+	[Fact]
+	public void SupportWidgetFromTheTitle()
+	{
+		StartAtTheTitle();
+		PreviewLabs.PlayerPrefs.SetString("INVITE_ID", "100001");
+		TapAll("layerTitle(Clone) pushButtonSupportWidget", "layerSupportWidget(Clone) OnPushButtonInquiryPageOpen");
+		Assert.True(RunUntil(() => PageLoaded("help_title/contact?id=48&inviteid=100001&platformid=2&ver=3.5.2")));
+
+		TapAll("webViewButtonClose(Clone)/Button", "layerSupportWidget(Clone) OnPushButtonTerms");
+		Assert.True(RunUntil(() => PageLoaded("help_title/termslist")));
+
+		TapAll("webViewButtonClose(Clone)/Button", "layerSupportWidget(Clone) OnPushButtonCacheRepair", "CommonDialog(Clone) pushButtonOK");
+		System.Collections.Generic.List<string> counts = new System.Collections.Generic.List<string>();
+		Assert.True(RunWatchingDownloads(() => DialogText() == "キャッシュの読み込みが完了しました", counts));
+		Assert.Equal(SingletonMonoBehaviour<AssetBundleManager>.Instance.DownloadAssetListCount, SingletonMonoBehaviour<AssetBundleManager>.Instance.DownloadedAssetCount);
+		Assert.NotEmpty(counts);
+
+		TapAll("CommonDialog(Clone) pushButtonOK", "layerSupportWidget(Clone) OnPushButtonClose");
+		Assert.True(RunUntil(() => Scenes.SequenceEqual(OnlyScenes("sceneTitle"))));
+	}
+
+	// A server in maintenance (connection_result 3) answers the version check: the dialog, then the maintenance
+	// scene and its page.
+	[Fact]
+	public void MaintenanceFromTheVersionCheck()
+	{
+		StartAtTheTitle("maintenance");
+		Taps.Add("Default/Button(Start)");
+		Assert.True(RunUntil(() => DialogText() == "メンテナンス中です！"));
+
+		Taps.Add("CommonDialog(Clone) pushButtonOK");
+		Assert.True(RunUntil(() => PageLoaded("maintenance/top")));
+		Assert.Equal(OnlyScenes("sceneWebView", "sceneMaintenance"), Scenes);
+		Assert.Equal("メンテナンス中", Text("headerObject/Title/Label"));
+	}
+
 	// The title brings the asset-bundle list up to date (isupdateassetbundlelist, assetbundlelist) before its
 	// music loads, so no bundle is missing; Start downloads the pre-load bundles with their count to the farm.
 	[Fact]
