@@ -279,4 +279,26 @@ public class SystemJobTests : EngineTest, IDisposable
 		Taps.Add("CommonDialog(Clone) pushButtonOK");
 		Assert.True(RunUntil(() => Scenes.SequenceEqual(OnlyScenes("sceneTitle")) && DialogText() == null));
 	}
+
+	// The terms dialog's page in the mini web view (a page message sets its title, its close returns to the
+	// dialog); the farm's minuscule dialog page (week event 35), closed back to the farm.
+	[Fact]
+	public void MiniAndMinusculeWebViews()
+	{
+		StartAtTheTitle("minuscule");
+		PreviewLabs.PlayerPrefs.SetInt("TERMS_VERSION", 0);
+		TapAll("Default/Button(Start)", "CommonDialogTerms(Clone) pushButtonTerms", Page("setTitle", "{\"title\":\"利用規約 第2条\"}"));
+		Assert.True(RunUntil(() => Text("layerMiniWebView/headerObject/Title/Label") == "利用規約 第2条" && PageLoaded("help_title/termslist")));
+		Assert.Equal(OnlyScenes("sceneMiniWebView", "sceneTitle"), Scenes);
+
+		TapAll("layerMiniWebView pushButtonClose", "CommonDialogTerms(Clone) pushButtonAgree");
+		Assert.True(RunUntil(() => Scenes.SequenceEqual(OnlyScenes("sceneFarm")) && GameObject.Find("FarmHorseIcon03") != null, 30));
+
+		Tap("layerFarmMenu/advanceDateButtonObject");
+		Assert.True(RunUntil(() => PageLoaded("farm/showMinusculeDialog")));
+		Assert.Equal(OnlyScenes("sceneMinusculeWebView", "sceneFarm"), Scenes);
+
+		Taps.Add("layerMinusculeWebView(Clone) pushButtonClose");
+		Assert.True(RunUntil(() => Scenes.SequenceEqual(OnlyScenes("sceneFarm"))));
+	}
 }
