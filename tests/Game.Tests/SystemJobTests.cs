@@ -301,4 +301,27 @@ public class SystemJobTests : EngineTest, IDisposable
 		Taps.Add("layerMinusculeWebView(Clone) pushButtonClose");
 		Assert.True(RunUntil(() => Scenes.SequenceEqual(OnlyScenes("sceneFarm"))));
 	}
+
+	// No push token (the NCMB stand-in: not available); the installation save fails and frees the next one (a
+	// second start saves again); farm/get's local notifications and a page's reach the plugin; the options' push
+	// page marks the installation ready to receive.
+	[Fact]
+	public void Notifications()
+	{
+		StringWriter log = CaptureLog();
+		StartAtFarm("notification");
+		TapAll(ShopButton, Page("setLocalNotification", "{\"type\":\"1\",\"comment\":\"セール開始\",\"time\":\"7200\",\"key_id\":\"5\"}"), Page("callbackScenePush", OptionPush), "Button(Push)",
+			Page("updateToNCMBInstallationFieldIsReadyForReceive", "{\"isReadyForReceive\":\"1\"}"));
+		NCMB.NCMBInstallation installation = NCMB.NCMBInstallation.getCurrentInstallation();
+		Assert.True(RunUntil(() => installation.ContainsKey(MbaasManager.FIELD_KEY_IS_READY_FOR_RECEIVE) && true.Equals(installation[MbaasManager.FIELD_KEY_IS_READY_FOR_RECEIVE])));
+		Assert.True(PageLoaded("option/notification"));
+		string plugin = "AndroidJavaClass: no Android, jp.co.lorradex.derbyimpact.localnotification.LocalNotification.";
+		Assert.Equal(2, Count(log, plugin + "sendLocalNotification not called"));
+		Assert.Equal(1, Count(log, plugin + "deleteLocalNotification not called"));
+		Assert.Equal(1, Count(log, "LayerTitle RequestGetDeviceToken : "));
+		Assert.Equal(string.Empty, ConnectionData.getInstance().getDeviceToken());
+
+		TapAll("webViewButtonClose(Clone)/Button", "layerOption(Clone) pushButtonClose", "webViewButtonClose(Clone)/Button", "layerFarmStableStatus(Clone) pushButtonBack", "CommonDialog(Clone) pushButtonOK", "Default/Button(Start)");
+		Assert.True(RunUntil(() => Count(log, "InstallationSavingProcess : device regist failed.") == 2, 30));
+	}
 }
