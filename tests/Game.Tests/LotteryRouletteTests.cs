@@ -1,0 +1,52 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The racing lottery, from a page's message, and the login roulette, from farm/get's login events, each
+// from the title's Start button, through the game-server stand-in.
+public class LotteryRouletteTests : EngineTest, System.IDisposable
+{
+	public void Dispose()
+	{
+		GameServer.Scenario = string.Empty;
+	}
+
+	// A returning player's Start, the server playing the sample farm's week named.
+	private static void StartFromTitle(string scenario)
+	{
+		GameServer.Start();
+		GameServer.Scenario = scenario;
+		PreviewLabs.PlayerPrefs.DeleteAll();
+		PreviewLabs.PlayerPrefs.SetInt("TERMS_VERSION", 1);
+		File.WriteAllText(GameServer.DevicesFile, SingletonMonoBehaviour<PluginManager>.Instance.getUIID() + "\n");
+		Player.LoadFirstScene("sceneTitle");
+		Taps.Add("Default/Button(Start)");
+	}
+
+	private static bool Stack(params string[] scenes)
+	{
+		return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.SequenceEqual(scenes.Select(s => s + "(Clone)"));
+	}
+
+	private static string Text(string path)
+	{
+		GameObject label = GameObject.Find(path);
+		return label != null ? label.GetComponent<UILabel>().text : null;
+	}
+
+	// The event page's CallRacingLottery (gold) opens the lottery, whose racing_lottery/lottery reply puts
+	// its horses on the layer's list: each runs to its last position, the one ranked first is named at the
+	// goal, and the lotteryResult page follows.
+	[Fact]
+	public void PageMessageRunsTheLotteryToItsResultPage()
+	{
+		StartFromTitle(string.Empty);
+		Taps.Add("layerFarmStableStatus(Clone)/layerFarmMenu/farmContentsDock/eventListButtonObject");
+		Taps.Add("web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"\",\"__FUNCTION_NAME__\":\"CallRacingLottery\",\"__VALUES__\":{\"lottery_type\":\"2\"}}");
+
+		Assert.True(RunUntil(() => Text("layerRacingLottery(Clone)/commentaryLabel") == "「サンプルオーが1着でゴールイン！」", 40));
+		Assert.Equal(new[] { 180f, 300f, 240f }, new[] { 1, 2, 3 }.Select(i => GameObject.Find("horsesObject/Horse" + i).transform.localPosition.x));
+		Assert.True(RunUntil(() => Stack("sceneWebView", "sceneFarm") && SingletonMonoBehaviour<DataManager>.Instance.webView.page == "racing_lottery/lotteryResult"));
+	}
+}
