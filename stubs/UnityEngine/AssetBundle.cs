@@ -31,9 +31,20 @@ namespace UnityEngine
 			return null;
 		}
 
+		// A prefab asked for as a GameObject is a blank one, named after the bundle where the game finds no asset name in it; an
+		// atlas's (its bundle named for an atlas, as the roulette's is) carries a blank NGUI atlas, as missing art is blank.
 		public T LoadAsset<T>(string name) where T : Object
 		{
-			return null;
+			if (typeof(T) != typeof(GameObject))
+			{
+				return null;
+			}
+			GameObject prefab = new GameObject(name.Length > 0 ? name : this.name) { inScene = false };
+			if (prefab.name.EndsWith("atlas", StringComparison.OrdinalIgnoreCase))
+			{
+				prefab.AddComponent<UIAtlas>();
+			}
+			return prefab as T;
 		}
 
 		public AssetBundleRequest LoadAssetAsync(string name)

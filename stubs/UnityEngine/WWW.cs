@@ -125,12 +125,12 @@ namespace UnityEngine
 
 		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash)
 		{
-			return new WWW(url) { bundle = new AssetBundle() };
+			return new WWW(url) { bundle = new AssetBundle { name = System.IO.Path.GetFileNameWithoutExtension(url) } };
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
 		{
-			return new WWW(url) { bundle = new AssetBundle() };
+			return new WWW(url) { bundle = new AssetBundle { name = System.IO.Path.GetFileNameWithoutExtension(url) } };
 		}
 
 		public static string EscapeURL(string s)

@@ -7,6 +7,8 @@ using Xunit;
 // from the title's Start button, through the game-server stand-in.
 public class LotteryRouletteTests : EngineTest, System.IDisposable
 {
+	private const string Spin = "layerRoulette(Clone)/spinButtonMessage";
+
 	public void Dispose()
 	{
 		GameServer.Scenario = string.Empty;
@@ -48,5 +50,42 @@ public class LotteryRouletteTests : EngineTest, System.IDisposable
 		Assert.True(RunUntil(() => Text("layerRacingLottery(Clone)/commentaryLabel") == "「サンプルオーが1着でゴールイン！」", 40));
 		Assert.Equal(new[] { 180f, 300f, 240f }, new[] { 1, 2, 3 }.Select(i => GameObject.Find("horsesObject/Horse" + i).transform.localPosition.x));
 		Assert.True(RunUntil(() => Stack("sceneWebView", "sceneFarm") && SingletonMonoBehaviour<DataManager>.Instance.webView.page == "racing_lottery/lotteryResult"));
+	}
+
+	// farm/get's login event 30 opens the roulette (roulette/get); Start sends roulette/spin, Stop turns
+	// the board to the reply's hit angle, the prize dialog shows item_get_message, and its OK closes the
+	// layer, which hands the farm its next login event, the login bonus page.
+	[Fact]
+	public void LoginRouletteSpinsToThePrizeAndHandsOnTheNextEvent()
+	{
+		StartFromTitle("roulette");
+		Assert.True(RunUntil(() => GameObject.Find(Spin) != null, 30));
+		Taps.Add(Spin);
+		Assert.True(RunUntil(() => GameObject.Find(Spin).GetComponent<UIButtonMessage>().functionName == "OnPushRouletteSpinStop"));
+		Taps.Add(Spin);
+		Taps.Add("CommonTouchScreen(Clone)");
+
+		Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label") == "「育成の書」を3個獲得しました！\nプレゼントボックスに送りました。", 20));
+		Roulette roulette = (Roulette)Object.FindObjectOfType(typeof(Roulette));
+		Assert.InRange(roulette.GetComponentInChildren<UISprite>().transform.localEulerAngles.z, 120f, 121f);
+		Taps.Add("CommonDialog(Clone) pushButtonOK");
+		Assert.True(RunUntil(() => Stack("sceneWebView", "sceneFarm") && SingletonMonoBehaviour<DataManager>.Instance.webView.page == "loginbonus/index"));
+		Assert.Null(Object.FindObjectOfType(typeof(LayerRoulette)));
+	}
+
+	// A jackpot plays its effect before the dialog, and the dialog's OK goes to the gacha.
+	[Fact]
+	public void JackpotOkGoesToTheGacha()
+	{
+		StartFromTitle("jackpot");
+		Assert.True(RunUntil(() => GameObject.Find(Spin) != null, 30));
+		Taps.Add(Spin);
+		Assert.True(RunUntil(() => GameObject.Find(Spin).GetComponent<UIButtonMessage>().functionName == "OnPushRouletteSpinStop"));
+		Taps.Add(Spin);
+		Taps.Add("CommonTouchScreen(Clone)");
+
+		Assert.True(RunUntil(() => (Text("CommonDialog(Clone)/Panel/Label") ?? string.Empty).StartsWith("ジャックポット！"), 20));
+		Taps.Add("CommonDialog(Clone) pushButtonOK");
+		Assert.True(RunUntil(() => Stack("sceneGachaTop", "sceneFarm")));
 	}
 }
