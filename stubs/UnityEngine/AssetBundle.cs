@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundles exist here, so loads give nothing.
+// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundles exist here, so loads give nothing but a blank prefab where one is asked for by type.
 using System;
 
 namespace UnityEngine
@@ -26,25 +26,26 @@ namespace UnityEngine
 			return null;
 		}
 
+		// A prefab asked for by type (an atlas, a board) is a blank one, as missing art is; an atlas's (named for an atlas, as the
+		// item and roulette atlases are) carries a blank NGUI atlas, which the game takes off it.
 		public Object LoadAsset(string name, Type type)
 		{
-			return null;
-		}
-
-		// A prefab asked for as a GameObject is a blank one, named after the bundle where the game finds no asset name in it; an
-		// atlas's (its bundle named for an atlas, as the roulette's is) carries a blank NGUI atlas, as missing art is blank.
-		public T LoadAsset<T>(string name) where T : Object
-		{
-			if (typeof(T) != typeof(GameObject))
+			if (type != typeof(GameObject))
 			{
 				return null;
 			}
-			GameObject prefab = new GameObject(name.Length > 0 ? name : this.name) { inScene = false };
-			if (prefab.name.EndsWith("atlas", StringComparison.OrdinalIgnoreCase))
+			GameObject prefab = new GameObject(name) { inScene = false };
+			if (name.EndsWith("atlas", StringComparison.OrdinalIgnoreCase))
 			{
 				prefab.AddComponent<UIAtlas>();
 			}
-			return prefab as T;
+			return prefab;
+		}
+
+		// The same, named after the bundle where the game finds no asset name in it (the roulette's atlas).
+		public T LoadAsset<T>(string name) where T : Object
+		{
+			return this.LoadAsset(name.Length > 0 ? name : this.name, typeof(T)) as T;
 		}
 
 		public AssetBundleRequest LoadAssetAsync(string name)

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,18 +11,6 @@ public class LotteryRouletteTests : EngineTest, System.IDisposable
 	public void Dispose()
 	{
 		GameServer.Scenario = string.Empty;
-	}
-
-	// A returning player's Start, the server playing the sample farm's week named.
-	private static void StartFromTitle(string scenario)
-	{
-		GameServer.Start();
-		GameServer.Scenario = scenario;
-		PreviewLabs.PlayerPrefs.DeleteAll();
-		PreviewLabs.PlayerPrefs.SetInt("TERMS_VERSION", 1);
-		File.WriteAllText(GameServer.DevicesFile, SingletonMonoBehaviour<PluginManager>.Instance.getUIID() + "\n");
-		Player.LoadFirstScene("sceneTitle");
-		Taps.Add("Default/Button(Start)");
 	}
 
 	private static bool Stack(params string[] scenes)
@@ -43,9 +30,9 @@ public class LotteryRouletteTests : EngineTest, System.IDisposable
 	[Fact]
 	public void PageMessageRunsTheLotteryToItsResultPage()
 	{
-		StartFromTitle(string.Empty);
-		Taps.Add("layerFarmStableStatus(Clone)/layerFarmMenu/farmContentsDock/eventListButtonObject");
-		Taps.Add("web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"\",\"__FUNCTION_NAME__\":\"CallRacingLottery\",\"__VALUES__\":{\"lottery_type\":\"2\"}}");
+		StartAtFarm();
+		Tap("layerFarmStableStatus(Clone)/layerFarmMenu/farmContentsDock/eventListButtonObject");
+		Tap("web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"\",\"__FUNCTION_NAME__\":\"CallRacingLottery\",\"__VALUES__\":{\"lottery_type\":\"2\"}}");
 
 		Assert.True(RunUntil(() => Text("layerRacingLottery(Clone)/commentaryLabel") == "「サンプルオーが1着でゴールイン！」", 40));
 		Assert.Equal(new[] { 180f, 300f, 240f }, new[] { 1, 2, 3 }.Select(i => GameObject.Find("horsesObject/Horse" + i).transform.localPosition.x));
@@ -58,17 +45,15 @@ public class LotteryRouletteTests : EngineTest, System.IDisposable
 	[Fact]
 	public void LoginRouletteSpinsToThePrizeAndHandsOnTheNextEvent()
 	{
-		StartFromTitle("roulette");
-		Assert.True(RunUntil(() => GameObject.Find(Spin) != null, 30));
-		Taps.Add(Spin);
-		Assert.True(RunUntil(() => GameObject.Find(Spin).GetComponent<UIButtonMessage>().functionName == "OnPushRouletteSpinStop"));
-		Taps.Add(Spin);
-		Taps.Add("CommonTouchScreen(Clone)");
+		StartAtFarm("roulette");
+		Tap(Spin);
+		Tap(Spin);
+		Tap("CommonTouchScreen(Clone)");
 
 		Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label") == "「育成の書」を3個獲得しました！\nプレゼントボックスに送りました。", 20));
 		Roulette roulette = (Roulette)Object.FindObjectOfType(typeof(Roulette));
 		Assert.InRange(roulette.GetComponentInChildren<UISprite>().transform.localEulerAngles.z, 120f, 121f);
-		Taps.Add("CommonDialog(Clone) pushButtonOK");
+		Tap("CommonDialog(Clone) pushButtonOK");
 		Assert.True(RunUntil(() => Stack("sceneWebView", "sceneFarm") && SingletonMonoBehaviour<DataManager>.Instance.webView.page == "loginbonus/index"));
 		Assert.Null(Object.FindObjectOfType(typeof(LayerRoulette)));
 	}
@@ -77,15 +62,13 @@ public class LotteryRouletteTests : EngineTest, System.IDisposable
 	[Fact]
 	public void JackpotOkGoesToTheGacha()
 	{
-		StartFromTitle("jackpot");
-		Assert.True(RunUntil(() => GameObject.Find(Spin) != null, 30));
-		Taps.Add(Spin);
-		Assert.True(RunUntil(() => GameObject.Find(Spin).GetComponent<UIButtonMessage>().functionName == "OnPushRouletteSpinStop"));
-		Taps.Add(Spin);
-		Taps.Add("CommonTouchScreen(Clone)");
+		StartAtFarm("jackpot");
+		Tap(Spin);
+		Tap(Spin);
+		Tap("CommonTouchScreen(Clone)");
 
 		Assert.True(RunUntil(() => (Text("CommonDialog(Clone)/Panel/Label") ?? string.Empty).StartsWith("ジャックポット！"), 20));
-		Taps.Add("CommonDialog(Clone) pushButtonOK");
+		Tap("CommonDialog(Clone) pushButtonOK");
 		Assert.True(RunUntil(() => Stack("sceneGachaTop", "sceneFarm")));
 	}
 }
