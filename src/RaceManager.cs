@@ -55,9 +55,7 @@ public class RaceManager : RaceCourses
 	public OneRaceData raceData;
 
 	/// <summary>
-	/// Sized from the static horse count at construction; settingOneRaceData later rewrites that
-	/// count but does not resize this array, so a race with more horses than the starting count
-	/// would overrun it in abilityEffectChange.
+	/// One count a horse: settingOneRaceData sizes it again with the race's horse count.
 	/// </summary>
 	private int[] _abilityInvocation = new int[RaceUtility.HORSE_AMOUNT];
 
@@ -295,6 +293,7 @@ public class RaceManager : RaceCourses
 		// course, horses and gate are built.
 		RaceUtility.HORSE_AMOUNT = data.horseDataList.Count;
 		horseAmount = data.horseDataList.Count;
+		_abilityInvocation = new int[horseAmount];
 		settingCourse(data);
 		settingRaceHorses(data);
 		settingGate(data);
@@ -314,6 +313,7 @@ public class RaceManager : RaceCourses
 		raceData = data;
 		RaceUtility.HORSE_AMOUNT = data.horseDataList.Count;
 		horseAmount = data.horseDataList.Count;
+		_abilityInvocation = new int[horseAmount];
 		settingCourse(data);
 		yield return null;
 		settingRaceHorses(data);

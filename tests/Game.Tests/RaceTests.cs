@@ -95,6 +95,20 @@ public class RaceTests : EngineTest
 		Assert.Equal(new[] { 3, 1, 4, 2 }, manager.raceHorses.horses.Select(h => h.fastBurnRanking));
 	}
 
+	// A full field after a smaller race: RaceManager is made while the count is still the last race's,
+	// and its ability counts take the new race's count, so the fast pass runs and ranks all twelve.
+	[Fact]
+	public void AFullFieldAfterASmallerRaceRanksEveryHorse()
+	{
+		RaceUtility.HORSE_AMOUNT = 4;
+		OneRaceData data = Race(0, Enumerable.Range(0, 12).Select(i => Horse(i, 300 + i * 40, 5)).ToArray());
+
+		RaceManager manager = FastBurn(data, 7);
+
+		Assert.Equal(12, manager.abilityInvocation.Length);
+		Assert.Equal(Enumerable.Range(0, 12), manager.raceHorses.resultRanking.OrderBy(n => n));
+	}
+
 	private static float FinishTime(RaceManager manager, int number)
 	{
 		return manager.raceHorses.finishTime[System.Array.IndexOf(manager.raceHorses.resultRanking, number)];
