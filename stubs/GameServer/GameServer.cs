@@ -17,8 +17,13 @@ public static class GameServer
 {
 	private static HttpListener listener;
 	private static string hashKey = string.Empty;
+	// The open id of the last race whose result race/raceresult received in this session ("raced=<id>" in a variant's name).
+	private static string raced = string.Empty;
 
 	public static string Domain { get; private set; }
+
+	// The result (its horses' rankings and times) that race/raceresult received last in this session.
+	public static string RaceResult { get; private set; } = string.Empty;
 
 	// The sample farm's week that a run plays (GAME_SERVER_SCENARIO, e.g. "born"): a variant named "@scenario=<name>" answers it.
 	public static string Scenario = Environment.GetEnvironmentVariable("GAME_SERVER_SCENARIO") ?? string.Empty;
@@ -87,7 +92,7 @@ public static class GameServer
 		{
 			Console.WriteLine("GameServer: " + path);
 			string form = new StreamReader(request.InputStream).ReadToEnd();
-			JSONObject json = GameServer.Variant(file, form, new JSONObject(File.ReadAllText(file).Replace("{server}", GameServer.Domain)));
+			JSONObject json = GameServer.Variant(file, form + "&raced=" + GameServer.raced, new JSONObject(File.ReadAllText(file).Replace("{server}", GameServer.Domain)));
 			reply = GameServer.Reply(path, json, form, request.Headers["X-Custom-Identifier"]);
 		}
 		else
@@ -111,6 +116,11 @@ public static class GameServer
 				byte[] hash = rsa.Encrypt(Encoding.UTF8.GetBytes(GameServer.hashKey), RSAEncryptionPadding.Pkcs1);
 				reply.SetField("hash", GameServer.Text(Uri.EscapeDataString(Convert.ToBase64String(hash))));
 			}
+			GameServer.raced = GameServer.RaceResult = string.Empty;
+			break;
+		case "game/race/raceresult":
+			GameServer.raced = GameServer.Field(form, "open_id");
+			GameServer.RaceResult = GameServer.Field(form, "result");
 			break;
 		case "game/session/auth":
 			if (!GameServer.Devices().Contains(device))
@@ -145,6 +155,7 @@ public static class GameServer
 	// A variant "<path>@<field>=<value>[&<field>=<value>].json" beside the reply answers a form that has those values: its fields
 	// (and those of its data object) replace the reply's, e.g. farm/get@scenario=farm&week=1&next_date=12.json names the events of that week;
 	// "scenario=<name>" matches the run's Scenario, e.g. farm/get@scenario=born&week=1.json.
+	// "raced=<open id>" matches once race/raceresult has received that race's result.
 	private static JSONObject Variant(string file, string form, JSONObject reply)
 	{
 		string stem = Path.GetFileNameWithoutExtension(file) + "@";

@@ -21,13 +21,15 @@ namespace UnityEngine
 
 	public class AssetBundle : Object
 	{
+		// An asset asked for without a type, as the race's track is, is taken for a prefab (below).
 		public Object LoadAsset(string name)
 		{
-			return null;
+			return this.LoadAsset(name.Length > 0 ? name : this.name, typeof(GameObject));
 		}
 
 		// A prefab asked for by type (an atlas, a board) is a blank one, as missing art is; an atlas's (named for an atlas, as the
-		// item and roulette atlases are) carries a blank NGUI atlas, which the game takes off it.
+		// item and roulette atlases are) carries a blank NGUI atlas, which the game takes off it; an environment sound's (env_*) the
+		// AudioSource that plays it.
 		public Object LoadAsset(string name, Type type)
 		{
 			if (type != typeof(GameObject))
@@ -38,6 +40,10 @@ namespace UnityEngine
 			if (name.EndsWith("atlas", StringComparison.OrdinalIgnoreCase))
 			{
 				prefab.AddComponent<UIAtlas>();
+			}
+			if (name.StartsWith("env_"))
+			{
+				prefab.AddComponent<AudioSource>();
 			}
 			return prefab;
 		}

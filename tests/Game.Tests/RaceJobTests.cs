@@ -1,0 +1,77 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The races, each from the title: the week's race (sceneRaceMain), the offline race with the renewed
+// newspaper (sceneOfflineRaceMain) and an online race from the farm's VS menu (sceneOnlineRaceMain).
+public class RaceJobTests : EngineTest, IDisposable
+{
+	// A fresh start's field: the race tests before may have left another race's horse count.
+	public RaceJobTests()
+	{
+		RaceUtility.HORSE_AMOUNT = 12;
+	}
+
+	public void Dispose()
+	{
+		GameServer.Scenario = string.Empty;
+	}
+
+	private static string Page
+	{
+		get { return SingletonMonoBehaviour<DataManager>.Instance.webView.page; }
+	}
+
+	private static bool Pushed(string scene)
+	{
+		return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.Contains(scene + "(Clone)");
+	}
+
+	private static string Text(string path)
+	{
+		GameObject label = GameObject.Find(path);
+		return label != null ? label.GetComponent<UILabel>().text : null;
+	}
+
+	// The week's race: farm/get's event 1 opens sceneRaceMain with race/racegetdata's race; the
+	// title page's messages open the paddock (each horse's comment) and the newspaper; the race's fast
+	// pass ranks the reply's twelve horses, race/raceresult receives that order, the skip ends the
+	// race on the result-board page, and with no race left the farm comes back.
+	[Fact]
+	public void WeeksRaceSendsTheFinishOrderItComputes()
+	{
+		StartAtFarm("race");
+		Tap("layerFarmMenu/advanceDateButtonObject");
+		Assert.True(RunUntil(() => Page == "race/racetitle" && Pushed("sceneWebView"), 20));
+
+		Tap("web {\"__VALUES__\":{\"phase\":1,\"horse_id\":1001,\"indication\":1}}");
+		string comment = "layerPaddock(Clone)/faceCommentWindow/commentTypewriter";
+		Assert.True(RunUntil(() => Text(comment) == "馬体が寂しく、ガレて見えますね。スタミナ面が心配されます。"));
+		Tap("layerPaddock(Clone)/rightArrowButtonMessage");
+		Assert.True(RunUntil(() => Text(comment) == "足の運びはしっかりしています。気合も乗って状態は万全ですね。"));
+		Tap("layerPaddock(Clone)/rightArrowButtonMessage");
+		Assert.True(RunUntil(() => Text(comment) == "明らかに太いですね。足取りも重そうです。"));
+		Tap("layerPaddock(Clone)/backButtonMessage");
+		Assert.True(RunUntil(() => GameObject.Find("layerPaddock(Clone)") == null && Pushed("sceneWebView")));
+
+		Tap("web {\"__VALUES__\":{\"phase\":2,\"horse_id\":1001,\"indication\":1}}");
+		Assert.True(RunUntil(() => Page.StartsWith("race/racenewspaper?json_string=") && Pushed("sceneWebView")));
+		Tap("web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"\",\"__FUNCTION_NAME__\":\"setUrlLog\",\"__VALUES__\":{\"url\":\"race/racenewspaper\"}}");
+		Tap("webViewButtonBack(Clone)/Button");
+		Assert.True(RunUntil(() => Page == "race/racetitle" && Pushed("sceneWebView")));
+
+		Tap("web {\"__VALUES__\":{\"phase\":3,\"horse_id\":1001,\"indication\":1}}");
+		Assert.True(RunUntil(() => GameServer.RaceResult.Length > 0, 20));
+		int[] order = GameObject.Find("horses").GetComponent<RaceManager>().raceHorses.resultRanking;
+		JSONObject result = new JSONObject(GameServer.RaceResult);
+		Assert.Equal(new[] { 1, 7, 11, 5, 0, 4, 3, 10, 8, 9, 2, 6 }, order);
+		Assert.Equal(Enumerable.Range(0, 12), order.Select(number => int.Parse(result.GetField(number.ToString()).GetField("ranking").str)));
+
+		Tap("OfflineRaceInformationHeader/action");
+		Tap("OfflineRaceInformationHeader/action");
+		Assert.True(RunUntil(() => Page == "race/raceresultboard" && Pushed("sceneWebView"), 20));
+		Tap("web {\"__VALUES__\":{}}");
+		Assert.True(RunUntil(() => SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.SequenceEqual(new[] { "sceneFarm(Clone)" }), 20));
+	}
+}
