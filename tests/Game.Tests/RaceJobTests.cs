@@ -37,7 +37,7 @@ public class RaceJobTests : EngineTest, IDisposable
 	// The week's race: farm/get's event 1 opens sceneRaceMain with race/racegetdata's race; the
 	// title page's messages open the paddock (each horse's comment) and the newspaper; the race's fast
 	// pass ranks the reply's twelve horses, race/raceresult receives that order, the skip ends the
-	// race on the result-board page, and with no race left the farm comes back.
+	// race on the result-board page; the week's next race follows, and with no race left the farm.
 	[Fact]
 	public void WeeksRaceSendsTheFinishOrderItComputes()
 	{
@@ -68,6 +68,16 @@ public class RaceJobTests : EngineTest, IDisposable
 		Assert.Equal(new[] { 1, 7, 11, 5, 0, 4, 3, 10, 8, 9, 2, 6 }, order);
 		Assert.Equal(Enumerable.Range(0, 12), order.Select(number => int.Parse(result.GetField(number.ToString()).GetField("ranking").str)));
 
+		Tap("OfflineRaceInformationHeader/action");
+		Tap("OfflineRaceInformationHeader/action");
+		Assert.True(RunUntil(() => Page == "race/raceresultboard" && Pushed("sceneWebView"), 20));
+		Tap("web {\"__VALUES__\":{}}");
+
+		// The week's next race (exist_flg 1), サンプルカゼ told to come from behind (差し).
+		Assert.True(RunUntil(() => Page == "race/racetitle" && Pushed("sceneWebView"), 20));
+		Tap("web {\"__VALUES__\":{\"phase\":3,\"horse_id\":1002,\"indication\":2}}");
+		Assert.True(RunUntil(() => GameServer.RaceResult.Contains("\"horse_id\":\"1002\",\"ranking\""), 20));
+		Assert.Equal("2", new JSONObject(GameServer.RaceResult).GetField("0").GetField("running_style").str);
 		Tap("OfflineRaceInformationHeader/action");
 		Tap("OfflineRaceInformationHeader/action");
 		Assert.True(RunUntil(() => Page == "race/raceresultboard" && Pushed("sceneWebView"), 20));
