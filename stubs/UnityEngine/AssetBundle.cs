@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundles exist here, so loads give nothing but a blank prefab where one is asked for by type.
+// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundles exist here, so loads give nothing but a blank prefab where one is asked for as a prefab or with no type.
 using System;
 
 namespace UnityEngine
@@ -13,17 +13,21 @@ namespace UnityEngine
 
 	public class AssetBundleRequest : AsyncOperation
 	{
-		public Object asset
-		{
-			get { return null; }
-		}
+		public Object asset { get; internal set; }
 	}
 
 	public class AssetBundle : Object
 	{
-		// An asset asked for without a type, as the race's track is, is taken for a prefab (below).
+		// A bundle from the list's textures/ folder holds a texture (a place badge, a jockey's face).
+		internal bool holdsTextures;
+
+		// An asset asked for without a type is of the bundle's kind: a blank texture, or a prefab (below), as the race's track is.
 		public Object LoadAsset(string name)
 		{
+			if (this.holdsTextures)
+			{
+				return new Texture2D(1, 1) { name = name };
+			}
 			return this.LoadAsset(name.Length > 0 ? name : this.name, typeof(GameObject));
 		}
 
@@ -56,12 +60,13 @@ namespace UnityEngine
 
 		public AssetBundleRequest LoadAssetAsync(string name)
 		{
-			return new AssetBundleRequest();
+			return new AssetBundleRequest { asset = this.LoadAsset(name) };
 		}
 
+		// A bundle holds one asset, named as the bundle is (a jockey's face, a winner's photo).
 		public string[] GetAllAssetNames()
 		{
-			return new string[0];
+			return new string[] { this.name };
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)

@@ -63,7 +63,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>One frame: Start, Update, Invoke and coroutines, LateUpdate, end-of-frame Destroy, then Time steps.</summary>
+		/// <summary>One frame: Start, Update, Invoke and coroutines, LateUpdate, the cameras' render messages, end-of-frame Destroy, then Time steps.</summary>
 		public static void RunFrame()
 		{
 			PlayerLoop.RunStarts();
@@ -95,6 +95,17 @@ namespace UnityEngine
 				if (b.started && !b.isDestroyed && b.isActiveAndEnabled)
 				{
 					Messages.Call(b, "LateUpdate");
+				}
+			}
+			// Each enabled camera renders, drawing nothing: the scripts beside it hear OnPreCull, OnPreRender and OnPostRender.
+			foreach (MonoBehaviour b in PlayerLoop.behaviours.ToArray())
+			{
+				Camera camera = !b.isDestroyed && b.isActiveAndEnabled ? b.GetComponent<Camera>() : null;
+				if (camera != null && camera.enabled)
+				{
+					Messages.Call(b, "OnPreCull");
+					Messages.Call(b, "OnPreRender");
+					Messages.Call(b, "OnPostRender");
 				}
 			}
 			PlayerLoop.RunGUI(EventType.Layout);

@@ -125,12 +125,12 @@ namespace UnityEngine
 
 		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash)
 		{
-			return new WWW(url) { bundle = new AssetBundle { name = System.IO.Path.GetFileNameWithoutExtension(url) } };
+			return new WWW(url) { bundle = new AssetBundle { name = System.IO.Path.GetFileNameWithoutExtension(url), holdsTextures = url.Contains("/textures/") } };
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
 		{
-			return new WWW(url) { bundle = new AssetBundle { name = System.IO.Path.GetFileNameWithoutExtension(url) } };
+			return new WWW(url) { bundle = new AssetBundle { name = System.IO.Path.GetFileNameWithoutExtension(url), holdsTextures = url.Contains("/textures/") } };
 		}
 
 		public static string EscapeURL(string s)

@@ -68,6 +68,7 @@ public class RaceJobTests : EngineTest, IDisposable
 		Assert.Equal(new[] { 1, 7, 11, 5, 0, 4, 3, 10, 8, 9, 2, 6 }, order);
 		Assert.Equal(Enumerable.Range(0, 12), order.Select(number => int.Parse(result.GetField(number.ToString()).GetField("ranking").str)));
 
+		Tap("cameraControlsContainer/ButtonSwitch");
 		Tap("OfflineRaceInformationHeader/action");
 		Tap("OfflineRaceInformationHeader/action");
 		Assert.True(RunUntil(() => Page == "race/raceresultboard" && Pushed("sceneWebView"), 20));
@@ -78,6 +79,39 @@ public class RaceJobTests : EngineTest, IDisposable
 		Tap("web {\"__VALUES__\":{\"phase\":3,\"horse_id\":1002,\"indication\":2}}");
 		Assert.True(RunUntil(() => GameServer.RaceResult.Contains("\"horse_id\":\"1002\",\"ranking\""), 20));
 		Assert.Equal("2", new JSONObject(GameServer.RaceResult).GetField("0").GetField("running_style").str);
+		Tap("cameraControlsContainer/ButtonSwitch");
+		Tap("OfflineRaceInformationHeader/action");
+		Tap("OfflineRaceInformationHeader/action");
+		Assert.True(RunUntil(() => Page == "race/raceresultboard" && Pushed("sceneWebView"), 20));
+		Tap("web {\"__VALUES__\":{}}");
+		Assert.True(RunUntil(() => SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.SequenceEqual(new[] { "sceneFarm(Clone)" }), 20));
+	}
+	// The offline race: farm/get's renewed-newspaper flag opens sceneOfflineRaceMain; the newspaper's
+	// running style (追込 from the popup) goes into the fast pass and the result race/raceresult
+	// receives, the paddock opens from it and the start button runs the race; the skip ends it on the
+	// result page, and the farm comes back.
+	[Fact]
+	public void OfflineRaceSendsTheRunningStyleChosenInTheNewspaper()
+	{
+		StartAtFarm("offlinerace");
+		Tap("layerFarmMenu/advanceDateButtonObject");
+		Assert.True(RunUntil(() => Text("OwnerIndication/horseNameLabel") == "サンプルオー", 20));
+
+		Tap("OwnerIndication/runningStylePopupListController/buttonMessage");
+		Tap("Drop-down List/UILabel");
+		Assert.True(RunUntil(() => Text("OwnerIndication/jockeyCommentLabel") == "後方で控えて、直線一気に追い込みます。"));
+		Tap("OwnerIndication/paddockButtonMessage");
+		Assert.True(RunUntil(() => Text("layerPaddock(Clone)/faceCommentWindow/commentTypewriter") == "馬体が寂しく、ガレて見えますね。スタミナ面が心配されます。", 20));
+		Tap("layerPaddock(Clone)/backButtonMessage");
+
+		Tap("RaceStartButton");
+		Assert.True(RunUntil(() => GameServer.RaceResult.Length > 0, 20));
+		int[] order = GameObject.Find("horses").GetComponent<RaceManager>().raceHorses.resultRanking;
+		JSONObject mine = new JSONObject(GameServer.RaceResult).GetField("0");
+		Assert.Equal("3", mine.GetField("running_style").str);
+		Assert.Equal(Array.IndexOf(order, 0).ToString(), mine.GetField("ranking").str);
+
+		Tap("cameraControlsContainer/ButtonSwitch");
 		Tap("OfflineRaceInformationHeader/action");
 		Tap("OfflineRaceInformationHeader/action");
 		Assert.True(RunUntil(() => Page == "race/raceresultboard" && Pushed("sceneWebView"), 20));
