@@ -123,7 +123,7 @@ public class RaceAllManager : MonoBehaviour{
 			// checkFinishCommentary and raceUpdate dereference it.
 			if(commentary == null){
 				commentary = (GameObject)Instantiate(Resources.Load("prefabs/race/raceSceneObjects/raceCommentary"));
-				if(SingletonMonoBehaviour<SceneManager>.Instance.peek() != null){
+				if(SingletonMonoBehaviour<SceneManager>.Instance.peek() != null && this.anchorBottomObj != null){
 					commentary.transform.SetParentNormalize(this.anchorBottomObj.transform);
 					commentary.transform.SetLocalPositionY(86f);
 				}

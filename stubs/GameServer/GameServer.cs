@@ -17,12 +17,12 @@ public static class GameServer
 {
 	private static HttpListener listener;
 	private static string hashKey = string.Empty;
-	// The open id of the last race whose result race/raceresult received in this session ("raced=<id>" in a variant's name).
+	// The open id of the last race whose result a raceresult received in this session ("raced=<id>" in a variant's name).
 	private static string raced = string.Empty;
 
 	public static string Domain { get; private set; }
 
-	// The result (its horses' rankings and times) that race/raceresult received last in this session.
+	// The result (its horses' rankings and times) that a race's raceresult received last in this session.
 	public static string RaceResult { get; private set; } = string.Empty;
 
 	// The sample farm's week that a run plays (GAME_SERVER_SCENARIO, e.g. "born"): a variant named "@scenario=<name>" answers it.
@@ -118,10 +118,6 @@ public static class GameServer
 			}
 			GameServer.raced = GameServer.RaceResult = string.Empty;
 			break;
-		case "game/race/raceresult":
-			GameServer.raced = GameServer.Field(form, "open_id");
-			GameServer.RaceResult = GameServer.Field(form, "result");
-			break;
 		case "game/session/auth":
 			if (!GameServer.Devices().Contains(device))
 			{
@@ -143,6 +139,13 @@ public static class GameServer
 			// The farm's calendar is at the date the game asks for (the next week's when it advances).
 			reply.GetField("data").SetField("date", GameServer.Text(GameServer.Field(form, "next_date")));
 			break;
+		}
+		// A race's result (race/raceresult, <online race type>/raceresult): its horses' rankings and times, kept and shown.
+		if (path.EndsWith("/raceresult"))
+		{
+			GameServer.raced = GameServer.Field(form, "open_id");
+			GameServer.RaceResult = GameServer.Field(form, "result");
+			Console.WriteLine("GameServer: " + path + " received the result " + GameServer.RaceResult);
 		}
 		JSONObject data = reply.GetField("data");
 		if (data != null && data.type == JSONObject.Type.OBJECT)

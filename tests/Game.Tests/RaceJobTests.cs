@@ -118,4 +118,37 @@ public class RaceJobTests : EngineTest, IDisposable
 		Tap("web {\"__VALUES__\":{}}");
 		Assert.True(RunUntil(() => SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.SequenceEqual(new[] { "sceneFarm(Clone)" }), 20));
 	}
+	// An online race from the farm's VS menu (type 3, onlinerace2): the top page's stand message enters
+	// it (onlinerace2/getdata, the fast pass, onlinerace2/raceresult with that finish order); watching
+	// it opens the information page, then the race, which finishes in the order sent; the skip ends on
+	// the result-board page, back to the top page, whose close button goes to the farm.
+	[Fact]
+	public void OnlineRaceWatchedFinishesInTheOrderTheEntrySent()
+	{
+		StartAtFarm();
+		Tap("layerFarmMenu/farmContentsDock/vsButtonObject");
+		Tap("layerFarmMenu/farmOnlineMenu/vsButtonObject");
+		Assert.True(RunUntil(() => Page == "onlinerace2/landing" && Pushed("sceneWebView"), 20));
+
+		Tap("web {\"__VALUES__\":{\"page\":\"top\",\"phase\":\"change_phase_stand\",\"open_id\":11,\"race_unique_id\":1,\"online_race_type\":3}}");
+		Assert.True(RunUntil(() => GameServer.RaceResult.Length > 0, 20));
+		JSONObject result = new JSONObject(GameServer.RaceResult);
+		int[] sent = Enumerable.Range(0, 12).OrderBy(number => int.Parse(result.GetField(number.ToString()).GetField("ranking").str)).ToArray();
+		Assert.Equal(Enumerable.Range(0, 12), sent.Select(number => int.Parse(result.GetField(number.ToString()).GetField("ranking").str)));
+
+		Tap("web {\"__VALUES__\":{\"page\":\"watch_race_top\",\"phase\":\"info\",\"open_id\":11,\"race_unique_id\":1,\"online_race_type\":3}}");
+		Assert.True(RunUntil(() => Page.StartsWith("onlinerace2/information") && Pushed("sceneWebView"), 20));
+		Tap("web {\"__VALUES__\":{\"phase\":3}}");
+		Assert.True(RunUntil(() => GameObject.Find("cameraControlsContainer/ButtonSwitch") != null, 20));
+		Assert.Equal(sent, GameObject.Find("horses").GetComponent<RaceManager>().raceHorses.resultRanking);
+
+		Tap("cameraControlsContainer/ButtonSwitch");
+		Tap("OfflineRaceInformationHeader/action");
+		Tap("OfflineRaceInformationHeader/action");
+		Assert.True(RunUntil(() => Page == "onlinerace2/raceresultboard" && Pushed("sceneWebView"), 20));
+		Tap("web {\"__VALUES__\":{}}");
+		Assert.True(RunUntil(() => Page == "onlinerace2/landing" && Pushed("sceneWebView"), 20));
+		Tap("webViewButtonClose(Clone)/Button");
+		Assert.True(RunUntil(() => SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.SequenceEqual(new[] { "sceneFarm(Clone)" }), 20));
+	}
 }
