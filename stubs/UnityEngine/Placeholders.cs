@@ -20,10 +20,14 @@ namespace UnityEngine
 		// NGUI's atlas and font are assets that widgets point at, not objects of the prefab.
 		private static readonly Type[] assetComponents = { typeof(UIAtlas), typeof(UIFont) };
 
+		// The reference fields a view says the asset leaves empty ("= None"): no placeholder for them.
+		internal static readonly List<KeyValuePair<object, string>> LeftEmpty = new List<KeyValuePair<object, string>>();
+
 		// Fills the scripts of the prefab and of the objects its view lists.
 		internal static void Fill(GameObject go)
 		{
 			Placeholders.Fill(go, 0);
+			Placeholders.LeftEmpty.Clear();
 		}
 
 		private static void Fill(GameObject go, int depth)
@@ -55,7 +59,7 @@ namespace UnityEngine
 						continue;
 					}
 					object value = f.GetValue(target);
-					if (value == null)
+					if (value == null && !Placeholders.LeftEmpty.Exists(e => ReferenceEquals(e.Key, target) && e.Value == f.Name))
 					{
 						f.SetValue(target, Placeholders.Create(f.FieldType, f.Name, owner, depth, classDepth));
 					}

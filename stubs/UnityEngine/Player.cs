@@ -13,6 +13,7 @@ namespace UnityEngine
 		{
 			"Camera(3D): Camera, AudioListener, SuperCamera",
 			"Camera(2D): Camera",
+			"Camera(2D)/Anchor(Up)",
 			"Camera(2D)/Camera(GUI): Camera, UICamera, ResolutionSupport, Fade",
 			"SoundManager/BgmIntr: AudioSource",
 			"SoundManager/BgmLoop: AudioSource",
