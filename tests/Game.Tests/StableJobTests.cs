@@ -54,4 +54,41 @@ public class StableJobTests : EngineTest
 		Assert.NotNull(GameObject.Find("statusWindow"));
 		Assert.True(RunUntil(() => OnlyScene("sceneFarm"), 60));
 	}
+
+	// The labels under a layer, e.g. the ability plates' rates of the awakening confirmation.
+	private static string[] Labels(string layer, string name)
+	{
+		return GameObject.Find(layer).findInChildren<UILabel>().Where(label => label.name == name).Select(label => label.text).ToArray();
+	}
+
+	// The footer's stallion button, awakening: the stallion of awakening/awakeningHorseSelect, its
+	// confirmation, OK sends awakening/awakeningExec, and a tap after the effect shows the new level and
+	// the ability's rate from the reply.
+	[Fact]
+	public void StallionAwakensFromTheStallionMenu()
+	{
+		FromTheTitleToTheFarm();
+		Tap("buttonGotoStallionObject", "stallionAwakeningAction", "FrameEnhanceStallionBase(Clone)/selectButton");
+		Assert.True(RunUntil(() => Labels("layerAwakeningConfirm(Clone)", "nameLabel").Contains("サンプルキング"), 20));
+
+		Tap("ScrollList/frameDecideButton/Decide", "CommonDialog(Clone) pushButtonOK", "CommonTouchScreen(Clone)");
+		Assert.True(RunUntil(() => Labels("layerAwakeningConfirm(Clone)", "invokedRateLabel").Contains("発動率：15%"), 30));
+		Assert.Contains("1", Labels("layerAwakeningConfirm(Clone)", "enhanceCurrentLevelLabel"));
+	}
+
+	// Decoration: decoration/decorationHorseSelect's fully awakened stallion, decoration/decorationConfirm's
+	// horse on the after tab, the before tab, OK sends decoration/decorationExec, and a tap after the effect
+	// leaves Next (and Return) where Decide was.
+	[Fact]
+	public void StallionIsDecoratedFromTheStallionMenu()
+	{
+		FromTheTitleToTheFarm();
+		Tap("buttonGotoStallionObject", "stallionDecorationAction", "FrameEnhanceStallionBase(Clone)/selectButton");
+		Assert.True(RunUntil(() => Labels("layerDecorationConfirm(Clone)", "nameLabel").Contains("サンプルキング"), 20));
+		Assert.Contains("真・豪脚", Labels("layerDecorationConfirm(Clone)", "nameLabel"));
+
+		Tap("uiTabScript/Before", "uiTabScript/After", "ScrollList/frameDecideButton/Decide", "CommonDialog(Clone) pushButtonOK", "CommonTouchScreen(Clone)");
+		Assert.True(RunUntil(() => GameObject.Find("ScrollList/frameDecideButton/Next") != null, 30));
+		Assert.Null(GameObject.Find("ScrollList/frameDecideButton/Decide"));
+	}
 }
