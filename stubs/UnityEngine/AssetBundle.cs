@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundles exist here, so loads give nothing.
+// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundles exist here, so loads give nothing but a blank prefab where one is asked for by type.
 using System;
 
 namespace UnityEngine
@@ -26,14 +26,26 @@ namespace UnityEngine
 			return null;
 		}
 
+		// A prefab asked for by type (an atlas, a board) is a blank one, as missing art is; an atlas's (named for an atlas, as the
+		// item and roulette atlases are) carries a blank NGUI atlas, which the game takes off it.
 		public Object LoadAsset(string name, Type type)
 		{
-			return null;
+			if (type != typeof(GameObject))
+			{
+				return null;
+			}
+			GameObject prefab = new GameObject(name) { inScene = false };
+			if (name.EndsWith("atlas", StringComparison.OrdinalIgnoreCase))
+			{
+				prefab.AddComponent<UIAtlas>();
+			}
+			return prefab;
 		}
 
+		// The same, named after the bundle where the game finds no asset name in it (the roulette's atlas).
 		public T LoadAsset<T>(string name) where T : Object
 		{
-			return null;
+			return this.LoadAsset(name.Length > 0 ? name : this.name, typeof(T)) as T;
 		}
 
 		public AssetBundleRequest LoadAssetAsync(string name)

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,20 +6,8 @@ using Xunit;
 // training, the stallion contents, the hall of fame and the character talk.
 public class StableJobTests : EngineTest
 {
-	// A returning player taps Start and waits for the farm's horse icons (the week's scenario given).
-	private static void FromTheTitleToTheFarm(string scenario = "")
-	{
-		GameServer.Start();
-		GameServer.Scenario = scenario;
-		PreviewLabs.PlayerPrefs.DeleteAll();
-		PreviewLabs.PlayerPrefs.SetInt("TERMS_VERSION", 1);
-		File.WriteAllText(GameServer.DevicesFile, SingletonMonoBehaviour<PluginManager>.Instance.getUIID() + "\n");
-		Player.LoadFirstScene("sceneTitle");
-		Taps.Add("Default/Button(Start)");
-		Assert.True(RunUntil(() => GameObject.Find("FarmHorseIcon03") != null, 30));
-	}
-
-	private static void Tap(params string[] taps)
+	// The taps in order, each delivered once its object is there.
+	private static void TapInOrder(params string[] taps)
 	{
 		foreach (string tap in taps)
 		{
@@ -44,15 +31,36 @@ public class StableJobTests : EngineTest
 	[Fact]
 	public void TrainingRunsAndReturnsToTheFarm()
 	{
-		FromTheTitleToTheFarm();
-		Tap("FarmHorseIcon01/Button", "Panel(Command)/Button(Training)");
+		StartAtFarm();
+		TapInOrder("FarmHorseIcon01/Button", "Panel(Command)/Button(Training)");
 		Assert.True(RunUntil(() => Text("trainingSelect/actionPointsLabel") == "5", 20));
 		Assert.Equal("1", Text("trainingSelect/usePointsLabel"));
 
-		Tap("ButtonOmakase", "ButtonStartRace");
+		TapInOrder("ButtonOmakase", "ButtonStartRace");
 		Assert.True(RunUntil(() => Text("CommonComment(Clone)/Panel/Label").StartsWith("サンプル牧場のサンプルホシが併せ馬に"), 20));
 		Assert.NotNull(GameObject.Find("statusWindow"));
 		Assert.True(RunUntil(() => OnlyScene("sceneFarm"), 60));
+	}
+
+	// Too few action points (the 'noap' week): training/index answers with the recovery item, which the
+	// item dialog offers; OK uses it through farm/useitem and reports it.
+	[Fact]
+	public void TrainingWithTooFewActionPointsOffersTheRecoveryItem()
+	{
+		StartAtFarm("noap");
+		try
+		{
+			TapInOrder("FarmHorseIcon01/Button", "Panel(Command)/Button(Training)", "ButtonOmakase", "ButtonStartRace");
+			Assert.True(RunUntil(() => Text("CommonComment(Clone)/Panel/Label") == "行動ポイントが足りません\n行動ポイント回復薬を使用しますか？", 20));
+			Assert.Equal("0", Text("trainingSelect/actionPointsLabel"));
+
+			TapInOrder("CommonDialogItemUse(Clone) pushButtonOK");
+			Assert.True(RunUntil(() => Text("CommonComment(Clone)/Panel/Label") == "行動ポイント回復薬を使いました。", 20));
+		}
+		finally
+		{
+			GameServer.Scenario = string.Empty;
+		}
 	}
 
 	// The labels under a layer, e.g. the ability plates' rates of the awakening confirmation.
@@ -67,11 +75,11 @@ public class StableJobTests : EngineTest
 	[Fact]
 	public void StallionAwakensFromTheStallionMenu()
 	{
-		FromTheTitleToTheFarm();
-		Tap("buttonGotoStallionObject", "stallionAwakeningAction", "FrameEnhanceStallionBase(Clone)/selectButton");
+		StartAtFarm();
+		TapInOrder("buttonGotoStallionObject", "stallionAwakeningAction", "FrameEnhanceStallionBase(Clone)/selectButton");
 		Assert.True(RunUntil(() => Labels("layerAwakeningConfirm(Clone)", "nameLabel").Contains("サンプルキング"), 20));
 
-		Tap("ScrollList/frameDecideButton/Decide", "CommonDialog(Clone) pushButtonOK", "CommonTouchScreen(Clone)");
+		TapInOrder("ScrollList/frameDecideButton/Decide", "CommonDialog(Clone) pushButtonOK", "CommonTouchScreen(Clone)");
 		Assert.True(RunUntil(() => Labels("layerAwakeningConfirm(Clone)", "invokedRateLabel").Contains("発動率：15%"), 30));
 		Assert.Contains("1", Labels("layerAwakeningConfirm(Clone)", "enhanceCurrentLevelLabel"));
 	}
@@ -82,12 +90,12 @@ public class StableJobTests : EngineTest
 	[Fact]
 	public void StallionIsDecoratedFromTheStallionMenu()
 	{
-		FromTheTitleToTheFarm();
-		Tap("buttonGotoStallionObject", "stallionDecorationAction", "FrameEnhanceStallionBase(Clone)/selectButton");
+		StartAtFarm();
+		TapInOrder("buttonGotoStallionObject", "stallionDecorationAction", "FrameEnhanceStallionBase(Clone)/selectButton");
 		Assert.True(RunUntil(() => Labels("layerDecorationConfirm(Clone)", "nameLabel").Contains("サンプルキング"), 20));
 		Assert.Contains("真・豪脚", Labels("layerDecorationConfirm(Clone)", "nameLabel"));
 
-		Tap("uiTabScript/Before", "uiTabScript/After", "ScrollList/frameDecideButton/Decide", "CommonDialog(Clone) pushButtonOK", "CommonTouchScreen(Clone)");
+		TapInOrder("uiTabScript/Before", "uiTabScript/After", "ScrollList/frameDecideButton/Decide", "CommonDialog(Clone) pushButtonOK", "CommonTouchScreen(Clone)");
 		Assert.True(RunUntil(() => GameObject.Find("ScrollList/frameDecideButton/Next") != null, 30));
 		Assert.Null(GameObject.Find("ScrollList/frameDecideButton/Decide"));
 	}
