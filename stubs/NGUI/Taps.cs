@@ -4,6 +4,7 @@
 //   Path/Of/Object          a tap on the object (OnSelect, OnPress, OnClick, as NGUI delivers it);
 //   Path/Of/Object Method   the message a button that only the asset wires would send that object (SendMessage, the object as its value);
 //   Path/Of/Input=text      the text typed into that UIInput and submitted (Enter);
+//   Path/Of/Slider=0.5      that UISlider's thumb dragged to the value (0 to 1);
 //   web {json}              the message the open web view's page sends when the user taps in it.
 // A path is matched as GameObject.Find matches it (from any depth, from the root with a leading "/"), placeholders included;
 // where several objects match, the newest is the one on top. While a request runs, only what the connection layer shows takes a tap.
@@ -92,6 +93,11 @@ public static class Taps
 		{
 			GameObject field = Taps.Find(line.Substring(0, equals));
 			UIInput input = field != null ? field.GetComponent<UIInput>() : null;
+			UISlider slider = field != null ? field.GetComponent<UISlider>() : null;
+			if (slider != null)
+			{
+				return () => slider.sliderValue = float.Parse(line.Substring(equals + 1), System.Globalization.CultureInfo.InvariantCulture);
+			}
 			if (input == null)
 			{
 				return null;

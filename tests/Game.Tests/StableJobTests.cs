@@ -99,4 +99,24 @@ public class StableJobTests : EngineTest
 		Assert.True(RunUntil(() => GameObject.Find("ScrollList/frameDecideButton/Next") != null, 30));
 		Assert.Null(GameObject.Find("ScrollList/frameDecideButton/Decide"));
 	}
+
+	// An open page's callHallOfFame (the stallion list page here) opens sceneHallOfFame, whose info panel
+	// shows halloffame/index's horse, record, earnings and races; the slider zooms, back closes it.
+	[Fact]
+	public void HallOfFameShowsTheHorseFromAPage()
+	{
+		StartAtFarm();
+		TapInOrder("buttonGotoStallionObject", "stallionListAction", "web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"\",\"__FUNCTION_NAME__\":\"callHallOfFame\",\"__VALUES__\":{\"horse_id\":3001}}");
+		Assert.True(RunUntil(() => Text("info/Label (horse_name)") == "サンプルキング", 20));
+		Assert.Equal("牡 鹿毛", Text("info/Label (genderAndColour)"));
+		Assert.Equal("成績：12戦7勝", Text("info/Label (wins)"));
+		Assert.Equal("総賞金：2億3400万G", Text("info/Label (winnings)"));
+		Assert.Equal("右芝：03 01 00 01", Text("info/Label (rightGrass)"));
+		Assert.Equal(new[] { "サンプルステークス", "サンプルダービー", "サンプルカップ" }, Labels("sceneHallOfFame(Clone)", "Label (race)"));
+
+		TapInOrder("zoomSlider/Slider=0.5");
+		Assert.True(RunUntil(() => GameObject.Find("Camera(3D)").GetComponent<SuperCamera>().zoom == 22f));
+		TapInOrder("Button (back)");
+		Assert.True(RunUntil(() => SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.First() == "sceneWebView(Clone)"));
+	}
 }
