@@ -119,4 +119,32 @@ public class StableJobTests : EngineTest
 		TapInOrder("Button (back)");
 		Assert.True(RunUntil(() => SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.First() == "sceneWebView(Clone)"));
 	}
+
+	// Farm/get's week event 29 (the 'talk' week) asks charactertalk/gettalkid and opens sceneCharacterTalk,
+	// whose charactertalk/index lines type out and advance by taps; the backlog holds the lines shown,
+	// and skip pops back to the farm.
+	[Fact]
+	public void CharacterTalkFromTheWeekEvent()
+	{
+		StartAtFarm("talk");
+		try
+		{
+			TapInOrder("layerFarmMenu/advanceDateButtonObject");
+			Assert.True(RunUntil(() => Text("textTypewriter") == "オーナー、今週もお疲れさまです。", 20));
+			Assert.Equal("秘書", Text("characterNameLabel"));
+			Assert.Equal("サンプル牧場の秘書", Text("titleLabel"));
+
+			TapInOrder("layerCharacterTalk touchEvent");
+			Assert.True(RunUntil(() => Text("textTypewriter") == "サンプルオーの調子は上々ですよ。"));
+			TapInOrder("backlogButtonMessage");
+			Assert.True(RunUntil(() => Text("backlogView/logLabel") == "秘書\nオーナー、今週もお疲れさまです。\n\n秘書\nサンプルオーの調子は上々ですよ。"));
+
+			TapInOrder("closeButtonMessage", "layerCharacterTalk OnPushSkipButton");
+			Assert.True(RunUntil(() => OnlyScene("sceneFarm"), 20));
+		}
+		finally
+		{
+			GameServer.Scenario = string.Empty;
+		}
+	}
 }
