@@ -137,19 +137,18 @@ public class LayerTown : LayerBase
 
 	/// <summary>
 	/// 契約中のパートナー (partner_id, dress_id, portrait_index, favorability) を反映する.
-	/// 契約していなければ未契約の見た目.
+	/// パートナー情報が無ければ未契約の見た目. パートナーを選んでいなければ (無効なID) 未選択の見た目で、選ぶ画面は開ける.
 	/// </summary>
 	private void ApplyPartner(JSONObject i_partnerInfoJson)
 	{
-		int partnerId = JsonUtility.getByJsonToStringWithParseInteger(i_partnerInfoJson, "partner_id", TownPartnerObject.PARTNER_ID_INVALID);
-		if (partnerId == TownPartnerObject.PARTNER_ID_INVALID)
+		if (i_partnerInfoJson == null || i_partnerInfoJson.type != JSONObject.Type.OBJECT)
 		{
 			this.menu.ApplyToPartnerWithUnsubscriptionLayout(new TownPartnerObject.Parameter());
 			return;
 		}
 
 		TownPartnerObject.Parameter parameter = new TownPartnerObject.Parameter(
-			partnerId,
+			JsonUtility.getByJsonToStringWithParseInteger(i_partnerInfoJson, "partner_id", TownPartnerObject.PARTNER_ID_INVALID),
 			JsonUtility.getByJsonToStringWithParseInteger(i_partnerInfoJson, "dress_id", 0),
 			JsonUtility.getByJsonToStringWithParseInteger(i_partnerInfoJson, "portrait_index", 0),
 			JsonUtility.getByJsonToStringWithParseInteger(i_partnerInfoJson, "favorability", 0));

@@ -2,7 +2,7 @@
 // Each request /<apps>/<path> is answered from replies/<apps>/<path>.json beside the program, URL-encoded as the game's server
 // sends it, with "{server}" read as the stand-in's own address. session/create hands out a hash key encrypted with the game's
 // public key; a reply's "data" object goes out 3DES-encrypted with that key, as the protocol has it. web/ pages are blank, and
-// so are the asset bundles. Its only state: the devices that created or took over the sample farm, in a file beside PlayerPrefs.
+// so are the asset bundles, but for the data assets that a file replies/assetbundle/<path> describes. Its only state: the devices that created or took over the sample farm, in a file beside PlayerPrefs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -76,6 +76,12 @@ public static class GameServer
 	private static byte[] Answer(HttpListenerRequest request)
 	{
 		string path = request.Url.AbsolutePath.TrimStart('/');
+		string bundle = Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "replies", path);
+		if (path.StartsWith("assetbundle/") && File.Exists(bundle))
+		{
+			Console.WriteLine("GameServer: " + path + " (data)");
+			return File.ReadAllBytes(bundle);
+		}
 		if (path.StartsWith("web/") || path.StartsWith("assetbundle/"))
 		{
 			Console.WriteLine("GameServer: " + path + " (blank)");

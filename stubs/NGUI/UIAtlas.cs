@@ -1,4 +1,6 @@
 // Stand-in for NGUI (not in the repository, not served by a registry): UIAtlas, a texture atlas; keeps its material and the list of named sprite rectangles.
+// An atlas that lists no sprite is a blank placeholder for an atlas whose art is missing here: it holds each sprite the game names,
+// blank, on a blank material and texture, as the asset it stands for holds them.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -28,7 +30,14 @@ public class UIAtlas : MonoBehaviour
 
 	public Material spriteMaterial
 	{
-		get { return this.material; }
+		get
+		{
+			if (this.material == null && this.sprites.Count == 0)
+			{
+				this.material = new Material(Shader.Find("Unlit/Transparent Colored")) { name = this.name, mainTexture = new Texture2D(5, 5) };
+			}
+			return this.material;
+		}
 	}
 
 	public List<Sprite> spriteList
@@ -38,7 +47,7 @@ public class UIAtlas : MonoBehaviour
 
 	public Texture texture
 	{
-		get { return this.material != null ? this.material.mainTexture : null; }
+		get { return this.spriteMaterial != null ? this.spriteMaterial.mainTexture : null; }
 	}
 
 	public Sprite GetSprite(string name)
@@ -47,7 +56,9 @@ public class UIAtlas : MonoBehaviour
 		{
 			return null;
 		}
-		return this.sprites.Find(x => x.name == name);
+		Sprite sprite = this.sprites.Find(x => x.name == name);
+		// One pixel amid the blank texture, with the two-pixel border that an atlas keeps around its sprites.
+		return sprite == null && this.sprites.Count == 0 ? new Sprite { name = name, outer = new Rect(2f, 2f, 1f, 1f), inner = new Rect(2f, 2f, 1f, 1f) } : sprite;
 	}
 
 	public List<string> GetListOfSprites()

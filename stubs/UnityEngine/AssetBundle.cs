@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundles exist here, so loads give nothing.
+// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundle's art exists here, so loads give nothing
+// but the data assets (ScriptableObject) that a bundle file describes.
 using System;
 
 namespace UnityEngine
@@ -21,19 +22,38 @@ namespace UnityEngine
 
 	public class AssetBundle : Object
 	{
+		// What the bundle file holds of its data assets (ScriptableObject), a line a value as a view gives one:
+		// "Type.field.field[index] = value". The bundle's art is not there.
+		internal string data = string.Empty;
+
 		public Object LoadAsset(string name)
 		{
 			return null;
 		}
 
+		// A data asset asked for by its type: a blank one with the values the bundle file gives it; anything else is not there.
 		public Object LoadAsset(string name, Type type)
 		{
-			return null;
+			if (!typeof(ScriptableObject).IsAssignableFrom(type))
+			{
+				return null;
+			}
+			Object asset = Resources.CreatePlaceholder(type);
+			foreach (string line in this.data.Split('\n'))
+			{
+				int equals = line.IndexOf('=');
+				if (equals > 0 && line.StartsWith(type.Name + "."))
+				{
+					Resources.SetFields(null, asset, line.Substring(0, equals).Trim().Split('.'), line.Substring(equals + 1).Trim());
+				}
+			}
+			Placeholders.Fill((ScriptableObject)asset);
+			return asset;
 		}
 
 		public T LoadAsset<T>(string name) where T : Object
 		{
-			return null;
+			return this.LoadAsset(name, typeof(T)) as T;
 		}
 
 		public AssetBundleRequest LoadAssetAsync(string name)

@@ -26,6 +26,12 @@ namespace UnityEngine
 			Placeholders.Fill(go, 0);
 		}
 
+		// Fills a data asset (ScriptableObject) as its asset file would: its asset references get blank assets.
+		internal static void Fill(ScriptableObject asset)
+		{
+			Placeholders.FillFields(asset, asset.GetType(), null, Placeholders.MaxDepth, 0);
+		}
+
 		private static void Fill(GameObject go, int depth)
 		{
 			foreach (Component c in go.components.ToArray())
@@ -46,7 +52,7 @@ namespace UnityEngine
 
 		private static void FillFields(object target, Type type, MonoBehaviour owner, int depth, int classDepth)
 		{
-			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
@@ -103,7 +109,8 @@ namespace UnityEngine
 
 		private static Object CreateReference(Type type, string name, MonoBehaviour owner, int depth)
 		{
-			if (type.IsAbstract || type == typeof(Object) || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour) || Placeholders.IsSingleton(type))
+			if (type.IsAbstract || type == typeof(Object) || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour) || Placeholders.IsSingleton(type)
+				|| (owner == null && Array.IndexOf(Placeholders.assetComponents, type) < 0 && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))))
 			{
 				return null;
 			}

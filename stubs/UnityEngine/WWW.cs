@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): WWW and WWWForm, real HTTP requests to this machine that finish on a later frame; an asset bundle downloaded arrives blank.
+// Stand-in for the Unity engine (not rebuilt): WWW and WWWForm, real HTTP requests to this machine that finish on a later frame; an asset bundle downloaded holds no art, only the data assets its file describes.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -54,10 +54,17 @@ namespace UnityEngine
 			get { return this.isDone ? new UTF8Encoding(false).GetString(this.body).TrimStart('\uFEFF') : string.Empty; }
 		}
 
-		// A bundle asked for by LoadFromCacheOrDownload, once downloaded: blank, as no bundle's assets exist here.
+		// A bundle asked for by LoadFromCacheOrDownload, once downloaded: no art, the data assets its file describes.
 		public AssetBundle assetBundle
 		{
-			get { return this.isDone && this.error == null ? this.bundle : null; }
+			get
+			{
+				if (this.isDone && this.error == null && this.bundle != null)
+				{
+					this.bundle.data = this.text;
+				}
+				return this.isDone && this.error == null ? this.bundle : null;
+			}
 		}
 
 		// Images are not decoded: the texture keeps what it holds.
