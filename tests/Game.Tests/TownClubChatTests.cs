@@ -121,4 +121,114 @@ public class TownClubChatTests : EngineTest
 			GameServer.Scenario = string.Empty;
 		}
 	}
+
+	private static void InScenario(string scenario, System.Action job)
+	{
+		GameServer.Scenario = scenario;
+		try
+		{
+			job();
+		}
+		finally
+		{
+			GameServer.Scenario = string.Empty;
+		}
+	}
+
+	// Not in a club: club/top sends to the not-joined top; the search finds club/conditionSearch's club,
+	// then by name club/nameSearch's first page and, with the pager, its second; joining that club
+	// (club/clubJoinExec) opens the joined top with club/topJoin's club and notice, whose page buttons open
+	// their pages.
+	[Fact]
+	public void ClubSearchAndJoin()
+	{
+		StartAtFarm("farmContentsDock/clubButtonObject", "layerClubTopNotJoin(Clone)/Button(Search)", "Button(ConditionSearch)");
+		Assert.True(RunUntil(() => Text("ClubInformation(Clone)/nameLabel") == "G1ハンターズ"));
+
+		foreach (string tap in new[] { "Tab(Name)", "Input(ClubName)=サンプル", "Button(NameSearch)", "pager/buttonToNext" })
+		{
+			Taps.Add(tap);
+		}
+		Assert.True(RunUntil(() => Text("pager/pageLabel") == "2/2" && Text("ClubInformation(Clone)/nameLabel") == "サンプルクラブ"));
+
+		foreach (string tap in new[] { "ClubInformation(Clone)/joinButtonObject", "CommonDialog(Clone) pushButtonOK" })
+		{
+			Taps.Add(tap);
+		}
+		Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label") == "サンプルクラブに加入しました！"));
+		Taps.Add("CommonDialog(Clone) pushButtonOK");
+		Assert.True(RunUntil(() => Text("layerClubTopJoin(Clone)/clubInfo/nameLabel") == "サンプルクラブ"));
+		Assert.Equal("8 / 12", Text("layerClubTopJoin(Clone)/clubInfo/memberCountLabel"));
+		Assert.Equal("サンプル牧場さんが加入しました！", Text("Notice0/noticeLabel"));
+
+		Taps.Add("layerClubTopJoin(Clone)/Button(Mission)");
+		Assert.True(RunUntil(() => TopScene() == "sceneWebView(Clone)"));
+		Assert.Equal("club_mission/missionList", SingletonMonoBehaviour<DataManager>.Instance.webView.page);
+	}
+
+	// A pending request (club/topNotJoin lists the club as requested) is cancelled with
+	// club/clubCancelExec, whose message is shown.
+	[Fact]
+	public void ClubRequestCancel()
+	{
+		InScenario("clubenrolled", () =>
+		{
+			StartAtFarm("farmContentsDock/clubButtonObject", "ClubInformation(Clone)/cancelButtonObject", "CommonDialog(Clone) pushButtonOK");
+			Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label") == "G1ハンターズへの加入申請を取り消しました。"));
+			Assert.Equal("申請中のクラブ", Text("clubSearchSectionLabel"));
+		});
+	}
+
+	// Creating a club: with no name the server refuses it; with a name, a message, a symbol and two
+	// types chosen, club/clubCreateExec makes it and the joined top shows it.
+	[Fact]
+	public void ClubCreate()
+	{
+		InScenario("clubcreate", () =>
+		{
+			StartAtFarm("farmContentsDock/clubButtonObject", "layerClubTopNotJoin(Clone)/Button(Create)", "layerClubCreate(Clone)/Button(Create)", "CommonDialog(Clone) pushButtonOK");
+			Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label") == "クラブ名を入力してください。"));
+
+			foreach (string tap in new[] { "CommonDialog(Clone) pushButtonOK", "layerClubCreate(Clone)/clubInfo/Input(ClubName)=サクラ会", "layerClubCreate(Clone)/clubInfo/Input(ClubMessage)=いっしょに強い馬を育てましょう！",
+				"layerClubCreate(Clone)/clubInfo/Button(Symbol)", "Symbol2", "okButtonObject", "layerClubCreate(Clone)/clubInfo/Popup(ActivityType)/Button", "layerClubCreate(Clone)/clubInfo/Popup(ActivityType)/Drop-down List/UILabel" })
+			{
+				Taps.Add(tap);
+			}
+			ClubInformation club = GameObject.Find("layerClubCreate(Clone)/clubInfo").GetComponent<ClubInformation>();
+			Assert.True(RunUntil(() => club.ClubInfoData.ActivityType == ClubInformation.ACTIVITY_TYPE.HARD));
+			Assert.Equal(new object[] { "サクラ会", "いっしょに強い馬を育てましょう！", 2 }, new object[] { club.ClubInfoData.Name, club.ClubInfoData.Message, club.ClubInfoData.SymbolNumber });
+
+			Taps.Add("layerClubCreate(Clone)/Button(Create)");
+			Taps.Add("CommonDialog(Clone) pushButtonOK");
+			Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label").StartsWith("クラブを作成しました！")));
+			Taps.Add("CommonDialog(Clone) pushButtonOK");
+			Assert.True(RunUntil(() => Text("layerClubTopJoin(Clone)/clubInfo/nameLabel") == "サクラ会"));
+		});
+	}
+
+	// The leader manages the club (club/clubManage, club/clubManageExec), turns the search setting
+	// on (club/searchTypeChange) and dissolves it (club/clubDissolutionExec), back to the not-joined
+	// top; a page button of the joined top opens its page.
+	[Fact]
+	public void ClubManageAndDissolve()
+	{
+		InScenario("clubleader", () =>
+		{
+			StartAtFarm("farmContentsDock/clubButtonObject", "layerClubTopJoin(Clone)/clubInfo/manageButtonObject", "layerClubManage(Clone)/clubInfo/Input(ClubMessage)=会員募集中です！", "layerClubManage(Clone)/Button(Manage)");
+			Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label") == "クラブ情報を変更しました。"));
+
+			Taps.Add("CommonDialog(Clone) pushButtonOK");
+			Taps.Add("layerClubManage(Clone)/Button(SearchType)");
+			Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label") == "強化募集を始めました。"));
+			Assert.Equal("ON", Text("layerClubManage(Clone)/searchTypeButtonLabel"));
+
+			foreach (string tap in new[] { "CommonDialog(Clone) pushButtonOK", "layerClubManage(Clone)/dissolutionViewObject/Button(Dissolution)", "CommonDialog(Clone) pushButtonOK" })
+			{
+				Taps.Add(tap);
+			}
+			Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label") == "クラブを解散しました。"));
+			Taps.Add("CommonDialog(Clone) pushButtonOK");
+			Assert.True(RunUntil(() => Text("layerClubTopNotJoin(Clone)/clubSearchSectionLabel") == "おすすめクラブ"));
+		});
+	}
 }
