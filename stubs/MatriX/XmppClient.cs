@@ -1,4 +1,4 @@
-// Stand-in for the MatriX XMPP client library (not rebuilt; its chat server is not rebuilt either): the client never connects, so nothing is sent and no reply or stanza ever arrives.
+// Stand-in for the MatriX XMPP client library (not rebuilt; its chat server is not rebuilt either): the client, which talks to the chat-server stand-in beside it.
 using System;
 using System.Collections.Generic;
 using Matrix.Xml;
@@ -24,17 +24,26 @@ namespace Matrix
 namespace Matrix.Xmpp.Client
 {
 	/// <summary>
-	/// An XMPP client with no server behind it: Open reports on the next frame, through OnError
-	/// then OnClose, that it could not connect. It never logs in, binds or receives anything.
+	/// An XMPP client talking to the chat-server stand-in (ChatServer) in this folder, stanza by stanza as XML text. Open logs in on
+	/// the next frame: OnLogin and OnBind, or OnAuthError then OnClose when the account is refused, or OnError then OnClose when no
+	/// server serves the host. What the server sends arrives on the following frames, an iq through OnIq or the callback its
+	/// request was sent with.
 	/// </summary>
 	public class XmppClient
 	{
+		private ChatServer server;
+
+		public XmppClient()
+		{
+			this.IqFilter = new IqFilter(this);
+		}
+
 		public string Username { get; set; }
 		public string Password { get; set; }
 		public string XmppDomain { get; set; }
 		public string Hostname { get; set; }
 
-		public IqFilter IqFilter { get; private set; } = new IqFilter();
+		public IqFilter IqFilter { get; private set; }
 		public Filter<PresenceEventArgs> PresenceFilter { get; private set; } = new Filter<PresenceEventArgs>();
 		public Filter<MessageEventArgs> MessageFilter { get; private set; } = new Filter<MessageEventArgs>();
 
@@ -47,32 +56,73 @@ namespace Matrix.Xmpp.Client
 
 		public void Open()
 		{
-			string host = string.IsNullOrEmpty(this.Hostname) ? this.XmppDomain : this.Hostname;
 			XmppDispatcher.Post(() =>
 			{
-				if (this.OnError != null)
+				this.server = ChatServer.Open(this);
+				if (this.server == null)
 				{
-					this.OnError(this, new ExceptionEventArgs(new InvalidOperationException("could not connect to the chat server " + host + ": no chat server")));
+					return;
 				}
-				if (this.OnClose != null)
+				if (this.OnLogin != null)
 				{
-					this.OnClose(this, EventArgs.Empty);
+					this.OnLogin(this, EventArgs.Empty);
+				}
+				if (this.OnBind != null)
+				{
+					this.OnBind(this, new JidEventArgs());
 				}
 			});
 		}
 
-		/// <summary>Nothing is open, so nothing closes.</summary>
+		/// <summary>Ends the session, which reports its close on the next frame.</summary>
 		public void Close()
 		{
+			if (this.server == null)
+			{
+				return;
+			}
+			this.server = null;
+			XmppDispatcher.Post(() => this.Raise(string.Empty));
 		}
 
-		/// <summary>Not connected: the stanza goes nowhere.</summary>
+		/// <summary>Sends the stanza to the server, when a session is open.</summary>
 		public void Send(XmppXElement stanza)
 		{
+			if (this.server != null)
+			{
+				this.server.Receive(stanza.ToString());
+			}
+		}
+
+		/// <summary>What the server sends: an iq goes to the callback its request was sent with, or to OnIq.</summary>
+		internal void Receive(string xml)
+		{
+			Iq iq = Factory.Parse(xml) as Iq;
+			if (iq != null && !this.IqFilter.Answer(iq) && this.OnIq != null)
+			{
+				this.OnIq(this, new IqEventArgs(iq));
+			}
+		}
+
+		/// <summary>The end of a session: an error (null: the account refused; empty: a plain close), then the close.</summary>
+		internal void Raise(string error)
+		{
+			if (error == null && this.OnAuthError != null)
+			{
+				this.OnAuthError(this, EventArgs.Empty);
+			}
+			if (!string.IsNullOrEmpty(error) && this.OnError != null)
+			{
+				this.OnError(this, new ExceptionEventArgs(new InvalidOperationException(error)));
+			}
+			if (this.OnClose != null)
+			{
+				this.OnClose(this, EventArgs.Empty);
+			}
 		}
 	}
 
-	/// <summary>Keeps the handlers registered per address; with no server none is ever called.</summary>
+	/// <summary>Keeps the handlers registered per address; the chat-server stand-in sends no message or presence to them.</summary>
 	public class Filter<TEventArgs> where TEventArgs : EventArgs
 	{
 		private readonly Dictionary<string, EventHandler<TEventArgs>> handlers = new Dictionary<string, EventHandler<TEventArgs>>();
@@ -88,15 +138,46 @@ namespace Matrix.Xmpp.Client
 		}
 	}
 
-	/// <summary>Sends iq requests; with no server no result ever comes back to the callback.</summary>
+	/// <summary>Sends iq requests, each with an id, and hands the result with that id to the request's callback.</summary>
 	public class IqFilter
 	{
+		private readonly XmppClient client;
+		private readonly Dictionary<string, EventHandler<IqEventArgs>> callbacks = new Dictionary<string, EventHandler<IqEventArgs>>();
+		private int nextId;
+
+		internal IqFilter(XmppClient client)
+		{
+			this.client = client;
+		}
+
 		public void SendIq(Iq iq, EventHandler<IqEventArgs> callback)
 		{
+			if (string.IsNullOrEmpty(iq.GetAttribute("id")))
+			{
+				iq.SetAttribute("id", "iq" + ++this.nextId);
+			}
+			if (callback != null)
+			{
+				this.callbacks[iq.GetAttribute("id")] = callback;
+			}
+			this.client.Send(iq);
+		}
+
+		internal bool Answer(Iq iq)
+		{
+			EventHandler<IqEventArgs> callback;
+			string id = iq.GetAttribute("id") ?? string.Empty;
+			if (!this.callbacks.TryGetValue(id, out callback))
+			{
+				return false;
+			}
+			this.callbacks.Remove(id);
+			callback(this.client, new IqEventArgs(iq));
+			return true;
 		}
 	}
 
-	/// <summary>Multi-user chat requests; with no server no room answers.</summary>
+	/// <summary>Multi-user chat requests; the chat-server stand-in has no rooms to answer them.</summary>
 	public class MucManager
 	{
 		public MucManager(XmppClient client)
@@ -128,7 +209,7 @@ namespace Matrix.Xmpp.Client
 		}
 	}
 
-	/// <summary>Service discovery requests; with no server nothing answers.</summary>
+	/// <summary>Service discovery requests; the chat-server stand-in does not answer them.</summary>
 	public class DiscoManager
 	{
 		public DiscoManager(XmppClient client)

@@ -100,15 +100,38 @@ namespace Matrix.Xml
 	}
 
 	/// <summary>
-	/// Records which class stands for which element, as the library's parser uses it.
+	/// Records which class stands for which element, and builds what the server sends with them, as the library's parser does.
 	/// </summary>
 	public static class Factory
 	{
-		private static readonly Dictionary<XName, Type> types = new Dictionary<XName, Type>();
+		private static readonly Dictionary<XName, Type> types = new Dictionary<XName, Type>
+		{
+			{ XName.Get("iq", "jabber:client"), typeof(Matrix.Xmpp.Client.Iq) },
+			{ XName.Get("message", "jabber:client"), typeof(Matrix.Xmpp.Client.Message) },
+			{ XName.Get("presence", "jabber:client"), typeof(Matrix.Xmpp.Client.Presence) },
+		};
 
 		public static void RegisterElement<T>(string ns, string tagName) where T : XmppXElement
 		{
 			types[XName.Get(tagName, ns ?? string.Empty)] = typeof(T);
+		}
+
+		/// <summary>The element the text holds, each element of it as the class registered for its name.</summary>
+		internal static XmppXElement Parse(string xml)
+		{
+			return (XmppXElement)Factory.Build(XElement.Parse(xml));
+		}
+
+		private static XElement Build(XElement source)
+		{
+			Type type;
+			XElement element = types.TryGetValue(source.Name, out type) ? (XElement)Activator.CreateInstance(type) : new XmppXElement(source.Name.NamespaceName, source.Name.LocalName);
+			element.Add(source.Attributes().Where(x => !x.IsNamespaceDeclaration));
+			foreach (XNode node in source.Nodes())
+			{
+				element.Add(node is XElement ? Factory.Build((XElement)node) : node);
+			}
+			return element;
 		}
 	}
 }

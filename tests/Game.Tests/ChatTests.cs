@@ -81,9 +81,10 @@ public class ChatTests : EngineTest
 		Assert.Equal("u1@chat.example", (string)query.Attribute("jid"));
 	}
 
-	// With no chat server to answer, a login ends unlogged: the listeners hear OnError then OnClose.
+	// The chat server refuses an account it does not hold: the login ends unlogged, and the listeners
+	// hear OnAuthError then OnClose.
 	[Fact]
-	public void LoginWithNoChatServerReportsErrorThenClose()
+	public void LoginWithAnUnknownAccountIsRefused()
 	{
 		XMPPWrapper client = ChatSession.Instance.Client;
 		Recorder recorder = new Recorder();
@@ -93,6 +94,6 @@ public class ChatTests : EngineTest
 		PlayerLoop.RunFrames(3);
 
 		Assert.False(client.IsLogin);
-		Assert.Equal(new[] { "OnError", "OnClose" }, recorder.Events);
+		Assert.Equal(new[] { "OnAuthError", "OnClose" }, recorder.Events);
 	}
 }

@@ -231,4 +231,53 @@ public class TownClubChatTests : EngineTest
 			Assert.True(RunUntil(() => Text("layerClubTopNotJoin(Clone)/clubSearchSectionLabel") == "おすすめクラブ"));
 		});
 	}
+
+	// After the session the chat account (chat/getAccount) logs in on the chat server, whose room
+	// list and the messages waiting for the account give 6 unread: the farm footer's chat badge and
+	// the club's show them, and the club's chat button, then the footer's, open the chat scene.
+	[Fact]
+	public void ChatBadgesShowTheChatServersUnreadCount()
+	{
+		InScenario("clubleader", () =>
+		{
+			StartAtFarm();
+			UIBadge footerBadge = GameObject.Find("layerFarmMenu/buttonGotoChatObject").GetComponent<UIBadge>();
+			Assert.True(RunUntil(() => footerBadge.Count == 6));
+			Assert.True(SingletonMonoBehaviour<ChatSession>.Instance.Client.IsLogin);
+
+			Taps.Add("farmContentsDock/clubButtonObject");
+			Assert.True(RunUntil(() => GameObject.Find("layerClubTopJoin(Clone)/chatBadge") != null && GameObject.Find("layerClubTopJoin(Clone)/chatBadge").GetComponent<UIBadge>().Count == 6));
+			Taps.Add("layerClubTopJoin(Clone)/Button(Chat)");
+			Taps.Add("ClubChatDock(Clone)/chatButtonObject");
+			Assert.True(RunUntil(() => TopScene() == "sceneChat(Clone)"));
+		});
+
+		PlayerLoop.Reset();
+		StartAtFarm("layerFarmMenu/buttonGotoChatObject");
+		Assert.True(RunUntil(() => TopScene() == "sceneChat(Clone)"));
+	}
+
+	// A chat/getAccount that fails only logs: the farm comes with no chat login and no unread count.
+	[Fact]
+	public void FailedChatAccountOnlyLogs()
+	{
+		InScenario("chatdown", () =>
+		{
+			TextWriter console = System.Console.Out;
+			StringWriter log = new StringWriter();
+			System.Console.SetOut(log);
+			try
+			{
+				StartAtFarm();
+				PlayerLoop.RunFrames(30);
+			}
+			finally
+			{
+				System.Console.SetOut(console);
+			}
+			Assert.Contains("ChatSession could not get the chat account", log.ToString());
+			Assert.False(SingletonMonoBehaviour<ChatSession>.Instance.Client.IsLogin);
+			Assert.Equal(0, GameObject.Find("layerFarmMenu/buttonGotoChatObject").GetComponent<UIBadge>().Count);
+		});
+	}
 }
