@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): WWW and WWWForm, real HTTP requests to this machine that finish on a later frame; an asset bundle downloaded holds no art, only the data assets its file describes.
+// Stand-in for the Unity engine (not rebuilt): WWW and WWWForm, real HTTP requests to this machine that finish on a later frame; an asset bundle downloaded holds no art, only the data assets its file describes (and the blank prefabs AssetBundle gives).
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -132,12 +132,12 @@ namespace UnityEngine
 
 		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash)
 		{
-			return new WWW(url) { bundle = new AssetBundle() };
+			return new WWW(url) { bundle = new AssetBundle { name = System.IO.Path.GetFileNameWithoutExtension(url) } };
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
 		{
-			return new WWW(url) { bundle = new AssetBundle() };
+			return new WWW(url) { bundle = new AssetBundle { name = System.IO.Path.GetFileNameWithoutExtension(url) } };
 		}
 
 		public static string EscapeURL(string s)
