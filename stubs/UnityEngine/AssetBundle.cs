@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundles exist here, so loads give nothing but a blank prefab where one is asked for by type.
+// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundle's art exists here, so loads give nothing
+// but a blank prefab where one is asked for by type, and the data assets (ScriptableObject) that a bundle file describes.
 using System;
 
 namespace UnityEngine
@@ -21,15 +22,34 @@ namespace UnityEngine
 
 	public class AssetBundle : Object
 	{
+		// What the bundle file holds of its data assets (ScriptableObject), a line a value as a view gives one:
+		// "Type.field.field[index] = value". The bundle's art is not there.
+		internal string data = string.Empty;
+
 		public Object LoadAsset(string name)
 		{
 			return null;
 		}
 
-		// A prefab asked for by type (an atlas, a board) is a blank one, as missing art is; an atlas's (named for an atlas, as the
-		// item and roulette atlases are) carries a blank NGUI atlas, which the game takes off it.
+		// A data asset asked for by its type: a blank one with the values the bundle file gives it. A prefab asked for by type (an
+		// atlas, a board) is a blank one, as missing art is; an atlas's (named for an atlas, as the item and roulette atlases are)
+		// carries a blank NGUI atlas, which the game takes off it.
 		public Object LoadAsset(string name, Type type)
 		{
+			if (typeof(ScriptableObject).IsAssignableFrom(type))
+			{
+				Object asset = Resources.CreatePlaceholder(type);
+				foreach (string line in this.data.Split('\n'))
+				{
+					int equals = line.IndexOf('=');
+					if (equals > 0 && line.StartsWith(type.Name + "."))
+					{
+						Resources.SetFields(null, asset, line.Substring(0, equals).Trim().Split('.'), line.Substring(equals + 1).Trim());
+					}
+				}
+				Placeholders.Fill((ScriptableObject)asset);
+				return asset;
+			}
 			if (type != typeof(GameObject))
 			{
 				return null;
