@@ -26,9 +26,10 @@ namespace UnityEngine
 		// "Type.field.field[index] = value". The bundle's art is not there.
 		internal string data = string.Empty;
 
+		// The atlas prefab an atlas's bundle holds, by the name the bundle lists (below).
 		public Object LoadAsset(string name)
 		{
-			return null;
+			return name == this.AtlasAssetName() ? this.LoadAsset(this.name, typeof(GameObject)) : null;
 		}
 
 		// A data asset asked for by its type: a blank one with the values the bundle file gives it. A prefab asked for by type (an
@@ -73,9 +74,15 @@ namespace UnityEngine
 			return new AssetBundleRequest();
 		}
 
+		// An atlas's bundle (named for an atlas) lists its atlas prefab, named after the bundle, which the game finds by name.
 		public string[] GetAllAssetNames()
 		{
-			return new string[0];
+			return this.AtlasAssetName() != null ? new[] { this.AtlasAssetName() } : new string[0];
+		}
+
+		private string AtlasAssetName()
+		{
+			return this.name.EndsWith("atlas", StringComparison.OrdinalIgnoreCase) ? "assets/" + this.name + ".prefab" : null;
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)

@@ -70,18 +70,21 @@ public class StableJobTests : EngineTest
 	}
 
 	// The footer's stallion button, awakening: the stallion of awakening/awakeningHorseSelect, its
-	// confirmation, OK sends awakening/awakeningExec, and a tap after the effect shows the new level and
-	// the ability's rate from the reply.
+	// confirmation with the materials it uses and holds, OK sends awakening/awakeningExec, and a tap after
+	// the effect shows the new level, the ability's rate from the reply and the materials left.
 	[Fact]
 	public void StallionAwakensFromTheStallionMenu()
 	{
 		StartAtFarm();
 		TapInOrder("buttonGotoStallionObject", "stallionAwakeningAction", "FrameEnhanceStallionBase(Clone)/selectButton");
 		Assert.True(RunUntil(() => Labels("layerAwakeningConfirm(Clone)", "nameLabel").Contains("サンプルキング"), 20));
+		Assert.Equal(new[] { "5", "3" }, Labels("layerAwakeningConfirm(Clone)", "hasMaterialCountLabel"));
+		Assert.Equal(new[] { "2", "1" }, Labels("layerAwakeningConfirm(Clone)", "useMaterialCountLabel"));
 
 		TapInOrder("ScrollList/frameDecideButton/Decide", "CommonDialog(Clone) pushButtonOK", "CommonTouchScreen(Clone)");
 		Assert.True(RunUntil(() => Labels("layerAwakeningConfirm(Clone)", "invokedRateLabel").Contains("発動率：15%"), 30));
 		Assert.Contains("1", Labels("layerAwakeningConfirm(Clone)", "enhanceCurrentLevelLabel"));
+		Assert.Equal(new[] { "3", "2" }, Labels("layerAwakeningConfirm(Clone)", "hasMaterialCountLabel"));
 	}
 
 	// Decoration: decoration/decorationHorseSelect's fully awakened stallion, decoration/decorationConfirm's
