@@ -124,8 +124,8 @@ public class StableJobTests : EngineTest
 	}
 
 	// Farm/get's week event 29 (the 'talk' week) asks charactertalk/gettalkid and opens sceneCharacterTalk,
-	// whose charactertalk/index lines type out and advance by taps; the backlog holds the lines shown,
-	// and skip pops back to the farm.
+	// whose charactertalk/index shows the secretary (her atlas bundle's sprite) and types her lines out, a
+	// line a tap; the backlog holds the lines shown, and skip pops back to the farm.
 	[Fact]
 	public void CharacterTalkFromTheWeekEvent()
 	{
@@ -136,6 +136,7 @@ public class StableJobTests : EngineTest
 			Assert.True(RunUntil(() => Text("textTypewriter") == "オーナー、今週もお疲れさまです。", 20));
 			Assert.Equal("秘書", Text("characterNameLabel"));
 			Assert.Equal("サンプル牧場の秘書", Text("titleLabel"));
+			Assert.Equal("secretary_normal", GameObject.Find("CharacterObject_secretary_normal").GetComponent<UISprite>().spriteName);
 
 			TapInOrder("layerCharacterTalk touchEvent");
 			Assert.True(RunUntil(() => Text("textTypewriter") == "サンプルオーの調子は上々ですよ。"));
