@@ -97,6 +97,7 @@ public class StableJobTests : EngineTest
 		TapInOrder("buttonGotoStallionObject", "stallionDecorationAction", "FrameEnhanceStallionBase(Clone)/selectButton");
 		Assert.True(RunUntil(() => Labels("layerDecorationConfirm(Clone)", "nameLabel").Contains("サンプルキング"), 20));
 		Assert.Contains("真・豪脚", Labels("layerDecorationConfirm(Clone)", "nameLabel"));
+		Assert.Equal(new[] { "2", "4" }, Labels("layerDecorationConfirm(Clone)", "hasMaterialCountLabel"));
 
 		TapInOrder("uiTabScript/Before", "uiTabScript/After", "ScrollList/frameDecideButton/Decide", "CommonDialog(Clone) pushButtonOK", "CommonTouchScreen(Clone)");
 		Assert.True(RunUntil(() => GameObject.Find("ScrollList/frameDecideButton/Next") != null, 30));
