@@ -2,7 +2,7 @@
 // Each request /<apps>/<path> is answered from replies/<apps>/<path>.json beside the program, URL-encoded as the game's server
 // sends it, with "{server}" read as the stand-in's own address. session/create hands out a hash key encrypted with the game's
 // public key; a reply's "data" object goes out 3DES-encrypted with that key, as the protocol has it. web/ pages are blank, and
-// so are the asset bundles. Its only state: the devices that created or took over the sample farm, in a file beside PlayerPrefs.
+// so are the asset bundles, but those under replies/assetbundle/, each the plain view of the prefab it holds. Its only state: the devices that created or took over the sample farm, in a file beside PlayerPrefs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -78,8 +78,10 @@ public static class GameServer
 		string path = request.Url.AbsolutePath.TrimStart('/');
 		if (path.StartsWith("web/") || path.StartsWith("assetbundle/"))
 		{
-			Console.WriteLine("GameServer: " + path + " (blank)");
-			return new byte[0];
+			// A bundle under replies/ is the plain view of the prefab it holds.
+			string bundle = Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "replies", path);
+			Console.WriteLine("GameServer: " + path + (File.Exists(bundle) ? string.Empty : " (blank)"));
+			return File.Exists(bundle) ? File.ReadAllBytes(bundle) : new byte[0];
 		}
 		string file = Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "replies", path + ".json");
 		string reply;

@@ -10,6 +10,10 @@ namespace UnityEngine
 
 		private float advancedTo;
 
+		// The clips the asset gives the component (its Animations list), each a state named after its clip.
+		[SerializeField]
+		private AnimationClip[] animations = new AnimationClip[0];
+
 		// The default clip, played by Play() without a name.
 		public AnimationClip clip { get; set; }
 
@@ -24,6 +28,11 @@ namespace UnityEngine
 		{
 			get
 			{
+				foreach (AnimationClip clip in this.animations)
+				{
+					this.stateList.Add(new AnimationState(this, clip, clip.name));
+				}
+				this.animations = new AnimationClip[0];
 				if (this.stateList.Count > 0 && this.stateList[0].owner != this)
 				{
 					this.stateList = this.stateList.ConvertAll(s => s.CopyFor(this));

@@ -1,5 +1,8 @@
-// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundles exist here, so loads give nothing.
+// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundle's art exists here, so loads give nothing,
+// but a bundle whose download is a plain view (as Resources' views) holds that one prefab, named after the bundle's file.
 using System;
+using System.IO;
+using System.Text;
 
 namespace UnityEngine
 {
@@ -13,17 +16,33 @@ namespace UnityEngine
 
 	public class AssetBundleRequest : AsyncOperation
 	{
-		public Object asset
-		{
-			get { return null; }
-		}
+		public Object asset { get; internal set; }
 	}
 
 	public class AssetBundle : Object
 	{
+		private string prefabName;
+		private string[] view;
+
+		// Reads the downloaded bundle: a plain view, or nothing.
+		internal AssetBundle Read(string url, byte[] body)
+		{
+			if (this.view == null && body.Length > 0)
+			{
+				this.prefabName = Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath);
+				this.view = Encoding.UTF8.GetString(body).Split('\n');
+			}
+			return this;
+		}
+
+		private Object Prefab(string name)
+		{
+			return this.view != null && name == this.GetAllAssetNames()[0] ? Resources.CreatePrefab(this.prefabName, this.view) : null;
+		}
+
 		public Object LoadAsset(string name)
 		{
-			return null;
+			return this.Prefab(name);
 		}
 
 		public Object LoadAsset(string name, Type type)
@@ -38,12 +57,12 @@ namespace UnityEngine
 
 		public AssetBundleRequest LoadAssetAsync(string name)
 		{
-			return new AssetBundleRequest();
+			return new AssetBundleRequest { asset = this.Prefab(name) };
 		}
 
 		public string[] GetAllAssetNames()
 		{
-			return new string[0];
+			return this.view == null ? new string[0] : new[] { "assets/" + this.prefabName + ".prefab" };
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)

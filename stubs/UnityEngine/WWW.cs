@@ -54,10 +54,10 @@ namespace UnityEngine
 			get { return this.isDone ? new UTF8Encoding(false).GetString(this.body).TrimStart('\uFEFF') : string.Empty; }
 		}
 
-		// A bundle asked for by LoadFromCacheOrDownload, once downloaded: blank, as no bundle's assets exist here.
+		// A bundle asked for by LoadFromCacheOrDownload, once downloaded: blank, or the prefab of the plain view it brings.
 		public AssetBundle assetBundle
 		{
-			get { return this.isDone && this.error == null ? this.bundle : null; }
+			get { return this.isDone && this.error == null && this.bundle != null ? this.bundle.Read(this.url, this.body) : null; }
 		}
 
 		// Images are not decoded: the texture keeps what it holds.

@@ -1,0 +1,63 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The gacha, video-ad gacha, shop and SNS jobs, each from the title through the farm with the taps and page
+// messages a player gives, against the game-server stand-in.
+public class GachaShopTests : EngineTest
+{
+	private static string Top
+	{
+		get { return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.FirstOrDefault(); }
+	}
+
+	private static string Text(string path)
+	{
+		GameObject label = GameObject.Find(path);
+		return label != null ? label.GetComponent<UILabel>().text : string.Empty;
+	}
+
+	// A returning player's Start, on the sample farm's week the scenario names.
+	private static void StartAtTheFarm(string scenario = "")
+	{
+		GameServer.Scenario = scenario;
+		GameServer.Start();
+		PreviewLabs.PlayerPrefs.DeleteAll();
+		PreviewLabs.PlayerPrefs.SetInt("TERMS_VERSION", 1);
+		File.WriteAllText(GameServer.DevicesFile, SingletonMonoBehaviour<PluginManager>.Instance.getUIID() + "\n");
+		Player.LoadFirstScene("sceneTitle");
+		Taps.Add("Default/Button(Start)");
+		Assert.True(RunUntil(() => Top == "sceneFarm(Clone)", 30));
+		GameServer.Scenario = string.Empty;
+	}
+
+	private static void Tap(params string[] taps)
+	{
+		foreach (string tap in taps)
+		{
+			Taps.Add(tap);
+		}
+	}
+
+	// The footer's gacha with the renewed layout: gacha/index's campaigns as tabs and the balances, the
+	// medal draw confirmed with the balance after it, gacha/cast, the lever of the cut scene, the drawn
+	// stallion, and a tap back to the gacha top.
+	[Fact]
+	public void GachaTopDrawsThroughTheCutscene()
+	{
+		StartAtTheFarm();
+		Tap("layerFarmStableStatus(Clone)/layerFarmMenu/buttonGotoGachaObject");
+		Assert.True(RunUntil(() => GameObject.Find("Button(Draw)") != null, 30));
+		Assert.Equal("120枚", Text("UserInformation/Medal/Label"));
+		Assert.Equal("300FP", Text("UserInformation/FP/Label"));
+		Assert.Equal(new[] { "プレミアム種抽選", "FP種抽選" }, ((UIHorizontalScrollTab)Object.FindObjectOfType(typeof(UIHorizontalScrollTab))).TabButtons.Select(x => x.Object.transform.Find("Label").GetComponent<UILabel>().text));
+
+		Tap("Button(Draw)");
+		Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label").Contains("Dメダル 120枚 ⇒ [ff0000]70枚"), 30));
+		Tap("CommonDialog(Clone) pushButtonOK", "Lever/Collision");
+		Assert.True(RunUntil(() => Text("layerGachaCutscene/Result/Label") == "サンプルキング", 60));
+		Tap("layerGachaCutscene/Result");
+		Assert.True(RunUntil(() => Top == "sceneGachaTop(Clone)", 30));
+	}
+}
