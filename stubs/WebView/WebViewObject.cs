@@ -117,6 +117,7 @@ public class WebViewObject : MonoBehaviour
 	public void EvaluateJS(string js)
 	{
 		this.LastEvaluatedJS = js;
+		Debug.Log("WebViewObject: evaluates " + js);
 	}
 
 	public void SetMargins(int left, int top, int right, int bottom)

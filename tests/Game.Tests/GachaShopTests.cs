@@ -5,8 +5,13 @@ using Xunit;
 
 // The gacha, video-ad gacha, shop and SNS jobs, each from the title through the farm with the taps and page
 // messages a player gives, against the game-server stand-in.
-public class GachaShopTests : EngineTest
+public class GachaShopTests : EngineTest, System.IDisposable
 {
+	public void Dispose()
+	{
+		GameServer.Scenario = string.Empty;
+	}
+
 	private static string Top
 	{
 		get { return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.FirstOrDefault(); }
@@ -29,7 +34,6 @@ public class GachaShopTests : EngineTest
 		Player.LoadFirstScene("sceneTitle");
 		Taps.Add("Default/Button(Start)");
 		Assert.True(RunUntil(() => Top == "sceneFarm(Clone)", 30));
-		GameServer.Scenario = string.Empty;
 	}
 
 	private static void Tap(params string[] taps)
@@ -59,5 +63,27 @@ public class GachaShopTests : EngineTest
 		Assert.True(RunUntil(() => Text("layerGachaCutscene/Result/Label") == "サンプルキング", 60));
 		Tap("layerGachaCutscene/Result");
 		Assert.True(RunUntil(() => Top == "sceneGachaTop(Clone)", 30));
+	}
+
+	// Without the renewed layout the gacha is the gacha/index page; its callGachaEffect plays the draw's
+	// reveal (sceneGachaReceipt) and its callFusionEffect the fusion (sceneGachaMerge), each to its end,
+	// after which the scene pops and the page is told to show itself again.
+	[Fact]
+	public void GachaPageRevealAndFusionGoBackToThePage()
+	{
+		StartAtTheFarm("gachapage");
+		Tap("layerFarmStableStatus(Clone)/layerFarmMenu/buttonGotoGachaObject");
+		string url = "http://" + GameServer.Domain + "/web/gacha/index";
+		WebViewObject page = null;
+		Assert.True(RunUntil(() => (page = Object.FindObjectsOfType<WebViewObject>().FirstOrDefault(x => x.Url == url)) != null, 30));
+
+		string horse = "{\"horse_id\":\"1001\",\"name\":\"サンプルオー\",\"horse_rank\":\"42\",\"hair_color\":\"1\"}";
+		Tap("web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"\",\"__FUNCTION_NAME__\":\"callGachaEffect\",\"__VALUES__\":{\"price_type\":\"1\",\"status\":[" + horse + "]}}");
+		Assert.True(RunUntil(() => Top == "sceneGachaReceipt(Clone)", 30));
+		Assert.True(RunUntil(() => Top == "sceneWebView(Clone)" && page.LastEvaluatedJS == "toggleDisplay();", 60));
+
+		Tap("web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"\",\"__FUNCTION_NAME__\":\"callFusionEffect\",\"__VALUES__\":{\"status\":[" + horse + ",{\"horse_id\":\"1002\"}]}}");
+		Assert.True(RunUntil(() => Top == "sceneGachaMerge(Clone)", 30));
+		Assert.True(RunUntil(() => Top == "sceneWebView(Clone)" && page.Visibility, 60));
 	}
 }
