@@ -86,4 +86,29 @@ public class GachaShopTests : EngineTest, System.IDisposable
 		Assert.True(RunUntil(() => Top == "sceneGachaMerge(Clone)", 30));
 		Assert.True(RunUntil(() => Top == "sceneWebView(Clone)" && page.Visibility, 60));
 	}
+
+	// The farm's video-ad button: videoadgacha/trans allows no ad, so the video-ad gacha top, whose tabs and
+	// points come from getGachaInfo; the stallion draw plays the cut scene, the broodmare draw lists its
+	// result in a dock.
+	[Fact]
+	public void VideoAdGachaDrawsAStallionAndABroodmare()
+	{
+		StartAtTheFarm();
+		Tap("RightSideMenu/VideoAd", "Button(Run)");
+		Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label").StartsWith("「動画種牡馬抽選」を行います。"), 30));
+		Assert.Equal("あと[FFFFFF]3[-]回", Text("UserInformation/Remaining"));
+		UIHorizontalScrollTab tab = (UIHorizontalScrollTab)Object.FindObjectOfType(typeof(UIHorizontalScrollTab));
+		GameObject broodmareTab = tab.TabButtons[1].Object;
+		Tap("CommonDialog(Clone) pushButtonOK", "Lever/Collision");
+		Assert.True(RunUntil(() => Text("layerGachaCutscene/Result/Label") == "サンプルキング", 60));
+		// Back on the top, which asks getGachaInfo again and rebuilds its tabs.
+		Tap("layerGachaCutscene/Result");
+		Assert.True(RunUntil(() => Top == "sceneVideoAdGachaTop(Clone)" && tab.TabButtons[1].Object != broodmareTab && !tab.ButtonPushLock && !SceneManager.Instance.hasLayerNowLoading(), 30));
+
+		Tap("TabButton(Clone)", "Button(Run)");
+		Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label").StartsWith("「動画繁殖牝馬抽選」を行います。"), 30));
+		Tap("CommonDialog(Clone) pushButtonOK");
+		Assert.True(RunUntil(() => Text("ItemListDock(Clone)/Title") == "抽選結果", 30));
+		Assert.Equal("サンプルハナ", Text("ItemListDock(Clone)/ScrollView/ScrollList/FrameVideoAdGachaBroodmare(Clone)/Name"));
+	}
 }
