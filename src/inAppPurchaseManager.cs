@@ -26,6 +26,10 @@ public class inAppPurchaseManager : SingletonMonoBehaviour<inAppPurchaseManager>
 		GoogleIAB.setAutoVerifySignatures( false );
 	}
 	
+	void Awake() {
+		init();
+	}
+	
 	void OnDestroy() {
 		Debug.Log("inAppPurchaseObject destracta.");
 		destroyCallBacks();

@@ -1,4 +1,5 @@
-// Stand-in for the Prime31 Google billing plugin (the store is not rebuilt): billing is not supported, nothing is ever paid; every request fails through its event.
+// Stand-in for the Prime31 Google billing plugin (the store is not rebuilt): the store lists the products the game asks for, owned by no one,
+// and nothing is ever paid: every purchase request fails through its event.
 using System;
 using System.Collections.Generic;
 
@@ -13,16 +14,22 @@ namespace Prime31
 
 		public static void init(string publicKey)
 		{
-			GoogleIABManager.raise(GoogleIABManager.Failure.BillingNotSupported, NotAvailable, BillingUnavailable);
+			GoogleIABManager.raiseBillingSupported();
 		}
 
 		public static void setAutoVerifySignatures(bool shouldVerify)
 		{
 		}
 
+		/// <summary>Each product asked for is listed (no price known); no purchase is owned.</summary>
 		public static void queryInventory(string[] skus)
 		{
-			GoogleIABManager.raise(GoogleIABManager.Failure.QueryInventory, NotAvailable, BillingUnavailable);
+			List<GoogleSkuInfo> skuInfos = new List<GoogleSkuInfo>();
+			foreach (string sku in skus)
+			{
+				skuInfos.Add(new GoogleSkuInfo { productId = sku, type = "inapp", price = string.Empty, title = sku, description = string.Empty });
+			}
+			GoogleIABManager.raiseQueryInventorySucceeded(new List<GooglePurchase>(), skuInfos);
 		}
 
 		public static void purchaseProduct(string sku)
@@ -37,15 +44,12 @@ namespace Prime31
 	}
 
 	/// <summary>
-	/// The billing events. The stand-in raises only failures; a purchase success can be raised only
-	/// by a test, calling the private raisePurchaseSucceeded by reflection.
+	/// The billing events. The stand-in raises no purchase success: only a test's own call may (through the event's delegate).
 	/// </summary>
 	public static class GoogleIABManager
 	{
 		internal enum Failure
 		{
-			BillingNotSupported,
-			QueryInventory,
 			Purchase,
 			ConsumePurchase,
 		}
@@ -60,17 +64,27 @@ namespace Prime31
 		public static event Action<string> consumePurchaseFailedEvent;
 		public static event Action<string, string> purchaseCompleteAwaitingVerificationEvent;
 
+		internal static void raiseBillingSupported()
+		{
+			if (billingSupportedEvent != null)
+			{
+				billingSupportedEvent();
+			}
+		}
+
+		internal static void raiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
+		{
+			if (queryInventorySucceededEvent != null)
+			{
+				queryInventorySucceededEvent(purchases, skus);
+			}
+		}
+
 		internal static void raise(Failure failure, string error, int response)
 		{
 			Action<string> handler = null;
 			switch (failure)
 			{
-			case Failure.BillingNotSupported:
-				handler = billingNotSupportedEvent;
-				break;
-			case Failure.QueryInventory:
-				handler = queryInventoryFailedEvent;
-				break;
 			case Failure.ConsumePurchase:
 				handler = consumePurchaseFailedEvent;
 				break;

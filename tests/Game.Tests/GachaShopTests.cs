@@ -111,4 +111,35 @@ public class GachaShopTests : EngineTest, System.IDisposable
 		Assert.True(RunUntil(() => Text("ItemListDock(Clone)/Title") == "抽選結果", 30));
 		Assert.Equal("サンプルハナ", Text("ItemListDock(Clone)/ScrollView/ScrollList/FrameVideoAdGachaBroodmare(Clone)/Name"));
 	}
+
+	// The footer's shop page lists the product it asks the store for; its purchase message goes to the
+	// purchase manager, which asks billing/request; the store never takes payment, so the purchase fails
+	// with the game's message and no billing/complete is sent.
+	[Fact]
+	public void ShopPurchaseIsRefusedAndNotCompleted()
+	{
+		StringWriter log = new StringWriter();
+		TextWriter console = System.Console.Out;
+		System.Console.SetOut(TextWriter.Synchronized(log));
+		try
+		{
+			StartAtTheFarm();
+			Tap("layerFarmStableStatus(Clone)/layerFarmMenu/buttonGotoShopObject");
+			string url = "http://" + GameServer.Domain + "/web/shop/index";
+			WebViewObject page = null;
+			Assert.True(RunUntil(() => (page = Object.FindObjectsOfType<WebViewObject>().FirstOrDefault(x => x.Url == url)) != null, 30));
+			Tap("web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"inapp\",\"__FUNCTION_NAME__\":\"setProductData\",\"__VALUES__\":{\"product\":[\"medal_120\"]}}");
+			Assert.True(RunUntil(() => page.LastEvaluatedJS == "stopNowLoading();", 30));
+			Tap("web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"inapp\",\"__FUNCTION_NAME__\":\"requestProductPurchase\",\"__VALUES__\":{\"product\":\"medal_120\",\"currencyCode\":\"JPY\"}}");
+			Assert.True(RunUntil(() => page.LastEvaluatedJS == "errorPurchaseConnection(2);", 30));
+			RunUntil(() => false, 1);
+		}
+		finally
+		{
+			System.Console.SetOut(console);
+		}
+		Assert.Contains("GameServer: game/billing/request", log.ToString());
+		Assert.Contains("通信エラー: 通信に失敗しました。電波状況を確認して再度お試しください。(PE03)", log.ToString());
+		Assert.DoesNotContain("billing/complete", log.ToString());
+	}
 }
