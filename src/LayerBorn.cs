@@ -246,7 +246,8 @@ public class LayerBorn : LayerBase {
 			
 		// Dialogue state machine. Only even steps act, and each advances itself once; odd steps
 		// wait for callBackComment or inputCallBack to add one. 0 birth text, 1 ability text, 3
-		// clear skill window, 4 name input, 5 wait for name, 6 praise, 8 close or full-farm flow.
+		// clear skill window, 4 name input, 5 wait for name, 6 praise, 7 share buttons while it
+		// shows, 8 close or full-farm flow.
 		switch(commentStep){
 		case 0:
 			//　説明中
@@ -321,6 +322,7 @@ public class LayerBorn : LayerBase {
 			break;
 
 		case 7:
+			instantiateSocialNetworkingUI();
 			break;
 		case 8:
 			// Codes 0 and -1 mean the name was saved, so the screen closes; any other code

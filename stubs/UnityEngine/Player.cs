@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public static class Player
 	{
-		// What the first scene holds, in the form of Resources' views: the cameras and the sound objects with their sources.
+		// What the first scene holds, in the form of Resources' views: the cameras, the sound objects with their sources and the SNS listeners.
 		private static readonly string[] firstScene =
 		{
 			"Camera(3D): Camera, AudioListener, SuperCamera",
@@ -20,6 +20,8 @@ namespace UnityEngine
 			"SoundManager/Jingle: AudioSource",
 			"SoundManager: SoundManager",
 			"SceneManager: SceneManager",
+			"SNSListener/TwitterEventListener: SNTwitterEventListener",
+			"SNSListener/FacebookEventListener: SNFacebookEventListener",
 		};
 
 		// The first scene's objects that the game's code finds by name or tag, then its SceneManager, asked for the scene as the game changes scene.

@@ -36,6 +36,32 @@ public class GachaShopTests : EngineTest, System.IDisposable
 		Assert.True(RunUntil(() => Top == "sceneFarm(Clone)", 30));
 	}
 
+	// What the program writes to the console while the action runs.
+	private static string Log(System.Action run)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter console = System.Console.Out;
+		System.Console.SetOut(TextWriter.Synchronized(log));
+		try
+		{
+			run();
+		}
+		finally
+		{
+			System.Console.SetOut(console);
+		}
+		return log.ToString();
+	}
+
+	// The open web view once it shows the page.
+	private static WebViewObject Page(string path)
+	{
+		string url = "http://" + GameServer.Domain + "/web/" + path;
+		WebViewObject page = null;
+		Assert.True(RunUntil(() => (page = Object.FindObjectsOfType<WebViewObject>().FirstOrDefault(x => x.Url == url)) != null, 30));
+		return page;
+	}
+
 	private static void Tap(params string[] taps)
 	{
 		foreach (string tap in taps)
@@ -73,9 +99,7 @@ public class GachaShopTests : EngineTest, System.IDisposable
 	{
 		StartAtTheFarm("gachapage");
 		Tap("layerFarmStableStatus(Clone)/layerFarmMenu/buttonGotoGachaObject");
-		string url = "http://" + GameServer.Domain + "/web/gacha/index";
-		WebViewObject page = null;
-		Assert.True(RunUntil(() => (page = Object.FindObjectsOfType<WebViewObject>().FirstOrDefault(x => x.Url == url)) != null, 30));
+		WebViewObject page = Page("gacha/index");
 
 		string horse = "{\"horse_id\":\"1001\",\"name\":\"サンプルオー\",\"horse_rank\":\"42\",\"hair_color\":\"1\"}";
 		Tap("web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"\",\"__FUNCTION_NAME__\":\"callGachaEffect\",\"__VALUES__\":{\"price_type\":\"1\",\"status\":[" + horse + "]}}");
@@ -118,28 +142,41 @@ public class GachaShopTests : EngineTest, System.IDisposable
 	[Fact]
 	public void ShopPurchaseIsRefusedAndNotCompleted()
 	{
-		StringWriter log = new StringWriter();
-		TextWriter console = System.Console.Out;
-		System.Console.SetOut(TextWriter.Synchronized(log));
-		try
+		string log = Log(() =>
 		{
 			StartAtTheFarm();
 			Tap("layerFarmStableStatus(Clone)/layerFarmMenu/buttonGotoShopObject");
-			string url = "http://" + GameServer.Domain + "/web/shop/index";
-			WebViewObject page = null;
-			Assert.True(RunUntil(() => (page = Object.FindObjectsOfType<WebViewObject>().FirstOrDefault(x => x.Url == url)) != null, 30));
+			WebViewObject page = Page("shop/index");
 			Tap("web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"inapp\",\"__FUNCTION_NAME__\":\"setProductData\",\"__VALUES__\":{\"product\":[\"medal_120\"]}}");
 			Assert.True(RunUntil(() => page.LastEvaluatedJS == "stopNowLoading();", 30));
 			Tap("web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"inapp\",\"__FUNCTION_NAME__\":\"requestProductPurchase\",\"__VALUES__\":{\"product\":\"medal_120\",\"currencyCode\":\"JPY\"}}");
 			Assert.True(RunUntil(() => page.LastEvaluatedJS == "errorPurchaseConnection(2);", 30));
 			RunUntil(() => false, 1);
-		}
-		finally
+		});
+		Assert.Contains("GameServer: game/billing/request", log);
+		Assert.Contains("通信エラー: 通信に失敗しました。電波状況を確認して再度お試しください。(PE03)", log);
+		Assert.DoesNotContain("billing/complete", log);
+	}
+
+	// A page's sendDirectTweet goes to the web view's Twitter accesser, which asks for a sign-in the
+	// Twitter stand-in refuses; the page's social bar gets its post text from socialnetwork/inivitationcode,
+	// and its buttons meet the same refusal (Twitter) or the game's notice that Facebook is not supported.
+	[Fact]
+	public void SnsPostsMeetTheSignInRefusal()
+	{
+		SNTwitterAccesser twitter = null;
+		string log = Log(() =>
 		{
-			System.Console.SetOut(console);
-		}
-		Assert.Contains("GameServer: game/billing/request", log.ToString());
-		Assert.Contains("通信エラー: 通信に失敗しました。電波状況を確認して再度お試しください。(PE03)", log.ToString());
-		Assert.DoesNotContain("billing/complete", log.ToString());
+			StartAtTheFarm();
+			Tap("layerFarmStableStatus(Clone)/layerFarmMenu/buttonGotoShopObject");
+			Page("shop/index");
+			Tap("web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"\",\"__FUNCTION_NAME__\":\"sendDirectTweet\",\"__VALUES__\":{\"post_message\":\"サンプルオーが勝ちました！\",\"reward_type\":\"1\"}}");
+			Tap("web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"\",\"__FUNCTION_NAME__\":\"changeDisplayMode\",\"__VALUES__\":{\"neigh_displaymode\":\"2\"}}");
+			Assert.True(RunUntil(() => (twitter = Object.FindObjectsOfType<SNTwitterAccesser>().FirstOrDefault(x => x.invitationCode == "100001")) != null, 30));
+			Tap("socialNetworkingUI/buttonTwitter", "socialNetworkingUI/buttonFacebook");
+			Assert.True(RunUntil(() => Text("socialNetworkingAfterPostMessage(Clone)/confirmTitle") == "Facebook投稿機能はご利用できません", 30));
+		});
+		Assert.Equal("サンプル牧場で最強馬を育成中！", twitter.postMessage);
+		Assert.Equal(2, log.Split("Twitter login failed: Twitter not available").Length - 1);
 	}
 }
