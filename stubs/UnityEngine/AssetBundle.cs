@@ -1,7 +1,6 @@
-// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundle's art exists here, so loads give nothing,
-// but a bundle whose download is a plain view (as Resources' views) holds that one prefab, named after the bundle's file.
+// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundles exist here, so loads give nothing but a blank prefab where one is asked for by type,
+// and a bundle whose download is a plain view (as Resources' views) holds that one prefab, named after the bundle's file.
 using System;
-using System.IO;
 using System.Text;
 
 namespace UnityEngine
@@ -21,23 +20,21 @@ namespace UnityEngine
 
 	public class AssetBundle : Object
 	{
-		private string prefabName;
 		private string[] view;
 
 		// Reads the downloaded bundle: a plain view, or nothing.
-		internal AssetBundle Read(string url, byte[] body)
+		internal AssetBundle Read(byte[] body)
 		{
 			if (this.view == null && body.Length > 0)
 			{
-				this.prefabName = Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath);
 				this.view = Encoding.UTF8.GetString(body).Split('\n');
 			}
 			return this;
 		}
 
-		private Object Prefab(string name)
+		private GameObject Prefab(string name)
 		{
-			return this.view != null && name == this.GetAllAssetNames()[0] ? Resources.CreatePrefab(this.prefabName, this.view) : null;
+			return this.view != null && name == this.GetAllAssetNames()[0] ? Resources.CreatePrefab(this.name, this.view) : null;
 		}
 
 		public Object LoadAsset(string name)
@@ -45,14 +42,26 @@ namespace UnityEngine
 			return this.Prefab(name);
 		}
 
+		// A prefab asked for by type (an atlas, a board) is a blank one, as missing art is; an atlas's (named for an atlas, as the
+		// item and roulette atlases are) carries a blank NGUI atlas, which the game takes off it.
 		public Object LoadAsset(string name, Type type)
 		{
-			return null;
+			if (type != typeof(GameObject))
+			{
+				return null;
+			}
+			GameObject prefab = this.Prefab(name) ?? new GameObject(name) { inScene = false };
+			if (name.EndsWith("atlas", StringComparison.OrdinalIgnoreCase))
+			{
+				prefab.AddComponent<UIAtlas>();
+			}
+			return prefab;
 		}
 
+		// The same, named after the bundle where the game finds no asset name in it (the roulette's atlas).
 		public T LoadAsset<T>(string name) where T : Object
 		{
-			return null;
+			return this.LoadAsset(name.Length > 0 ? name : this.name, typeof(T)) as T;
 		}
 
 		public AssetBundleRequest LoadAssetAsync(string name)
@@ -62,7 +71,7 @@ namespace UnityEngine
 
 		public string[] GetAllAssetNames()
 		{
-			return this.view == null ? new string[0] : new[] { "assets/" + this.prefabName + ".prefab" };
+			return this.view == null ? new string[0] : new[] { "assets/" + this.name + ".prefab" };
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)

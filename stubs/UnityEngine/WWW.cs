@@ -57,7 +57,7 @@ namespace UnityEngine
 		// A bundle asked for by LoadFromCacheOrDownload, once downloaded: blank, or the prefab of the plain view it brings.
 		public AssetBundle assetBundle
 		{
-			get { return this.isDone && this.error == null && this.bundle != null ? this.bundle.Read(this.url, this.body) : null; }
+			get { return this.isDone && this.error == null && this.bundle != null ? this.bundle.Read(this.body) : null; }
 		}
 
 		// Images are not decoded: the texture keeps what it holds.
@@ -125,12 +125,12 @@ namespace UnityEngine
 
 		public static WWW LoadFromCacheOrDownload(string url, Hash128 hash)
 		{
-			return new WWW(url) { bundle = new AssetBundle() };
+			return new WWW(url) { bundle = new AssetBundle { name = System.IO.Path.GetFileNameWithoutExtension(url) } };
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
 		{
-			return new WWW(url) { bundle = new AssetBundle() };
+			return new WWW(url) { bundle = new AssetBundle { name = System.IO.Path.GetFileNameWithoutExtension(url) } };
 		}
 
 		public static string EscapeURL(string s)
