@@ -42,16 +42,16 @@ namespace UnityEngine
 			return this.Prefab(name);
 		}
 
-		// A prefab asked for by type (an atlas, a board) is a blank one, as missing art is; an atlas's (named for an atlas, as the
-		// item and roulette atlases are) carries a blank NGUI atlas, which the game takes off it.
+		// A prefab asked for by type (an atlas, a board) is the view's, or a blank one, as missing art is; an atlas's (named for an
+		// atlas, as the item and roulette atlases are) carries a blank NGUI atlas, which the game takes off it.
 		public Object LoadAsset(string name, Type type)
 		{
 			if (type != typeof(GameObject))
 			{
 				return null;
 			}
-			GameObject prefab = this.Prefab(name) ?? new GameObject(name) { inScene = false };
-			if (name.EndsWith("atlas", StringComparison.OrdinalIgnoreCase))
+			GameObject prefab = this.view != null ? Resources.CreatePrefab(this.name, this.view) : new GameObject(name) { inScene = false };
+			if (name.EndsWith("atlas", StringComparison.OrdinalIgnoreCase) && prefab.GetComponent<UIAtlas>() == null)
 			{
 				prefab.AddComponent<UIAtlas>();
 			}

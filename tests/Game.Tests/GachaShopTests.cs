@@ -23,19 +23,6 @@ public class GachaShopTests : EngineTest, System.IDisposable
 		return label != null ? label.GetComponent<UILabel>().text : string.Empty;
 	}
 
-	// A returning player's Start, on the sample farm's week the scenario names.
-	private static void StartAtTheFarm(string scenario = "")
-	{
-		GameServer.Scenario = scenario;
-		GameServer.Start();
-		PreviewLabs.PlayerPrefs.DeleteAll();
-		PreviewLabs.PlayerPrefs.SetInt("TERMS_VERSION", 1);
-		File.WriteAllText(GameServer.DevicesFile, SingletonMonoBehaviour<PluginManager>.Instance.getUIID() + "\n");
-		Player.LoadFirstScene("sceneTitle");
-		Taps.Add("Default/Button(Start)");
-		Assert.True(RunUntil(() => Top == "sceneFarm(Clone)", 30));
-	}
-
 	// What the program writes to the console while the action runs.
 	private static string Log(System.Action run)
 	{
@@ -62,21 +49,13 @@ public class GachaShopTests : EngineTest, System.IDisposable
 		return page;
 	}
 
-	private static void Tap(params string[] taps)
-	{
-		foreach (string tap in taps)
-		{
-			Taps.Add(tap);
-		}
-	}
-
 	// The footer's gacha with the renewed layout: gacha/index's campaigns as tabs and the balances, the
 	// medal draw confirmed with the balance after it, gacha/cast, the lever of the cut scene, the drawn
 	// stallion, and a tap back to the gacha top.
 	[Fact]
 	public void GachaTopDrawsThroughTheCutscene()
 	{
-		StartAtTheFarm();
+		StartAtFarm();
 		Tap("layerFarmStableStatus(Clone)/layerFarmMenu/buttonGotoGachaObject");
 		Assert.True(RunUntil(() => GameObject.Find("Button(Draw)") != null, 30));
 		Assert.Equal("120枚", Text("UserInformation/Medal/Label"));
@@ -85,7 +64,8 @@ public class GachaShopTests : EngineTest, System.IDisposable
 
 		Tap("Button(Draw)");
 		Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label").Contains("Dメダル 120枚 ⇒ [ff0000]70枚"), 30));
-		Tap("CommonDialog(Clone) pushButtonOK", "Lever/Collision");
+		Tap("CommonDialog(Clone) pushButtonOK");
+		Tap("Lever/Collision");
 		Assert.True(RunUntil(() => Text("layerGachaCutscene/Result/Label") == "サンプルキング", 60));
 		Tap("layerGachaCutscene/Result");
 		Assert.True(RunUntil(() => Top == "sceneGachaTop(Clone)", 30));
@@ -97,7 +77,7 @@ public class GachaShopTests : EngineTest, System.IDisposable
 	[Fact]
 	public void GachaPageRevealAndFusionGoBackToThePage()
 	{
-		StartAtTheFarm("gachapage");
+		StartAtFarm("gachapage");
 		Tap("layerFarmStableStatus(Clone)/layerFarmMenu/buttonGotoGachaObject");
 		WebViewObject page = Page("gacha/index");
 
@@ -117,19 +97,22 @@ public class GachaShopTests : EngineTest, System.IDisposable
 	[Fact]
 	public void VideoAdGachaDrawsAStallionAndABroodmare()
 	{
-		StartAtTheFarm();
-		Tap("RightSideMenu/VideoAd", "Button(Run)");
+		StartAtFarm();
+		Tap("RightSideMenu/VideoAd");
+		Tap("Button(Run)");
 		Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label").StartsWith("「動画種牡馬抽選」を行います。"), 30));
 		Assert.Equal("あと[FFFFFF]3[-]回", Text("UserInformation/Remaining"));
 		UIHorizontalScrollTab tab = (UIHorizontalScrollTab)Object.FindObjectOfType(typeof(UIHorizontalScrollTab));
 		GameObject broodmareTab = tab.TabButtons[1].Object;
-		Tap("CommonDialog(Clone) pushButtonOK", "Lever/Collision");
+		Tap("CommonDialog(Clone) pushButtonOK");
+		Tap("Lever/Collision");
 		Assert.True(RunUntil(() => Text("layerGachaCutscene/Result/Label") == "サンプルキング", 60));
 		// Back on the top, which asks getGachaInfo again and rebuilds its tabs.
 		Tap("layerGachaCutscene/Result");
 		Assert.True(RunUntil(() => Top == "sceneVideoAdGachaTop(Clone)" && tab.TabButtons[1].Object != broodmareTab && !tab.ButtonPushLock && !SceneManager.Instance.hasLayerNowLoading(), 30));
 
-		Tap("TabButton(Clone)", "Button(Run)");
+		Tap("TabButton(Clone)");
+		Tap("Button(Run)");
 		Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label").StartsWith("「動画繁殖牝馬抽選」を行います。"), 30));
 		Tap("CommonDialog(Clone) pushButtonOK");
 		Assert.True(RunUntil(() => Text("ItemListDock(Clone)/Title") == "抽選結果", 30));
@@ -144,7 +127,7 @@ public class GachaShopTests : EngineTest, System.IDisposable
 	{
 		string log = Log(() =>
 		{
-			StartAtTheFarm();
+			StartAtFarm();
 			Tap("layerFarmStableStatus(Clone)/layerFarmMenu/buttonGotoShopObject");
 			WebViewObject page = Page("shop/index");
 			Tap("web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"inapp\",\"__FUNCTION_NAME__\":\"setProductData\",\"__VALUES__\":{\"product\":[\"medal_120\"]}}");
@@ -167,13 +150,14 @@ public class GachaShopTests : EngineTest, System.IDisposable
 		SNTwitterAccesser twitter = null;
 		string log = Log(() =>
 		{
-			StartAtTheFarm();
+			StartAtFarm();
 			Tap("layerFarmStableStatus(Clone)/layerFarmMenu/buttonGotoShopObject");
 			Page("shop/index");
 			Tap("web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"\",\"__FUNCTION_NAME__\":\"sendDirectTweet\",\"__VALUES__\":{\"post_message\":\"サンプルオーが勝ちました！\",\"reward_type\":\"1\"}}");
 			Tap("web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"\",\"__FUNCTION_NAME__\":\"changeDisplayMode\",\"__VALUES__\":{\"neigh_displaymode\":\"2\"}}");
 			Assert.True(RunUntil(() => (twitter = Object.FindObjectsOfType<SNTwitterAccesser>().FirstOrDefault(x => x.invitationCode == "100001")) != null, 30));
-			Tap("socialNetworkingUI/buttonTwitter", "socialNetworkingUI/buttonFacebook");
+			Tap("socialNetworkingUI/buttonTwitter");
+			Tap("socialNetworkingUI/buttonFacebook");
 			Assert.True(RunUntil(() => Text("socialNetworkingAfterPostMessage(Clone)/confirmTitle") == "Facebook投稿機能はご利用できません", 30));
 		});
 		Assert.Equal("サンプル牧場で最強馬を育成中！", twitter.postMessage);
