@@ -1,7 +1,7 @@
-// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundles exist here, so loads give nothing but a blank prefab where one is asked for by type,
-// and a bundle whose download is a plain view (as Resources' views) holds that one prefab, named after the bundle's file.
+// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundle's art exists here, so loads give nothing
+// but a blank prefab where one is asked for by type, and the data assets (ScriptableObject) and the one prefab that a bundle file describes.
 using System;
-using System.Text;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -20,21 +20,20 @@ namespace UnityEngine
 
 	public class AssetBundle : Object
 	{
-		private string[] view;
+		// What the bundle file holds of its data assets (ScriptableObject), a line a value as a view gives one:
+		// "Type.field.field[index] = value", and the plain view of its one prefab, if it holds one, in the lines of Resources'
+		// views ("Path/Of/Child: Component, ..." or ": Component.field = value", the colon before any '='). The bundle's art is not there.
+		internal string data = string.Empty;
 
-		// Reads the downloaded bundle: a plain view, or nothing.
-		internal AssetBundle Read(byte[] body)
+		private string[] View
 		{
-			if (this.view == null && body.Length > 0)
-			{
-				this.view = Encoding.UTF8.GetString(body).Split('\n');
-			}
-			return this;
+			get { return this.data.Split('\n').Where(x => x.IndexOf(':') >= 0 && (x.IndexOf('=') < 0 || x.IndexOf(':') < x.IndexOf('='))).ToArray(); }
 		}
 
+		// The prefab, asked for by its name in the bundle (or as a GameObject, by any name).
 		private GameObject Prefab(string name)
 		{
-			return this.view != null && name == this.GetAllAssetNames()[0] ? Resources.CreatePrefab(this.name, this.view) : null;
+			return this.View.Length > 0 && name == this.GetAllAssetNames()[0] ? Resources.CreatePrefab(this.name, this.View) : null;
 		}
 
 		public Object LoadAsset(string name)
@@ -42,15 +41,30 @@ namespace UnityEngine
 			return this.Prefab(name);
 		}
 
-		// A prefab asked for by type (an atlas, a board) is the view's, or a blank one, as missing art is; an atlas's (named for an
-		// atlas, as the item and roulette atlases are) carries a blank NGUI atlas, which the game takes off it.
+		// A data asset asked for by its type: a blank one with the values the bundle file gives it. A prefab asked for by type (an
+		// atlas, a board) is the bundle file's, or a blank one, as missing art is; an atlas's (named for an atlas, as the item and roulette atlases are)
+		// carries a blank NGUI atlas, which the game takes off it.
 		public Object LoadAsset(string name, Type type)
 		{
+			if (typeof(ScriptableObject).IsAssignableFrom(type))
+			{
+				Object asset = Resources.CreatePlaceholder(type);
+				foreach (string line in this.data.Split('\n'))
+				{
+					int equals = line.IndexOf('=');
+					if (equals > 0 && line.StartsWith(type.Name + "."))
+					{
+						Resources.SetFields(null, asset, line.Substring(0, equals).Trim().Split('.'), line.Substring(equals + 1).Trim());
+					}
+				}
+				Placeholders.Fill((ScriptableObject)asset);
+				return asset;
+			}
 			if (type != typeof(GameObject))
 			{
 				return null;
 			}
-			GameObject prefab = this.view != null ? Resources.CreatePrefab(this.name, this.view) : new GameObject(name) { inScene = false };
+			GameObject prefab = this.View.Length > 0 ? this.Prefab(this.GetAllAssetNames()[0]) : new GameObject(name) { inScene = false };
 			if (name.EndsWith("atlas", StringComparison.OrdinalIgnoreCase) && prefab.GetComponent<UIAtlas>() == null)
 			{
 				prefab.AddComponent<UIAtlas>();
@@ -71,7 +85,7 @@ namespace UnityEngine
 
 		public string[] GetAllAssetNames()
 		{
-			return this.view == null ? new string[0] : new[] { "assets/" + this.name + ".prefab" };
+			return this.View.Length > 0 ? new[] { "assets/" + this.name + ".prefab" } : new string[0];
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)
