@@ -34,7 +34,7 @@ public class SceneBreeding : MultiSwitchingLayerSceneBase
 		public BreedEffectVisualizer.BreedEffectData breedEffectData = null;				// 配合効果
 		public bool whetherLeaveBreeding = false;											// おまかせ (狙い) で選んだか
 		public FocusParameter layerMainFocusParameter = new FocusParameter();				// メインレイヤー
-		public FocusParameter layerSelectFocusParameter = new FocusParameter();			// 選択レイヤー
+		public FocusParameter layerSelectFocusParameter = new FocusParameter { status = FocusParameter.FOCUS_STATAUS.STATUS_REFRESH };	// 選択レイヤー (初めて開く時はサーバに問い合わせる)
 	}
 
 	public ShareData shareData = new ShareData();
