@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundle's art exists here, so loads give nothing
-// but a blank prefab where one is asked for by type, and the data assets (ScriptableObject) that a bundle file describes.
+// but a blank prefab where one is asked for by type, and the data assets (ScriptableObject) and the one prefab that a bundle file describes.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -14,26 +15,34 @@ namespace UnityEngine
 
 	public class AssetBundleRequest : AsyncOperation
 	{
-		public Object asset
-		{
-			get { return null; }
-		}
+		public Object asset { get; internal set; }
 	}
 
 	public class AssetBundle : Object
 	{
 		// What the bundle file holds of its data assets (ScriptableObject), a line a value as a view gives one:
-		// "Type.field.field[index] = value". The bundle's art is not there.
+		// "Type.field.field[index] = value", and the plain view of its one prefab, if it holds one, in the lines of Resources'
+		// views ("Path/Of/Child: Component, ..." or ": Component.field = value", the colon before any '='). The bundle's art is not there.
 		internal string data = string.Empty;
 
-		// The atlas prefab an atlas's bundle holds, by the name the bundle lists (below).
+		private string[] View
+		{
+			get { return this.data.Split('\n').Where(x => x.IndexOf(':') >= 0 && (x.IndexOf('=') < 0 || x.IndexOf(':') < x.IndexOf('='))).ToArray(); }
+		}
+
+		// The prefab, asked for by its name in the bundle (or as a GameObject, by any name).
+		private GameObject Prefab(string name)
+		{
+			return this.View.Length > 0 && name == this.GetAllAssetNames()[0] ? Resources.CreatePrefab(this.name, this.View) : null;
+		}
+
 		public Object LoadAsset(string name)
 		{
-			return name == this.AtlasAssetName() ? this.LoadAsset(this.name, typeof(GameObject)) : null;
+			return this.Prefab(name);
 		}
 
 		// A data asset asked for by its type: a blank one with the values the bundle file gives it. A prefab asked for by type (an
-		// atlas, a board) is a blank one, as missing art is; an atlas's (named for an atlas, as the item and roulette atlases are)
+		// atlas, a board) is the bundle file's, or a blank one, as missing art is; an atlas's (named for an atlas, as the item and roulette atlases are)
 		// carries a blank NGUI atlas, which the game takes off it.
 		public Object LoadAsset(string name, Type type)
 		{
@@ -55,8 +64,8 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			GameObject prefab = new GameObject(name) { inScene = false };
-			if (name.EndsWith("atlas", StringComparison.OrdinalIgnoreCase))
+			GameObject prefab = this.View.Length > 0 ? this.Prefab(this.GetAllAssetNames()[0]) : new GameObject(name) { inScene = false };
+			if (name.EndsWith("atlas", StringComparison.OrdinalIgnoreCase) && prefab.GetComponent<UIAtlas>() == null)
 			{
 				prefab.AddComponent<UIAtlas>();
 			}
@@ -71,18 +80,12 @@ namespace UnityEngine
 
 		public AssetBundleRequest LoadAssetAsync(string name)
 		{
-			return new AssetBundleRequest();
+			return new AssetBundleRequest { asset = this.Prefab(name) };
 		}
 
-		// An atlas's bundle (named for an atlas) lists its atlas prefab, named after the bundle, which the game finds by name.
 		public string[] GetAllAssetNames()
 		{
-			return this.AtlasAssetName() != null ? new[] { this.AtlasAssetName() } : new string[0];
-		}
-
-		private string AtlasAssetName()
-		{
-			return this.name.EndsWith("atlas", StringComparison.OrdinalIgnoreCase) ? "assets/" + this.name + ".prefab" : null;
+			return this.View.Length > 0 ? new[] { "assets/" + this.name + ".prefab" } : new string[0];
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)

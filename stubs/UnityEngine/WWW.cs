@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): WWW and WWWForm, real HTTP requests to this machine that finish on a later frame; an asset bundle downloaded holds no art, only the data assets its file describes (and the blank prefabs AssetBundle gives).
+// Stand-in for the Unity engine (not rebuilt): WWW and WWWForm, real HTTP requests to this machine that finish on a later frame; an asset bundle downloaded holds no art, only the data assets and the prefab its file describes (and the blank prefabs AssetBundle gives).
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
