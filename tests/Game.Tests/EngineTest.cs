@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // The engine stand-in keeps one scene for the process: tests run one at a time, each on an empty scene
-// with no connection left queued by the test before.
+// with no connection left queued by the test before, the game pointed at the game-server stand-in.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public abstract class EngineTest
@@ -14,6 +14,8 @@ public abstract class EngineTest
 	{
 		PlayerLoop.Reset();
 		LayerConnection.connectionAllRemove();
+		GameServer.Start();
+		GameServer.Scenario = string.Empty;
 	}
 
 	// The start of a returning player (a device the game-server stand-in knows, on a fresh install) from
@@ -21,7 +23,6 @@ public abstract class EngineTest
 	// the server plays the sample farm's week named (GAME_SERVER_SCENARIO's value).
 	protected static void StartAtFarm(string scenario = "")
 	{
-		GameServer.Start();
 		GameServer.Scenario = scenario;
 		PreviewLabs.PlayerPrefs.DeleteAll();
 		PreviewLabs.PlayerPrefs.SetInt("TERMS_VERSION", 1);
