@@ -5,7 +5,7 @@ using Xunit;
 
 // Breeding and birth from the farm: the broodmare's mating in April ('breed' scenario) and the foal's
 // birth the week's advance brings ('born' scenario).
-public class BreedingTests : EngineTest, IDisposable
+public class BreedingTests : EngineTest
 {
 	private static string Text(string path)
 	{
@@ -23,10 +23,6 @@ public class BreedingTests : EngineTest, IDisposable
 		return UnityEngine.Object.FindObjectsOfType<BreedingStallion>().Single().GetStatus();
 	}
 
-	public void Dispose()
-	{
-		GameServer.Scenario = string.Empty;
-	}
 
 	// April: the mare's mating opens sceneBreeding; the stallion list is asked on its first opening;
 	// サンプルキング has no breeding left, so the recovery item (breed/getiteminfo, breed/useitem) and

@@ -6,7 +6,7 @@ using Xunit;
 
 // The farm home (sceneFarm): what farm/get fills, a horse's panel, the calendar's advance and the
 // order in which the events a reply names run.
-public class FarmHomeTests : EngineTest, IDisposable
+public class FarmHomeTests : EngineTest
 {
 	private static string Text(string path)
 	{
@@ -24,10 +24,6 @@ public class FarmHomeTests : EngineTest, IDisposable
 		return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.Contains(scene + "(Clone)");
 	}
 
-	public void Dispose()
-	{
-		GameServer.Scenario = string.Empty;
-	}
 
 	// Start → farm: the header, the calendar and the icons from the reply; a racehorse's icon opens its
 	// stable panel and switches to the stable; the calendar's button sends farm/get for the next month,

@@ -5,12 +5,8 @@ using Xunit;
 
 // The gacha, video-ad gacha, shop and SNS jobs, each from the title through the farm with the taps and page
 // messages a player gives, against the game-server stand-in.
-public class GachaShopTests : EngineTest, System.IDisposable
+public class GachaShopTests : EngineTest
 {
-	public void Dispose()
-	{
-		GameServer.Scenario = string.Empty;
-	}
 
 	private static string Top
 	{

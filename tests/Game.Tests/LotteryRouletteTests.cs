@@ -4,14 +4,10 @@ using Xunit;
 
 // The racing lottery, from a page's message, and the login roulette, from farm/get's login events, each
 // from the title's Start button, through the game-server stand-in.
-public class LotteryRouletteTests : EngineTest, System.IDisposable
+public class LotteryRouletteTests : EngineTest
 {
 	private const string Spin = "layerRoulette(Clone)/spinButtonMessage";
 
-	public void Dispose()
-	{
-		GameServer.Scenario = string.Empty;
-	}
 
 	private static bool Stack(params string[] scenes)
 	{

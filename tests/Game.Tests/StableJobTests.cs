@@ -48,19 +48,12 @@ public class StableJobTests : EngineTest
 	public void TrainingWithTooFewActionPointsOffersTheRecoveryItem()
 	{
 		StartAtFarm("noap");
-		try
-		{
-			TapInOrder("FarmHorseIcon01/Button", "Panel(Command)/Button(Training)", "ButtonOmakase", "ButtonStartRace");
-			Assert.True(RunUntil(() => Text("CommonComment(Clone)/Panel/Label") == "行動ポイントが足りません\n行動ポイント回復薬を使用しますか？", 20));
-			Assert.Equal("0", Text("trainingSelect/actionPointsLabel"));
+		TapInOrder("FarmHorseIcon01/Button", "Panel(Command)/Button(Training)", "ButtonOmakase", "ButtonStartRace");
+		Assert.True(RunUntil(() => Text("CommonComment(Clone)/Panel/Label") == "行動ポイントが足りません\n行動ポイント回復薬を使用しますか？", 20));
+		Assert.Equal("0", Text("trainingSelect/actionPointsLabel"));
 
-			TapInOrder("CommonDialogItemUse(Clone) pushButtonOK");
-			Assert.True(RunUntil(() => Text("CommonComment(Clone)/Panel/Label") == "行動ポイント回復薬を使いました。", 20));
-		}
-		finally
-		{
-			GameServer.Scenario = string.Empty;
-		}
+		TapInOrder("CommonDialogItemUse(Clone) pushButtonOK");
+		Assert.True(RunUntil(() => Text("CommonComment(Clone)/Panel/Label") == "行動ポイント回復薬を使いました。", 20));
 	}
 
 	// The labels under a layer, e.g. the ability plates' rates of the awakening confirmation.
@@ -131,25 +124,18 @@ public class StableJobTests : EngineTest
 	public void CharacterTalkFromTheWeekEvent()
 	{
 		StartAtFarm("talk");
-		try
-		{
-			TapInOrder("layerFarmMenu/advanceDateButtonObject");
-			Assert.True(RunUntil(() => Text("textTypewriter") == "オーナー、今週もお疲れさまです。", 20));
-			Assert.Equal("秘書", Text("characterNameLabel"));
-			Assert.Equal("サンプル牧場の秘書", Text("titleLabel"));
-			Assert.Equal("secretary_normal", GameObject.Find("CharacterObject_secretary_normal").GetComponent<UISprite>().spriteName);
+		TapInOrder("layerFarmMenu/advanceDateButtonObject");
+		Assert.True(RunUntil(() => Text("textTypewriter") == "オーナー、今週もお疲れさまです。", 20));
+		Assert.Equal("秘書", Text("characterNameLabel"));
+		Assert.Equal("サンプル牧場の秘書", Text("titleLabel"));
+		Assert.Equal("secretary_normal", GameObject.Find("CharacterObject_secretary_normal").GetComponent<UISprite>().spriteName);
 
-			TapInOrder("layerCharacterTalk touchEvent");
-			Assert.True(RunUntil(() => Text("textTypewriter") == "サンプルオーの調子は上々ですよ。"));
-			TapInOrder("backlogButtonMessage");
-			Assert.True(RunUntil(() => Text("backlogView/logLabel") == "秘書\nオーナー、今週もお疲れさまです。\n\n秘書\nサンプルオーの調子は上々ですよ。"));
+		TapInOrder("layerCharacterTalk touchEvent");
+		Assert.True(RunUntil(() => Text("textTypewriter") == "サンプルオーの調子は上々ですよ。"));
+		TapInOrder("backlogButtonMessage");
+		Assert.True(RunUntil(() => Text("backlogView/logLabel") == "秘書\nオーナー、今週もお疲れさまです。\n\n秘書\nサンプルオーの調子は上々ですよ。"));
 
-			TapInOrder("closeButtonMessage", "layerCharacterTalk OnPushSkipButton");
-			Assert.True(RunUntil(() => OnlyScene("sceneFarm"), 20));
-		}
-		finally
-		{
-			GameServer.Scenario = string.Empty;
-		}
+		TapInOrder("closeButtonMessage", "layerCharacterTalk OnPushSkipButton");
+		Assert.True(RunUntil(() => OnlyScene("sceneFarm"), 20));
 	}
 }

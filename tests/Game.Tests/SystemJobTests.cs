@@ -14,7 +14,6 @@ public class SystemJobTests : EngineTest, IDisposable
 
 	public void Dispose()
 	{
-		GameServer.Scenario = string.Empty;
 		if (this.log != null)
 		{
 			Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });

@@ -10,13 +10,7 @@ public class TownClubChatTests : EngineTest
 	// The returning player's start to the farm, then the taps given, delivered in order.
 	private static void StartAtFarm(params string[] taps)
 	{
-		GameServer.Start();
-		PreviewLabs.PlayerPrefs.DeleteAll();
-		PreviewLabs.PlayerPrefs.SetInt("TERMS_VERSION", 1);
-		File.WriteAllText(GameServer.DevicesFile, SingletonMonoBehaviour<PluginManager>.Instance.getUIID() + "\n");
-		Player.LoadFirstScene("sceneTitle");
-		Taps.Add("Default/Button(Start)");
-		Assert.True(RunUntil(() => TopScene() == "sceneFarm(Clone)", 20));
+		EngineTest.StartAtFarm(GameServer.Scenario);
 		foreach (string tap in taps)
 		{
 			Taps.Add(tap);
@@ -86,20 +80,13 @@ public class TownClubChatTests : EngineTest
 	public void PartnerDecide()
 	{
 		GameServer.Scenario = "newpartner";
-		try
-		{
-			StartAtFarm("farmContentsDock/townButtonObject", "partnerObject/selectPageButtonMessage", "PartnerSelectIcon(Clone)", "transformer/PartnerDecideButton", "CommonDialog(Clone) pushButtonOK");
-			Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label") == "以下のパートナー効果が発生しています。\n\nレースの賞金が3%増えます。"));
+		StartAtFarm("farmContentsDock/townButtonObject", "partnerObject/selectPageButtonMessage", "PartnerSelectIcon(Clone)", "transformer/PartnerDecideButton", "CommonDialog(Clone) pushButtonOK");
+		Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label") == "以下のパートナー効果が発生しています。\n\nレースの賞金が3%増えます。"));
 
-			Taps.Add("CommonDialog(Clone) pushButtonOK");
-			Taps.Add("TownPartnerLayer(Clone)/closeButtonMessage");
-			Assert.True(RunUntil(() => Text("menu/partnerObject/typewriter") == "カエデです。これからよろしくお願いします！"));
-			Assert.Equal(2, GameObject.Find("menu/partnerObject").GetComponent<TownPartnerObject>().PartnerId);
-		}
-		finally
-		{
-			GameServer.Scenario = string.Empty;
-		}
+		Taps.Add("CommonDialog(Clone) pushButtonOK");
+		Taps.Add("TownPartnerLayer(Clone)/closeButtonMessage");
+		Assert.True(RunUntil(() => Text("menu/partnerObject/typewriter") == "カエデです。これからよろしくお願いします！"));
+		Assert.Equal(2, GameObject.Find("menu/partnerObject").GetComponent<TownPartnerObject>().PartnerId);
 	}
 
 	// When town/index asks for the tutorial talk, the town tells the server it was seen and the talk
@@ -108,31 +95,17 @@ public class TownClubChatTests : EngineTest
 	public void TownTutorialTalkOpensTheTalkScene()
 	{
 		GameServer.Scenario = "towntalk";
-		try
-		{
-			StartAtFarm("farmContentsDock/townButtonObject");
-			FieldInfo talkId = typeof(LayerCharacterTalk).GetField("talk_id", BindingFlags.NonPublic | BindingFlags.Instance);
-			Assert.True(RunUntil(() => GameObject.Find("sceneCharacterTalk(Clone)/layerCharacterTalk") != null));
-			LayerCharacterTalk talk = GameObject.Find("sceneCharacterTalk(Clone)/layerCharacterTalk").GetComponent<LayerCharacterTalk>();
-			Assert.True(RunUntil(() => (int)talkId.GetValue(talk) == 5001));
-		}
-		finally
-		{
-			GameServer.Scenario = string.Empty;
-		}
+		StartAtFarm("farmContentsDock/townButtonObject");
+		FieldInfo talkId = typeof(LayerCharacterTalk).GetField("talk_id", BindingFlags.NonPublic | BindingFlags.Instance);
+		Assert.True(RunUntil(() => GameObject.Find("sceneCharacterTalk(Clone)/layerCharacterTalk") != null));
+		LayerCharacterTalk talk = GameObject.Find("sceneCharacterTalk(Clone)/layerCharacterTalk").GetComponent<LayerCharacterTalk>();
+		Assert.True(RunUntil(() => (int)talkId.GetValue(talk) == 5001));
 	}
 
 	private static void InScenario(string scenario, System.Action job)
 	{
 		GameServer.Scenario = scenario;
-		try
-		{
-			job();
-		}
-		finally
-		{
-			GameServer.Scenario = string.Empty;
-		}
+		job();
 	}
 
 	// Not in a club: club/top sends to the not-joined top; the search finds club/conditionSearch's club,
