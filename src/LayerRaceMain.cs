@@ -24,7 +24,7 @@ public class LayerRaceMain : LayerBase {
 		int targetLv = 0;
 		// Stored quality levels 0, 1 and 2 map to levels 0, 1 and 5. Any other stored value falls
 		// back to 0.
-		switch( PlayerPrefs.GetInt("QUALITY_LV",0) ){
+		switch( PreviewLabs.PlayerPrefs.GetInt("QUALITY_LV",0) ){
 		case 0: targetLv = 0; break;
 		case 1: targetLv = 1; break;
 		case 2: targetLv = 5; break;

@@ -29,7 +29,7 @@ public class SceneOfflineRaceMain : MultiSwitchingLayerSceneBase
 		// QUALITY_LV picks an index into this table, so the stored value must be 0, 1 or 2;
 		// anything else throws IndexOutOfRangeException. For example, level 2 maps to quality 5.
 		int[] freeQuality = {0, 1, 5};
-		UtilityFunction.changeQuality(freeQuality[PlayerPrefs.GetInt("QUALITY_LV", 0)]);
+		UtilityFunction.changeQuality(freeQuality[PreviewLabs.PlayerPrefs.GetInt("QUALITY_LV", 0)]);
 
         // Horizontal position used by the base class for layers that are switched out.
         OutsideFixedPositionX = 920.0f;
