@@ -7,13 +7,7 @@ using Xunit;
 // birth the week's advance brings ('born' scenario).
 public class BreedingTests : EngineTest
 {
-	private static string Text(string path)
-	{
-		GameObject label = GameObject.Find(path);
-		return label != null ? label.GetComponent<UILabel>().text : null;
-	}
-
-	private static bool OnlyScene(string scene)
+	private static new bool OnlyScene(string scene)
 	{
 		return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.SequenceEqual(new[] { scene + "(Clone)", "sceneFarm(Clone)" }.Skip(scene == "sceneFarm" ? 1 : 0));
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -45,6 +46,20 @@ public abstract class EngineTest
 	{
 		WaitForUser();
 		Taps.Add(line);
+	}
+
+	// The text of the label at the path; empty where there is none.
+	protected static string Text(string path)
+	{
+		GameObject found = GameObject.Find(path);
+		UILabel label = found != null ? found.GetComponent<UILabel>() : null;
+		return label != null ? label.text : string.Empty;
+	}
+
+	// The scene is the only one on the SceneManager's stack.
+	protected static bool OnlyScene(string scene)
+	{
+		return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.SequenceEqual(new[] { scene + "(Clone)" });
 	}
 
 	// Runs frames, paced to the wall clock, until the condition holds or the seconds pass.

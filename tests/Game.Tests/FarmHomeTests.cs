@@ -8,12 +8,6 @@ using Xunit;
 // order in which the events a reply names run.
 public class FarmHomeTests : EngineTest
 {
-	private static string Text(string path)
-	{
-		GameObject label = GameObject.Find(path);
-		return label != null ? label.GetComponent<UILabel>().text : null;
-	}
-
 	private static string Sprite(string path)
 	{
 		return GameObject.Find(path).GetComponent<UISprite>().spriteName;

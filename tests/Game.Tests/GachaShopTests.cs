@@ -7,17 +7,11 @@ using Xunit;
 // messages a player gives, against the game-server stand-in.
 public class GachaShopTests : EngineTest
 {
-
 	private static string Top
 	{
 		get { return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.FirstOrDefault(); }
 	}
 
-	private static string Text(string path)
-	{
-		GameObject label = GameObject.Find(path);
-		return label != null ? label.GetComponent<UILabel>().text : string.Empty;
-	}
 
 	// What the program writes to the console while the action runs.
 	private static string Log(System.Action run)

@@ -14,11 +14,6 @@ public class LotteryRouletteTests : EngineTest
 		return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.SequenceEqual(scenes.Select(s => s + "(Clone)"));
 	}
 
-	private static string Text(string path)
-	{
-		GameObject label = GameObject.Find(path);
-		return label != null ? label.GetComponent<UILabel>().text : null;
-	}
 
 	// The event page's CallRacingLottery (gold) opens the lottery, whose racing_lottery/lottery reply puts
 	// its horses on the layer's list: each runs to its last position, the one ranked first is named at the

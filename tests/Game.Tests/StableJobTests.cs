@@ -15,16 +15,7 @@ public class StableJobTests : EngineTest
 		}
 	}
 
-	private static string Text(string path)
-	{
-		GameObject label = GameObject.Find(path);
-		return label != null ? label.GetComponent<UILabel>().text : string.Empty;
-	}
 
-	private static bool OnlyScene(string scene)
-	{
-		return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.SequenceEqual(new[] { scene + "(Clone)" });
-	}
 
 	// A racehorse's panel, training: the menu shows training/trainingSelect's points; Omakase and Start
 	// send training/index, whose partner the secretary names while the result panel fills, then the farm.

@@ -6,11 +6,6 @@ using Xunit;
 // The start from the title, through the game-server stand-in, with the taps a player gives.
 public class StartTests : EngineTest
 {
-	private static bool OnlyScene(string scene)
-	{
-		return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.SequenceEqual(new[] { scene + "(Clone)" });
-	}
-
 	private static string Comment()
 	{
 		GameObject label = GameObject.Find("CommonComment(Clone)/Panel/Label");

@@ -47,9 +47,10 @@ public class SystemJobTests : EngineTest, IDisposable
 		Player.LoadFirstScene("sceneTitle");
 	}
 
+	// The common dialog's text, null when none shows.
 	private static string DialogText()
 	{
-		return Text("CommonDialog(Clone)/Panel/Label");
+		return GameObject.Find("CommonDialog(Clone)") != null ? Text("CommonDialog(Clone)/Panel/Label") : null;
 	}
 
 	private static string[] OnlyScenes(params string[] scenes)
@@ -87,11 +88,6 @@ public class SystemJobTests : EngineTest, IDisposable
 		return "web {\"__FIND_PATH__\":\"./\",\"__GAME_OBJECT_NAME__\":\"\",\"__FUNCTION_NAME__\":\"" + function + "\",\"__VALUES__\":" + values + "}";
 	}
 
-	private static string Text(string path)
-	{
-		GameObject label = GameObject.Find(path);
-		return label != null ? label.GetComponent<UILabel>().text : null;
-	}
 
 	private static WebViewObject OpenPage()
 	{

@@ -6,12 +6,6 @@ using Xunit;
 // and on the web view.
 public class TapTests : EngineTest
 {
-	private static string Text(string path)
-	{
-		GameObject label = GameObject.Find(path);
-		return label != null ? label.GetComponent<UILabel>().text : null;
-	}
-
 	// A tap on the comment window reaches Comment.push, which Comment.setFunctionButton wires in code:
 	// the secretary's next line shows.
 	[Fact]

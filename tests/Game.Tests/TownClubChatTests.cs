@@ -22,12 +22,6 @@ public class TownClubChatTests : EngineTest
 		return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.FirstOrDefault();
 	}
 
-	private static string Text(string path)
-	{
-		GameObject found = GameObject.Find(path);
-		UILabel label = found != null ? found.GetComponent<UILabel>() : null;
-		return label != null ? label.text : string.Empty;
-	}
 
 	// The town shows town/index's facilities at their levels and the partner's comment; a facility
 	// that opens a layer shows its level and town/LayerFacilityVSTower's bonus, and its button the page.
