@@ -1,5 +1,8 @@
-// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundles exist here, so loads give nothing but a blank prefab where one is asked for as a prefab or with no type.
+// Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundle's art exists here, so loads give nothing
+// but a blank prefab where one is asked for by type, and the data assets (ScriptableObject) and the one prefab that a bundle file describes; a bundle
+// from the list's textures/ folder holds one blank texture.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -18,36 +21,57 @@ namespace UnityEngine
 
 	public class AssetBundle : Object
 	{
-		// A bundle from the list's textures/ folder holds a texture (a place badge, a jockey's face).
+		// What the bundle file holds of its data assets (ScriptableObject), a line a value as a view gives one:
+		// "Type.field.field[index] = value", and the plain view of its one prefab, if it holds one, in the lines of Resources'
+		// views ("Path/Of/Child: Component, ..." or ": Component.field = value", the colon before any '='). The bundle's art is not there.
+		internal string data = string.Empty;
+
+		// From the list's textures/ folder: the bundle holds one texture (a place badge, a jockey's face), named as the bundle.
 		internal bool holdsTextures;
 
-		// An asset asked for without a type is of the bundle's kind: a blank texture, or a prefab (below), as the race's track is.
-		public Object LoadAsset(string name)
+		private string[] View
 		{
-			if (this.holdsTextures)
-			{
-				return new Texture2D(1, 1) { name = name };
-			}
-			return this.LoadAsset(name.Length > 0 ? name : this.name, typeof(GameObject));
+			get { return this.data.Split('\n').Where(x => x.IndexOf(':') >= 0 && (x.IndexOf('=') < 0 || x.IndexOf(':') < x.IndexOf('='))).ToArray(); }
 		}
 
-		// A prefab asked for by type (an atlas, a board) is a blank one, as missing art is; an atlas's (named for an atlas, as the
-		// item and roulette atlases are) carries a blank NGUI atlas, which the game takes off it; an environment sound's (env_*) the
-		// AudioSource that plays it.
+		// The prefab, asked for by its name in the bundle (or as a GameObject, by any name).
+		private GameObject Prefab(string name)
+		{
+			return this.View.Length > 0 && name == this.GetAllAssetNames()[0] ? Resources.CreatePrefab(this.name, this.View) : null;
+		}
+
+		public Object LoadAsset(string name)
+		{
+			return this.holdsTextures ? new Texture2D(1, 1) { name = name } : (Object)this.Prefab(name);
+		}
+
+		// A data asset asked for by its type: a blank one with the values the bundle file gives it. A prefab asked for by type (an
+		// atlas, a board) is the bundle file's, or a blank one, as missing art is; an atlas's (named for an atlas, as the item and roulette atlases are)
+		// carries a blank NGUI atlas, which the game takes off it.
 		public Object LoadAsset(string name, Type type)
 		{
+			if (typeof(ScriptableObject).IsAssignableFrom(type))
+			{
+				Object asset = Resources.CreatePlaceholder(type);
+				foreach (string line in this.data.Split('\n'))
+				{
+					int equals = line.IndexOf('=');
+					if (equals > 0 && line.StartsWith(type.Name + "."))
+					{
+						Resources.SetFields(null, asset, line.Substring(0, equals).Trim().Split('.'), line.Substring(equals + 1).Trim());
+					}
+				}
+				Placeholders.Fill((ScriptableObject)asset);
+				return asset;
+			}
 			if (type != typeof(GameObject))
 			{
 				return null;
 			}
-			GameObject prefab = new GameObject(name) { inScene = false };
-			if (name.EndsWith("atlas", StringComparison.OrdinalIgnoreCase))
+			GameObject prefab = this.View.Length > 0 ? this.Prefab(this.GetAllAssetNames()[0]) : new GameObject(name) { inScene = false };
+			if (name.EndsWith("atlas", StringComparison.OrdinalIgnoreCase) && prefab.GetComponent<UIAtlas>() == null)
 			{
 				prefab.AddComponent<UIAtlas>();
-			}
-			if (name.StartsWith("env_"))
-			{
-				prefab.AddComponent<AudioSource>();
 			}
 			return prefab;
 		}
@@ -60,13 +84,12 @@ namespace UnityEngine
 
 		public AssetBundleRequest LoadAssetAsync(string name)
 		{
-			return new AssetBundleRequest { asset = this.LoadAsset(name) };
+			return new AssetBundleRequest { asset = this.Prefab(name) };
 		}
 
-		// A bundle holds one asset, named as the bundle is (a jockey's face, a winner's photo).
 		public string[] GetAllAssetNames()
 		{
-			return new string[] { this.name };
+			return this.View.Length > 0 ? new[] { "assets/" + this.name + ".prefab" } : this.holdsTextures ? new[] { this.name } : new string[0];
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)

@@ -20,10 +20,20 @@ namespace UnityEngine
 		// NGUI's atlas and font are assets that widgets point at, not objects of the prefab.
 		private static readonly Type[] assetComponents = { typeof(UIAtlas), typeof(UIFont) };
 
+		// The reference fields a view says the asset leaves empty ("= None"): no placeholder for them.
+		internal static readonly List<KeyValuePair<object, string>> LeftEmpty = new List<KeyValuePair<object, string>>();
+
 		// Fills the scripts of the prefab and of the objects its view lists.
 		internal static void Fill(GameObject go)
 		{
 			Placeholders.Fill(go, 0);
+			Placeholders.LeftEmpty.Clear();
+		}
+
+		// Fills a data asset (ScriptableObject) as its asset file would: its asset references get blank assets.
+		internal static void Fill(ScriptableObject asset)
+		{
+			Placeholders.FillFields(asset, asset.GetType(), null, Placeholders.MaxDepth, 0);
 		}
 
 		private static void Fill(GameObject go, int depth)
@@ -46,7 +56,7 @@ namespace UnityEngine
 
 		private static void FillFields(object target, Type type, MonoBehaviour owner, int depth, int classDepth)
 		{
-			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
@@ -55,7 +65,7 @@ namespace UnityEngine
 						continue;
 					}
 					object value = f.GetValue(target);
-					if (value == null)
+					if (value == null && !Placeholders.LeftEmpty.Exists(e => ReferenceEquals(e.Key, target) && e.Value == f.Name))
 					{
 						f.SetValue(target, Placeholders.Create(f.FieldType, f.Name, owner, depth, classDepth));
 					}
@@ -103,7 +113,8 @@ namespace UnityEngine
 
 		private static Object CreateReference(Type type, string name, MonoBehaviour owner, int depth)
 		{
-			if (type.IsAbstract || type == typeof(Object) || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour) || Placeholders.IsSingleton(type))
+			if (type.IsAbstract || type == typeof(Object) || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour) || Placeholders.IsSingleton(type)
+				|| (owner == null && Array.IndexOf(Placeholders.assetComponents, type) < 0 && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))))
 			{
 				return null;
 			}

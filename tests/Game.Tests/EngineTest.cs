@@ -1,11 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 
 // The engine stand-in keeps one scene for the process: tests run one at a time, each on an empty scene
-// with no connection left queued by the test before.
+// with no connection left queued by the test before, the game pointed at the game-server stand-in.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public abstract class EngineTest
@@ -14,6 +15,8 @@ public abstract class EngineTest
 	{
 		PlayerLoop.Reset();
 		LayerConnection.connectionAllRemove();
+		GameServer.Start();
+		GameServer.Scenario = string.Empty;
 	}
 
 	// The start of a returning player (a device the game-server stand-in knows, on a fresh install) from
@@ -21,7 +24,6 @@ public abstract class EngineTest
 	// the server plays the sample farm's week named (GAME_SERVER_SCENARIO's value).
 	protected static void StartAtFarm(string scenario = "")
 	{
-		GameServer.Start();
 		GameServer.Scenario = scenario;
 		PreviewLabs.PlayerPrefs.DeleteAll();
 		PreviewLabs.PlayerPrefs.SetInt("TERMS_VERSION", 1);
@@ -44,6 +46,20 @@ public abstract class EngineTest
 	{
 		WaitForUser();
 		Taps.Add(line);
+	}
+
+	// The text of the label at the path; empty where there is none.
+	protected static string Text(string path)
+	{
+		GameObject found = GameObject.Find(path);
+		UILabel label = found != null ? found.GetComponent<UILabel>() : null;
+		return label != null ? label.text : string.Empty;
+	}
+
+	// The scene is the only one on the SceneManager's stack.
+	protected static bool OnlyScene(string scene)
+	{
+		return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.SequenceEqual(new[] { scene + "(Clone)" });
 	}
 
 	// Runs frames, paced to the wall clock, until the condition holds or the seconds pass.

@@ -4,25 +4,16 @@ using Xunit;
 
 // The racing lottery, from a page's message, and the login roulette, from farm/get's login events, each
 // from the title's Start button, through the game-server stand-in.
-public class LotteryRouletteTests : EngineTest, System.IDisposable
+public class LotteryRouletteTests : EngineTest
 {
 	private const string Spin = "layerRoulette(Clone)/spinButtonMessage";
 
-	public void Dispose()
-	{
-		GameServer.Scenario = string.Empty;
-	}
 
 	private static bool Stack(params string[] scenes)
 	{
 		return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.SequenceEqual(scenes.Select(s => s + "(Clone)"));
 	}
 
-	private static string Text(string path)
-	{
-		GameObject label = GameObject.Find(path);
-		return label != null ? label.GetComponent<UILabel>().text : null;
-	}
 
 	// The event page's CallRacingLottery (gold) opens the lottery, whose racing_lottery/lottery reply puts
 	// its horses on the layer's list: each runs to its last position, the one ranked first is named at the

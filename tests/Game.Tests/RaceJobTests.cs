@@ -5,17 +5,12 @@ using Xunit;
 
 // The races, each from the title: the week's race (sceneRaceMain), the offline race with the renewed
 // newspaper (sceneOfflineRaceMain) and an online race from the farm's VS menu (sceneOnlineRaceMain).
-public class RaceJobTests : EngineTest, IDisposable
+public class RaceJobTests : EngineTest
 {
 	// A fresh start's field: the race tests before may have left another race's horse count.
 	public RaceJobTests()
 	{
 		RaceUtility.HORSE_AMOUNT = 12;
-	}
-
-	public void Dispose()
-	{
-		GameServer.Scenario = string.Empty;
 	}
 
 	private static string Page
@@ -26,12 +21,6 @@ public class RaceJobTests : EngineTest, IDisposable
 	private static bool Pushed(string scene)
 	{
 		return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.Contains(scene + "(Clone)");
-	}
-
-	private static string Text(string path)
-	{
-		GameObject label = GameObject.Find(path);
-		return label != null ? label.GetComponent<UILabel>().text : null;
 	}
 
 	// The week's race: farm/get's event 1 opens sceneRaceMain with race/racegetdata's race; the
@@ -84,7 +73,7 @@ public class RaceJobTests : EngineTest, IDisposable
 		Tap("OfflineRaceInformationHeader/action");
 		Assert.True(RunUntil(() => Page == "race/raceresultboard" && Pushed("sceneWebView"), 20));
 		Tap("web {\"__VALUES__\":{}}");
-		Assert.True(RunUntil(() => SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.SequenceEqual(new[] { "sceneFarm(Clone)" }), 20));
+		Assert.True(RunUntil(() => OnlyScene("sceneFarm"), 20));
 	}
 	// The offline race: farm/get's renewed-newspaper flag opens sceneOfflineRaceMain; the newspaper's
 	// running style (追込 from the popup) goes into the fast pass and the result race/raceresult
@@ -116,7 +105,7 @@ public class RaceJobTests : EngineTest, IDisposable
 		Tap("OfflineRaceInformationHeader/action");
 		Assert.True(RunUntil(() => Page == "race/raceresultboard" && Pushed("sceneWebView"), 20));
 		Tap("web {\"__VALUES__\":{}}");
-		Assert.True(RunUntil(() => SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.SequenceEqual(new[] { "sceneFarm(Clone)" }), 20));
+		Assert.True(RunUntil(() => OnlyScene("sceneFarm"), 20));
 	}
 	// An online race from the farm's VS menu (type 3, onlinerace2): the top page's stand message enters
 	// it (onlinerace2/getdata, the fast pass, onlinerace2/raceresult with that finish order); watching
@@ -149,6 +138,6 @@ public class RaceJobTests : EngineTest, IDisposable
 		Tap("web {\"__VALUES__\":{}}");
 		Assert.True(RunUntil(() => Page == "onlinerace2/landing" && Pushed("sceneWebView"), 20));
 		Tap("webViewButtonClose(Clone)/Button");
-		Assert.True(RunUntil(() => SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.SequenceEqual(new[] { "sceneFarm(Clone)" }), 20));
+		Assert.True(RunUntil(() => OnlyScene("sceneFarm"), 20));
 	}
 }
