@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not rebuilt): AssetBundle, its requests, the bundle cache and Hash128; no bundle's art exists here, so loads give nothing
-// but a blank prefab where one is asked for by type, and the data assets (ScriptableObject) and the one prefab that a bundle file describes.
+// but a blank prefab where one is asked for by type, and the data assets (ScriptableObject) and the one prefab that a bundle file describes; a bundle
+// from the list's textures/ folder holds one blank texture.
 using System;
 using System.Linq;
 
@@ -25,6 +26,9 @@ namespace UnityEngine
 		// views ("Path/Of/Child: Component, ..." or ": Component.field = value", the colon before any '='). The bundle's art is not there.
 		internal string data = string.Empty;
 
+		// From the list's textures/ folder: the bundle holds one texture (a place badge, a jockey's face), named as the bundle.
+		internal bool holdsTextures;
+
 		private string[] View
 		{
 			get { return this.data.Split('\n').Where(x => x.IndexOf(':') >= 0 && (x.IndexOf('=') < 0 || x.IndexOf(':') < x.IndexOf('='))).ToArray(); }
@@ -38,7 +42,7 @@ namespace UnityEngine
 
 		public Object LoadAsset(string name)
 		{
-			return this.Prefab(name);
+			return this.holdsTextures ? new Texture2D(1, 1) { name = name } : (Object)this.Prefab(name);
 		}
 
 		// A data asset asked for by its type: a blank one with the values the bundle file gives it. A prefab asked for by type (an
@@ -85,7 +89,7 @@ namespace UnityEngine
 
 		public string[] GetAllAssetNames()
 		{
-			return this.View.Length > 0 ? new[] { "assets/" + this.name + ".prefab" } : new string[0];
+			return this.View.Length > 0 ? new[] { "assets/" + this.name + ".prefab" } : this.holdsTextures ? new[] { this.name } : new string[0];
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)
