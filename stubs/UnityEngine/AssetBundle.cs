@@ -46,8 +46,8 @@ namespace UnityEngine
 		}
 
 		// A data asset asked for by its type: a blank one with the values the bundle file gives it. A prefab asked for by type (an
-		// atlas, a board) is the bundle file's, or a blank one, as missing art is; an atlas's (named for an atlas, as the item and roulette atlases are)
-		// carries a blank NGUI atlas, which the game takes off it.
+		// atlas, a board) is the bundle file's (an atlas's carries a blank NGUI atlas, an environment sound's an AudioSource), or a blank one, as
+		// missing art is.
 		public Object LoadAsset(string name, Type type)
 		{
 			if (typeof(ScriptableObject).IsAssignableFrom(type))
@@ -68,12 +68,7 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			GameObject prefab = this.View.Length > 0 ? this.Prefab(this.GetAllAssetNames()[0]) : new GameObject(name) { inScene = false };
-			if (name.EndsWith("atlas", StringComparison.OrdinalIgnoreCase) && prefab.GetComponent<UIAtlas>() == null)
-			{
-				prefab.AddComponent<UIAtlas>();
-			}
-			return prefab;
+			return this.View.Length > 0 ? this.Prefab(this.GetAllAssetNames()[0]) : new GameObject(name) { inScene = false };
 		}
 
 		// The same, named after the bundle where the game finds no asset name in it (the roulette's atlas).
