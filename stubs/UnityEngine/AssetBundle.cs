@@ -34,10 +34,11 @@ namespace UnityEngine
 			get { return this.data.Split('\n').Where(x => x.IndexOf(':') >= 0 && (x.IndexOf('=') < 0 || x.IndexOf(':') < x.IndexOf('='))).ToArray(); }
 		}
 
-		// The prefab, asked for by its name in the bundle (or as a GameObject, by any name).
+		// The prefab, asked for by its path in the bundle or by its own name, the short form Unity takes, which the bundle file does not
+		// give: any name with no folder (the result board's); or as a GameObject, by any name.
 		private GameObject Prefab(string name)
 		{
-			return this.View.Length > 0 && name == this.GetAllAssetNames()[0] ? Resources.CreatePrefab(this.name, this.View) : null;
+			return this.View.Length > 0 && (name == this.GetAllAssetNames()[0] || !name.Contains("/")) ? Resources.CreatePrefab(this.name, this.View) : null;
 		}
 
 		public Object LoadAsset(string name)

@@ -77,7 +77,8 @@ public class RaceJobTests : EngineTest
 	}
 	// The offline race: farm/get's renewed-newspaper flag opens sceneOfflineRaceMain; the newspaper's
 	// running style (追込 from the popup) goes into the fast pass and the result race/raceresult
-	// receives, the paddock opens from it and the start button runs the race; the skip ends it on the
+	// receives, the paddock opens from it and the start button runs the race; left to run, the race's
+	// camera sensor takes the player's horse past the goal to the result board, whose tap ends on the
 	// result page, and the farm comes back.
 	[Fact]
 	public void OfflineRaceSendsTheRunningStyleChosenInTheNewspaper()
@@ -100,9 +101,15 @@ public class RaceJobTests : EngineTest
 		Assert.Equal("3", mine.GetField("running_style").str);
 		Assert.Equal(Array.IndexOf(order, 0).ToString(), mine.GetField("ranking").str);
 
-		Tap("cameraControlsContainer/ButtonSwitch");
-		Tap("OfflineRaceInformationHeader/action");
-		Tap("OfflineRaceInformationHeader/action");
+		RaceManager race = GameObject.Find("horses").GetComponent<RaceManager>();
+		for (int frame = 0; frame < 6000 && !race.raceEndFlg; frame++)
+		{
+			PlayerLoop.RunFrame();
+		}
+		Assert.True(race.raceEndFlg);
+		Assert.True(RunUntil(() => GameObject.Find("andraceresultboard(Clone)/boardResultSet/boardDecided") != null, 20));
+		Assert.Equal("race_result_board_place_" + (order[0] + 1), GameObject.Find("andraceresultboard(Clone)/boardRank1").GetComponent<UISprite>().spriteName);
+		Tap("andraceresultboard(Clone) pushDisplay");
 		Assert.True(RunUntil(() => Page == "race/raceresultboard" && Pushed("sceneWebView"), 20));
 		Tap("web {\"__VALUES__\":{}}");
 		Assert.True(RunUntil(() => OnlyScene("sceneFarm"), 20));
