@@ -16,6 +16,7 @@ using System.Threading.Tasks;
 public static class GameServer
 {
 	private static HttpListener listener;
+	private static readonly string replies = Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "replies");
 	private static string hashKey = string.Empty;
 	// The open id of the last race whose result a raceresult received in this session ("raced=<id>" in a variant's name).
 	private static string raced = string.Empty;
@@ -81,7 +82,7 @@ public static class GameServer
 	private static byte[] Answer(HttpListenerRequest request)
 	{
 		string path = request.Url.AbsolutePath.TrimStart('/');
-		string bundle = Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "replies", path);
+		string bundle = Path.Combine(GameServer.replies, path);
 		if (path.StartsWith("assetbundle/") && File.Exists(bundle))
 		{
 			Console.WriteLine("GameServer: " + path + " (data)");
@@ -92,7 +93,7 @@ public static class GameServer
 			Console.WriteLine("GameServer: " + path + " (blank)");
 			return new byte[0];
 		}
-		string file = Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "replies", path + ".json");
+		string file = Path.Combine(GameServer.replies, path + ".json");
 		string reply;
 		if (File.Exists(file))
 		{
@@ -138,7 +139,7 @@ public static class GameServer
 			break;
 		case "game/init/isupdateassetbundlelist":
 			// The list is newer than the game's when the game holds another version of it (0: none).
-			JSONObject list = new JSONObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "replies", "game", "init", "assetbundlelist.json")));
+			JSONObject list = new JSONObject(File.ReadAllText(Path.Combine(GameServer.replies, "game", "init", "assetbundlelist.json")));
 			reply.SetField("is_update", GameServer.Text(GameServer.Field(form, "list_version") == list.GetField("list_version").str ? "0" : "1"));
 			break;
 		case "game/farm/get":

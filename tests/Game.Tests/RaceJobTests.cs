@@ -96,12 +96,12 @@ public class RaceJobTests : EngineTest
 
 		Tap("RaceStartButton");
 		Assert.True(RunUntil(() => GameServer.RaceResult.Length > 0, 20));
-		int[] order = GameObject.Find("horses").GetComponent<RaceManager>().raceHorses.resultRanking;
+		RaceManager race = GameObject.Find("horses").GetComponent<RaceManager>();
+		int[] order = race.raceHorses.resultRanking;
 		JSONObject mine = new JSONObject(GameServer.RaceResult).GetField("0");
 		Assert.Equal("3", mine.GetField("running_style").str);
 		Assert.Equal(Array.IndexOf(order, 0).ToString(), mine.GetField("ranking").str);
 
-		RaceManager race = GameObject.Find("horses").GetComponent<RaceManager>();
 		for (int frame = 0; frame < 6000 && !race.raceEndFlg; frame++)
 		{
 			PlayerLoop.RunFrame();
