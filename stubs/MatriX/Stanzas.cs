@@ -118,10 +118,20 @@ namespace Matrix.Xmpp.Client
 	public class MessageEventArgs : EventArgs
 	{
 		public Message Message { get; }
+
+		public MessageEventArgs(Message message)
+		{
+			this.Message = message;
+		}
 	}
 
 	public class PresenceEventArgs : EventArgs
 	{
 		public Presence Presence { get; }
+
+		public PresenceEventArgs(Presence presence)
+		{
+			this.Presence = presence;
+		}
 	}
 }

@@ -94,10 +94,22 @@ namespace Matrix.Xmpp.Client
 			}
 		}
 
-		/// <summary>What the server sends: an iq goes to the callback its request was sent with, or to OnIq.</summary>
+		/// <summary>
+		/// What the server sends: an iq goes to the callback its request was sent with, or to OnIq; a message or a presence to the
+		/// handlers registered for its sender.
+		/// </summary>
 		internal void Receive(string xml)
 		{
-			Iq iq = Factory.Parse(xml) as Iq;
+			XmppXElement stanza = Factory.Parse(xml);
+			if (stanza is Message)
+			{
+				this.MessageFilter.Dispatch(this, ((Message)stanza).From, new MessageEventArgs((Message)stanza));
+			}
+			if (stanza is Presence)
+			{
+				this.PresenceFilter.Dispatch(this, ((Presence)stanza).From, new PresenceEventArgs((Presence)stanza));
+			}
+			Iq iq = stanza as Iq;
 			if (iq != null && !this.IqFilter.Answer(iq) && this.OnIq != null)
 			{
 				this.OnIq(this, new IqEventArgs(iq));
@@ -122,19 +134,30 @@ namespace Matrix.Xmpp.Client
 		}
 	}
 
-	/// <summary>Keeps the handlers registered per address; the chat-server stand-in sends no message or presence to them.</summary>
+	/// <summary>Keeps the handlers registered per address; a stanza goes to each handler whose address its comparer finds equal to the sender's.</summary>
 	public class Filter<TEventArgs> where TEventArgs : EventArgs
 	{
-		private readonly Dictionary<string, EventHandler<TEventArgs>> handlers = new Dictionary<string, EventHandler<TEventArgs>>();
+		private readonly Dictionary<string, KeyValuePair<IComparer<Jid>, EventHandler<TEventArgs>>> handlers = new Dictionary<string, KeyValuePair<IComparer<Jid>, EventHandler<TEventArgs>>>();
 
 		public void Add(Jid jid, IComparer<Jid> comparer, EventHandler<TEventArgs> handler)
 		{
-			this.handlers[(string)jid] = handler;
+			this.handlers[(string)jid] = new KeyValuePair<IComparer<Jid>, EventHandler<TEventArgs>>(comparer, handler);
 		}
 
 		public void Remove(Jid jid)
 		{
 			this.handlers.Remove((string)jid);
+		}
+
+		internal void Dispatch(object sender, Jid from, TEventArgs args)
+		{
+			foreach (KeyValuePair<string, KeyValuePair<IComparer<Jid>, EventHandler<TEventArgs>>> entry in new List<KeyValuePair<string, KeyValuePair<IComparer<Jid>, EventHandler<TEventArgs>>>>(this.handlers))
+			{
+				if (entry.Value.Key.Compare(entry.Key, from) == 0)
+				{
+					entry.Value.Value(sender, args);
+				}
+			}
 		}
 	}
 
@@ -177,19 +200,26 @@ namespace Matrix.Xmpp.Client
 		}
 	}
 
-	/// <summary>Multi-user chat requests; the chat-server stand-in has no rooms to answer them.</summary>
+	/// <summary>Multi-user chat requests: entering and leaving a room by presence; the chat-server stand-in creates or configures no room.</summary>
 	public class MucManager
 	{
+		private readonly XmppClient client;
+
 		public MucManager(XmppClient client)
 		{
+			this.client = client;
 		}
 
 		public void EnterRoom(Jid room, string nickname)
 		{
+			this.client.Send(new Presence { To = room.Bare + "/" + nickname });
 		}
 
 		public void ExitRoom(Jid room, string nickname)
 		{
+			Presence presence = new Presence { To = room.Bare + "/" + nickname };
+			presence.SetAttribute("type", "unavailable");
+			this.client.Send(presence);
 		}
 
 		public void RequestInstantRoom(Jid room, EventHandler<IqEventArgs> callback)

@@ -109,6 +109,8 @@ namespace Matrix.Xml
 			{ XName.Get("iq", "jabber:client"), typeof(Matrix.Xmpp.Client.Iq) },
 			{ XName.Get("message", "jabber:client"), typeof(Matrix.Xmpp.Client.Message) },
 			{ XName.Get("presence", "jabber:client"), typeof(Matrix.Xmpp.Client.Presence) },
+			{ XName.Get("x", Matrix.Xmpp.Muc.User.X.NameSpace), typeof(Matrix.Xmpp.Muc.User.X) },
+			{ XName.Get("item", Matrix.Xmpp.Muc.User.X.NameSpace), typeof(Matrix.Xmpp.Muc.User.Item) },
 		};
 
 		public static void RegisterElement<T>(string ns, string tagName) where T : XmppXElement
