@@ -22,6 +22,15 @@ public class ChatSession : SingletonMonoBehaviour<ChatSession>
 	}
 
 	/// <summary>
+	/// チャットのアカウント(厩舎ID・ニックネーム). 取得するまではnull.
+	/// </summary>
+	public HttpConnectionChatGetAccount Account
+	{
+		get;
+		private set;
+	}
+
+	/// <summary>
 	/// 接続を開始する. 同じ招待IDでログイン済みなら何もしない.
 	/// 別の招待ID(引き継ぎなど)なら、今のセッションを終了して接続し直す.
 	/// </summary>
@@ -62,6 +71,7 @@ public class ChatSession : SingletonMonoBehaviour<ChatSession>
 		}
 
 		// チャットサーバーにログイン
+		this.Account = account;
 		this.client.Login(account.UserId, account.Password);
 	}
 }

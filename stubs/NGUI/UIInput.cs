@@ -26,12 +26,16 @@ public class UIInput : MonoBehaviour
 	}
 
 	// The label's text without the caret.
-	string text
+	public string text
 	{
 		get
 		{
 			string s = this.label != null ? this.label.text : string.Empty;
 			return this.mSelected && s.EndsWith(this.caratChar) ? s.Substring(0, s.Length - this.caratChar.Length) : s;
+		}
+		set
+		{
+			this.Show(value);
 		}
 	}
 

@@ -217,11 +217,37 @@ public class TownClubChatTests : EngineTest
 			Taps.Add("layerClubTopJoin(Clone)/Button(Chat)");
 			Taps.Add("ClubChatDock(Clone)/chatButtonObject");
 			Assert.True(RunUntil(() => TopScene() == "sceneChat(Clone)"));
+			WaitForUser();
 		});
 
 		PlayerLoop.Reset();
 		StartAtFarm("layerFarmMenu/buttonGotoChatObject");
 		Assert.True(RunUntil(() => TopScene() == "sceneChat(Clone)"));
+	}
+
+	// The farm's chat button opens the chat: chat/getChatSceneInfo, then the chat server's room list gives each room with its
+	// unread count and last message. The club room, tapped, is entered and shows its log, and is read: the footer's badge drops
+	// from 6 to the direct chat's 2. A text typed into the room goes to the room and comes back from it into the room's log.
+	[Fact]
+	public void ChatRoomMessageComesBackIntoItsLog()
+	{
+		StartAtFarm();
+		UIBadge footerBadge = GameObject.Find("layerFarmMenu/buttonGotoChatObject").GetComponent<UIBadge>();
+		Tap("layerFarmMenu/buttonGotoChatObject");
+		Assert.True(RunUntil(() => Text("Room(501)") == "クラブ\n今夜は集まれますか？" && footerBadge.Count == 6));
+		Assert.Equal(4, GameObject.Find("Room(501)").GetComponent<UIBadge>().Count);
+
+		Tap("Room(501)");
+		Assert.True(RunUntil(() => LastLogLine() == "100003：今夜は集まれますか？" && footerBadge.Count == 2));
+		Tap("Input(Message)=今夜は行けます！");
+		Assert.True(RunUntil(() => LastLogLine() == "サンプル牧場：今夜は行けます！"));
+	}
+
+	// The open chat room's last log line; empty where no room is open.
+	private static string LastLogLine()
+	{
+		GameObject log = GameObject.Find("layerChat/room/log");
+		return log != null ? log.transform.GetChild(log.transform.childCount - 1).GetComponent<UILabel>().text : string.Empty;
 	}
 
 	// A chat/getAccount that fails only logs: the farm comes with no chat login and no unread count.

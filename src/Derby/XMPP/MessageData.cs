@@ -1,3 +1,4 @@
+using System.Xml.Linq;
 using Matrix.Xmpp.Client;
 
 namespace Derby.XMPP
@@ -12,6 +13,9 @@ namespace Derby.XMPP
 			// 個別メッセージの送信元は、相手の厩舎のJID
 			this.UserId = i_message.From == null ? string.Empty : i_message.From.User;
 			this.Message = i_message.Body;
+			// スタンプなどのメディアは <media xmlns="neigh:media" type="..."><id>メディアID</id></media>
+			XElement media = i_message.Element(XName.Get("media", "neigh:media"));
+			this.MediaId = media == null ? null : (string)media.Element(XName.Get("id", "neigh:media"));
 		}
 
 		/// <summary>
@@ -27,6 +31,15 @@ namespace Derby.XMPP
 		/// 本文. 本文の無いメッセージ(スタンプなど)はnull.
 		/// </summary>
 		public string Message
+		{
+			get;
+			private set;
+		}
+
+		/// <summary>
+		/// メディア(スタンプなど)のID. メディアの無いメッセージはnull.
+		/// </summary>
+		public string MediaId
 		{
 			get;
 			private set;

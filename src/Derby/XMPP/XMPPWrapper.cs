@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Matrix;
+using Matrix.Xmpp;
 using Matrix.Xmpp.Client;
 
 namespace Derby.XMPP
@@ -24,6 +25,11 @@ namespace Derby.XMPP
 			public void AddListener(IXMPPClientEventListener i_listener)
 			{
 				this.listeners.Add(i_listener);
+			}
+
+			public void RemoveListener(IXMPPClientEventListener i_listener)
+			{
+				this.listeners.Remove(i_listener);
 			}
 
 			public void OnBind()
@@ -111,6 +117,22 @@ namespace Derby.XMPP
 		}
 
 		/// <summary>
+		/// イベントを受け取るリスナーの登録先
+		/// </summary>
+		public XMPPClientEvent ClientEvent
+		{
+			get { return this.clientEvent; }
+		}
+
+		/// <summary>
+		/// 独自拡張(履歴・既読・ルームリストの要求). ログインするまではnull.
+		/// </summary>
+		public XMPPExtend Extend
+		{
+			get { return this.xmppExtend; }
+		}
+
+		/// <summary>
 		/// チャットサーバーに接続してログインする. 結果はイベントで届く.
 		/// </summary>
 		public void Login(string i_userId, string i_password)
@@ -158,6 +180,31 @@ namespace Derby.XMPP
 		public void SendIq(Iq i_iq, EventHandler<IqEventArgs> i_callback)
 		{
 			this.xmppClient.IqFilter.SendIq(i_iq, i_callback);
+		}
+
+		/// <summary>
+		/// グループ(ルーム)を扱うXMPPRoomを作る. グループの種類はプレフィックスと同じ.
+		/// </summary>
+		public XMPPRoom CreateRoom(string i_roomId, string i_prefix)
+		{
+			return new XMPPRoom(this.xmppClient, this.xmppExtend, this.MakeRoomAddress(i_roomId, i_prefix), i_prefix);
+		}
+
+		/// <summary>
+		/// 個別メッセージを送る. スタンプなら本文はnullでi_mediaIdにスタンプのID.
+		/// </summary>
+		public void SendDirectMessage(string i_userId, string i_message, string i_mediaId)
+		{
+			var message = new Message { To = this.UserIdToJid(i_userId), Type = MessageType.Chat };
+			if (i_mediaId == null)
+			{
+				message.Body = i_message;
+			}
+			else
+			{
+				this.xmppExtend.AddMediaXmlToMessage(message, XMPPExtend.MediaType.Stamp, i_mediaId);
+			}
+			this.xmppClient.Send(message);
 		}
 
 		public string UserIdToJid(string i_userId)
