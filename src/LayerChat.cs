@@ -117,6 +117,12 @@ public class LayerChat : LayerBase, IXMPPClientEventListener
 				line.gameObject.SetActive(true);
 				line.Apply(package.Stamps.Skip(i).Take(FramePackageLine.Max).ToList());
 				line.OnSelectedStampEvent += this.OnSelectedStamp;
+				// 枠はパッケージの中の番号で呼ぶ(Stamp(1)から)
+				UIButtonAction[] frames = line.GetComponentsInChildren<UIButtonAction>();
+				for (int j = 0; j < frames.Length; j++)
+				{
+					frames[j].name = "Stamp(" + (i + j + 1) + ")";
+				}
 			}
 		}
 		this.appliedStampPackageCount = this.stampPackages.Count;
