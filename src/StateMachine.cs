@@ -76,11 +76,11 @@ public class StateMachine
 	}
 
 	/// <summary>
-	/// 現在のステートと同じか
+	/// 現在のステートと同じか. 別のステートへの切り替えを予約中なら、今のステートは終わったものとする.
 	/// </summary>
 	public bool IsSameState(Action i_state)
 	{
-		return this.currentState != null && this.currentState == i_state;
+		return this.currentState != null && this.currentState == i_state && (this.nextState == null || this.nextState == i_state);
 	}
 
 	/// <summary>

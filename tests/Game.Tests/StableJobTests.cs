@@ -55,7 +55,8 @@ public class StableJobTests : EngineTest
 
 	// The footer's stallion button, awakening: the stallion of awakening/awakeningHorseSelect, its
 	// confirmation with the materials it uses and holds, OK sends awakening/awakeningExec, and a tap after
-	// the effect shows the new level, the ability's rate from the reply and the materials left.
+	// the effect shows the new level, the ability's rate from the reply and the materials left; Next shows
+	// the next level's materials from the reply.
 	[Fact]
 	public void StallionAwakensFromTheStallionMenu()
 	{
@@ -69,6 +70,10 @@ public class StableJobTests : EngineTest
 		Assert.True(RunUntil(() => Labels("layerAwakeningConfirm(Clone)", "invokedRateLabel").Contains("発動率：15%"), 30));
 		Assert.Contains("1", Labels("layerAwakeningConfirm(Clone)", "enhanceCurrentLevelLabel"));
 		Assert.Equal(new[] { "3", "2" }, Labels("layerAwakeningConfirm(Clone)", "hasMaterialCountLabel"));
+
+		TapInOrder("ScrollList/frameDecideButton/Next");
+		Assert.True(RunUntil(() => Labels("layerAwakeningEnhanceConfirm(Clone)", "hasMaterialCountLabel").SequenceEqual(new[] { "3", "2" }), 20));
+		Assert.Equal(new[] { "3", "2" }, Labels("layerAwakeningEnhanceConfirm(Clone)", "useMaterialCountLabel"));
 	}
 
 	// Decoration: decoration/decorationHorseSelect's fully awakened stallion, decoration/decorationConfirm's
