@@ -2,7 +2,8 @@
 // Each request /<apps>/<path> is answered from replies/<apps>/<path>.json beside the program, URL-encoded as the game's server
 // sends it, with "{server}" read as the stand-in's own address. session/create hands out a hash key encrypted with the game's
 // public key; a reply's "data" object goes out 3DES-encrypted with that key, as the protocol has it. web/ pages are blank, and
-// so are the asset bundles, but for the data assets and the prefab that a file replies/assetbundle/<path> describes. Its only state: the devices that created or took over the sample farm, in a file beside PlayerPrefs.
+// so are the asset bundles, but for the data assets and the prefab that a file replies/assetbundle/<path> describes. Its only state: the devices that created or took over the sample farm, in a file beside PlayerPrefs,
+// and beside it the name each device's createfarm gave the farm, which farm/get and make/checkDeviceToken answer for the session's device.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +21,8 @@ public static class GameServer
 	private static string hashKey = string.Empty;
 	// The open id of the last race whose result a raceresult received in this session ("raced=<id>" in a variant's name).
 	private static string raced = string.Empty;
+	// The device of this session (the one session/auth or make/createfarm named).
+	private static string device = string.Empty;
 
 	public static string Domain { get; private set; }
 
@@ -32,6 +35,12 @@ public static class GameServer
 	public static string DevicesFile
 	{
 		get { return Path.Combine(UnityEngine.Application.persistentDataPath, "GameServerDevices.txt"); }
+	}
+
+	// "<device>\t<farm name>" a line, the last line of a device the name its farm has.
+	public static string FarmNamesFile
+	{
+		get { return Path.Combine(UnityEngine.Application.persistentDataPath, "GameServerFarmNames.txt"); }
 	}
 
 	// Starts the listener once, and points the game's API and resource domains at it.
@@ -126,13 +135,21 @@ public static class GameServer
 			GameServer.raced = GameServer.RaceResult = string.Empty;
 			break;
 		case "game/session/auth":
+			GameServer.device = device;
 			if (!GameServer.Devices().Contains(device))
 			{
 				reply.SetField("auth_result", GameServer.Text("no_data"));
 			}
 			break;
 		case "game/make/createfarm":
+			GameServer.device = device;
 			GameServer.AddDevice(device);
+			// Its data is the URL-escaped JSON of the farm's settings.
+			string name = new JSONObject(UnityEngine.WWW.UnEscapeURL(GameServer.Field(form, "data"))).GetField("farm_name").str;
+			File.AppendAllText(GameServer.FarmNamesFile, device + "\t" + name + "\n");
+			break;
+		case "game/make/checkDeviceToken":
+			reply.SetField("name", GameServer.Text(GameServer.FarmName(reply.GetField("name").str)));
 			break;
 		case "game/make/takeOverDeviceToken":
 			GameServer.AddDevice(GameServer.Field(form, "uiid"));
@@ -145,6 +162,7 @@ public static class GameServer
 		case "game/farm/get":
 			// The farm's calendar is at the date the game asks for (the next week's when it advances).
 			reply.GetField("data").SetField("date", GameServer.Text(GameServer.Field(form, "next_date")));
+			reply.GetField("data").SetField("name", GameServer.Text(GameServer.FarmName(reply.GetField("data").GetField("name").str)));
 			break;
 		}
 		// A race's result (race/raceresult, <online race type>/raceresult): its horses' rankings and times, kept and shown.
@@ -231,6 +249,14 @@ public static class GameServer
 	private static List<string> Devices()
 	{
 		return File.Exists(GameServer.DevicesFile) ? File.ReadAllLines(GameServer.DevicesFile).ToList() : new List<string>();
+	}
+
+	// The name the session's device gave its farm; the reply's where it gave none.
+	private static string FarmName(string name)
+	{
+		string[] kept = File.Exists(GameServer.FarmNamesFile) ? File.ReadAllLines(GameServer.FarmNamesFile) : new string[0];
+		string line = kept.LastOrDefault(l => l.StartsWith(GameServer.device + "\t"));
+		return line != null ? line.Substring(GameServer.device.Length + 1) : name;
 	}
 
 	private static void AddDevice(string device)

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // The engine stand-in keeps one scene for the process: tests run one at a time, each on an empty scene
-// with no connection left queued by the test before, the game pointed at the game-server stand-in.
+// with no connection left queued by the test before, the game pointed at the game-server stand-in, no farm named.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public abstract class EngineTest
@@ -17,6 +17,7 @@ public abstract class EngineTest
 		LayerConnection.connectionAllRemove();
 		GameServer.Start();
 		GameServer.Scenario = string.Empty;
+		File.Delete(GameServer.FarmNamesFile);
 	}
 
 	// The start of a returning player (a device the game-server stand-in knows, on a fresh install) from

@@ -35,7 +35,7 @@ public class StartTests : EngineTest
 
 	// A new device: terms, then no farm on the server, so the take-over screen, New, the prologue, the
 	// owner name (one the font lacks refused, then one sent to make/permitname), the bridle and silks,
-	// and OK make the farm on the server, which knows the device from then on.
+	// and OK make the farm on the server, which knows the device from then on and answers farm/get with its name.
 	[Fact]
 	public void NewPlayerCreatesTheFarm()
 	{
@@ -62,5 +62,6 @@ public class StartTests : EngineTest
 
 		Assert.True(RunUntil(() => OnlyScene("sceneFarm"), 30));
 		Assert.Equal(new[] { DeviceId }, File.ReadAllLines(GameServer.DevicesFile));
+		Assert.True(RunUntil(() => PreviewLabs.PlayerPrefs.GetString("NAME") == "サクラ牧場"));
 	}
 }
