@@ -55,6 +55,7 @@ public class LayerTitle : LayerBase
 		/// NeighUtilityPluginの初期化
 		NeighUtilityPlugin.init();
 		SingletonMonoBehaviour<MbaasManager>.Instance.Initialize();
+		SingletonMonoBehaviour<VideoAdManager>.Instance.Initialize();
 		SingletonMonoBehaviour<NeighFirebase.FirebaseManager>.Instance.Initialize();
 
 		/// バッジをリセットする
