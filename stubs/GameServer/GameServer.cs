@@ -97,8 +97,8 @@ public static class GameServer
 		string reply;
 		if (File.Exists(file))
 		{
-			Console.WriteLine("GameServer: " + path);
 			string form = new StreamReader(request.InputStream).ReadToEnd();
+			Console.WriteLine("GameServer: " + path + (form.Length > 0 ? " " + form : string.Empty));
 			JSONObject json = GameServer.Variant(file, form + "&raced=" + GameServer.raced, new JSONObject(File.ReadAllText(file).Replace("{server}", GameServer.Domain)));
 			reply = GameServer.Reply(path, json, form, request.Headers["X-Custom-Identifier"]);
 		}

@@ -7,10 +7,14 @@
 //   Path/Of/Slider=0.5      that UISlider's thumb dragged to the value (0 to 1);
 //   web {json}              the message the open web view's page sends when the user taps in it.
 // A path is matched as GameObject.Find matches it (from any depth, from the root with a leading "/"), placeholders included;
-// where several objects match, the newest is the one on top. While a request runs, only what the connection layer shows takes a tap.
+// where several objects match, the newest is the one on top. An item of an open popup list is named by its text, as the user reads it:
+// "Drop-down List/逃げ" (the list opens beside the popup, under its parent), or the text alone. As an NGUI touch, a tap on an object (not a
+// Method) reaches it only while its collider and its button are enabled: it waits until they are, as it waits for the object to be there.
+// While a request runs, only what the connection layer shows takes a tap.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 
@@ -92,8 +96,8 @@ public static class Taps
 		if (equals > 0)
 		{
 			GameObject field = Taps.Find(line.Substring(0, equals));
-			UIInput input = field != null ? field.GetComponent<UIInput>() : null;
-			UISlider slider = field != null ? field.GetComponent<UISlider>() : null;
+			UIInput input = Taps.Takes(field) ? field.GetComponent<UIInput>() : null;
+			UISlider slider = Taps.Takes(field) ? field.GetComponent<UISlider>() : null;
 			if (slider != null)
 			{
 				return () => slider.sliderValue = float.Parse(line.Substring(equals + 1), System.Globalization.CultureInfo.InvariantCulture);
@@ -112,7 +116,7 @@ public static class Taps
 		GameObject target = Taps.Find(line);
 		if (target != null)
 		{
-			return () => camera.Tap(target);
+			return Taps.Takes(target) ? () => camera.Tap(target) : (Action)null;
 		}
 		int space = line.LastIndexOf(' ');
 		target = space > 0 ? Taps.Find(line.Substring(0, space)) : null;
@@ -127,14 +131,33 @@ public static class Taps
 	{
 		GameObject found = null;
 		GameObject connecting = GameObject.Find("/Camera(2D)/Camera(GUI)/layerConnection(Clone)");
+		string[] parts = path.Split('/');
 		foreach (GameObject go in GameObject.SceneObjects())
 		{
-			if (go.activeInHierarchy && go.MatchesPath(path.Split('/'), path.StartsWith("/")) && (connecting == null || Taps.Within(go.transform, connecting.transform)))
+			if (go.activeInHierarchy && (go.MatchesPath(parts, path.StartsWith("/")) || Taps.IsItem(go, parts, path.StartsWith("/")))
+				&& (connecting == null || Taps.Within(go.transform, connecting.transform)))
 			{
 				found = go;
 			}
 		}
 		return found;
+	}
+
+	// An item of an open popup list, named by its text as the user reads it: ".../Drop-down List/逃げ".
+	private static bool IsItem(GameObject go, string[] parts, bool fromRoot)
+	{
+		UILabel label = go.GetComponent<UILabel>();
+		Transform list = go.transform.parent;
+		return label != null && label.text == parts[parts.Length - 1] && list != null && list.name == "Drop-down List"
+			&& list.gameObject.MatchesPath(parts.Take(parts.Length - 1).ToArray(), fromRoot);
+	}
+
+	// As an NGUI touch, a tap reaches only an object whose collider and button are enabled (a disabled button's collider is off).
+	private static bool Takes(GameObject go)
+	{
+		Collider collider = go != null ? go.GetComponent<Collider>() : null;
+		UIButton button = go != null ? go.GetComponent<UIButton>() : null;
+		return go != null && (collider == null || collider.enabled) && (button == null || button.isEnabled);
 	}
 
 	// While a request runs, the connection layer's loading screen covers the screen and takes every touch but those on what it shows.
