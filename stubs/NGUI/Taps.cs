@@ -5,6 +5,8 @@
 //   Path/Of/Object Method   the message a button that only the asset wires would send that object (SendMessage, the object as its value);
 //   Path/Of/Input=text      the text typed into that UIInput and submitted (Enter);
 //   Path/Of/Slider=0.5      that UISlider's thumb dragged to the value (0 to 1);
+//   Path/Of/Object>0,80     a finger pressed on the object's centre, moved 0, 80 screen pixels (x, y up) over the next frames, held a frame
+//                           and lifted, through Input's mouse, as the game's pickers read a touch (the training wheels);
 //   web {json}              the message the open web view's page sends when the user taps in it.
 // A path is matched as GameObject.Find matches it (from any depth, from the root with a leading "/"), placeholders included;
 // where several objects match, the newest is the one on top. An item of an open popup list is named by its text, as the user reads it:
@@ -113,6 +115,12 @@ public static class Taps
 				Input.inputString = line.Substring(equals + 1) + "\n";
 			};
 		}
+		int drag = line.LastIndexOf('>');
+		if (drag > 0)
+		{
+			GameObject dragged = Taps.Find(line.Substring(0, drag));
+			return Taps.Takes(dragged) ? () => Taps.Drag(camera.GetComponent<Camera>(), dragged, line.Substring(drag + 1)) : (Action)null;
+		}
 		GameObject target = Taps.Find(line);
 		if (target != null)
 		{
@@ -125,6 +133,20 @@ public static class Taps
 			return null;
 		}
 		return () => target.SendMessage(line.Substring(space + 1), target, SendMessageOptions.DontRequireReceiver);
+	}
+
+	// A finger pressed on the object's centre, moved by "x,y" screen pixels (y up) over the next frames, held there a frame and lifted:
+	// through Input, as the game's pickers read a touch; the next tap comes after it.
+	private static void Drag(Camera camera, GameObject go, string by)
+	{
+		float[] v = Array.ConvertAll(by.Split(','), x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture));
+		Vector3 start = camera.WorldToScreenPoint(go.transform.position);
+		Vector3[] finger = new Vector3[Taps.FramesToSee];
+		for (int i = 0; i < finger.Length; i++)
+		{
+			finger[i] = start + new Vector3(v[0], v[1], 0f) * Mathf.Min(i / (finger.Length - 3f), 1f);
+		}
+		Input.Drag(finger);
 	}
 
 	private static GameObject Find(string path)

@@ -72,6 +72,13 @@ namespace UnityEngine
 			return new Vector3((x + 1f) * 0.5f, (y + 1f) * 0.5f, local.z);
 		}
 
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 viewport = this.WorldToViewportPoint(position);
+			Rect pixels = this.PixelRect();
+			return new Vector3(pixels.x + viewport.x * pixels.width, pixels.y + viewport.y * pixels.height, viewport.z);
+		}
+
 		public Vector3 ViewportToWorldPoint(Vector3 position)
 		{
 			Vector2 half = this.HalfExtents(position.z);

@@ -9,12 +9,17 @@ namespace UnityEngine
 	public static class Player
 	{
 		// What the first scene holds, in the form of Resources' views: the cameras, the sound objects with their sources and the SNS listeners.
+		// The UI is NGUI's: its root scaled to the screen's pixels (2 / Screen.height), seen by an orthographic camera whose clip planes lie either side of it.
 		private static readonly string[] firstScene =
 		{
 			"Camera(3D): Camera, AudioListener, SuperCamera",
 			"Camera(2D): Camera",
+			"Camera(2D): Transform.localScale = 0.0017605634, 0.0017605634, 0.0017605634",
 			"Camera(2D)/Anchor(Up)",
 			"Camera(2D)/Camera(GUI): Camera, UICamera, ResolutionSupport, Fade",
+			"Camera(2D)/Camera(GUI): Camera.orthographic = true",
+			"Camera(2D)/Camera(GUI): Camera.nearClipPlane = -10",
+			"Camera(2D)/Camera(GUI): Camera.farClipPlane = 10",
 			"SoundManager/BgmIntr: AudioSource",
 			"SoundManager/BgmLoop: AudioSource",
 			"SoundManager/Se: AudioSource",

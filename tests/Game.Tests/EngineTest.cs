@@ -62,6 +62,30 @@ public abstract class EngineTest
 		return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.SequenceEqual(new[] { scene + "(Clone)" });
 	}
 
+	// What the program writes to the console while the action runs.
+	protected static string Log(Action run)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(TextWriter.Synchronized(log));
+		try
+		{
+			run();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return log.ToString();
+	}
+
+	// The form the game sent to the path, as the game-server stand-in logs it: its fields, sorted.
+	protected static string[] Sent(string log, string path)
+	{
+		string line = log.Split('\n').Single(x => x.StartsWith("GameServer: " + path + " ")).Trim();
+		return line.Substring(("GameServer: " + path + " ").Length).Split('&').OrderBy(x => x).ToArray();
+	}
+
 	// Runs frames, paced to the wall clock, until the condition holds or the seconds pass.
 	protected static bool RunUntil(Func<bool> condition, double seconds = 10)
 	{

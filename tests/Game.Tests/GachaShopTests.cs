@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,23 +11,6 @@ public class GachaShopTests : EngineTest
 		get { return SingletonMonoBehaviour<SceneManager>.Instance.StackSceneNames.FirstOrDefault(); }
 	}
 
-
-	// What the program writes to the console while the action runs.
-	private static string Log(System.Action run)
-	{
-		StringWriter log = new StringWriter();
-		TextWriter console = System.Console.Out;
-		System.Console.SetOut(TextWriter.Synchronized(log));
-		try
-		{
-			run();
-		}
-		finally
-		{
-			System.Console.SetOut(console);
-		}
-		return log.ToString();
-	}
 
 	// The open web view once it shows the page.
 	private static WebViewObject Page(string path)

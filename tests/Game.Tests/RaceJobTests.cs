@@ -76,7 +76,7 @@ public class RaceJobTests : EngineTest
 		Assert.True(RunUntil(() => OnlyScene("sceneFarm"), 20));
 	}
 	// The offline race: farm/get's renewed-newspaper flag opens sceneOfflineRaceMain; the newspaper's
-	// running style (追込 from the popup) goes into the fast pass and the result race/raceresult
+	// running style (差し from the popup) goes into the fast pass and the result race/raceresult
 	// receives, the paddock opens from it and the start button runs the race; left to run, the race's
 	// camera sensor takes the player's horse past the goal to the result board, whose tap ends on the
 	// result page, and the farm comes back.
@@ -88,8 +88,8 @@ public class RaceJobTests : EngineTest
 		Assert.True(RunUntil(() => Text("OwnerIndication/horseNameLabel") == "サンプルオー", 20));
 
 		Tap("OwnerIndication/runningStylePopupListController/buttonMessage");
-		Tap("Drop-down List/UILabel");
-		Assert.True(RunUntil(() => Text("OwnerIndication/jockeyCommentLabel") == "後方で控えて、直線一気に追い込みます。"));
+		Tap("Drop-down List/差し");
+		Assert.True(RunUntil(() => Text("OwnerIndication/jockeyCommentLabel") == "中団で脚をためて、最後に差し切ります。"));
 		Tap("OwnerIndication/paddockButtonMessage");
 		Assert.True(RunUntil(() => Text("layerPaddock(Clone)/faceCommentWindow/commentTypewriter") == "馬体が寂しく、ガレて見えますね。スタミナ面が心配されます。", 20));
 		Tap("layerPaddock(Clone)/backButtonMessage");
@@ -99,7 +99,7 @@ public class RaceJobTests : EngineTest
 		RaceManager race = GameObject.Find("horses").GetComponent<RaceManager>();
 		int[] order = race.raceHorses.resultRanking;
 		JSONObject mine = new JSONObject(GameServer.RaceResult).GetField("0");
-		Assert.Equal("3", mine.GetField("running_style").str);
+		Assert.Equal("2", mine.GetField("running_style").str);
 		Assert.Equal(Array.IndexOf(order, 0).ToString(), mine.GetField("ranking").str);
 
 		for (int frame = 0; frame < 6000 && !race.raceEndFlg; frame++)

@@ -17,18 +17,23 @@ public class StableJobTests : EngineTest
 
 
 
-	// A racehorse's panel, training: the menu shows training/trainingSelect's points; Omakase and Start
-	// send training/index, whose partner the secretary names while the result panel fills, then the farm.
+	// A racehorse's panel, training: the menu shows training/trainingSelect's points; the wheels turned by
+	// hand to ダート, 併せ and 一杯 (the course wheel stops at the two courses open), Start sends them to
+	// training/index, whose partner the secretary names while the result panel fills, then the farm.
 	[Fact]
 	public void TrainingRunsAndReturnsToTheFarm()
 	{
-		StartAtFarm();
-		TapInOrder("FarmHorseIcon01/Button", "Panel(Command)/Button(Training)");
-		Assert.True(RunUntil(() => Text("trainingSelect/actionPointsLabel") == "5", 20));
-		Assert.Equal("1", Text("trainingSelect/usePointsLabel"));
+		string log = Log(() =>
+		{
+			StartAtFarm();
+			TapInOrder("FarmHorseIcon01/Button", "Panel(Command)/Button(Training)");
+			Assert.True(RunUntil(() => Text("trainingSelect/actionPointsLabel") == "5", 20));
+			Assert.Equal("1", Text("trainingSelect/usePointsLabel"));
 
-		TapInOrder("ButtonOmakase", "ButtonStartRace");
-		Assert.True(RunUntil(() => Text("CommonComment(Clone)/Panel/Label").StartsWith("サンプル牧場のサンプルホシが併せ馬に"), 20));
+			TapInOrder("slot1>0,400", "slot2>0,80", "slot3>0,160", "ButtonStartRace");
+			Assert.True(RunUntil(() => Text("CommonComment(Clone)/Panel/Label").StartsWith("サンプル牧場のサンプルホシが併せ馬に"), 20));
+		});
+		Assert.Equal(new[] { "horse_id=1001", "item=1", "order=2", "run=1" }, Sent(log, "game/training/index"));
 		Assert.NotNull(GameObject.Find("statusWindow"));
 		Assert.True(RunUntil(() => OnlyScene("sceneFarm"), 60));
 	}

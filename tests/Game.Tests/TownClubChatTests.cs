@@ -102,21 +102,27 @@ public class TownClubChatTests : EngineTest
 		job();
 	}
 
-	// Not in a club: club/top sends to the not-joined top; the search finds club/conditionSearch's club,
-	// then by name club/nameSearch's first page and, with the pager, its second; joining that club
-	// (club/clubJoinExec) opens the joined top with club/topJoin's club and notice, whose page buttons open
-	// their pages.
+	// Not in a club: club/top sends to the not-joined top; the search by the conditions chosen in its
+	// popups finds club/conditionSearch's club, then by name club/nameSearch's first page and, with the
+	// pager, its second; joining that club (club/clubJoinExec) opens the joined top with club/topJoin's
+	// club and notice, whose page buttons open their pages.
 	[Fact]
 	public void ClubSearchAndJoin()
 	{
-		StartAtFarm("farmContentsDock/clubButtonObject", "layerClubTopNotJoin(Clone)/Button(Search)", "Button(ConditionSearch)");
-		Assert.True(RunUntil(() => Text("ClubInformation(Clone)/nameLabel") == "G1ハンターズ"));
-
-		foreach (string tap in new[] { "Tab(Name)", "Input(ClubName)=サンプル", "Button(NameSearch)", "pager/buttonToNext" })
+		string log = Log(() =>
 		{
-			Taps.Add(tap);
-		}
-		Assert.True(RunUntil(() => Text("pager/pageLabel") == "2/2" && Text("ClubInformation(Clone)/nameLabel") == "サンプルクラブ"));
+			StartAtFarm("farmContentsDock/clubButtonObject", "layerClubTopNotJoin(Clone)/Button(Search)",
+				"Popup(ActivityType)/Button", "Popup(ActivityType)/Drop-down List/がっつり",
+				"Popup(RequestType)/Button", "Popup(RequestType)/Drop-down List/GⅠ勝利100回以上", "Button(ConditionSearch)");
+			Assert.True(RunUntil(() => Text("ClubInformation(Clone)/nameLabel") == "G1ハンターズ"));
+
+			foreach (string tap in new[] { "Tab(Name)", "Input(ClubName)=サンプル", "Button(NameSearch)", "pager/buttonToNext" })
+			{
+				Taps.Add(tap);
+			}
+			Assert.True(RunUntil(() => Text("pager/pageLabel") == "2/2" && Text("ClubInformation(Clone)/nameLabel") == "サンプルクラブ"));
+		});
+		Assert.Equal(new[] { "activity_type=3", "join_rule_type=0", "play_peak_type=0", "request_type=3" }, Sent(log, "game/club/conditionSearch"));
 
 		foreach (string tap in new[] { "ClubInformation(Clone)/joinButtonObject", "CommonDialog(Clone) pushButtonOK" })
 		{
