@@ -144,7 +144,7 @@ public class AnimationBase : MonoBehaviour {
 	public void checkStopAnimation()
 	{
 		//アニメーションが動いていない時ループ設定でアニメーションを再生
-		if(this.GetComponent<Animation>().isPlaying == false && nowPlayAnimation != string.Empty){
+		if(this.GetComponent<Animation>().isPlaying == false && !string.IsNullOrEmpty(nowPlayAnimation)){
 			this.changeAnimationNow(nowPlayAnimation, WrapMode.Loop);
 		}
 	}
