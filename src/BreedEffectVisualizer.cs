@@ -304,12 +304,12 @@ public class BreedEffectVisualizer : MonoBehaviour
 		// 血の量
 		breedEffectData.totalBloodAmount = float.Parse(JsonUtility.getByJsonToString(i_json, "total_blood_amount", "0"));
 		// 適正度
-		breedEffectData.breedEvaluation = int.Parse(JsonUtility.getByJsonToString(i_json, "evaluation", string.Empty));
+		breedEffectData.breedEvaluation = int.Parse(JsonUtility.getByJsonToString(i_json, "evaluation", "0"));
 		// 近交元の馬名
 		breedEffectData.inbreedHorseName = JsonUtility.getByJsonToString(i_json, "inbreed_horse", string.Empty);
 
 		// 不良配合フラグ
-		breedEffectData.badBreedFlag = int.Parse(JsonUtility.getByJsonToString(i_json, "bad_breed_flag", string.Empty));
+		breedEffectData.badBreedFlag = int.Parse(JsonUtility.getByJsonToString(i_json, "bad_breed_flag", "0"));
 
 		return breedEffectData;
 	}
