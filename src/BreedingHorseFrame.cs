@@ -17,6 +17,7 @@ public class BreedingHorseFrame : UIScrollItem
 	protected HorseViewer horseViewer;
 
 	private Vector3 horseModelDefaultPosition = Vector3.zero;
+	private bool horseTextureLoadPending = false;
 	public GameObject HorseModelObject {
 		get { return (horseViewer != null) ? horseViewer.gameObject : null; }
 	}
@@ -65,12 +66,14 @@ public class BreedingHorseFrame : UIScrollItem
 			// The leg marks are joined in the order FR, FL, BR, BL, not in the order they are read
 			// above, and the texture names must follow that order.
 			string markTextureName = "horse_mark_" + headWhiteSpot + legWhiteSpotFR + legWhiteSpotFL + legWhiteSpotBR + legWhiteSpotBL; 
-			horseViewer.LoadToSetBodyAndMarkTexture(bodyTextureName, markTextureName, OnHorseTextureLoadCompleted);
 			// The position is saved before the model is hidden, so the load callback can put it
 			// back where it was.
-			horseModelDefaultPosition = horseViewer.transform.localPosition;
+			if (!horseTextureLoadPending)
+				horseModelDefaultPosition = horseViewer.transform.localPosition;
+			horseTextureLoadPending = true;
 			
 			horseViewer.transform.SetLocalPositionY(-5000);
+			horseViewer.LoadToSetBodyAndMarkTexture(bodyTextureName, markTextureName, OnHorseTextureLoadCompleted);
 		}
 	}
 
@@ -90,6 +93,7 @@ public class BreedingHorseFrame : UIScrollItem
 	/// </summary>
 	protected virtual void OnHorseTextureLoadCompleted()
 	{
+		horseTextureLoadPending = false;
 		horseViewer.transform.localPosition = horseModelDefaultPosition;
 	}
 
