@@ -234,6 +234,7 @@ class CameraActor : MonoBehaviour
 			}
 
 			nextCameraAction = cameraActionList[listIndex];
+			transitioningTime = 0;
 
 			// 即時切り替えならステートマシン変更せずに切り替える
 			if (i_targetTime <= 0)
@@ -265,8 +266,8 @@ class CameraActor : MonoBehaviour
 	/// </summary>
 	public bool IsSwitchActionFinished()
 	{
-		// transitioningTime is reset to zero only when a transition completes, so this also reads
-		// true before any transition has started.
+		// transitioningTime is reset to zero when a switch is requested and when a transition
+		// completes, so this also reads true before any transition has started.
 		if (transitioningTime <= 0)
 		{
 			return true;
@@ -327,7 +328,7 @@ class CameraActor : MonoBehaviour
 	public T AddAction<T>(string i_name = "") where T : MonoBehaviour
 	{
 		// T型が不正な時は無視
-		if (typeof(CameraAction) is T)
+		if (!typeof(CameraAction).IsAssignableFrom(typeof(T)))
 		{
 			return null;
 		}
