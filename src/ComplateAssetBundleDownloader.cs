@@ -88,6 +88,7 @@ public class ComplateAssetBundleDownloader : MonoBehaviour
 	{
 		//! キャッシャクリア
 		if ( forceCacheClear ) {
+			forceCacheClear = false;
 			// A forced clear skips the old-cache check; after clearing, StateCacheClear calls
 			// CacheDownLoadCaution, so the download still follows.
 			SetStateFunction( StateShowDialogCacheClearing );
@@ -154,10 +155,12 @@ public class ComplateAssetBundleDownloader : MonoBehaviour
 	/// <param name="i_type">点移動</param>
 	public void OnPushButtonCacheDownLoadCaution( Dialog.BUTTON i_type )
 	{
-		// NG does nothing, so the progress window is never built and isDownloadingProcess stays
-		// true.
+		// NG builds no progress window and ends the run, so isDownloadingProcess returns to
+		// false.
 		if ( i_type == Dialog.BUTTON.OK ) {
 			StartLoading( downloadMode );
+		} else {
+			isDownloadingProcess = false;
 		}
 	}
 
