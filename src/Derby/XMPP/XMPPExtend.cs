@@ -236,14 +236,14 @@ namespace Derby.XMPP {
 					Jid = jid
 				}
 			};
-			// The reply handler assumes the result holds a chat-log query; a reply whose query is
-			// another type makes query null.
+			// The reply handler passes an empty list when the result holds no chat-log query; a
+			// reply whose query is another type makes query null.
 			wrapper.SendIq(requestIq, (i_xmppSender, i_iqEventArgs) => {
 				if (i_callback == null) {
 					return;
 				}
 				var query = i_iqEventArgs.Iq.Query as QueryChatMessageLog;
-				i_callback(query.Messages);
+				i_callback(query != null ? query.Messages : new List<Message>());
 			});
 		}
 
@@ -267,7 +267,7 @@ namespace Derby.XMPP {
 					return;
 				}
 				var query = i_iqEventArgs.Iq.Query as QueryChatMessageLog;
-				i_callback(query.Messages);
+				i_callback(query != null ? query.Messages : new List<Message>());
 			});
 		}
 
