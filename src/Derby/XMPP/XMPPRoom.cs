@@ -209,6 +209,10 @@ namespace Derby.XMPP {
             discoManager.DiscoverInformation( roomJid, ( i_xmppSender, i_iqEventArgs ) => {
                 Info info = i_iqEventArgs.Iq.Element<Info>();
 
+                if( info == null ) {
+                    return;
+                }
+
                 string roomName = string.Empty;
 
                 IEnumerable<Identity> identityEnumerable = info.GetIdentities();
@@ -219,11 +223,11 @@ namespace Derby.XMPP {
                     roomName = identityList[0].Name;
                 }
 
-                // The description comes from the room info form, and this lookup expects the
-                // server to include that field.
-                Field descriptions = info.XData.GetField( "muc#roominfo_description" );
+                // The description comes from the room info form; without the form or that field
+                // it stays empty.
+                Field descriptions = info.XData?.GetField( "muc#roominfo_description" );
 
-                string roomDescription = descriptions.GetValue();
+                string roomDescription = descriptions != null ? descriptions.GetValue() : string.Empty;
 
                 RoomInfo = new XMPPRoomInfo( roomName, roomDescription );
 
