@@ -109,6 +109,7 @@ public static GameObject start(GameObject obj, float z, STYLE style, BUTTON_ALIG
 	// An unknown type falls back to the normal prefab.
 	Object prefab = Resources.Load( (!dlgAssetPathTable.ContainsKey (dialogType)) ? dlgAssetPathTable[DIALOG_TYPE.TYPE_NORMAL] : dlgAssetPathTable[dialogType]);
 	GameObject dialogObj = Instantiate(prefab) as GameObject;
+	dialogObj.name = "CommonDialog(Clone)";
 
 	//ビューポートではないスケールはCameraMainで作られているため、
 	//このままでも問題ないはず
