@@ -42,7 +42,7 @@ public class DialogItemUse : MonoBehaviour
     /// </summary>
     int touchIgnoreTime;			// タッチを無視するための計測用時間.
     /// <summary>
-    /// Checked alongside touchIgnoreTime, but nothing in this class sets it to true.
+    /// Checked alongside touchIgnoreTime. Set while an item-use request or its success report is in progress.
     /// </summary>
     bool sendFlag;
 
@@ -358,6 +358,7 @@ public class DialogItemUse : MonoBehaviour
             // About 60 frames of debounce, which blocks a second request while the first is in
             // flight.
             touchIgnoreTime = 60;
+            sendFlag = true;
 
 			SoundManager.playSe(SoundManager.SE.OK);
 
@@ -453,10 +454,12 @@ public class DialogItemUse : MonoBehaviour
         // the item has expired. Any other value is treated as success.
         if (connection.retCode == 1) {
 			string strMessage = "所持金が足りません";
+			sendFlag = false;
 			Dialog.start(gameObject, -300f, Dialog.STYLE.OK, strMessage);
 		}
         else if(connection.retCode == 2) {
             string strMessage = "Dメダルが足りません\nDメダルを購入しますか？";
+            sendFlag = false;
             Dialog.start(gameObject, -300f, Dialog.STYLE.OK_NG, strMessage, "callBackBuyMedal");
         }
         else if (connection.retCode == 3) {
