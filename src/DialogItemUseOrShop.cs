@@ -131,9 +131,9 @@ public class DialogItemUseOrShop : MonoBehaviour
         // アイテム画像を読み込む
         DialogItemUseOrShop.itemImageLoad(obj_dlg_itemuse, dlg_itemuse_or_shop);
 
-        // Overwritten to false inside itemImageLoad just above, and set back to true by
+        // Set to false inside itemImageLoad just above, and set to true by
         // loadTextureCallBack, so the buttons wait for the atlas.
-        dlg_itemuse_or_shop.itemImageDisplayed = true;
+        dlg_itemuse_or_shop.itemImageDisplayed = false;
 
         return obj_dlg_itemuse;
     }
