@@ -119,7 +119,7 @@ public class Fade : MonoBehaviour {
 	/// </summary>
 	void OnGUI() {
 
-		if( (CurrentScreenOverlayColor != TargetColor) ) 	// フェード中
+		if( Event.current.type == EventType.Repaint && (CurrentScreenOverlayColor != TargetColor) ) 	// フェード中
         {
 
 			// Finishes when the remaining alpha gap is within one frame's step; this prevents
