@@ -66,7 +66,7 @@ public class FadeEffect : MonoBehaviour {
 		}
 		
 		
-		if(this.isPlaying){
+		if(this.isPlaying && Event.current.type == EventType.Repaint){
 			
 			// Direction 0 fades toward 0, 1 toward maxLimit; any other value never moves or ends.
 			if(this.direction == 0){
