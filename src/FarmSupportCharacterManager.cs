@@ -33,8 +33,8 @@ public class FarmSupportCharacterManager : MonoBehaviour
 	private LayerFarmStableStatus lfss;
 
 	/// <summary>
-	/// Handlers added here are passed on to the mission list each time createNotificationObject
-	/// runs with that list present.
+	/// Handlers added here run when the mission list closes with a reward received, once
+	/// createNotificationObject has run with that list present.
 	/// </summary>
 	private event Action onMissionClosedEventWithAnyReceivedMissinReward;
 
@@ -119,10 +119,19 @@ public class FarmSupportCharacterManager : MonoBehaviour
 		{
 			missionListNotificationCreate(arrayList);
 		}
-		// Each call adds the handler again, so after N calls one close runs it N times.
+		// The relay is removed before it is added, so one close runs it once however often this is called.
 		if (null != missionListNotificationScript)
 		{
-			missionListNotificationScript.OnClosedEventWithAnyReceivedMissinReward += this.onMissionClosedEventWithAnyReceivedMissinReward;
+			missionListNotificationScript.OnClosedEventWithAnyReceivedMissinReward -= relayMissionClosedEventWithAnyReceivedMissinReward;
+			missionListNotificationScript.OnClosedEventWithAnyReceivedMissinReward += relayMissionClosedEventWithAnyReceivedMissinReward;
+		}
+	}
+
+	private void relayMissionClosedEventWithAnyReceivedMissinReward()
+	{
+		if (onMissionClosedEventWithAnyReceivedMissinReward != null)
+		{
+			onMissionClosedEventWithAnyReceivedMissinReward();
 		}
 	}
 
