@@ -242,6 +242,7 @@ public class FrameEnhanceMaterialManager : MonoBehaviour
 		{
 			boxCollider = base.gameObject.AddComponent<BoxCollider>();
 		}
+		boxCollider.enabled = true;
 
 		// フレームスケールからボタンスケールを生成
 		float xScale = trs.Sum(x => x.localScale.x);
