@@ -60,6 +60,8 @@ public class GachaStarter :
 	{
 		// Pausing the app counts as letting go, so the lever returns and the state reaches
 		// PullDownFinished.
+		if(!this.stateMachine.IsSameState( this.State_Dragging ))
+			return;
 		this.stateMachine.SetState(this.State_PullDownRelease, true);	
 	}
 
