@@ -499,6 +499,7 @@ public partial class GachaTop : LayerBase
 			RequestChangeBG(gachaBase.bgName == string.Empty ? "BG_farm" : gachaBase.bgName);
 			// The countdown is handed to the layout as the server's remaining time minus the
 			// seconds since the reply arrived.
+			currentLayoutObject = newLayout;
 			ReflectRefreshRemainingTimeToLayout();
 			gachaBase.ActivateWithParameterApply(i_parameter, userInformations);
 		}
