@@ -86,10 +86,10 @@ public class GachaTween : MonoBehaviour{
 		}
 			
 		// The incoming p is always replaced by 0.3 * d; with a = 0 as passed here, a becomes c and
-		// s = p/4 whenever start differs from end.
+		// s = p/4, also when start equals end.
 		p = d * 0.3f;
 		float s;
-		if (a < Mathf.Abs(c)) { a = c; s = p / 4; }
+		if (a <= Mathf.Abs(c)) { a = c; s = p / 4; }
 	 	else s = p / (2 * Mathf.PI) * Mathf.Asin (c/a);
 		return (a*Mathf.Pow(2, -10*t) * Mathf.Sin( (t*d-s)*(2*Mathf.PI)/p ) + c + b);
 	}
