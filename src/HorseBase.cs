@@ -548,10 +548,10 @@ public class HorseBase : HorseAnimationBase
          */
         public int getTotalOnePercent()
         {
-            // Operator precedence applies only the 0.01 to the minimum, so this is max - min*0.01
-            // and not (max - min)*0.01. If that result is negative or large, the floor can give
+            // The 0.01 scales the whole difference, so this is (max - min)*0.01.
+            // If that result is negative or large, the floor can give
             // zero or a negative number.
-            int result = (int)(Mathf.Floor(1 / (getParamTotalMax() - getParamTotalMin() * 0.01f) * 1000));
+            int result = (int)(Mathf.Floor(1 / ((getParamTotalMax() - getParamTotalMin()) * 0.01f) * 1000));
             return result;
         }
 
