@@ -632,6 +632,10 @@ public class HorseSortBox : UIDockWidget {
         {
           x.Checkbox.isChecked = refileCheckboxList[(int)x.Kind];
         }
+        else
+        {
+          x.Checkbox.isChecked = false;
+        }
       });
       shouldBeDefaultButtonColor = (checkBoxInformations.Find(x => x.IsChangedFromDefault == true) != null) ? false : shouldBeDefaultButtonColor;
     }
