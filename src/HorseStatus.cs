@@ -139,19 +139,19 @@ public class HorseStatus : HorseBase {
 			setMaterialHiAdultBody(Status.hairColor);
 			setMaterialHiAdultMark(
 				Status.headWhitespot,
-				Status.legWhitespotFL,
 				Status.legWhitespotFR,
-				Status.legWhitespotBL,
-				Status.legWhitespotBR
+				Status.legWhitespotFL,
+				Status.legWhitespotBR,
+				Status.legWhitespotBL
 			);
 		}else{
 			setMaterialBabyBody(Status.hairColor);
 			setMaterialBabyMark(
 				Status.headWhitespot,
-				Status.legWhitespotFL,
 				Status.legWhitespotFR,
-				Status.legWhitespotBL,
-				Status.legWhitespotBR
+				Status.legWhitespotFL,
+				Status.legWhitespotBR,
+				Status.legWhitespotBL
 			);
 		}
 	}

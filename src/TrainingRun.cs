@@ -643,8 +643,8 @@ public class TrainingRun : MonoBehaviour
 				horseBase.setMaterialAdultBodyWithBandage (data.status.hairColor, playerBandageColor, playerHoodColor);
 				// たてがみ、尻尾、足、顔の色
 				horseBase.setMaterialAdultMark (data.status.headWhitespot,
-					data.status.legWhitespotFL, data.status.legWhitespotFR,
-					data.status.legWhitespotBL, data.status.legWhitespotBR);
+					data.status.legWhitespotFR, data.status.legWhitespotFL,
+					data.status.legWhitespotBR, data.status.legWhitespotBL);
 			}
 			// playerHorse stays null for the pool, which is why setCamera and Update need their
 			// null checks.
@@ -707,8 +707,8 @@ public class TrainingRun : MonoBehaviour
 				horseBase.setMaterialHelmetWithDressColor (playerUniformHelmetColor, playerUniformColor);
 				// マーキング
 				horseBase.setMaterialMark (data.status.headWhitespot,
-					data.status.legWhitespotFL, data.status.legWhitespotFR,
-					data.status.legWhitespotBL, data.status.legWhitespotBR);
+					data.status.legWhitespotFR, data.status.legWhitespotFL,
+					data.status.legWhitespotBR, data.status.legWhitespotBL);
 			}
 		}
 
