@@ -197,14 +197,17 @@ public class HorseViewer : MonoBehaviour
 	/// <param name="i_markTextureAssetKey"></param>
 	public void LoadToSetBodyAndMarkTexture(string i_bodyTextureAssetKey, string i_markTextureAssetKey, Action i_loadFinishedCallback = null)
 	{
-		// Only keys that are passed in clear their bit, so a skipped texture counts as already
-		// loaded if its bit was set before. On a fresh Flag that bit is unset, so IsLoadFinished
-		// stays false.
+		// Only keys that are passed in clear their bit; a skipped texture has its bit set so it
+		// counts as already loaded.
 		if(i_bodyTextureAssetKey != string.Empty)
 		{
 			loadTextureCompleteFlag.Remove((uint)LoadTextureCompletePhase.Body);
 			AssetBundleManager.LoadedCallback callback	= new AssetBundleManager.LoadedCallback(gameObject, "OnLoadedHorseBodyTexture");
 			SingletonMonoBehaviour<AssetBundleManager>.Instance.AssetLoad(i_bodyTextureAssetKey, callback);
+		}
+		else
+		{
+			loadTextureCompleteFlag.Add((uint)LoadTextureCompletePhase.Body);
 		}
 		if(i_markTextureAssetKey != string.Empty)
 		{
@@ -212,9 +215,14 @@ public class HorseViewer : MonoBehaviour
 			AssetBundleManager.LoadedCallback callback	= new AssetBundleManager.LoadedCallback(gameObject, "OnLoadedHorseMarkTexture");
 			SingletonMonoBehaviour<AssetBundleManager>.Instance.AssetLoad(i_markTextureAssetKey, callback);
 		}
+		else
+		{
+			loadTextureCompleteFlag.Add((uint)LoadTextureCompletePhase.Mark);
+		}
 		// Replaces any callback still pending from an earlier call, so only the latest caller is
 		// notified.
 		LoadFinishedCallback							= i_loadFinishedCallback;
+		CallToLoadFinishedMethod();
 	}
 
 	/// <summary>
