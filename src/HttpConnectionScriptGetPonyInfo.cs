@@ -46,11 +46,10 @@ public class HttpConnectionScriptGetPonyInfo : HttpConnectionScriptBase
 		horse = new ArrayList();
 		foreach(object o in ((JSONObject)reciveData["horse"]).list)
 		{
-			// The first "null" entry ends parsing with true, and the parent names below are then
-			// left at their previous values.
+			// A "null" entry is skipped, and parsing goes on with the next horse.
 			if(o.ToString().CompareTo("null") == 0)
 			{
-				return true;
+				continue;
 			}
 			JSONObject j2 = new JSONObject( o.ToString() );
 			Hashtable hash = new Hashtable();
