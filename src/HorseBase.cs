@@ -917,8 +917,8 @@ public class HorseBase : HorseAnimationBase
 			status.Mentality = int.Parse(info["mentality"] as string);
 			status.MentalityForce = int.Parse(info["mentality_force"] as string);
 			status.growthPeak = int.Parse(info["growth_peak"] as string);
-			status.GrowthGauge = float.Parse(info["growth_gauge"] as string);
-			status.Tired = float.Parse(info["tired"] as string);
+			status.GrowthGauge = float.Parse(info["growth_gauge"] as string, System.Globalization.CultureInfo.InvariantCulture);
+			status.Tired = float.Parse(info["tired"] as string, System.Globalization.CultureInfo.InvariantCulture);
 			status.G1Win = int.Parse(info["g1_win_count"] as string);
 
 			status.RaceJoinFlag = int.Parse(info["race_join_flg"] as string);

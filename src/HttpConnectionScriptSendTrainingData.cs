@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -158,9 +159,9 @@ public class HttpConnectionScriptSendTrainingData : HttpConnectionScriptBase
 			this.afterTemperamentPercent = int.Parse(((JSONObject)reciveData["after_temperament_percent"]).str);
 			this.afterSpiritPercent = int.Parse(((JSONObject)reciveData["after_spirit_percent"]).str);
 
-			// Tiredness is the only fractional value. float.Parse uses the current culture, so
-			// decimal separators follow the device locale.
-			this.paraTired = float.Parse(((JSONObject)reciveData["para_tired"]).str);
+			// Tiredness is the only fractional value. It is parsed with the invariant culture, so
+			// the decimal separator is a dot regardless of the device locale.
+			this.paraTired = float.Parse(((JSONObject)reciveData["para_tired"]).str, CultureInfo.InvariantCulture);
 			this.paraWeight = int.Parse(((JSONObject)reciveData["para_weight"]).str);
 			this.paraBestWeight = int.Parse(((JSONObject)reciveData["para_best_weight"]).str);
 			this.paraMentality = int.Parse(((JSONObject)reciveData["para_mentality"]).str);
