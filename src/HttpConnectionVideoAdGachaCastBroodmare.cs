@@ -48,6 +48,11 @@ public class HttpConnectionVideoAdGachaCastBroodmare : HttpConnectionVideoAdGach
 		{
 			// 馬のステータス情報のjsonを取得し、jsonで作られているListをC#のListに変換する
 			JSONObject wHorseStatusJsonList = JsonUtility.getByHashtableToJSONObject(i_parameterHash, "gacha_status");
+			if (wHorseStatusJsonList == null || wHorseStatusJsonList.list == null)
+			{
+				this.StatusDataList = new List<HorseStatusVisualizer.StatusData>();
+				return;
+			}
 			// The "gacha_status" value must be a JSON array; each element becomes one entry, in
 			// server order.
 			var wHorseStatusList = wHorseStatusJsonList.list.Cast<JSONObject>().ToList();
