@@ -48,6 +48,11 @@ public class HttpConnectionVideoAdGachaCastItem : HttpConnectionVideoAdGachaCast
 		{
 			// アイテムのステータス情報のjsonを取得し、jsonで作られているListをC#のListに変換する
 			JSONObject wItemsStatusJsonList = JsonUtility.getByHashtableToJSONObject(i_parameterHash, "gacha_status");
+			if (wItemsStatusJsonList == null || wItemsStatusJsonList.list == null)
+			{
+				this.StatusDataList = new List<StatusData>();
+				return;
+			}
 			// The "gacha_status" value must be a JSON array; each element becomes one StatusData,
 			// in server order.
 			var wItemsStatusList = wItemsStatusJsonList.list.Cast<JSONObject>().ToList();
