@@ -56,7 +56,8 @@ public class ItemVisualizer : MonoBehaviour
 			// UISprite and UITexture are never kept on the same object. The other one is removed
 			// before this one is added or reused.
 			Destroy(imageObject.GetComponent<UITexture>());
-			UISprite sprite = imageObject.GetComponent<UISprite>() ?? imageObject.AddComponent<UISprite>();
+			UISprite sprite = imageObject.GetComponent<UISprite>();
+			if(sprite == null) sprite = imageObject.AddComponent<UISprite>();
 			sprite.atlas      = i_atlas;
 			sprite.spriteName = i_spriteName;
 		}
@@ -66,7 +67,8 @@ public class ItemVisualizer : MonoBehaviour
 			if(i_texture == null) return;
 			
 			Destroy(imageObject.GetComponent<UISprite>());
-			UITexture texture = imageObject.GetComponent<UITexture>() ?? imageObject.AddComponent<UITexture>();
+			UITexture texture = imageObject.GetComponent<UITexture>();
+			if(texture == null) texture = imageObject.AddComponent<UITexture>();
 			texture.mainTexture  = i_texture;
 			// If the shader path is not found, Shader.Find returns null.
 			texture.shader       = Shader.Find(i_shaderPath);

@@ -101,7 +101,8 @@ public class RaceCapIcon: MonoBehaviour
 	{
 		// An existing TweenAlpha is reused, so a tween set up in the prefab is overwritten and not
 		// doubled.
-		TweenAlpha tweenAlpha = i_target.GetComponent<TweenAlpha>() ?? i_target.gameObject.AddComponent<TweenAlpha>();
+		TweenAlpha tweenAlpha = i_target.GetComponent<TweenAlpha>();
+		if (tweenAlpha == null) tweenAlpha = i_target.gameObject.AddComponent<TweenAlpha>();
 		tweenAlpha.method = UITweener.Method.Linear;
 		// PingPong makes the ability cap fade in and out every 0.8 seconds while it is active.
 		tweenAlpha.style = UITweener.Style.PingPong;

@@ -119,7 +119,8 @@ public class SignPostUIEffect : MonoBehaviour
 				sprite.transform.SetParent(root.transform);
 			}
 
-			scaleTransformer = (root.GetComponent<BezierTransformer>() ?? root.AddComponent< BezierTransformer >());
+			scaleTransformer = root.GetComponent<BezierTransformer>();
+			if (scaleTransformer == null) scaleTransformer = root.AddComponent< BezierTransformer >();
 			scaleTransformer.autoStart = false;
 
 			sprite.alpha = 0f;

@@ -123,7 +123,8 @@ public class TownAIObject : TownObjectBase
 		if (this.wayPoint != null)
 		{
 			// TimeKeeper is only needed for waypoint movement; it is reused if present.
-			this.timeKeeper = this.gameObject.GetComponent<TimeKeeper>() ?? this.gameObject.AddComponent<TimeKeeper>();
+			this.timeKeeper = this.gameObject.GetComponent<TimeKeeper>();
+			if (this.timeKeeper == null) this.timeKeeper = this.gameObject.AddComponent<TimeKeeper>();
 		}
 	}
 
