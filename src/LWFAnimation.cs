@@ -42,9 +42,8 @@ public class LWFAnimation : LWFObject {
 	// 一時停止状態かどうか
 	public bool Pause {
 		get {
-			// Returns callUpdate, which is true while playing, even though the property is named
-			// Pause.
-			return callUpdate;
+			// Returns true while updates are stopped.
+			return !callUpdate;
 		}
 		set {
 			callUpdate = !value;
