@@ -283,10 +283,11 @@ public class LayerBase : MonoBehaviour {
 		
 		//コールバック呼び出し
 		if(fadeFinishedCallback != null) {
-			fadeFinishedCallback();
-			// Cleared after the call; a callback that starts a new fade has that fade's callback
-			// overwritten here.
+			Action callback = fadeFinishedCallback;
+			// Cleared before the call, so a callback that starts a new fade keeps that fade's
+			// callback.
 			fadeFinishedCallback = null;
+			callback();
 		}
 	}
 
