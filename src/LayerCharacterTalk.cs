@@ -839,6 +839,11 @@ public class LayerCharacterTalk : LayerBase
 	/// </summary>
 	public void OnPushSkipButton()
 	{
+		// 終了処理中または終了済みなら何もしない
+		if( executionFunction == new System.Action( State_TalkAllFinish ) || executionFunction == new System.Action( State_TalkAllFinishIdle ) )
+		{
+			return;
+		}
 		// Plays the close sound before the end state runs.
 		SoundManager.playSe( SoundManager.SE.CLOSE, 1.0f );
 		// 実行関数を更新
