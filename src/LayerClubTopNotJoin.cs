@@ -13,7 +13,7 @@ public class LayerClubTopNotJoin : LayerClubBase
     private const float TOP_DISTANCE        = 325.0f;   // 一番上の長さ.
     /// <summary>
     /// This sizes the pool. The receive loop indexes frames by result position, so a reply with
-    /// more than 3 clubs would overrun it.
+    /// more than 3 clubs shows only the first 3.
     /// </summary>
     private const int   CLUB_VIEW_MAX_COUNT = 3;        // クラブの最大表示数.
 
@@ -158,7 +158,7 @@ public class LayerClubTopNotJoin : LayerClubBase
         {
             // The JSON index is used as the pool index, so at most CLUB_VIEW_MAX_COUNT entries
             // fit.
-            for (int i = 0; i < connection.clubArrayJson.list.Count; i++)
+            for (int i = 0; i < connection.clubArrayJson.list.Count && i < this.clubFrameObjects.Count; i++)
             {
                 JSONObject clubJson = connection.clubArrayJson[i];
 
