@@ -242,7 +242,7 @@ public class LayerHallOfFame : MonoBehaviour {
 		if(scrollable.transform.localPosition.y < sclStartPoint) {
 			scrollable.transform.localPosition = new Vector3(horse.transform.position.x,sclStartPoint,horse.transform.position.z);
 			diffY = 0;
-			lastY = 0;
+			lastY = sclStartPoint;
 		}
 		// Upper clamp: the limit is the clipping collider height minus scrollLimit, so a 600-high
 		// collider stops at 500.
