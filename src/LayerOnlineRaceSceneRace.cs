@@ -163,7 +163,6 @@ public class LayerOnlineRaceSceneRace : LayerOnlineRaceSceneBase {
                 layerOnlineRaceMain.deleteLayerBlack();
 					//以下数値が入る
 					fameTime = (int)Mathf.Floor(winnerHorse.time) ;
-					raceAllManager.raceStart( );
 
 				//初めから観戦しているときは、スキップしない。
 				if( oneRaceData.raceData.skip_time < 10 || getInitioLookFlg()  ){
