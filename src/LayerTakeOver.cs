@@ -133,10 +133,6 @@ public class LayerTakeOver : LayerBase
 			script.initSendData(takeOverInviteId, deviceToken, platformId, uiid);
 			HttpConnection.CallBack func = new HttpConnection.CallBack(this.recvDeviceTokenTakeOver);
 			LayerConnection.ConnectionStart(script, func);
-
-			// Chat connects with the new invite id right after the request starts, before the
-			// transfer result arrives.
-			SingletonMonoBehaviour<ChatSession>.Instance.Connect(takeOverInviteId);
 		}
 	}
 	
@@ -151,6 +147,8 @@ public class LayerTakeOver : LayerBase
 		if(scriptTakeOverDeviceToken.successCode == 1) {
 			text = "引継ぎ成功。";
 			callback = "callBackTackOver";
+			// Chat connects with the new invite id once the transfer has succeeded.
+			SingletonMonoBehaviour<ChatSession>.Instance.Connect(this.takeOverDeviceTokenInviteId);
 
 		} else if(scriptTakeOverDeviceToken.successCode == 2) {
 			text = "マーケットが違うため引継ぎは出来ませんでした。";
