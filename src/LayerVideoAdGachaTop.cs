@@ -270,7 +270,7 @@ public class LayerVideoAdGachaTop : ScrollViewLayer
 					// AssetBundleを読み込み開始
 					string callbackFuncName = nameof( OnPreloadedLayoutAsset );
 					AssetBundleManager.LoadedCallback loadCallback = new AssetBundleManager.LoadedCallback( gameObject, callbackFuncName );
-					loadingFlags.Add( layoutData.AssetKey, true );
+					loadingFlags[layoutData.AssetKey] = true;
 					loadCallback.Parameter.Add( "LoadingKey", layoutData.AssetKey );
 					loadCallback.Parameter.Add( "LoadingFlags", loadingFlags );
 					SingletonMonoBehaviour<AssetBundleManager>.Instance.AssetLoad( layoutData.AssetKey, loadCallback );
