@@ -27,6 +27,9 @@ public class LoadCalcRaceBase {
 		// they were.
 		readVersion = calcRaceBaseVersionNum;
 		
+		System.Globalization.CultureInfo prevCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+		System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+		try {
 		keyCount = 0;			// keyCountをリセット
 
 		// The version string is later parsed with int.Parse. It must be a plain integer, even when
@@ -534,6 +537,9 @@ public class LoadCalcRaceBase {
 		}
 		for(int i=0; i < RaceUtility.westernTurfStaminaRate.Length; i++){
 			RaceUtility.westernTurfStaminaRate[i] = Single.Parse(csvParameters[getCountUpKeyCount()]);
+		}
+		} finally {
+			System.Threading.Thread.CurrentThread.CurrentCulture = prevCulture;
 		}
 	}
 
