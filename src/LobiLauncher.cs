@@ -173,8 +173,8 @@ public class LobiLauncher : MonoBehaviour
 			LobiChatBridge.SetFriendsList(new string[0]);
 		}
 		LobiChatBridge.PresentGroupList();
-		// Flags are cleared only after a successful launch so a later SignUp call waits on fresh
-		// callbacks.
+		// Flags are cleared after a successful launch, and after a failure dialog, so a later
+		// SignUp call waits on fresh callbacks.
 		signUpProcessFlag.Clear();
 		if (lanchCompletedCallBack != null)
 		{
@@ -203,6 +203,7 @@ public class LobiLauncher : MonoBehaviour
 		// signup and link failures send their dialogs here.
 		if (i_type == Dialog.BUTTON.YES)
 		{
+			signUpProcessFlag.Clear();
 			if (lanchCompletedCallBack != null)
 			{
 				lanchCompletedCallBack();
