@@ -453,7 +453,7 @@ public class MbaasManager : SingletonMonoBehaviour<MbaasManager> {
 
     //  比較
     var value = ( T )i_installation[i_key];
-    if ( !i_value.Equals ( value ) ) {
+    if ( !EqualityComparer<T>.Default.Equals ( i_value , value ) ) {
       i_installation[i_key] = i_value;
       Debug.Log ( string.Format ( "IsModifiedInstallationField Installation modified field : Key = {0}, Value = {1} to {2}" , i_key , value , i_value ) );
       return true;
