@@ -27,10 +27,13 @@ namespace NeighFirebase
 
 		public void FetchWithFinishedEvent(System.Action i_onFinishedCallback)
 		{
-			// Once a fetch has completed, later calls return at once and the callback is never
-			// invoked.
+			// Once a fetch has completed, later calls invoke the callback at once and return.
 			if (IsCompletedFetch)
 			{
+				if (i_onFinishedCallback != null)
+				{
+					i_onFinishedCallback();
+				}
 				return;
 			}
 
@@ -46,9 +49,9 @@ namespace NeighFirebase
 							// previously active or default values stay.
 							FirebaseRemoteConfig.ActivateFetched();
 
-							// IsCompleted is also true for faulted or cancelled tasks, so the flag
-							// marks only that the fetch ended.
-							if (task.IsCompleted)
+							// IsCompleted is also true for faulted or cancelled tasks, so only a
+							// fetch that succeeded is marked; a failed one is tried again later.
+							if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled)
 							{
 								IsCompletedFetch = true;
 							}
@@ -67,7 +70,7 @@ namespace NeighFirebase
 						{
 							FirebaseRemoteConfig.ActivateFetched();
 
-							if (task.IsCompleted)
+							if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled)
 							{
 								IsCompletedFetch = true;
 							}
@@ -96,7 +99,7 @@ namespace NeighFirebase
 						{
 							FirebaseRemoteConfig.ActivateFetched();
 
-							if (task.IsCompleted)
+							if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled)
 							{
 								IsCompletedFetch = true;
 							}
@@ -108,7 +111,7 @@ namespace NeighFirebase
 						{
 							FirebaseRemoteConfig.ActivateFetched();
 
-							if (task.IsCompleted)
+							if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled)
 							{
 								IsCompletedFetch = true;
 								Debug.Log("AdLog Fetch Complete");
