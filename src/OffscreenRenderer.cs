@@ -42,7 +42,10 @@ public class OffscreenRenderer : MonoBehaviour {
     CreateNewRenderTexture((int)textureResolution.x, (int)textureResolution.y);
 
     // カメラ性能ハンドラの取得
-    cameraRenderHandler = renderCamera.GetComponent<CameraRenderHandler>() ?? renderCamera.gameObject.AddComponent<CameraRenderHandler>();
+    cameraRenderHandler = renderCamera.GetComponent<CameraRenderHandler>();
+    if (cameraRenderHandler == null) {
+      cameraRenderHandler = renderCamera.gameObject.AddComponent<CameraRenderHandler>();
+    }
 
     // コールバックの設定
     cameraRenderHandler.OnPreCullEvent += OnCameraPreCull;
