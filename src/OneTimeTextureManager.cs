@@ -74,13 +74,19 @@ public  class OneTimeTextureManager : MonoBehaviour
 		{
 			yield return www;
 
-			// On error neither the callback runs nor isFinishFlg is set, so code that polls the
-			// flag keeps waiting.
+			// On error no textures are loaded, but the callback still runs and isFinishFlg is set.
 			if (!string.IsNullOrEmpty(www.error))
 			{
 				Debug.Log("TexturePackPass === www error");
 				//ローディング終了
 				SingletonMonoBehaviour<SceneManager>.Instance.nowLoadingEnd();
+				//callBackメソッドが指定されているかチェック
+				if (this.getCallBack() != null)
+				{
+					this.callBackExec();
+				}
+				//処理終了フラグ
+				this.isFinishFlg = true;
 				yield break;
 			}
 
