@@ -117,6 +117,9 @@ public class PaddockManager : MonoBehaviour
     /// <param name="i_oddsCalculateSpeeds">体調を割り出した後の能力</param>
     public void Initialize(OneRaceData i_oneRaceData, RaceSpeeds[] i_oddsCalculateSpeeds)
     {
+        // ライトマップ切り替え
+        LightmapSupport.ChangeLightmap("paddock");
+
         if (this.skyComponent == null)
         {
             OneRaceRaceData raceData = i_oneRaceData.raceData;
