@@ -100,6 +100,10 @@ public class PluginManager : SingletonMonoBehaviour<PluginManager>
 			{
 				StreamReader SR_LocalStrage = new StreamReader(backupFileName);
 				uiid = SR_LocalStrage.ReadLine();
+				if (string.IsNullOrEmpty(uiid))
+				{
+					uiid = "0";
+				}
 				SR_LocalStrage.Close();
 				// Restores the ID from the backup file into PlayerPrefs, so the next call skips
 				// the file read.
