@@ -839,7 +839,7 @@ public class RaceCommentary : MonoBehaviour
 				bestSpeedIndex = i;
 			}
 		}
-		replaceString = getHorseName(rankingData.ranking[bestSpeedIndex]);
+		replaceString = getHorseName(bestSpeedIndex);
 		commentaryReplaceTable.setKey("＜最速馬名＞", replaceString);	
 	}
 
@@ -1009,6 +1009,7 @@ public class RaceCommentary : MonoBehaviour
 		// queued or the current remainder still overflows, and it sends the finished line straight
 		// to scrolling instead of the pause.
 		if (commentReserveList.Count > 1) multiLine = true;
+		if (commentReserveList.Count > 0 && getStringLength(commentReserve) > 0) multiLine = true;
 		if (getStringLength(commentReserve) > SENTENCE_CHAR_NUM) multiLine = true;
 
 		// A new entry is taken only once the previous remainder is used up. An empty entry leaves
