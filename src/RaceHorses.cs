@@ -686,6 +686,12 @@ public class RaceHorses : RaceCollisions {
                 this.time.resetTime();
             }
         }
+        this.didFinishCount = 0;
+        this.didSetSkip = false;
+        this.didSetSkipCheck = false;
+        this.didSetReplay = false;
+        this.didSetReplayCheck = false;
+        this.didPass5f = false;
     }
 
     /// <summary>
