@@ -596,6 +596,7 @@ public class RaceObjectManager : MonoBehaviour
             string prefabName = i_useOnlinePanel ? "OnlineRaceInformationHeader" : "OfflineRaceInformationHeader";
 
             RaceInformationHeader information = RaceInformationHeader.Instantiate(prefabName, i_parent.transform);
+            this.raceInformationHeader = information.gameObject;
 
             // Each new header starts hidden, together with the commentary; both appear when
             // ActivateRacingGUI is set to true.
