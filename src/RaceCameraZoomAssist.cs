@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -38,9 +39,9 @@ public class RaceCameraZoomAssist : MonoBehaviour
 			return;
 		}
 		Hashtable settings = new Hashtable();
-		settings["end"] = float.Parse(zoomNode["end"].InnerText);
-		settings["time"] = float.Parse(zoomNode["time"].InnerText);
-		settings["delay"] = float.Parse(zoomNode["delay"].InnerText);
+		settings["end"] = float.Parse(zoomNode["end"].InnerText, CultureInfo.InvariantCulture);
+		settings["time"] = float.Parse(zoomNode["time"].InnerText, CultureInfo.InvariantCulture);
+		settings["delay"] = float.Parse(zoomNode["delay"].InnerText, CultureInfo.InvariantCulture);
 		raceCamera.updateMidstreamZoom(settings);
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Xml;
 using System.Text.RegularExpressions;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class RaceSensor : MonoBehaviour {
@@ -312,20 +313,20 @@ public class RaceSensor : MonoBehaviour {
 			Debug.Log( "Find: " + findCameraSetList[xmlIndex] );
 			XmlElement cam = cameraSet["camera"];
 			settings["position"] = new Vector3(
-				float.Parse( ((XmlNode)cam["position"])["x"].InnerText ),
-				float.Parse( ((XmlNode)cam["position"])["y"].InnerText ),
-				float.Parse( ((XmlNode)cam["position"])["z"].InnerText ) );
+				float.Parse( ((XmlNode)cam["position"])["x"].InnerText, CultureInfo.InvariantCulture ),
+				float.Parse( ((XmlNode)cam["position"])["y"].InnerText, CultureInfo.InvariantCulture ),
+				float.Parse( ((XmlNode)cam["position"])["z"].InnerText, CultureInfo.InvariantCulture ) );
 			settings["rotation"] = new Vector3(
-				float.Parse( ((XmlNode)cam["rotation"])["x"].InnerText ),
-				float.Parse( ((XmlNode)cam["rotation"])["y"].InnerText ),
-				float.Parse( ((XmlNode)cam["rotation"])["z"].InnerText ) );
+				float.Parse( ((XmlNode)cam["rotation"])["x"].InnerText, CultureInfo.InvariantCulture ),
+				float.Parse( ((XmlNode)cam["rotation"])["y"].InnerText, CultureInfo.InvariantCulture ),
+				float.Parse( ((XmlNode)cam["rotation"])["z"].InnerText, CultureInfo.InvariantCulture ) );
 
 			// Zoom params
 			settings["autoZoom"] = bool.Parse(((XmlNode)cam["zoom"])["auto"].InnerText);
-			settings["start"] = float.Parse( ((XmlNode)cam["zoom"])["start"].InnerText );
-			settings["end"] = float.Parse( ((XmlNode)cam["zoom"])["end"].InnerText );
-			settings["time"] = float.Parse(((XmlNode)cam["zoom"])["time"].InnerText);
-			settings["delay"] = float.Parse( ((XmlNode)cam["zoom"])["delay"].InnerText );
+			settings["start"] = float.Parse( ((XmlNode)cam["zoom"])["start"].InnerText, CultureInfo.InvariantCulture );
+			settings["end"] = float.Parse( ((XmlNode)cam["zoom"])["end"].InnerText, CultureInfo.InvariantCulture );
+			settings["time"] = float.Parse(((XmlNode)cam["zoom"])["time"].InnerText, CultureInfo.InvariantCulture);
+			settings["delay"] = float.Parse( ((XmlNode)cam["zoom"])["delay"].InnerText, CultureInfo.InvariantCulture );
 
 			// Need set of zoom params if not auto zoom
 			if (!(bool)settings["autoZoom"]) {
@@ -333,29 +334,29 @@ public class RaceSensor : MonoBehaviour {
 				// such as set0 then set2 stops after set0.
 				for (int i = 0; (((XmlNode) cam["zoom"])["set"+i] != null); ++i) {
 					settings["set"+i] = new Hashtable();
-					((Hashtable)settings["set"+i])["end"] = float.Parse(((XmlNode)(((XmlNode)cam["zoom"])["set"+i])).Attributes["end"].Value);
-					((Hashtable)settings["set"+i])["time"] = float.Parse(((XmlNode)(((XmlNode)cam["zoom"])["set"+i])).Attributes["time"].Value);
-					((Hashtable)settings["set"+i])["delay"] = float.Parse(((XmlNode)(((XmlNode)cam["zoom"])["set"+i])).Attributes["delay"].Value);
+					((Hashtable)settings["set"+i])["end"] = float.Parse(((XmlNode)(((XmlNode)cam["zoom"])["set"+i])).Attributes["end"].Value, CultureInfo.InvariantCulture);
+					((Hashtable)settings["set"+i])["time"] = float.Parse(((XmlNode)(((XmlNode)cam["zoom"])["set"+i])).Attributes["time"].Value, CultureInfo.InvariantCulture);
+					((Hashtable)settings["set"+i])["delay"] = float.Parse(((XmlNode)(((XmlNode)cam["zoom"])["set"+i])).Attributes["delay"].Value, CultureInfo.InvariantCulture);
 				}
 			}
 
 			settings["move"] = bool.Parse(((XmlNode)cam["move"])["sticky"].InnerText);
-			settings["stickyDistance"] = float.Parse(((XmlNode)cam["move"])["stickyDistance"].InnerText);
-			settings["stickyHeight"] = float.Parse(((XmlNode)cam["move"])["stickyHeight"].InnerText);
-			settings["stickyOrbit"] = float.Parse(((XmlNode)cam["move"])["stickyOrbit"].InnerText);
+			settings["stickyDistance"] = float.Parse(((XmlNode)cam["move"])["stickyDistance"].InnerText, CultureInfo.InvariantCulture);
+			settings["stickyHeight"] = float.Parse(((XmlNode)cam["move"])["stickyHeight"].InnerText, CultureInfo.InvariantCulture);
+			settings["stickyOrbit"] = float.Parse(((XmlNode)cam["move"])["stickyOrbit"].InnerText, CultureInfo.InvariantCulture);
 			settings["look"] = bool.Parse(((XmlNode)cam["look"])["auto"].InnerText);
-			settings["target"] = float.Parse(((XmlNode)cam["look"])["target"].InnerText);
-			settings["endY"] = float.Parse(((XmlNode)cam["look"])["endY"].InnerText);
-			settings["offsetX"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["x"].InnerText);
-			settings["offsetY"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["y"].InnerText);
-			settings["offsetZ"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["z"].InnerText);
+			settings["target"] = float.Parse(((XmlNode)cam["look"])["target"].InnerText, CultureInfo.InvariantCulture);
+			settings["endY"] = float.Parse(((XmlNode)cam["look"])["endY"].InnerText, CultureInfo.InvariantCulture);
+			settings["offsetX"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["x"].InnerText, CultureInfo.InvariantCulture);
+			settings["offsetY"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["y"].InnerText, CultureInfo.InvariantCulture);
+			settings["offsetZ"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["z"].InnerText, CultureInfo.InvariantCulture);
 			XmlElement _sensor = cameraSet["sensor"];
 			// Applying a set also moves this sensor to that set's trigger point, so each hit
 			// relocates the sensor to where the next camera switch should fire.
 			this.gameObject.transform.localPosition = new Vector3(
-				float.Parse(((XmlNode)_sensor["x"]).InnerText),
-				float.Parse(((XmlNode)_sensor["y"]).InnerText),
-				float.Parse(((XmlNode)_sensor["z"]).InnerText) );
+				float.Parse(((XmlNode)_sensor["x"]).InnerText, CultureInfo.InvariantCulture),
+				float.Parse(((XmlNode)_sensor["y"]).InnerText, CultureInfo.InvariantCulture),
+				float.Parse(((XmlNode)_sensor["z"]).InnerText, CultureInfo.InvariantCulture) );
 			// From the set at gateRemovalIndex onward, the gate is destroyed and the course mesh
 			// flag is hidden; with removeGate="2", sets 0 and 1 keep the gate.
 			if( this.xmlIndex >= this.gateRemovalIndex ) {
@@ -393,33 +394,33 @@ public class RaceSensor : MonoBehaviour {
 			XmlNode cameraSet = cameraDataXML.nodeFromPath( "/root/cameraSet[@id='" + skipCameraSettingsString  + "']" );
 			XmlElement cam = cameraSet["camera"];
 			settings["position"] = new Vector3(
-				float.Parse( ((XmlNode)cam["position"])["x"].InnerText ),
-				float.Parse( ((XmlNode)cam["position"])["y"].InnerText ),
-				float.Parse( ((XmlNode)cam["position"])["z"].InnerText ) );
+				float.Parse( ((XmlNode)cam["position"])["x"].InnerText, CultureInfo.InvariantCulture ),
+				float.Parse( ((XmlNode)cam["position"])["y"].InnerText, CultureInfo.InvariantCulture ),
+				float.Parse( ((XmlNode)cam["position"])["z"].InnerText, CultureInfo.InvariantCulture ) );
 			settings["rotation"] = new Vector3(
-				float.Parse( ((XmlNode)cam["rotation"])["x"].InnerText ),
-				float.Parse( ((XmlNode)cam["rotation"])["y"].InnerText ),
-				float.Parse( ((XmlNode)cam["rotation"])["z"].InnerText ) );
+				float.Parse( ((XmlNode)cam["rotation"])["x"].InnerText, CultureInfo.InvariantCulture ),
+				float.Parse( ((XmlNode)cam["rotation"])["y"].InnerText, CultureInfo.InvariantCulture ),
+				float.Parse( ((XmlNode)cam["rotation"])["z"].InnerText, CultureInfo.InvariantCulture ) );
 			settings["autoZoom"] = bool.Parse(((XmlNode)cam["zoom"])["auto"].InnerText);
-			settings["start"] = float.Parse( ((XmlNode)cam["zoom"])["start"].InnerText );
-			settings["end"] = float.Parse( ((XmlNode)cam["zoom"])["end"].InnerText );
-			settings["time"] = float.Parse(((XmlNode)cam["zoom"])["time"].InnerText);
-			settings["delay"] = float.Parse( ((XmlNode)cam["zoom"])["delay"].InnerText );
+			settings["start"] = float.Parse( ((XmlNode)cam["zoom"])["start"].InnerText, CultureInfo.InvariantCulture );
+			settings["end"] = float.Parse( ((XmlNode)cam["zoom"])["end"].InnerText, CultureInfo.InvariantCulture );
+			settings["time"] = float.Parse(((XmlNode)cam["zoom"])["time"].InnerText, CultureInfo.InvariantCulture);
+			settings["delay"] = float.Parse( ((XmlNode)cam["zoom"])["delay"].InnerText, CultureInfo.InvariantCulture );
 			settings["move"] = bool.Parse(((XmlNode)cam["move"])["sticky"].InnerText);
-			settings["stickyDistance"] = float.Parse(((XmlNode)cam["move"])["stickyDistance"].InnerText);
-			settings["stickyHeight"] = float.Parse(((XmlNode)cam["move"])["stickyHeight"].InnerText);
-			settings["stickyOrbit"] = float.Parse(((XmlNode)cam["move"])["stickyOrbit"].InnerText);
+			settings["stickyDistance"] = float.Parse(((XmlNode)cam["move"])["stickyDistance"].InnerText, CultureInfo.InvariantCulture);
+			settings["stickyHeight"] = float.Parse(((XmlNode)cam["move"])["stickyHeight"].InnerText, CultureInfo.InvariantCulture);
+			settings["stickyOrbit"] = float.Parse(((XmlNode)cam["move"])["stickyOrbit"].InnerText, CultureInfo.InvariantCulture);
 			settings["look"] = bool.Parse(((XmlNode)cam["look"])["auto"].InnerText);
-			settings["target"] = float.Parse(((XmlNode)cam["look"])["target"].InnerText);
-			settings["endY"] = float.Parse(((XmlNode)cam["look"])["endY"].InnerText);
-			settings["offsetX"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["x"].InnerText);
-			settings["offsetY"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["y"].InnerText);
-			settings["offsetZ"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["z"].InnerText);
+			settings["target"] = float.Parse(((XmlNode)cam["look"])["target"].InnerText, CultureInfo.InvariantCulture);
+			settings["endY"] = float.Parse(((XmlNode)cam["look"])["endY"].InnerText, CultureInfo.InvariantCulture);
+			settings["offsetX"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["x"].InnerText, CultureInfo.InvariantCulture);
+			settings["offsetY"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["y"].InnerText, CultureInfo.InvariantCulture);
+			settings["offsetZ"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["z"].InnerText, CultureInfo.InvariantCulture);
 			XmlElement _sensor = cameraSet["sensor"];
 			settings["sensorPosition"] = new Vector3(
-				float.Parse(((XmlNode)_sensor["x"]).InnerText),
-				float.Parse(((XmlNode)_sensor["y"]).InnerText),
-				float.Parse(((XmlNode)_sensor["z"]).InnerText) );
+				float.Parse(((XmlNode)_sensor["x"]).InnerText, CultureInfo.InvariantCulture),
+				float.Parse(((XmlNode)_sensor["y"]).InnerText, CultureInfo.InvariantCulture),
+				float.Parse(((XmlNode)_sensor["z"]).InnerText, CultureInfo.InvariantCulture) );
 		} else {
 			Debug.LogError( "(Sensor) skip camera settings data was null for " + skipCameraSettingsString );
 		}
@@ -432,28 +433,28 @@ public class RaceSensor : MonoBehaviour {
 			XmlNode cameraSet = cameraDataXML.nodeFromPath( "/root/cameraSet[@id='" + replayCameraSettingsString  + "']" );
 			XmlElement cam = cameraSet["camera"];
 			settings["position"] = new Vector3(
-				float.Parse( ((XmlNode)cam["position"])["x"].InnerText ),
-				float.Parse( ((XmlNode)cam["position"])["y"].InnerText ),
-				float.Parse( ((XmlNode)cam["position"])["z"].InnerText ) );
+				float.Parse( ((XmlNode)cam["position"])["x"].InnerText, CultureInfo.InvariantCulture ),
+				float.Parse( ((XmlNode)cam["position"])["y"].InnerText, CultureInfo.InvariantCulture ),
+				float.Parse( ((XmlNode)cam["position"])["z"].InnerText, CultureInfo.InvariantCulture ) );
 			settings["rotation"] = new Vector3(
-				float.Parse( ((XmlNode)cam["rotation"])["x"].InnerText ),
-				float.Parse( ((XmlNode)cam["rotation"])["y"].InnerText ),
-				float.Parse( ((XmlNode)cam["rotation"])["z"].InnerText ) );
+				float.Parse( ((XmlNode)cam["rotation"])["x"].InnerText, CultureInfo.InvariantCulture ),
+				float.Parse( ((XmlNode)cam["rotation"])["y"].InnerText, CultureInfo.InvariantCulture ),
+				float.Parse( ((XmlNode)cam["rotation"])["z"].InnerText, CultureInfo.InvariantCulture ) );
 			settings["autoZoom"] = bool.Parse(((XmlNode)cam["zoom"])["auto"].InnerText);
-			settings["start"] = float.Parse( ((XmlNode)cam["zoom"])["start"].InnerText );
-			settings["end"] = float.Parse( ((XmlNode)cam["zoom"])["end"].InnerText );
-			settings["time"] = float.Parse(((XmlNode)cam["zoom"])["time"].InnerText);
-			settings["delay"] = float.Parse( ((XmlNode)cam["zoom"])["delay"].InnerText );
+			settings["start"] = float.Parse( ((XmlNode)cam["zoom"])["start"].InnerText, CultureInfo.InvariantCulture );
+			settings["end"] = float.Parse( ((XmlNode)cam["zoom"])["end"].InnerText, CultureInfo.InvariantCulture );
+			settings["time"] = float.Parse(((XmlNode)cam["zoom"])["time"].InnerText, CultureInfo.InvariantCulture);
+			settings["delay"] = float.Parse( ((XmlNode)cam["zoom"])["delay"].InnerText, CultureInfo.InvariantCulture );
 			settings["move"] = bool.Parse(((XmlNode)cam["move"])["sticky"].InnerText);
-			settings["stickyDistance"] = float.Parse(((XmlNode)cam["move"])["stickyDistance"].InnerText);
-			settings["stickyHeight"] = float.Parse(((XmlNode)cam["move"])["stickyHeight"].InnerText);
-			settings["stickyOrbit"] = float.Parse(((XmlNode)cam["move"])["stickyOrbit"].InnerText);
+			settings["stickyDistance"] = float.Parse(((XmlNode)cam["move"])["stickyDistance"].InnerText, CultureInfo.InvariantCulture);
+			settings["stickyHeight"] = float.Parse(((XmlNode)cam["move"])["stickyHeight"].InnerText, CultureInfo.InvariantCulture);
+			settings["stickyOrbit"] = float.Parse(((XmlNode)cam["move"])["stickyOrbit"].InnerText, CultureInfo.InvariantCulture);
 			settings["look"] = bool.Parse(((XmlNode)cam["look"])["auto"].InnerText);
-			settings["target"] = float.Parse(((XmlNode)cam["look"])["target"].InnerText);
-			settings["endY"] = float.Parse(((XmlNode)cam["look"])["endY"].InnerText);
-			settings["offsetX"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["x"].InnerText);
-			settings["offsetY"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["y"].InnerText);
-			settings["offsetZ"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["z"].InnerText);
+			settings["target"] = float.Parse(((XmlNode)cam["look"])["target"].InnerText, CultureInfo.InvariantCulture);
+			settings["endY"] = float.Parse(((XmlNode)cam["look"])["endY"].InnerText, CultureInfo.InvariantCulture);
+			settings["offsetX"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["x"].InnerText, CultureInfo.InvariantCulture);
+			settings["offsetY"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["y"].InnerText, CultureInfo.InvariantCulture);
+			settings["offsetZ"] = float.Parse(((XmlNode)((XmlNode)cam["look"])["offset"])["z"].InnerText, CultureInfo.InvariantCulture);
 		} else {
 			Debug.LogError( "(Sensor) replay camera settings data was null for " + replayCameraSettingsString );
 		}
@@ -511,7 +512,7 @@ public class RaceSensor : MonoBehaviour {
 								raceCamera.replayCameraSettings = replayCameraSettings;
 							}
 							XmlNode skipCamSensor = cameraDataXML.nodeFromPath( "/root/cameraSet[@id='" + findCameraSetList[skipIndex] + "']/sensor" );
-							raceCamera.skipCamJumpPoint = new Vector3( float.Parse(((XmlNode)skipCamSensor["x"]).InnerText), float.Parse (((XmlNode)skipCamSensor["y"]).InnerText ), float.Parse (((XmlNode)skipCamSensor["z"]).InnerText ) );
+							raceCamera.skipCamJumpPoint = new Vector3( float.Parse(((XmlNode)skipCamSensor["x"]).InnerText, CultureInfo.InvariantCulture), float.Parse (((XmlNode)skipCamSensor["y"]).InnerText, CultureInfo.InvariantCulture ), float.Parse (((XmlNode)skipCamSensor["z"]).InnerText, CultureInfo.InvariantCulture ) );
 						} else {
 							Debug.LogWarning( "(Sensor) 'cameraData' file could not be read - CHECK THE FILE NAME, LOCATION AND VADILITY" );
 						}

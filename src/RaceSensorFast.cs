@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Xml;
 using System.Collections;
+using System.Globalization;
 using System.Xml.Serialization;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -74,24 +75,24 @@ public class RaceSensorFast : MonoBehaviour{
 		XmlNode nodeFromPath = cameraDataXML.nodeFromPath("/root/cameraSet[@id='"+findCameraSetList[xmlIndex]+"']");
 		Debug.Log(((XmlNode)nodeFromPath["sensor"]).Name);
 		XmlElement sensorXmlNode = nodeFromPath["sensor"];
-		sensorPosition.x = float.Parse(((XmlNode)((XmlElement)sensorXmlNode)["x"]).InnerText);
-		sensorPosition.y = float.Parse(((XmlNode)((XmlElement)sensorXmlNode)["y"]).InnerText);
-		sensorPosition.z = float.Parse(((XmlNode)((XmlElement)sensorXmlNode)["z"]).InnerText);
+		sensorPosition.x = float.Parse(((XmlNode)((XmlElement)sensorXmlNode)["x"]).InnerText, CultureInfo.InvariantCulture);
+		sensorPosition.y = float.Parse(((XmlNode)((XmlElement)sensorXmlNode)["y"]).InnerText, CultureInfo.InvariantCulture);
+		sensorPosition.z = float.Parse(((XmlNode)((XmlElement)sensorXmlNode)["z"]).InnerText, CultureInfo.InvariantCulture);
 		nodeFromPath = cameraDataXML.nodeFromPath("/root/cameraSet[@id='"+findCameraSetList[xmlIndex]+"']");
 		XmlElement cameraXmlNode = nodeFromPath["camera"];
 		
-		zoom = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["zoom"])["start"]).InnerText);
-		zoomValue = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["zoom"])["start"]).InnerText);
-		startZoom = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["zoom"])["start"]).InnerText);
-		endZoom = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["zoom"])["end"]).InnerText);
-		zoomTime = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["zoom"])["time"]).InnerText);
+		zoom = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["zoom"])["start"]).InnerText, CultureInfo.InvariantCulture);
+		zoomValue = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["zoom"])["start"]).InnerText, CultureInfo.InvariantCulture);
+		startZoom = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["zoom"])["start"]).InnerText, CultureInfo.InvariantCulture);
+		endZoom = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["zoom"])["end"]).InnerText, CultureInfo.InvariantCulture);
+		zoomTime = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["zoom"])["time"]).InnerText, CultureInfo.InvariantCulture);
 		// This goes through the zoomDelay setter, which resets the delay timer and canZoom for the
 		// new set. It must come after startZoom and endZoom are set, so the gradual zoom starts
 		// cleanly.
-		zoomDelay = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["zoom"])["delay"]).InnerText);
-		tripodPosition.x = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["position"])["x"]).InnerText);
-		tripodPosition.y = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["position"])["y"]).InnerText);
-		tripodPosition.z = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["position"])["z"]).InnerText);
+		zoomDelay = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["zoom"])["delay"]).InnerText, CultureInfo.InvariantCulture);
+		tripodPosition.x = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["position"])["x"]).InnerText, CultureInfo.InvariantCulture);
+		tripodPosition.y = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["position"])["y"]).InnerText, CultureInfo.InvariantCulture);
+		tripodPosition.z = float.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["position"])["z"]).InnerText, CultureInfo.InvariantCulture);
 		// The leader's position at the moment the set loads, measured on the ground plane only (y
 		// is ignored), is the reference distance for persistent zoom. In Awake, horsePosition is
 		// still (1,1,1).
