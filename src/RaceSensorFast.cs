@@ -71,6 +71,7 @@ public class RaceSensorFast : MonoBehaviour{
 	
 	
 	void updateSensorAndCameraPosition(){
+		if(findCameraSetList==null || cameraDataXML==null || xmlIndex>=findCameraSetList.Length) return;
 		Debug.Log("/root/cameraSet[@id='"+findCameraSetList[xmlIndex]+"']");
 		XmlNode nodeFromPath = cameraDataXML.nodeFromPath("/root/cameraSet[@id='"+findCameraSetList[xmlIndex]+"']");
 		Debug.Log(((XmlNode)nodeFromPath["sensor"]).Name);
@@ -100,8 +101,8 @@ public class RaceSensorFast : MonoBehaviour{
 		float z = horsePosition.z - tripodPosition.z;
 		originalDistance = Mathf.Sqrt(x*x+z*z);
 		persistentZoom = bool.Parse(((XmlNode)((XmlElement)((XmlNode)cameraXmlNode)["zoom"])["auto"]).InnerText);
-		// Each call consumes the next camera set in list order. Once the list is exhausted, the
-		// next lookup indexes past the end of findCameraSetList.
+		// Each call consumes the next camera set in list order. Once the list is exhausted,
+		// further calls return without loading a set.
 		xmlIndex++;
 	}// updateSensorAndCameraPosition
 	
