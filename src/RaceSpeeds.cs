@@ -1075,7 +1075,7 @@ public class RaceSpeeds {
 						} else if( excitement == RaceUtility.EXCITEMENT ) {//デフォがEXだと
 							waveMode = setMiddleExcitementIn( RaceUtility.EXCITEMENT_HI, RaceUtility.EXCITEMENT_HI + RaceUtility.EXCITEMENT_LOW );
 						} else if( excitement == RaceUtility.HI_EXCITEMENT ) {//デフォがHI_EXだと
-							waveMode = setMiddleExcitementIn( RaceUtility.HI_EXCITEMENT_HI, RaceUtility.EXCITEMENT_HI + RaceUtility.HI_EXCITEMENT_LOW );
+							waveMode = setMiddleExcitementIn( RaceUtility.HI_EXCITEMENT_HI, RaceUtility.HI_EXCITEMENT_HI + RaceUtility.HI_EXCITEMENT_LOW );
 						}
 						if( waveMode == 0 ) {//waveModeが普通モード示す数値
 							waveStartRandom = 0;
