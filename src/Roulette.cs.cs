@@ -186,13 +186,13 @@ public class Roulette : MonoBehaviour
 			// Time is twice the time at top speed, because easeOutQuad starts at twice the mean
 			// speed. For 1230 degrees that is 4.1 s, starting near 600 deg/s.
 			float time = (angle / Roulette.SPIN_SPEED_LIMIT) * 2.0f;
-			System.Collections.Hashtable table = iTween.Hash("z", boardTransform.localEulerAngles.z + angle,
+			System.Collections.Hashtable table = iTween.Hash("z", angle,
 											 "easeType", "easeOutQuad",
 											 "time", time,
 											 "oncompletetarget", this.gameObject,
 											 "oncomplete", "OnFinishedSpinStopTween",
 											 "islocal", true);
-			iTween.RotateTo(this.boardSprite.gameObject, table);
+			iTween.RotateAdd(this.boardSprite.gameObject, table);
 		};
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the iTween tweening library (outside code, not in the repository): ValueTo and RotateTo as a component that eases its value over the frames and calls back with SendMessage.
+// Stand-in for the iTween tweening library (outside code, not in the repository): ValueTo and RotateAdd as a component that eases its value over the frames and calls back with SendMessage.
 using System.Collections;
 using UnityEngine;
 
@@ -32,8 +32,8 @@ public class iTween : MonoBehaviour
 		iTween.Launch(target, args, false);
 	}
 
-	// z in degrees (x and y keep their angle), islocal, time, easetype, oncomplete.
-	public static void RotateTo(GameObject target, Hashtable args)
+	// z in degrees added to the angle (x and y keep theirs), islocal, time, easetype, oncomplete.
+	public static void RotateAdd(GameObject target, Hashtable args)
 	{
 		iTween.Launch(target, args, true);
 	}
@@ -67,7 +67,7 @@ public class iTween : MonoBehaviour
 			this.toRotation = this.fromRotation;
 			if (this.args.Contains("z"))
 			{
-				this.toRotation.z = System.Convert.ToSingle(this.args["z"]);
+				this.toRotation.z += System.Convert.ToSingle(this.args["z"]);
 			}
 		}
 		else
@@ -84,7 +84,7 @@ public class iTween : MonoBehaviour
 		float rate = this.Ease(percentage);
 		if (this.isRotate)
 		{
-			// Angles go the whole way, turns included, not the shortest way round.
+			// The amount goes the whole way, turns included.
 			Vector3 rotation = this.fromRotation + (this.toRotation - this.fromRotation) * rate;
 			if (this.isLocal)
 			{
