@@ -158,10 +158,10 @@ public class SceneFader : MonoBehaviour {
     isFading = false;
 
     if (fadeFinishedCallback != null) {
-      fadeFinishedCallback();
-      // Cleared after calling, so a callback that starts a new fade has its new callback
-      // overwritten with null.
+      System.Action callback = fadeFinishedCallback;
+      // Cleared before calling, so a callback that starts a new fade keeps its new callback.
       fadeFinishedCallback = null;
+      callback();
     }
   }
 }
