@@ -317,7 +317,8 @@ public class SceneManager : SingletonMonoBehaviour<SceneManager>
 		string scenePath = "prefabs/scenes/" + sceneName;
 		// The scene name must match a prefab under Resources/prefabs/scenes. When loading fails,
 		// nothing is pushed and null is returned, so the switch skips its layer wait.
-		GameObject newScene = Instantiate(Resources.Load(scenePath)) as GameObject;
+		UnityEngine.Object sceneAsset = Resources.Load(scenePath);
+		GameObject newScene = (sceneAsset != null) ? Instantiate(sceneAsset) as GameObject : null;
 		if (newScene != null)
 		{
 			this.stack.Push(newScene);
