@@ -284,6 +284,7 @@ public class SceneOfflineRaceMain : MultiSwitchingLayerSceneBase
 			paddockLayer.Initialize( oneRaceData, informationLayer.OddsCalculateSpeeds );
 			// 情報画面に戻るボタンをバインド
 			onPushBackButtonEvent += () => {
+				paddockLayer.OnPushBackButtonEvent -= onPushBackButtonEvent;
 				onPushBackButtonEvent -= onPushBackButtonEvent;
 				sceneState.SetState( State_RacingInformation);
 			};
