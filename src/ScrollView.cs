@@ -83,7 +83,7 @@ public class ScrollView : MonoBehaviour {
 						// puts item 3 at y = -300; z = -1 keeps them in front of the panel.
 						listItems[i].transform.localPosition	= new Vector3(0, -grid.cellHeight * i, -1);					// ポジションを設定
 					}else if(scrollViewDirection == SCROLLVIEW_DIRECTION_HORIZONTAL) {												// 横方向スクロール
-						listItems[i].transform.localPosition	= new Vector3(-grid.cellWidth * i, 0, -1);					// ポジションを設定
+						listItems[i].transform.localPosition	= new Vector3(grid.cellWidth * i, 0, -1);					// ポジションを設定
 					}
 					UIDragPanelContents dragPanelContents		= listItems[i].GetComponent<UIDragPanelContents>();					// コントロールをバインド
 					// Each item prefab must carry a UIDragPanelContents, or this line throws.
