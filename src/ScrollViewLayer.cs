@@ -58,8 +58,8 @@ public abstract class ScrollViewLayer : LayerBase
 		if(anchorUpObject == null){
 			anchorUpObject = new GameObject();
 			anchorUpObject.transform.SetParent(transform);
-			// This resets the layer's own scale, not the new anchor's.
-			transform.localScale = Vector3.one;
+			// This resets the new anchor's own scale, not the layer's.
+			anchorUpObject.transform.localScale = Vector3.one;
 			anchorUpObject.name = "Anchor(Up)";
 		}
 		// 下
@@ -67,7 +67,7 @@ public abstract class ScrollViewLayer : LayerBase
 		if (anchorBottomObject == null) {
 			anchorBottomObject = new GameObject();
 			anchorBottomObject.transform.SetParent(transform);
-			transform.localScale = Vector3.one;
+			anchorBottomObject.transform.localScale = Vector3.one;
 			anchorBottomObject.name = "Anchor(Bottom)";
 		}
 
