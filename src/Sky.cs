@@ -124,7 +124,7 @@ public class Sky : MonoBehaviour {
 
 		//_ユ徃週強アタチ。
 		if(i_wether == Wether.Rainy && _targetCamera.GetComponent<Rain>() == null)
-			_targetCamera.AddComponent<Rain>();
+			rain = _targetCamera.AddComponent<Rain>();
 		
 	}
 	#endregion
