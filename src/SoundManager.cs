@@ -698,6 +698,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
 		if (self.envGameObject[(int)index] != null) {
 			Destroy(self.envGameObject[(int)index]);
 			self.envGameObject[(int)index] = null;
+			self.envFadeOutFlag[(int)index] = false;
 		}
 
 		self.envGameObject[(int)index] = gameObj;
