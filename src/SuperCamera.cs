@@ -42,7 +42,7 @@ public class SuperCamera : SuperGameObject
     public bool allowLookOffsetY = true;
     public bool allowLookOffsetZ = true;
 
-    bool canZoom;
+    bool canZoom = true;
     float damperTime = 0f;
 
     Transform previousTarget;
@@ -213,6 +213,7 @@ public class SuperCamera : SuperGameObject
     {
         _targetObject = null;
         _stickToObject = false;
+        gameObject.transform.parent = null;
         _snapToView = true;
         _zoomDelay = 0f;
 
