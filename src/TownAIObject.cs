@@ -216,7 +216,7 @@ public class TownAIObject : TownObjectBase
 		DIRECTION result = DIRECTION.EIGHTH_MAX;
 
 		// 角度の差を求める。最も差の小さいものが進行方向。
-		var lastDegree = i_forwardDegree;
+		var lastDegree = float.MaxValue;
 		foreach (DIRECTION type in Enum.GetValues(typeof(DIRECTION)))
 		{
 			// Enum values are walked in ascending order, so the loop breaks at the cap for the
