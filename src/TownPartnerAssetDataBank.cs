@@ -310,9 +310,10 @@ public class TownPartnerAssetDataBank : ScriptableObject {
 			// DressKey.
 			return atlas;
 		} else {
-			return this.dressesAtlas.Find((DressAtlas dressMaster) => {
+			DressAtlas dress = this.dressesAtlas.Find((DressAtlas dressMaster) => {
 				return dressMaster.DressKey == i_dressId;
-			}).Atlas;
+			});
+			return dress != null ? dress.Atlas : atlas;
 		}
 	}
 
@@ -324,9 +325,10 @@ public class TownPartnerAssetDataBank : ScriptableObject {
 			// DressKey.
 			return positionX;
 		} else {
-			return this.dressesAtlas.Find((DressAtlas dressMaster) => {
+			DressAtlas dress = this.dressesAtlas.Find((DressAtlas dressMaster) => {
 				return dressMaster.DressKey == i_dressId;
-			}).PositionX;
+			});
+			return dress != null ? dress.PositionX : positionX;
 		}
 	}
 }
