@@ -533,15 +533,17 @@ public class TownPartnerLayer : TownContentsLayerBase<HttpConnectionTownContents
 		{
 			TownPartnerObject partnerObject = this.TownObject as TownPartnerObject;
 			int favorability = 0;
+			int dressId = this.decidedDressId;
 			PartnerInformation partnerInformation = null;
 			// If no partner is decided, or the partner is not found, the affection value passed on
 			// stays 0.
 			if(this.FindParnerInformationByPartnerId(this.decidedPartnerId, out partnerInformation))
 			{
 				favorability = partnerInformation.ReceivedData.Favorability;
+				dressId = partnerInformation.ReceivedData.DressId;
 			}
 			
-			partnerObject.RefreshToSubscriptionLayout(this.decidedPartnerId, favorability, this.decidedDressId);//衣装を切り替えた場合を反映する為
+			partnerObject.RefreshToSubscriptionLayout(this.decidedPartnerId, favorability, dressId);//衣装を切り替えた場合を反映する為
 		}
 	}
 
