@@ -231,7 +231,7 @@ public class TownPartnerObject : TownTouchObject
         spriteSize.x *= scaledRate;
         spriteSize.y *= scaledRate;
         ObjectSprite.transform.localScale = spriteSize;
-        ObjectSprite.transform.SetLocalPositionX(databank.GetNowDressPositionX(DressId));
+        ObjectSprite.transform.SetLocalPositionX(databank.GetNowDressPositionX(parameter.PartnerId != PARTNER_ID_INVALID ? DressId : DRESS_ID_DEFAULT));
 
         /* Collider の調整 */
         BoxCollider boxCollider = buttonObject.GetComponent<BoxCollider>();
