@@ -116,6 +116,11 @@ public class TownTouchObject : TownObjectBase
 	/// <param name="i_isDown">Is down.</param>
 	private void RedirectedOnPress(bool i_isDown)
 	{
+		if (buttonObject == null)
+		{
+			return;
+		}
+
 		this.dependenciesStateMachine.SetState(State_DependenciesUpdateColor, true);
 	}
 
