@@ -74,6 +74,10 @@ public class TrainingSlotWatcher : MonoBehaviour
 	private void updateVisible(){
 		for (int i = 0; i < children.Length; i++)//looping throught he slots and disable them if they aren't needed
 		{
+			if (children[i] == null)
+			{
+				continue;
+			}
 			if (i < _displayable)
 			{
 				children[i].gameObject.SetActive(true);
