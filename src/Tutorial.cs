@@ -1279,7 +1279,8 @@ public class Tutorial : MonoBehaviour {
 		TrainingSelect select = selectObject.GetComponent<TrainingSelect>();
 		UIPickerVertical column1, column2, column3;
 		select.getSlot(out column1, out column2, out column3);
-		if(column1.value == 1 && column2.value == 0 && column3.value == 1)
+		if((step == STEP_TRAINING_RACE + 11 || step == STEP_TRAINING_RACE + 12) &&
+			column1.value == 1 && column2.value == 0 && column3.value == 1)
 		{
 			EnableAllButton(false);
 			clearComment();
