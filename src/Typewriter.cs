@@ -47,12 +47,15 @@ public class Typewriter : MonoBehaviour {
 			// Coroutines are started by name so that StopCoroutine("timer") in freshSlate can
 			// cancel them.
 			StartCoroutine("timer");
+			isTyping = true;
 		}
 	}
 	
 	public void next ()
 	{
 		// Moves to the next message even if the current one has not finished typing.
+		StopCoroutine("timer");
+		StopCoroutine("pauseTimer");
 		count = 0;
 		updateIndex();
 		StartCoroutine("timer");
@@ -71,7 +74,6 @@ public class Typewriter : MonoBehaviour {
 		if (count < fullString.Length + 1) {
 			count++;
 		} else {
-			StopCoroutine("timer");
 			count = 0;
 			shouldUpdate = true;
 			updateIndex();
@@ -85,6 +87,7 @@ public class Typewriter : MonoBehaviour {
 			isTyping = false;
 			dispatchEvent();
 		} else if (shouldUpdate) {
+			StopCoroutine("timer");
 			StartCoroutine("pauseTimer");
 		} else {
 			StartCoroutine("timer");
