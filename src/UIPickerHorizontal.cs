@@ -153,6 +153,8 @@ public class UIPickerHorizontal : MonoBehaviour
 		// The drag is measured from where the press began, not as frame-to-frame deltas.
 		scrollViewX = positionX;
 		touchPoint = mouseX;
+		lastX = mouseX;
+		diffX = 0;
 		
 		if (hitObject != null) {
 			UIButtonMessage buttonMessage = hitObject.GetComponent<UIButtonMessage>();
@@ -357,12 +359,13 @@ public class UIPickerHorizontal : MonoBehaviour
 		set {
 			// With currentSlot at -1 the target works out to -value * segmentWidth, the absolute
 			// position of the assigned value. The assigned value shadows the public field.
-			// currentSlot itself is not set to the target here.
+			// currentSlot is then set to the target slot once the tween starts.
 			currentSlot = - 1;
 			Hashtable properties = new Hashtable();
 			properties["end"] = (float)((currentSlot + 1) * segmentWidth) - (segmentWidth * value);
 			properties["steps"] = 10;
 			tween(properties);
+			currentSlot = -value;
 		}
 	}
 }

@@ -74,6 +74,7 @@ public class UIScrollComponent : MonoBehaviour
 	private void onTouchDown(float e)
 	{
 		this.touchPoint = e;
+		this.lastPoint = e;
 		this.inertia = 0;
 		this.isPanable = true;
 		this.difference = 0;
