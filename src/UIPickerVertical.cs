@@ -149,6 +149,8 @@ public class UIPickerVertical : MonoBehaviour
 			inertiaY = 0;
 			scrollViewY = positionY;
 			touchPoint = mouseX;
+			lastY = mouseX;
+			diffY = 0;
 			
 			if (hitObject != null) {
 				UIButtonMessage buttonMessage = hitObject.GetComponent<UIButtonMessage>();
