@@ -121,7 +121,7 @@ public partial class UIPinch : MonoBehaviour
         stateMachine.Execute();
 
         // ズーム操作
-        if (this.IsZoom())
+        if (targetCamera != null && this.IsZoom())
         {
             // Each frame eases the size toward the target by deltaTime times zoomSpeed. From size
             // 5 toward 6 at 0.016 s and speed 2, t is 0.032, giving 5.032.
