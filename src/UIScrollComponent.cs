@@ -89,9 +89,13 @@ public class UIScrollComponent : MonoBehaviour
 		this.isPanable = false;
 		
 		this.position = this.scrollable.transform.localPosition.x;
+		this.difference = 0;
 		
 		// Starts an ease from where the finger left the strip back to the current page's slot.
-		this.updateTweenValues();
+		if(this.restrict)
+		{
+			this.updateTweenValues();
+		}
 	}
 	
 	private void onTouchMove(float e)
