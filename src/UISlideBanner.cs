@@ -151,7 +151,10 @@ public class UISlideBanner : MonoBehaviour
 	//===================================================================
 	protected void Start()
 	{
-		this.stateMachine.SetState(State_Idle);
+		if(this.IsBannerEmpty)
+		{
+			this.stateMachine.SetState(State_Idle);
+		}
 	}
 
 	//===================================================================
