@@ -104,7 +104,7 @@ public class UIScrollComponent : MonoBehaviour
 		{
 			this.difference = e - this.lastPoint;
 			
-			this.scrollable.transform.localPosition = new Vector3(this.touchPosition + (e - this.touchPoint), 0, 0);
+			this.scrollable.transform.localPosition = new Vector3(this.touchPosition + (e - this.touchPoint), this.scrollable.transform.localPosition.y, this.scrollable.transform.localPosition.z);
 			
 			this.lastPoint = e;
 		}
@@ -254,7 +254,7 @@ public class UIScrollComponent : MonoBehaviour
 			float[] values = (float[])this.tweenData["values"];
 			float newValue = (float)values[(int)this.tweenData["valueIndex"]];
 
-			this.scrollable.transform.localPosition = new Vector3(-newValue,0,0);
+			this.scrollable.transform.localPosition = new Vector3(-newValue, this.scrollable.transform.localPosition.y, this.scrollable.transform.localPosition.z);
 			this.tweenData["valueIndex"] = (int)this.tweenData["valueIndex"] + 1;
 		}
 	}

@@ -62,9 +62,8 @@ public class UISlideShowComponent : MonoBehaviour
 	{
 		if(this.runTimer)
 		{
-			// Counts a fixed 0.033 per frame rather than real time: 5 s of interval is about 152
-			// frames at any frame rate.
-			this.timerValue += 0.033f;
+			// Counts real elapsed time, so the interval holds at any frame rate.
+			this.timerValue += Time.deltaTime;
 			
 			if(this.timerValue >= this.timerInterval)
 			{
@@ -99,7 +98,7 @@ public class UISlideShowComponent : MonoBehaviour
 			float[] values = (float[])this.tweenData["values"];
 			float newValue = (float)values[(int)this.tweenData["valueIndex"]];
 
-			this.scrollObject.transform.localPosition = new Vector3(-newValue,0,0);
+			this.scrollObject.transform.localPosition = new Vector3(-newValue, this.scrollObject.transform.localPosition.y, this.scrollObject.transform.localPosition.z);
 			this.tweenData["valueIndex"] = (int)this.tweenData["valueIndex"] + 1;
 		}
 	}
