@@ -419,6 +419,7 @@ public static class UtilityNGUI {
 			// 読み込み可能なテクスチャを取得
 			baseTex = ConvertAtlasTextureToReadableTexture2d(i_atlas);
 			Colors = baseTex.GetPixels((int)texOffsetX, (int)texOffsetY, (int)texSizeX, (int)texSizeY);
+			UnityEngine.Object.Destroy(baseTex);
 		}
 
 		// 新しく、分離した際の大きさのTexture2Dを作成
@@ -465,6 +466,8 @@ public static class UtilityNGUI {
 
 		// RenderTextureを元に戻す
 		RenderTexture.active = old;
+		renderTx.Release();
+		UnityEngine.Object.Destroy(renderTx);
 
 		return writable;
 	}
