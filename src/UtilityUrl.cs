@@ -39,8 +39,8 @@ public class UtilityUrl
                 // A key with no '=' maps to an empty value.
                 items.Add(string.Empty);
             }
-            // Add throws ArgumentException on a duplicate key, such as "a=1&a=2".
-            map.Add(items[0], items[1]);
+            // A duplicate key, such as "a=1&a=2", keeps the last value.
+            map[items[0]] = items[1];
         }
         return map;
     }
