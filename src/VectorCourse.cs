@@ -33,8 +33,8 @@ public class VectorCourse : MonoBehaviour
     public static int CalculateCoursePointCount( float[,] i_points )
     {
         // Counts whole waypoints from the total element count of an [n,3] array: with 4 points,
-        // Length is 12, giving (12-1)/3+1 = 4.
-        return ( i_points.Length - 1 ) / 3 + 1;
+        // Length is 12, giving 12/3 = 4.
+        return i_points.Length / 3;
     }
 
     public void UpdateContainer()
@@ -148,7 +148,7 @@ public class VectorCourse : MonoBehaviour
 
             // ベクトルＡ->射影ポイントの距離 / ベクトルＡ->Bの距離 = 0~1
             float vLenght = ( v2 - v1 ).magnitude;
-            float reLenght = ( vectorReproject - v1 ).magnitude;
+            float reLenght = Vector3.Dot( vectorReproject - v1, v2 - v1 ) / vLenght;
             // Clamped to 0..1 so a target past either end takes that end's height, e.g. 12 along a
             // 10-long segment gives rate 1.
             float lenghtRate = Mathf.Clamp01( reLenght / vLenght );
