@@ -191,10 +191,9 @@ public class VideoAdGachaRunItem : VideoAdGachaRun
 	{
 		var atlasList = i_atlas.GetListOfSprites();
 		var sprite = atlasList.ToArray().ToList().Find(x => {
-			// The sprite is matched by substring, e.g. content id 12 matches "icon_item_12" but
-			// also "icon_item_123"; the first match in atlas order is used.
+			// The sprite is matched by its exact name, e.g. content id 12 matches "icon_item_12" only.
 			string name = string.Format("icon_item_{0}", i_container.ContentId);
-			return x.IndexOf(name) != -1;
+			return x == name;
 		});
 		i_container.Visualizer.ApplyImage(i_atlas, sprite);
 	}
