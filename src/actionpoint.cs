@@ -96,6 +96,8 @@ public class ActionPoint : MonoBehaviour
                 }
                 else
                 {
+                    restTimeToRecover = 0f;
+                    ApplyRestTimeText(restTimeToRecover);
                     stateMachine.SetState(State_Idle);
                 }
             }
