@@ -295,6 +295,7 @@ public class layerBreedingSelect : layerBreedingBase
 				this.sireFrameObjectArray[i].SetActive(false);
 			}
 			this.isSireDataEmpty = true;
+			this.isBrooodmareDataEmpty = true;
 			this.totalHorseCount = -1;
 			BreedingShareData.layerSelectFocusParameter.status = SceneBreeding.FocusParameter.FOCUS_STATAUS.STATUS_NO_CHANGE;
 			// 開いた時は普通に通信する
