@@ -2970,6 +2970,7 @@ public class LayerFarmStableStatus : LayerBase
 				UnityEngine.Object.Destroy(transform2.gameObject);
 			}
 			horseIconPanel.delIcon(l);
+			horseData[l] = null;
 		}
 		horseIconPanel.setHorseCountWindowPosition();
 		if (recv.tutorialStep >= 500 && SingletonMonoBehaviour<DataManager>.Instance.appInfo.restActionCount == 0)
