@@ -50,6 +50,19 @@ public class StableJobTests : EngineTest
 
 		TapInOrder("CommonDialogItemUse(Clone) pushButtonOK");
 		Assert.True(RunUntil(() => Text("CommonComment(Clone)/Panel/Label") == "行動ポイント回復薬を使いました。", 20));
+
+		// The item is used: its dialog ignores NG (a tap or the back key) until the report is dismissed,
+		// whose OK sends the training again.
+		PlayerLoop.RunFrames(61);
+		TapInOrder("CommonDialogItemUse(Clone) pushButtonNG");
+		PlayerLoop.RunFrames(30);
+		Assert.NotNull(GameObject.Find("CommonDialogItemUse(Clone)/CommonDialog(Clone)"));
+		string log = Log(() =>
+		{
+			TapInOrder("CommonDialogItemUse(Clone)/CommonDialog(Clone) pushButtonOK");
+			Assert.True(RunUntil(() => GameObject.Find("CommonDialogItemUse(Clone)/CommonDialog(Clone)") == null && !LayerConnection.isConnecting(), 20));
+		});
+		Assert.Contains("GameServer: game/training/index ", log);
 	}
 
 	// The labels under a layer, e.g. the ability plates' rates of the awakening confirmation.
