@@ -151,5 +151,19 @@ public class RaceTests : EngineTest
 		Assert.Equal(1.03f, RaceUtility.SUPER_SPURT_SPEED_BONUS_MAX_RATE);
 		Assert.Equal(new[] { 3f, 2.7f, 2.4f, 2.1f, 1.8f, 1.5f, 1.2f, 0.9f, 0.6f, 0.3f, 0f }, RaceUtility.westernTurfSpeedRate);
 		Assert.Equal(new[] { 4f, 3.6f, 3.2f, 2.8f, 2.4f, 2f, 1.6f, 1.2f, 0.8f, 0.4f, 0f }, RaceUtility.westernTurfStaminaRate);
+
+		// A device whose culture writes a decimal comma reads the file's decimal points the same.
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			new LoadCalcRaceBase().getCalcRaceBaseXml("18");
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+		Assert.Equal(1.03f, RaceUtility.SUPER_SPURT_SPEED_BONUS_MAX_RATE);
+		Assert.Equal(new[] { 3f, 2.7f, 2.4f, 2.1f, 1.8f, 1.5f, 1.2f, 0.9f, 0.6f, 0.3f, 0f }, RaceUtility.westernTurfSpeedRate);
 	}
 }
