@@ -53,7 +53,8 @@ public class TownClubChatTests : EngineTest
 	}
 
 	// The partner page lists town/LayerPartner's partners, the town's partner chosen; its dress
-	// changes to the uniform that its data bank lists (town/changePartnerDress); home goes back to the farm.
+	// changes to the uniform that its data bank lists (town/changePartnerDress), and stays on after the
+	// other partner is looked at; home goes back to the farm.
 	[Fact]
 	public void PartnerDressChange()
 	{
@@ -61,6 +62,7 @@ public class TownClubChatTests : EngineTest
 		Assert.True(RunUntil(() => Text("CommonDialog(Clone)/Panel/Label") == "パートナー衣装を変更しました。"));
 
 		Taps.Add("CommonDialog(Clone) pushButtonOK");
+		Taps.Add("PartnerSelectIcon(Clone)");
 		Taps.Add("TownPartnerLayer(Clone)/closeButtonMessage");
 		TownPartnerObject partner = GameObject.Find("menu/partnerObject").GetComponent<TownPartnerObject>();
 		Assert.True(RunUntil(() => partner.DressId == 1));
