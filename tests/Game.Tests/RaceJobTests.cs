@@ -92,6 +92,8 @@ public class RaceJobTests : EngineTest
 		Assert.True(RunUntil(() => Text("OwnerIndication/jockeyCommentLabel") == "中団で脚をためて、最後に差し切ります。"));
 		Tap("OwnerIndication/paddockButtonMessage");
 		Assert.True(RunUntil(() => Text("layerPaddock(Clone)/faceCommentWindow/commentTypewriter") == "馬体が寂しく、ガレて見えますね。スタミナ面が心配されます。", 20));
+		// The race's header (its skip button) is loaded by now and stays hidden until the race runs.
+		Assert.Null(GameObject.Find("OfflineRaceInformationHeader"));
 		Tap("layerPaddock(Clone)/backButtonMessage");
 
 		Tap("RaceStartButton");
