@@ -548,10 +548,10 @@ public class HorseBase : HorseAnimationBase
          */
         public int getTotalOnePercent()
         {
-            // Operator precedence applies only the 0.01 to the minimum, so this is max - min*0.01
-            // and not (max - min)*0.01. If that result is negative or large, the floor can give
+            // The 0.01 scales the whole difference, so this is (max - min)*0.01.
+            // If that result is negative or large, the floor can give
             // zero or a negative number.
-            int result = (int)(Mathf.Floor(1 / (getParamTotalMax() - getParamTotalMin() * 0.01f) * 1000));
+            int result = (int)(Mathf.Floor(1 / ((getParamTotalMax() - getParamTotalMin()) * 0.01f) * 1000));
             return result;
         }
 
@@ -917,8 +917,8 @@ public class HorseBase : HorseAnimationBase
 			status.Mentality = int.Parse(info["mentality"] as string);
 			status.MentalityForce = int.Parse(info["mentality_force"] as string);
 			status.growthPeak = int.Parse(info["growth_peak"] as string);
-			status.GrowthGauge = float.Parse(info["growth_gauge"] as string);
-			status.Tired = float.Parse(info["tired"] as string);
+			status.GrowthGauge = float.Parse(info["growth_gauge"] as string, System.Globalization.CultureInfo.InvariantCulture);
+			status.Tired = float.Parse(info["tired"] as string, System.Globalization.CultureInfo.InvariantCulture);
 			status.G1Win = int.Parse(info["g1_win_count"] as string);
 
 			status.RaceJoinFlag = int.Parse(info["race_join_flg"] as string);

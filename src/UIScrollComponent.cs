@@ -74,6 +74,7 @@ public class UIScrollComponent : MonoBehaviour
 	private void onTouchDown(float e)
 	{
 		this.touchPoint = e;
+		this.lastPoint = e;
 		this.inertia = 0;
 		this.isPanable = true;
 		this.difference = 0;
@@ -88,9 +89,13 @@ public class UIScrollComponent : MonoBehaviour
 		this.isPanable = false;
 		
 		this.position = this.scrollable.transform.localPosition.x;
+		this.difference = 0;
 		
 		// Starts an ease from where the finger left the strip back to the current page's slot.
-		this.updateTweenValues();
+		if(this.restrict)
+		{
+			this.updateTweenValues();
+		}
 	}
 	
 	private void onTouchMove(float e)
@@ -99,7 +104,7 @@ public class UIScrollComponent : MonoBehaviour
 		{
 			this.difference = e - this.lastPoint;
 			
-			this.scrollable.transform.localPosition = new Vector3(this.touchPosition + (e - this.touchPoint), 0, 0);
+			this.scrollable.transform.localPosition = new Vector3(this.touchPosition + (e - this.touchPoint), this.scrollable.transform.localPosition.y, this.scrollable.transform.localPosition.z);
 			
 			this.lastPoint = e;
 		}
@@ -249,7 +254,7 @@ public class UIScrollComponent : MonoBehaviour
 			float[] values = (float[])this.tweenData["values"];
 			float newValue = (float)values[(int)this.tweenData["valueIndex"]];
 
-			this.scrollable.transform.localPosition = new Vector3(-newValue,0,0);
+			this.scrollable.transform.localPosition = new Vector3(-newValue, this.scrollable.transform.localPosition.y, this.scrollable.transform.localPosition.z);
 			this.tweenData["valueIndex"] = (int)this.tweenData["valueIndex"] + 1;
 		}
 	}
