@@ -32,8 +32,8 @@ public class OneRaceData
 				}
 				else
 				{
-					string value2 = jSONObject.list[i].str;
-					hashtable.Add(key, value2);
+					string leafValue = jSONObject.list[i].str;
+					hashtable.Add(key, leafValue);
 				}
 			}
 			OneRaceHorseData oneRaceHorseData = new OneRaceHorseData();
@@ -102,38 +102,38 @@ public class OneRaceData
 		JSONObject jSONObject = new JSONObject(JSONObject.Type.OBJECT);
 		foreach (OneRaceHorseData oneRaceHorseData in this.horseDataList)
 		{
-			JSONObject jSONObject2 = new JSONObject(JSONObject.Type.OBJECT);
+			JSONObject horseJson = new JSONObject(JSONObject.Type.OBJECT);
 			if (oneRaceHorseData.mine_flg)
 			{
-				jSONObject2.AddField("mine_flag", "1");
+				horseJson.AddField("mine_flag", "1");
 			}
 			else
 			{
-				jSONObject2.AddField("mine_flag", "0");
+				horseJson.AddField("mine_flag", "0");
 			}
-			jSONObject2.AddField("original_number", oneRaceHorseData.original_number.ToString());
-			jSONObject2.AddField("horse_id", oneRaceHorseData.horse_id.ToString());
-			jSONObject2.AddField("ranking", oneRaceHorseData.ranking.ToString());
-			jSONObject2.AddField("running_style", oneRaceHorseData.running_style.ToString());
-			jSONObject2.AddField("grass_condition", this.raceData.grass_condition);
-			jSONObject2.AddField("dirt_condition", this.raceData.dirt_condition);
-			jSONObject2.AddField("aw_condition", this.raceData.aw_condition);
+			horseJson.AddField("original_number", oneRaceHorseData.original_number.ToString());
+			horseJson.AddField("horse_id", oneRaceHorseData.horse_id.ToString());
+			horseJson.AddField("ranking", oneRaceHorseData.ranking.ToString());
+			horseJson.AddField("running_style", oneRaceHorseData.running_style.ToString());
+			horseJson.AddField("grass_condition", this.raceData.grass_condition);
+			horseJson.AddField("dirt_condition", this.raceData.dirt_condition);
+			horseJson.AddField("aw_condition", this.raceData.aw_condition);
 			// Time is sent in hundredths and truncated: 71.238 s gives 7123.
-			int num = (int)Mathf.Floor(oneRaceHorseData.time * 100f);
-			jSONObject2.AddField("time", num.ToString());
-			jSONObject2.AddField("physical_state", oneRaceHorseData.physicalState);
+			int timeHundredths = (int)Mathf.Floor(oneRaceHorseData.time * 100f);
+			horseJson.AddField("time", timeHundredths.ToString());
+			horseJson.AddField("physical_state", oneRaceHorseData.physicalState);
 			if (oneRaceHorseData.mine_flg)
 			{
 				int visibleParam = this.getVisibleParam(oneRaceHorseData);
-				jSONObject2.AddField("open_status_param", visibleParam.ToString());
+				horseJson.AddField("open_status_param", visibleParam.ToString());
 				// The chosen parameter is kept on the horse so the result board can show it later.
 				oneRaceHorseData.open_status_now = visibleParam;
 			}
 			else
 			{
-				jSONObject2.AddField("open_status_param", 0);
+				horseJson.AddField("open_status_param", 0);
 			}
-			jSONObject.AddField(oneRaceHorseData.number.ToString(), jSONObject2);
+			jSONObject.AddField(oneRaceHorseData.number.ToString(), horseJson);
 		}
 		return jSONObject.Print(false);
 	}
@@ -165,53 +165,53 @@ public class OneRaceData
 		{
 			","[0]
 		});
-		ArrayList arrayList = new ArrayList();
-		ArrayList arrayList2 = new ArrayList();
+		ArrayList closedParams = new ArrayList();
+		ArrayList openParams = new ArrayList();
 		// An empty status string means nothing is open yet, so all 11 are candidates.
 		if (array[0].CompareTo(string.Empty) == 0)
 		{
 			for (int i = 0; i < 11; i++)
 			{
-				arrayList.Add(i);
+				closedParams.Add(i);
 			}
 		}
 		else if (array.Length <= 11)
 		{
-			bool flag = false;
+			bool isOpen = false;
 			for (int j = 0; j < 11; j++)
 			{
 				for (int k = 0; k < array.Length; k++)
 				{
 					if (int.Parse(array[k]) == j)
 					{
-						arrayList2.Add(j);
-						flag = true;
+						openParams.Add(j);
+						isOpen = true;
 						break;
 					}
 				}
-				if (!flag)
+				if (!isOpen)
 				{
-					arrayList.Add(j);
+					closedParams.Add(j);
 				}
-				flag = false;
+				isOpen = false;
 			}
 		}
-		arrayList.TrimToSize();
-		arrayList2.TrimToSize();
-		for (int l = 0; l < arrayList.Count; l++)
+		closedParams.TrimToSize();
+		openParams.TrimToSize();
+		for (int l = 0; l < closedParams.Count; l++)
 		{
-			int num = this.checkVisibleParam(horse, (int)arrayList[l]);
-			if (num != -1)
+			int visibleParam = this.checkVisibleParam(horse, (int)closedParams[l]);
+			if (visibleParam != -1)
 			{
-				return num;
+				return visibleParam;
 			}
 		}
-		for (int m = 0; m < arrayList2.Count; m++)
+		for (int m = 0; m < openParams.Count; m++)
 		{
-			int num2 = this.checkVisibleParam(horse, (int)arrayList2[m]);
-			if (num2 != -1)
+			int visibleParam = this.checkVisibleParam(horse, (int)openParams[m]);
+			if (visibleParam != -1)
 			{
-				return num2;
+				return visibleParam;
 			}
 		}
 		return 10;
@@ -323,7 +323,7 @@ public class OneRaceData
 		jSONObject.AddField("race_pace", this.raceData.racePace);
 		List<OneRaceHorseData> list = (from x in this.horseDataList.Cast<OneRaceHorseData>()
 		select x).ToList<OneRaceHorseData>();
-		float num = 0f;
+		float previousTime = 0f;
 		for (int i = 0; i < list.Count; i++)
 		{
 			// Horses are written in finishing order, with i as the ranking; a gap in rankings
@@ -346,9 +346,9 @@ public class OneRaceData
 				jSONObject.AddField("physical_state_" + i, oneRaceHorseData.physicalState);
 				// Margin uses hundredths against the horse placed one ahead, never below 0; the
 				// winner is compared with 0.
-				float time = Mathf.Max((Mathf.Floor(oneRaceHorseData.time * 100f) - Mathf.Floor(num * 100f)) / 100f, 0f);
+				float time = Mathf.Max((Mathf.Floor(oneRaceHorseData.time * 100f) - Mathf.Floor(previousTime * 100f)) / 100f, 0f);
 				jSONObject.AddField("margin_" + i, RaceResultBoardCommon.getMargin(time, 1));
-				num = oneRaceHorseData.time;
+				previousTime = oneRaceHorseData.time;
 			}
 		}
 		return jSONObject;
