@@ -189,19 +189,19 @@ public class OneRaceRaceData
 				this.skip_enable = true;
 			}
 		}
-		JSONObject jsonobject = (JSONObject)list["disable_skip_button"];
+		JSONObject disableSkipButtonValue = (JSONObject)list["disable_skip_button"];
 		// Only the exact string "1" disables the skip button; any other value, or a missing key,
 		// leaves it as it was.
-		if (jsonobject != null && jsonobject.str == "1")
+		if (disableSkipButtonValue != null && disableSkipButtonValue.str == "1")
 		{
 			this.disableSkipButton = true;
 		}
-		string byHashtableToString = JsonUtility.getByHashtableToString(list, "disable_change_runningstyle", string.Empty);
+		string disableChangeRunningStyleValue = JsonUtility.getByHashtableToString(list, "disable_change_runningstyle", string.Empty);
 		// Any non-empty value other than "0" disables changing the running style, so "2" or "true"
 		// also count; empty or missing means allowed.
-		if (!string.IsNullOrEmpty(byHashtableToString))
+		if (!string.IsNullOrEmpty(disableChangeRunningStyleValue))
 		{
-			this.disableChangeRunningStyle = (byHashtableToString != "0");
+			this.disableChangeRunningStyle = (disableChangeRunningStyleValue != "0");
 		}
 		else
 		{
