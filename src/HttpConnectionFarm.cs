@@ -251,9 +251,9 @@ public class HttpConnectionFarm : HttpConnectionScriptBase {
 		// インフォメーションアイコン配列格納
 		this.infoIconArray = new ArrayList();
 		// Processing stops at the first null entry; icons after it are dropped.
-		foreach ( object obj2 in ( (JSONObject)resultTable[ "info_icon_array" ] ).list ) { 
-			if ( ( obj2 == null ) || ( obj2.ToString().CompareTo( "null" ) == 0 ) ) { break ; }
-			JSONObject iconObj = new JSONObject( obj2.ToString() , -2,false,false); 
+		foreach ( object iconItem in ( (JSONObject)resultTable[ "info_icon_array" ] ).list ) { 
+			if ( ( iconItem == null ) || ( iconItem.ToString().CompareTo( "null" ) == 0 ) ) { break ; }
+			JSONObject iconObj = new JSONObject( iconItem.ToString() , -2,false,false); 
 			Hashtable iconTable = new Hashtable();
 			string iconId = iconObj.GetField( "id" ).str;
 			iconTable.Add( "id" , iconId );
@@ -348,9 +348,9 @@ public class HttpConnectionFarm : HttpConnectionScriptBase {
 		//馬配列格納
 		horse = new ArrayList();
 		// Unlike the icon loop, null entries are skipped and the loop continues.
-		foreach ( object obj2 in ( (JSONObject)resultTable[ "horse" ] ).list ) { 
-			if ( obj2.ToString().CompareTo( "null" ) != 0 ) {
-				JSONObject horseObj = new JSONObject( obj2.ToString() , -2,false,false); 
+		foreach ( object horseItem in ( (JSONObject)resultTable[ "horse" ] ).list ) { 
+			if ( horseItem.ToString().CompareTo( "null" ) != 0 ) {
+				JSONObject horseObj = new JSONObject( horseItem.ToString() , -2,false,false); 
 				Hashtable horseTable = new Hashtable();
 				// Every value is stored as its .str, so nested objects or numbers may come through
 				// as null.
@@ -385,9 +385,9 @@ public class HttpConnectionFarm : HttpConnectionScriptBase {
 			}
 		//次レース情報格納
 		onlineRaceInfo = new ArrayList();
-		foreach ( object obj2 in ( (JSONObject)resultTable[ "next_race" ] ).list ) { 
-			if ( obj2.ToString().CompareTo( "null" ) != 0 ) {
-				JSONObject raceInfoObj = new JSONObject( obj2.ToString() , -2,false,false); 
+		foreach ( object raceInfoItem in ( (JSONObject)resultTable[ "next_race" ] ).list ) { 
+			if ( raceInfoItem.ToString().CompareTo( "null" ) != 0 ) {
+				JSONObject raceInfoObj = new JSONObject( raceInfoItem.ToString() , -2,false,false); 
 				Hashtable horseTable = new Hashtable();
 				for(int i = 0;i < raceInfoObj.Count;i++){
 					string tmpKey = raceInfoObj.keys[i];
@@ -559,9 +559,9 @@ public class HttpConnectionFarm : HttpConnectionScriptBase {
 
 		localNotificationArray=new ArrayList();
 		if((JSONObject)resultTable ["local_notification"]!=null){
-			foreach ( object obj2 in ( (JSONObject)resultTable[ "local_notification" ] ).list ) { 
-				if ( obj2.ToString().CompareTo( "null" ) != 0 ) {
-					JSONObject localNotificationObj = new JSONObject( obj2.ToString() , -2,false,false); 
+			foreach ( object localNotificationItem in ( (JSONObject)resultTable[ "local_notification" ] ).list ) { 
+				if ( localNotificationItem.ToString().CompareTo( "null" ) != 0 ) {
+					JSONObject localNotificationObj = new JSONObject( localNotificationItem.ToString() , -2,false,false); 
 					Hashtable localNotificationTable = new Hashtable();
 					for(int i = 0;i < localNotificationObj.Count;i++){
 						string tmpKey = localNotificationObj.keys[i];
