@@ -59,12 +59,12 @@ public class LayerSettingFarmName : LayerBase
 		// harness layer is pushed or when this object is destroyed.
 		ResolutionSupport.Instance().updateLock = true;
 		ResolutionSupport.Instance().updateLockWait = 1;
-		Transform transform = panelAnchorUp.transform.Find("InputWindow");
+		Transform inputWindow = panelAnchorUp.transform.Find("InputWindow");
 		// The input window and Next button are parked off-screen until the intro dialogue
 		// finishes. callBackNext step 0 moves them back to x = 0.
-		transform.localPosition = new Vector3(2000f, 0f, 0f);
-		Transform transform2 = panelAnchorUp.transform.Find("Button(Next)");
-		transform2.localPosition = new Vector3(2000f, transform2.localPosition.y, transform2.localPosition.z);
+		inputWindow.localPosition = new Vector3(2000f, 0f, 0f);
+		Transform nextButton = panelAnchorUp.transform.Find("Button(Next)");
+		nextButton.localPosition = new Vector3(2000f, nextButton.localPosition.y, nextButton.localPosition.z);
 	}
 
 	private void Start()
@@ -146,35 +146,35 @@ public class LayerSettingFarmName : LayerBase
 		}
 		else
 		{
-			GameObject gameObject = panelAnchorUp.transform.Find("InputWindow/Input(FarmName)/Label").gameObject;
-			UILabel component = gameObject.GetComponent<UILabel>();
+			GameObject labelObject = panelAnchorUp.transform.Find("InputWindow/Input(FarmName)/Label").gameObject;
+			UILabel label = labelObject.GetComponent<UILabel>();
 			// The label text includes the caret character while the field is focused, so its
 			// length is subtracted. Otherwise an empty focused field would count as non-empty.
-			int num = component.text.Length;
+			int nameLength = label.text.Length;
 			if (input.selected)
 			{
-				num -= input.caratChar.Length;
+				nameLength -= input.caratChar.Length;
 			}
-			bool flag = false;
-			if (num > 0)
+			bool nextButtonEnable = false;
+			if (nameLength > 0)
 			{
-				flag = true;
+				nextButtonEnable = true;
 			}
 			// Next stays disabled while the dialogue is waiting for a tap, even when a name is
 			// entered.
 			if (commentObj != null && comment.isTouchState())
 			{
-				flag = false;
+				nextButtonEnable = false;
 			}
-			if (nextButtonFlag != flag)
+			if (nextButtonFlag != nextButtonEnable)
 			{
-				NGUISupport.ButtonEnable(nextButtonObj, flag);
-				nextButtonFlag = flag;
+				NGUISupport.ButtonEnable(nextButtonObj, nextButtonEnable);
+				nextButtonFlag = nextButtonEnable;
 			}
 			// Parks the hint cursor far off-screen every frame. It is brought back only when the
 			// field is empty, unfocused and no dialogue tap is pending.
 			setCursor(10000f, 0f, 0f, panelAnchorUp.transform);
-			if (commentObj != null && !comment.isTouchState() && num == 0 && !input.selected)
+			if (commentObj != null && !comment.isTouchState() && nameLength == 0 && !input.selected)
 			{
 				setCursor(0f, 23f, 0f, panelAnchorUp.transform);
 			}
@@ -204,29 +204,29 @@ public class LayerSettingFarmName : LayerBase
 	public void pushButtonNext()
 	{
 		SoundManager.playSe(SoundManager.SE.OK, 1f);
-		GameObject gameObject = panelAnchorUp.transform.Find("InputWindow/Input(FarmName)").gameObject;
-		GameObject gameObject2 = gameObject.transform.Find("Label").gameObject;
-		UILabel component = gameObject2.GetComponent<UILabel>();
-		int num = 0;
-		int length = component.text.Length;
-		// Every branch adds 1, so num always equals the string length. The single-byte classes are
+		GameObject inputObject = panelAnchorUp.transform.Find("InputWindow/Input(FarmName)").gameObject;
+		GameObject labelObject = inputObject.transform.Find("Label").gameObject;
+		UILabel label = labelObject.GetComponent<UILabel>();
+		int charCount = 0;
+		int length = label.text.Length;
+		// Every branch adds 1, so charCount always equals the string length. The single-byte classes are
 		// not weighted differently. For example, "ABC" counts as 3.
 		for (int i = 0; i < length; i++)
 		{
-			if (System.Text.RegularExpressions.Regex.IsMatch(string.Empty + component.text[i], "[a-zA-Z0-9]"))
+			if (System.Text.RegularExpressions.Regex.IsMatch(string.Empty + label.text[i], "[a-zA-Z0-9]"))
 			{
-				num++;
+				charCount++;
 			}
-			else if (System.Text.RegularExpressions.Regex.IsMatch(string.Empty + component.text[i], "[｡-ﾟ]"))
+			else if (System.Text.RegularExpressions.Regex.IsMatch(string.Empty + label.text[i], "[｡-ﾟ]"))
 			{
-				num++;
+				charCount++;
 			}
 			else
 			{
-				num++;
+				charCount++;
 			}
 		}
-		if (num > 9)
+		if (charCount > 9)
 		{
 			string[] text = new string[1] { "オーナー名は9文字以内で\nお願いします！" };
 			comment.setText(text);
@@ -239,10 +239,10 @@ public class LayerSettingFarmName : LayerBase
 		// whole name.
 		for (int j = 0; j < length; j++)
 		{
-			if (fontCodeStr.IndexOf(string.Empty + component.text[j]) < 0)
+			if (fontCodeStr.IndexOf(string.Empty + label.text[j]) < 0)
 			{
-				string[] text2 = new string[1] { "恐れ入りますが私には読めないお名前のようです。別の呼び方を教えていただけますか？" };
-				comment.setText(text2);
+				string[] text = new string[1] { "恐れ入りますが私には読めないお名前のようです。別の呼び方を教えていただけますか？" };
+				comment.setText(text);
 				comment.resetCursor();
 				comment.resetTouch();
 				comment.clearBackGround();
@@ -254,15 +254,15 @@ public class LayerSettingFarmName : LayerBase
 
 	private void checkFarmName()
 	{
-		SceneSetting component = getScene().GetComponent<SceneSetting>();
-		GameObject gameObject = panelAnchorUp.transform.Find("InputWindow/Input(FarmName)").gameObject;
-		GameObject gameObject2 = gameObject.transform.Find("Label").gameObject;
-		UILabel component2 = gameObject2.GetComponent<UILabel>();
+		SceneSetting sceneSetting = getScene().GetComponent<SceneSetting>();
+		GameObject inputObject = panelAnchorUp.transform.Find("InputWindow/Input(FarmName)").gameObject;
+		GameObject labelObject = inputObject.transform.Find("Label").gameObject;
+		UILabel label = labelObject.GetComponent<UILabel>();
 		// The name is stored on the scene before the server replies. A rejected name therefore
 		// stays stored until the next attempt overwrites it.
-		component.FarmName = component2.text;
+		sceneSetting.FarmName = label.text;
 		HttpConnectionScriptPermitName httpConnectionScriptPermitName = new HttpConnectionScriptPermitName();
-		httpConnectionScriptPermitName.initSendData(component.FarmName);
+		httpConnectionScriptPermitName.initSendData(sceneSetting.FarmName);
 		HttpConnection.CallBack callBack = checkFarmNameCallBack;
 		LayerConnection.ConnectionStart(httpConnectionScriptPermitName, callBack);
 	}
@@ -289,8 +289,8 @@ public class LayerSettingFarmName : LayerBase
 		}
 		else
 		{
-			string[] text2 = new string[1] { "その名前はちょっと困ります…。もう\n一度考えなおしていただけますか？" };
-			comment.setText(text2);
+			string[] text = new string[1] { "その名前はちょっと困ります…。もう\n一度考えなおしていただけますか？" };
+			comment.setText(text);
 			comment.resetCursor();
 			comment.resetTouch();
 			comment.clearBackGround();
@@ -307,10 +307,10 @@ public class LayerSettingFarmName : LayerBase
 		{
 		case 0:
 		{
-			Transform transform = panelAnchorUp.transform.Find("InputWindow");
-			transform.localPosition = new Vector3(0f, 0f, 0f);
-			Transform transform2 = panelAnchorUp.transform.Find("Button(Next)");
-			transform2.localPosition = new Vector3(0f, transform2.localPosition.y, transform2.localPosition.z);
+			Transform inputWindow = panelAnchorUp.transform.Find("InputWindow");
+			inputWindow.localPosition = new Vector3(0f, 0f, 0f);
+			Transform nextButton = panelAnchorUp.transform.Find("Button(Next)");
+			nextButton.localPosition = new Vector3(0f, nextButton.localPosition.y, nextButton.localPosition.z);
 			commentStep++;
 			break;
 		}
