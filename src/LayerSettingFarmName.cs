@@ -73,8 +73,7 @@ public class LayerSettingFarmName : LayerBase
 		int qualityLv = 0;
 		// Maps the stored quality setting (0, 1, 2) to quality levels 1, 4, 5. Any other stored
 		// value falls through to level 0.
-		int @int = PreviewLabs.PlayerPrefs.GetInt("QUALITY_LV", 0);
-		switch (@int)
+		switch (PreviewLabs.PlayerPrefs.GetInt("QUALITY_LV", 0))
 		{
 		case 0:
 			qualityLv = 1;
