@@ -85,15 +85,15 @@ public class LayerSettingHarness : LayerSettingBase
 	{
 		// Destroys whichever selector panel exists before loading the one for the new phase.
 		// Destroy is deferred, so both panels can exist until the end of the frame.
-		Transform transform = panelAnchorBottom.transform.Find("SettingColorSelect(Clone)");
-		if ((bool)transform)
+		Transform oldColorSelect = panelAnchorBottom.transform.Find("SettingColorSelect(Clone)");
+		if ((bool)oldColorSelect)
 		{
-			UnityEngine.Object.Destroy(transform.gameObject);
+			UnityEngine.Object.Destroy(oldColorSelect.gameObject);
 		}
-		Transform transform2 = panelAnchorBottom.transform.Find("SettingDressSelect(Clone)");
-		if ((bool)transform2)
+		Transform oldDressSelect = panelAnchorBottom.transform.Find("SettingDressSelect(Clone)");
+		if ((bool)oldDressSelect)
 		{
-			UnityEngine.Object.Destroy(transform2.gameObject);
+			UnityEngine.Object.Destroy(oldDressSelect.gameObject);
 		}
 		// The comment window is created once and reused across phase changes.
 		if (commentObj == null)
@@ -111,17 +111,17 @@ public class LayerSettingHarness : LayerSettingBase
 		case PHASE.MENKO:
 		{
 			text = "メンコ";
-			GameObject gameObject = loadColorSelect();
-			SettingColorSelect component = gameObject.GetComponent<SettingColorSelect>();
-			string text2 = "次に[FFFF00]メンコ[FFFFFF]と呼ばれる馬具の色を決め\nましょう。こちらは後でオプションか\nらいつでも変更ができますよ。";
-			string[] text_list2 = new string[1] { text2 };
-			comment.setText(text_list2);
+			GameObject colorSelectObject = loadColorSelect();
+			SettingColorSelect colorSelect = colorSelectObject.GetComponent<SettingColorSelect>();
+			string message = "次に[FFFF00]メンコ[FFFFFF]と呼ばれる馬具の色を決め\nましょう。こちらは後でオプションか\nらいつでも変更ができますよ。";
+			string[] messages = new string[1] { message };
+			comment.setText(messages);
 			comment.resetCursor();
 			comment.resetTouch();
 			comment.clearBackGround();
 			// Pre-selects the stored colour so the cursor starts on the current choice. setCursor
 			// runs in the selector's Start, after this assignment.
-			component.ColorId = scene.MenkoColor;
+			colorSelect.ColorId = scene.MenkoColor;
 			TweenPosition.Begin(scene.camera3D, 0.5f, new Vector3(237.7f, 2.3f, 148.7f));
 			TweenRotation.Begin(scene.camera3D, 0.5f, Quaternion.Euler(14.5f, 41.5f, 0f));
 			TweenFOV.Begin(scene.camera3D, 0.5f, 55f);
@@ -130,24 +130,24 @@ public class LayerSettingHarness : LayerSettingBase
 		case PHASE.DRESS_DESIGN:
 		{
 			text = "勝負服デザイン";
-			GameObject gameObject2 = loadDressSelect();
-			SettingDressSelect component2 = gameObject2.GetComponent<SettingDressSelect>();
-			string text3 = "続いて[FFFF00]勝負服[FFFFFF]のデザインを選びましょ\nう。デザイン変更や詳細カラーも後か\nら変更ができますよ。";
-			string[] text_list3 = new string[1] { text3 };
-			comment.setText(text_list3);
+			GameObject dressSelectObject = loadDressSelect();
+			SettingDressSelect dressSelect = dressSelectObject.GetComponent<SettingDressSelect>();
+			string message = "続いて[FFFF00]勝負服[FFFFFF]のデザインを選びましょ\nう。デザイン変更や詳細カラーも後か\nら変更ができますよ。";
+			string[] messages = new string[1] { message };
+			comment.setText(messages);
 			comment.resetCursor();
 			comment.resetTouch();
 			comment.clearBackGround();
-			component2.ColorId = scene.DressDesign;
+			dressSelect.ColorId = scene.DressDesign;
 			TweenPosition.Begin(scene.camera3D, 0.5f, new Vector3(236.5f, 2.5f, 149.85f));
 			TweenRotation.Begin(scene.camera3D, 0.5f, Quaternion.Euler(14.5f, 86.7f, 0f));
 			TweenFOV.Begin(scene.camera3D, 0.5f, 55f);
 			break;
 		}
 		}
-		GameObject gameObject3 = panelAnchorUp.transform.Find("Label(Title)").gameObject;
-		UILabel component3 = gameObject3.GetComponent<UILabel>();
-		component3.text = text;
+		GameObject titleObject = panelAnchorUp.transform.Find("Label(Title)").gameObject;
+		UILabel titleLabel = titleObject.GetComponent<UILabel>();
+		titleLabel.text = text;
 	}
 
 	public void pushButtonReturn()
@@ -195,68 +195,68 @@ public class LayerSettingHarness : LayerSettingBase
 		GameObject gameObject = null;
 		// 0 means the state is unknown, 1 enabled and 2 disabled. The initial 0 guarantees that
 		// the first call always applies.
-		int num = 0;
+		int enableState = 0;
 		if (flag)
 		{
-			num = 1;
+			enableState = 1;
 		}
 		else
 		{
-			num = 2;
+			enableState = 2;
 		}
-		if (num == btnEnableState)
+		if (enableState == btnEnableState)
 		{
 			return;
 		}
-		btnEnableState = num;
-		Transform transform = panelAnchorBottom.transform.Find("SettingColorSelect(Clone)");
-		if (transform != null)
+		btnEnableState = enableState;
+		Transform colorSelect = panelAnchorBottom.transform.Find("SettingColorSelect(Clone)");
+		if (colorSelect != null)
 		{
-			gameObject = transform.Find("Button(Black)").gameObject;
+			gameObject = colorSelect.Find("Button(Black)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform.Find("Button(Blue)").gameObject;
+			gameObject = colorSelect.Find("Button(Blue)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform.Find("Button(Brown)").gameObject;
+			gameObject = colorSelect.Find("Button(Brown)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform.Find("Button(Gray)").gameObject;
+			gameObject = colorSelect.Find("Button(Gray)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform.Find("Button(Green)").gameObject;
+			gameObject = colorSelect.Find("Button(Green)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform.Find("Button(LiteBlue)").gameObject;
+			gameObject = colorSelect.Find("Button(LiteBlue)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform.Find("Button(LitePurple)").gameObject;
+			gameObject = colorSelect.Find("Button(LitePurple)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform.Find("Button(Pink)").gameObject;
+			gameObject = colorSelect.Find("Button(Pink)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform.Find("Button(Purple)").gameObject;
+			gameObject = colorSelect.Find("Button(Purple)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform.Find("Button(Red)").gameObject;
+			gameObject = colorSelect.Find("Button(Red)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform.Find("Button(White)").gameObject;
+			gameObject = colorSelect.Find("Button(White)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform.Find("Button(Yellow)").gameObject;
+			gameObject = colorSelect.Find("Button(Yellow)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform.Find("Button(Next)").gameObject;
+			gameObject = colorSelect.Find("Button(Next)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform.Find("Button(None)").gameObject;
+			gameObject = colorSelect.Find("Button(None)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
 		}
-		Transform transform2 = panelAnchorBottom.transform.Find("SettingDressSelect(Clone)");
-		if (transform2 != null)
+		Transform dressSelect = panelAnchorBottom.transform.Find("SettingDressSelect(Clone)");
+		if (dressSelect != null)
 		{
-			gameObject = transform2.Find("Button(Black)").gameObject;
+			gameObject = dressSelect.Find("Button(Black)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform2.Find("Button(Blue)").gameObject;
+			gameObject = dressSelect.Find("Button(Blue)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform2.Find("Button(Gray)").gameObject;
+			gameObject = dressSelect.Find("Button(Gray)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform2.Find("Button(Green)").gameObject;
+			gameObject = dressSelect.Find("Button(Green)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform2.Find("Button(Purple)").gameObject;
+			gameObject = dressSelect.Find("Button(Purple)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform2.Find("Button(White)").gameObject;
+			gameObject = dressSelect.Find("Button(White)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
-			gameObject = transform2.Find("Button(Next)").gameObject;
+			gameObject = dressSelect.Find("Button(Next)").gameObject;
 			NGUISupport.ButtonEnable(gameObject, flag);
 		}
 	}
