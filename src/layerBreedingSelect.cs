@@ -82,14 +82,14 @@ public class layerBreedingSelect : layerBreedingBase
 		component.OnFinishedShowTransformEvent += new Action(this.OnFinishedBroodmareDetailShowEvent);
 		component.OnFinishedHideTransformEvent += new Action(this.OnFinishedBroodmareDetailHideEvent);
 		// 見せ方メニュー
-		GameObject gameObject = UtilityFunction.createPrefab("prefabs/Layout/Breeding/BreedingSelectMenu", this.anchorUpObject, new Vector3(0f, SELECT_MENU_DEFAULT_POSITION_Y, -20f));
-		this.breedingSelectMenu = gameObject.GetComponent<BreedingSelectMenu>();
+		GameObject menuObject = UtilityFunction.createPrefab("prefabs/Layout/Breeding/BreedingSelectMenu", this.anchorUpObject, new Vector3(0f, SELECT_MENU_DEFAULT_POSITION_Y, -20f));
+		this.breedingSelectMenu = menuObject.GetComponent<BreedingSelectMenu>();
 		this.breedingSelectMenu.OnPushButtonSortEvent += new Action(this.OnPushButtonSortBoxView);
 		this.breedingSelectMenu.OnPushButtonViewSelectEvent += new Action(this.OnPushButtonViewSelect);
 		this.breedingSelectMenu.OnPushButtonViewSwitchEvent += new Action(this.OnPushButtonViewSwitch);
 		// ページャ
-		GameObject gameObject2 = UtilityFunction.createPrefab("prefabs/Layout/Breeding/BreedingSelectPager", this.anchorBottomObject, new Vector3(0f, -450f, -20f));
-		this.pager = gameObject2.GetComponent<UIPager>();
+		GameObject pagerObject = UtilityFunction.createPrefab("prefabs/Layout/Breeding/BreedingSelectPager", this.anchorBottomObject, new Vector3(0f, -450f, -20f));
+		this.pager = pagerObject.GetComponent<UIPager>();
 		this.pager.OnPushButtonToFirstEvent += new Action<int>(this.OnPushButtonPagerFirst);
 		this.pager.OnPushButtonToBackEvent += new Action<int>(this.OnPushButtonPagerBack);
 		this.pager.OnPushButtonToNextEvent += new Action<int>(this.OnPushButtonPagerNext);
@@ -102,11 +102,11 @@ public class layerBreedingSelect : layerBreedingBase
 		this.sireFrameObjectArray = new GameObject[10];
 		for (int i = 0; i < 10; i++)
 		{
-			GameObject gameObject3 = (GameObject)UnityEngine.Object.Instantiate(original);
-			FrameSireParam frameSireParam = gameObject3.GetComponent<FrameSireParam>();
+			GameObject sireFrame = (GameObject)UnityEngine.Object.Instantiate(original);
+			FrameSireParam frameSireParam = sireFrame.GetComponent<FrameSireParam>();
 			frameSireParam.OnSelectButtonEvent += new Action<FrameSireParam>(this.OnPushButtonSireSelect);
-			this.sireFrameObjectArray[i] = gameObject3;
-			this.uiScrollView.AddItem(gameObject3, true);
+			this.sireFrameObjectArray[i] = sireFrame;
+			this.uiScrollView.AddItem(sireFrame, true);
 		}
 		// 空ラベルオブジェクト
 		this.horseEmptyLabelObject = UtilityFunction.createPrefab("prefabs/Layout/Breeding/HorseEmptyFrame", this.anchorUpObject, new Vector3(0f, 70f, -20f));
@@ -157,11 +157,11 @@ public class layerBreedingSelect : layerBreedingBase
 	{
 		if (this.isBroodmareDetailState == BROODMARE_DETAIL_STATE.STATE_FORM_CHANGE)
 		{
-			float num = SELECT_MENU_DEFAULT_POSITION_Y - SELECT_MENU_MOVED_POSITION_Y;
+			float moveDistance = SELECT_MENU_DEFAULT_POSITION_Y - SELECT_MENU_MOVED_POSITION_Y;
 			// Moves the menu in step with the panel's vertical scale during the fold animation.
 			// The scale is rounded up to two decimals. With the distance 295 - (-18) = 313, a
 			// scale of 0.5 gives y = 295 - 156.5 = 138.5.
-			float y = SELECT_MENU_DEFAULT_POSITION_Y - num * Mathf.Ceil(this.broodmareFrameDetailTrans.localScale.y * 100f) / 100f;
+			float y = SELECT_MENU_DEFAULT_POSITION_Y - moveDistance * Mathf.Ceil(this.broodmareFrameDetailTrans.localScale.y * 100f) / 100f;
 			this.breedingSelectMenu.transform.localPosition = new Vector3(0f, y, -20f);
 		}
 	}
@@ -362,35 +362,35 @@ public class layerBreedingSelect : layerBreedingBase
 		{
 			this.cacheDataManager.addDate(this.nowConnectionPage, httpConnectionBreedingSelect);
 		}
-		int num = 0;
+		int frameIndex = 0;
 		bool active = true;
 		if (httpConnectionBreedingSelect.sireDataArray != null)
 		{
-			while (num < httpConnectionBreedingSelect.sireDataArray.Count)
+			while (frameIndex < httpConnectionBreedingSelect.sireDataArray.Count)
 			{
-				JSONObject data = httpConnectionBreedingSelect.sireDataArray[num];
+				JSONObject data = httpConnectionBreedingSelect.sireDataArray[frameIndex];
 				// Frames hidden after a shorter page are shown again and put back into the scroll
 				// view before they are filled.
-				if (!this.sireFrameObjectArray[num].activeSelf)
+				if (!this.sireFrameObjectArray[frameIndex].activeSelf)
 				{
-					this.sireFrameObjectArray[num].SetActive(true);
-					this.uiScrollView.AddItem(this.sireFrameObjectArray[num], true);
+					this.sireFrameObjectArray[frameIndex].SetActive(true);
+					this.uiScrollView.AddItem(this.sireFrameObjectArray[frameIndex], true);
 				}
-				this.sireFrameObjectArray[num].GetComponent<FrameSireParam>().ApplyStatus(ref data);
-				num++;
+				this.sireFrameObjectArray[frameIndex].GetComponent<FrameSireParam>().ApplyStatus(ref data);
+				frameIndex++;
 			}
 		}
 		// The empty label shows only when the response had no sires, including a null array.
-		if (num > 0)
+		if (frameIndex > 0)
 		{
 			active = false;
 		}
 		// Frames past the last sire are hidden and taken out of scrolling, so rows from an earlier
 		// page never stay visible.
-		for (; num < this.sireFrameObjectArray.Length; num++)
+		for (; frameIndex < this.sireFrameObjectArray.Length; frameIndex++)
 		{
-			this.uiScrollView.RemoveItem(this.sireFrameObjectArray[num], false, true);
-			this.sireFrameObjectArray[num].SetActive(false);
+			this.uiScrollView.RemoveItem(this.sireFrameObjectArray[frameIndex], false, true);
+			this.sireFrameObjectArray[frameIndex].SetActive(false);
 		}
 		this.horseEmptyLabelObject.SetActive(active);
 		// The pager is set up only once for each list. Page turns keep the total count from the
