@@ -166,14 +166,14 @@ public class LayerOfflineRaceInformation : LayerOfflineRaceBase
 		// the same order and length.
 		for (int j = 0; j < count; j++)
 		{
-			GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(original);
-			UnityEngine.Object.Destroy(gameObject2.GetComponent<UIPanel>());
-			this.scrollView.AddItem(gameObject2, false);
-			NewsPaperHorseFrame component = gameObject2.GetComponent<NewsPaperHorseFrame>();
-			OneRaceHorseData oneRaceHorseData2 = (OneRaceHorseData)this.oneRaceData.horseDataList[j];
-			component.ApplyData(oneRaceHorseData2, count);
+			GameObject horseFrameObject = (GameObject)UnityEngine.Object.Instantiate(original);
+			UnityEngine.Object.Destroy(horseFrameObject.GetComponent<UIPanel>());
+			this.scrollView.AddItem(horseFrameObject, false);
+			NewsPaperHorseFrame horseFrame = horseFrameObject.GetComponent<NewsPaperHorseFrame>();
+			OneRaceHorseData horseData = (OneRaceHorseData)this.oneRaceData.horseDataList[j];
+			horseFrame.ApplyData(horseData, count);
 			// oddsRanking is 1-based, so it is shifted to 0-based for the marks.
-			component.ApplyExpectMarks(this.oddsSpeedList[j], this.oddsStaminaList[j], this.oddsAccelateList[j], this.oddsSpiritList[j], oneRaceHorseData2.oddsRanking - 1);
+			horseFrame.ApplyExpectMarks(this.oddsSpeedList[j], this.oddsStaminaList[j], this.oddsAccelateList[j], this.oddsSpiritList[j], horseData.oddsRanking - 1);
 		}
 		if (this.oneRaceData.raceData.RaceMode == 1)
 		{
@@ -224,20 +224,20 @@ public class LayerOfflineRaceInformation : LayerOfflineRaceBase
 	/// </summary>
 	public List<int> MarkParameterToRanking(ref RaceSpeeds[] i_speeds, int speedMultiply, int staminaMultiply, int accelarateMultiply, int spiritMultiply, int gateMultiply, int temperamentMultiply)
 	{
-		List<int> list = new List<int>();
+		List<int> scores = new List<int>();
 		for (int i = 0; i < i_speeds.Length; i++)
 		{
 			// nowSpeed and nowStamina are truncated to int before weighting.
-			list.Add((int)i_speeds[i].nowSpeed * speedMultiply + (int)i_speeds[i].nowStamina * staminaMultiply + i_speeds[i].accelerate * accelarateMultiply + i_speeds[i].spirit * spiritMultiply + i_speeds[i].gate * gateMultiply + i_speeds[i].temperament * temperamentMultiply);
+			scores.Add((int)i_speeds[i].nowSpeed * speedMultiply + (int)i_speeds[i].nowStamina * staminaMultiply + i_speeds[i].accelerate * accelarateMultiply + i_speeds[i].spirit * spiritMultiply + i_speeds[i].gate * gateMultiply + i_speeds[i].temperament * temperamentMultiply);
 		}
-		List<int> list2 = new List<int>(list);
-		list2.Sort((int x, int y) => y - x);
-		List<int> list3 = new List<int>();
-		foreach (int dataOrigin in list)
+		List<int> sortedScores = new List<int>(scores);
+		sortedScores.Sort((int x, int y) => y - x);
+		List<int> ranks = new List<int>();
+		foreach (int dataOrigin in scores)
 		{
-			list3.Add(list2.FindIndex((int x) => x == dataOrigin));
+			ranks.Add(sortedScores.FindIndex((int x) => x == dataOrigin));
 		}
-		return list3;
+		return ranks;
 	}
 
 	public override void onFocus()
