@@ -151,19 +151,19 @@ public class Comment : MonoBehaviour
 			// Gets the index of the page being left, because the index is sent before it moves on.
 			this.nextPageCallBackTarget.SendMessage(this.nextPageCallBackFuncName, this.strIndex);
 		}
-		bool flag = false;
+		bool finished = false;
 		this.strIndex++;
 		if (this.strIndex < this.strAry.Length)
 		{
-			GameObject gameObject = this.panel.Find("Label").gameObject;
-			UILabel component = gameObject.GetComponent<UILabel>();
-			component.text = this.strAry[this.strIndex];
-			GameObject gameObject2 = this.panel.Find("face").gameObject;
+			GameObject labelObject = this.panel.Find("Label").gameObject;
+			UILabel label = labelObject.GetComponent<UILabel>();
+			label.text = this.strAry[this.strIndex];
+			GameObject faceObject = this.panel.Find("face").gameObject;
 			// characterAry must already be set through setCharacterAry, or this line throws; pages
 			// past its end keep the last face.
 			if (this.characterAry.Length > this.strIndex)
 			{
-				NGUISupport.changeSpriteImage(gameObject2, this.characterAry[this.strIndex], null);
+				NGUISupport.changeSpriteImage(faceObject, this.characterAry[this.strIndex], null);
 			}
 			if (this.waitMode == Comment.WAIT_MODE.MESSAGE_BOX)
 			{
@@ -171,19 +171,19 @@ public class Comment : MonoBehaviour
 				// MESSAGE_BOX only finishes through the else branch after the last page.
 				if (this.strIndex == this.strAry.Length)
 				{
-					flag = true;
+					finished = true;
 				}
 			}
 			else if (this.waitMode == Comment.WAIT_MODE.WINDOW && this.strIndex == this.strAry.Length - 1)
 			{
-				flag = true;
+				finished = true;
 			}
 		}
 		else
 		{
-			flag = true;
+			finished = true;
 		}
-		if (flag)
+		if (finished)
 		{
 			if (this.waitMode == Comment.WAIT_MODE.MESSAGE_BOX)
 			{
@@ -239,39 +239,39 @@ public class Comment : MonoBehaviour
 
 	public void clearTouch()
 	{
-		Transform transform = base.transform.Find("bgButton");
-		if (transform != null)
+		Transform bgButton = base.transform.Find("bgButton");
+		if (bgButton != null)
 		{
 			this.touchState = false;
 			// Buttons are moved far off screen rather than turned off, and resetTouch brings them
 			// back.
-			transform.localPosition = new Vector3(100000f, 0f, 0f);
+			bgButton.localPosition = new Vector3(100000f, 0f, 0f);
 		}
-		Transform transform2 = this.panel.Find("windowButton");
-		if (transform2 != null)
+		Transform windowButton = this.panel.Find("windowButton");
+		if (windowButton != null)
 		{
-			transform2.localPosition = new Vector3(100000f, 0f, 0f);
+			windowButton.localPosition = new Vector3(100000f, 0f, 0f);
 		}
 	}
 
 	public void resetTouch()
 	{
-		Transform transform = base.transform.Find("bgButton");
-		if (transform != null)
+		Transform bgButton = base.transform.Find("bgButton");
+		if (bgButton != null)
 		{
 			this.touchState = true;
-			transform.localPosition = new Vector3(0f, -155.8f, 1f);
+			bgButton.localPosition = new Vector3(0f, -155.8f, 1f);
 		}
-		Transform transform2 = this.panel.Find("windowButton");
-		if (transform2 != null)
+		Transform windowButton = this.panel.Find("windowButton");
+		if (windowButton != null)
 		{
-			transform2.localPosition = new Vector3(0f, -2.79f, 0f);
+			windowButton.localPosition = new Vector3(0f, -2.79f, 0f);
 		}
-		Transform transform3 = base.transform.Find("bgButton/Background");
-		if (transform != null)
+		Transform background = base.transform.Find("bgButton/Background");
+		if (bgButton != null)
 		{
-			transform3.localScale = new Vector3(1200f, 3200f, 0f);
-			transform3.localPosition = new Vector3(0f, 0f, 0f);
+			background.localScale = new Vector3(1200f, 3200f, 0f);
+			background.localPosition = new Vector3(0f, 0f, 0f);
 		}
 	}
 
