@@ -302,7 +302,7 @@ public class BreedEffectVisualizer : MonoBehaviour
 		breedEffectData.inbreedEffectList = ConvertJsonToHorseSkillList(HorseSkillIcon.HorseSkill.TYPE.INBREED, JsonUtility.getByJsonToJSONObject(i_json, "inbreed_effect"));
 
 		// 血の量
-		breedEffectData.totalBloodAmount = float.Parse(JsonUtility.getByJsonToString(i_json, "total_blood_amount", "0"));
+		breedEffectData.totalBloodAmount = float.Parse(JsonUtility.getByJsonToString(i_json, "total_blood_amount", "0"), System.Globalization.CultureInfo.InvariantCulture);
 		// 適正度
 		breedEffectData.breedEvaluation = int.Parse(JsonUtility.getByJsonToString(i_json, "evaluation", "0"));
 		// 近交元の馬名

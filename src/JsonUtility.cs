@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,9 +71,8 @@ public class JsonUtility {
 
 	public static float getByHashtableToStringWithParseFloat(Hashtable hash, string fieldName, float defaultValue = 0f) {
 		string str = getByHashtableToString(hash, fieldName, string.Empty);
-		// float.Parse uses the current culture, so the decimal mark it accepts depends on the
-		// device locale.
-		return string.IsNullOrEmpty(str) ? defaultValue : float.Parse(str);
+		// The invariant culture reads the decimal point, whatever the device locale.
+		return string.IsNullOrEmpty(str) ? defaultValue : float.Parse(str, CultureInfo.InvariantCulture);
 	}
 
 	public static List<string> getByHashTableToStringList(Hashtable hash, string fieldName) {
@@ -136,7 +136,7 @@ public class JsonUtility {
 
 	public static float getByJsonToStringWithParseFloat(JSONObject json, string fieldName, float defaultValue = 0f) {
 		string str = getByJsonToString(json, fieldName, string.Empty);
-		return string.IsNullOrEmpty(str) ? defaultValue : float.Parse(str);
+		return string.IsNullOrEmpty(str) ? defaultValue : float.Parse(str, CultureInfo.InvariantCulture);
 	}
 
 	public static JSONObject getByJsonToJSONObject(JSONObject json, string fieldName) {

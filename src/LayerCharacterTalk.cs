@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -496,10 +497,10 @@ public class LayerCharacterTalk : LayerBase
 					// 引数取得
 					string arrayPosX = ( string )array[ 2 ];
 					string arrayPosY = ( string )array[ 3 ];
-					pos.x = string.IsNullOrEmpty( arrayPosX ) == true ? 0.0f : float.Parse( arrayPosX );
+					pos.x = string.IsNullOrEmpty( arrayPosX ) == true ? 0.0f : float.Parse( arrayPosX, CultureInfo.InvariantCulture );
 					// An empty Y means only the offset is used. For example, "10" gives 8.0. An
 					// empty X means 0, and any other value must be a parsable float.
-					pos.y = ( string.IsNullOrEmpty( arrayPosY ) == true ) ? CHARACTER_POSITION_OFFSET_Y : float.Parse( arrayPosY ) + CHARACTER_POSITION_OFFSET_Y;
+					pos.y = ( string.IsNullOrEmpty( arrayPosY ) == true ) ? CHARACTER_POSITION_OFFSET_Y : float.Parse( arrayPosY, CultureInfo.InvariantCulture ) + CHARACTER_POSITION_OFFSET_Y;
 					// Z follows the current speaker depth, so an entering character sits at the
 					// front of the stack.
 					pos.z = -characterDepth;
@@ -531,10 +532,10 @@ public class LayerCharacterTalk : LayerBase
 					string arrayPosX = ( string )array[ 2 ];
 					string arrayPosY = ( string )array[ 3 ];
 					string arrayPosZ = ( string )array[ 4 ];
-					pos.x = string.IsNullOrEmpty( arrayPosX ) == true ? 0.0f : float.Parse( arrayPosX );
-					pos.y = ( string.IsNullOrEmpty( arrayPosY ) == true ) ? CHARACTER_POSITION_OFFSET_Y : float.Parse( arrayPosY ) + CHARACTER_POSITION_OFFSET_Y;
+					pos.x = string.IsNullOrEmpty( arrayPosX ) == true ? 0.0f : float.Parse( arrayPosX, CultureInfo.InvariantCulture );
+					pos.y = ( string.IsNullOrEmpty( arrayPosY ) == true ) ? CHARACTER_POSITION_OFFSET_Y : float.Parse( arrayPosY, CultureInfo.InvariantCulture ) + CHARACTER_POSITION_OFFSET_Y;
 					// An explicit Z replaces the depth-derived Z. It is not negated.
-					pos.z =  string.IsNullOrEmpty( arrayPosZ ) == true ? -characterDepth : float.Parse( arrayPosZ );
+					pos.z =  string.IsNullOrEmpty( arrayPosZ ) == true ? -characterDepth : float.Parse( arrayPosZ, CultureInfo.InvariantCulture );
 					
 					CommonAddMoveCompornent.addMoveComponent_CHARACTER_default_move( data.instanceObject, pos );
 				}
@@ -744,9 +745,9 @@ public class LayerCharacterTalk : LayerBase
 			data.obj_type = ( CharacterTalkUtility.OBJ_TYPE )int.Parse( ( string )array[ 1 ] );
 			data.assetbundle_name = ( string )array[ 2 ];
 			data.texture_name = ( string )array[ 3 ];
-			data.pos = new Vector3( float.Parse( ( string )array[ 4 ] ), float.Parse( ( string )array[ 5 ] ), float.Parse( ( string )array[ 6 ] ) );
+			data.pos = new Vector3( float.Parse( ( string )array[ 4 ], CultureInfo.InvariantCulture ), float.Parse( ( string )array[ 5 ], CultureInfo.InvariantCulture ), float.Parse( ( string )array[ 6 ], CultureInfo.InvariantCulture ) );
 			// Expects 11 columns per row. Columns 4–9 must parse as numbers.
-			data.size = new Vector3( float.Parse( ( string )array[ 7 ] ), float.Parse( ( string )array[ 8 ] ) );
+			data.size = new Vector3( float.Parse( ( string )array[ 7 ], CultureInfo.InvariantCulture ), float.Parse( ( string )array[ 8 ], CultureInfo.InvariantCulture ) );
 			int depth = int.Parse( ( string )array[ 9 ] );
 			data.use_tail_effect = ( ( string )array[ 10 ] == "1" ) ? true : false;
 			

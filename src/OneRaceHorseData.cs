@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Collections;
 using System.Linq;
 using UnityEngine;
@@ -267,27 +268,27 @@ public class OneRaceHorseData
 		}
             if (list.ContainsKey("start_dash_speed"))
             {
-                this.startDashSpeedAbility = float.Parse((string)list["start_dash_speed"]);
+                this.startDashSpeedAbility = float.Parse((string)list["start_dash_speed"], CultureInfo.InvariantCulture);
             }
             if (list.ContainsKey("spurt_speed"))
             {
-                this.spurtSpeedAbility = float.Parse((string)list["spurt_speed"]);
+                this.spurtSpeedAbility = float.Parse((string)list["spurt_speed"], CultureInfo.InvariantCulture);
             }
             if (list.ContainsKey("middle_speed"))
             {
-                this.middleSpeedAbility = float.Parse((string)list["middle_speed"]);
+                this.middleSpeedAbility = float.Parse((string)list["middle_speed"], CultureInfo.InvariantCulture);
             }
             if (list.ContainsKey("start_dash_accel"))
             {
                 var jsonObject = JsonUtility.getByHashtableToJSONObject(list, "start_dash_accel");
-                // Each element is parsed with float.Parse in the current culture; one bad element
+                // Each element is parsed with float.Parse in the invariant culture; one bad element
                 // throws and leaves the array unset.
-                this.startDashAccelAbility = JsonUtility.convertJsonToStringList(jsonObject).Select(float.Parse).ToArray();
+                this.startDashAccelAbility = JsonUtility.convertJsonToStringList(jsonObject).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
             }
             if (list.ContainsKey("spurt_accel"))
             {
                 var jsonObject = JsonUtility.getByHashtableToJSONObject(list, "spurt_accel");
-                this.spurtAccelAbility = JsonUtility.convertJsonToStringList(jsonObject).Select(float.Parse).ToArray();
+                this.spurtAccelAbility = JsonUtility.convertJsonToStringList(jsonObject).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
             }
             if (list.ContainsKey("start_dash_length"))
             {
