@@ -68,7 +68,7 @@ public class LayerOfflineRaceRun : LayerOfflineRaceBase
 	private bool IsTimingCheer()
 	{
 		// Cheer starts at the last-corner commentary, except when the race manager phase is 4.
-		return this.raceManager.raceCommentary.isCommentaryLastCorner() && this.raceManager.phase != 4;
+		return this.raceManager.raceCommentary.isCommentaryLastCorner() && this.raceManager.phase != RaceManager.REPLAY_PHASE;
 	}
 
 	private void PlayCheerEnv()

@@ -160,12 +160,12 @@ public class RaceManager : RaceCourses
 		{
 			GameObject.Find("Camera(3D)").AddComponent<RaceOpeningCamera>();
 		}
-		phase = 0;
+		phase = OPENING_PHASE;
 	}
 
 	private void Update()
 	{
-		if (phase == 1)
+		if (phase == RACE_PHASE)
 		{
 			playSlowMotion = raceHorses.playSlowMotion;
 			playerInSlowMotion = raceHorses.playerInSlowMotion;
@@ -174,13 +174,13 @@ public class RaceManager : RaceCourses
 		// inside _raceBeginHandler), and only when no scene layer is still loading.
 		if (didFastBurn && !callOnceAtStart && !SingletonMonoBehaviour<SceneManager>.Instance.hasLayerNowLoading())
 		{
-			if (phase == 0)
+			if (phase == OPENING_PHASE)
 			{
 				TransitionPhaseToRace();
 			}
 			// Fades the jingle over 3 seconds a single time once the race phase begins;
 			// fadedJingle keeps it from restarting every frame.
-			if (phase == 1 && !fadedJingle)
+			if (phase == RACE_PHASE && !fadedJingle)
 			{
 				SoundManager.stopJingle(3f);
 				fadedJingle = true;
@@ -214,7 +214,7 @@ public class RaceManager : RaceCourses
 			raceCamera.Initialize(this);
 			setCameraFocus();
 			abilityCutinStart();
-			phase = 1;
+			phase = RACE_PHASE;
 		}
 	}
 
@@ -410,7 +410,7 @@ public class RaceManager : RaceCourses
 				this.onSkipToFinishEvent();
 			}
 			swappedSkipButton = true;
-			phase = 2;
+			phase = SKIPPED_PHASE;
 		}
 	}
 
@@ -431,7 +431,7 @@ public class RaceManager : RaceCourses
 	public void skipButtonTouchHandler()
 	{
 		// Phase 2 and above means the skip button now acts as finish.
-		if (phase >= 2)
+		if (phase >= SKIPPED_PHASE)
 		{
 			jumpToResultPage();
 			UnityEngine.Object.Destroy(GameObject.Find("finishLine"));
@@ -473,7 +473,7 @@ public class RaceManager : RaceCourses
 		for (int i = 0; i < RaceUtility.HORSE_AMOUNT; i++)
 		{
 			int num2 = 0;
-			if (phase == 1 || phase == 2)
+			if (phase == RACE_PHASE || phase == SKIPPED_PHASE)
 			{
 				num2 = raceHorses.horses[i].abilityInvocationCount;
 			}
@@ -549,11 +549,11 @@ public class RaceManager : RaceCourses
 	{
 		switch (phase)
 		{
-		case 3:
+		case AFTER_GOAL_PHASE:
 			beginReplay();
 			raceCamera.didSkipAfterGoal = true;
 			break;
-		case 4:
+		case REPLAY_PHASE:
 			beginResultBoard();
 			break;
 		}
@@ -599,7 +599,7 @@ public class RaceManager : RaceCourses
 			// Random start offsets from 0 to 0.9 keep the horses' run cycles out of step.
 			raceHorses.horses[i].horseAnimation.playAnimationNow("horseJockeyRun", MyRand.getInstance().rand(10) * 0.1f, WrapMode.Loop);
 		}
-		phase = 2;
+		phase = SKIPPED_PHASE;
 	}
 
 	public void beginReplay()
@@ -618,7 +618,7 @@ public class RaceManager : RaceCourses
 			obj.areRacing = flag;
 			raceCamera.activateReplayCamera();
 			raceHorses.replay();
-			phase = 4;
+			phase = REPLAY_PHASE;
 			alterUIForReplay();
 			for (int i = 0; i < RaceUtility.HORSE_AMOUNT; i++)
 			{
@@ -662,7 +662,7 @@ public class RaceManager : RaceCourses
 		{
 			raceCommentary.forceCommentaryEnd();
 		}
-		phase = 5;
+		phase = RESULT_BOARD_PHASE;
 		destroyPersistentUIObjects();
 		UnityEngine.Object.Destroy(GameObject.Find("blinkingReplay"));
 	}
