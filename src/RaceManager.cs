@@ -584,10 +584,8 @@ public class RaceManager : RaceCourses
 		{
 			raceCommentary.skipRaceComment();
 		}
-		RaceHorses obj = raceHorses;
 		// Sets useModels and areRacing both to true.
-		bool flag = (raceHorses.useModels = true);
-		obj.areRacing = flag;
+		raceHorses.areRacing = raceHorses.useModels = true;
 		raceHorses.skip();
 		// The skip camera is used only when skip time is zero or less.
 		if (raceHorses.skipTime <= 0)
@@ -613,9 +611,7 @@ public class RaceManager : RaceCourses
 			UnityEngine.Object.Destroy(GameObject.Find("raceFinishLineEffect(Clone)"));
 			// The replay runs at 0.75 speed.
 			timeMultiplier = 0.75f;
-			RaceHorses obj = raceHorses;
-			bool flag = (raceHorses.useModels = true);
-			obj.areRacing = flag;
+			raceHorses.areRacing = raceHorses.useModels = true;
 			raceCamera.activateReplayCamera();
 			raceHorses.replay();
 			phase = REPLAY_PHASE;
