@@ -245,7 +245,7 @@ public class RaceWinningRun : MonoBehaviour
 	{
 		if (this.winningHorse != null)
 		{
-			this.winningHorse.jumpToSlot(10);
+			this.winningHorse.jumpToSlot(WINNING_HORSE_SLOT);
 			this.winningHorse.gameObject.transform.position = this.startPosition;
 			this.winningHorse.gameObject.transform.parent = null;
 			this.winningHorse.name = "winningHorse";
@@ -256,16 +256,16 @@ public class RaceWinningRun : MonoBehaviour
 			this.superCamera.snapToView = true;
 			this.superCamera.stickToObject = true;
 			this.superCamera.strictMode = true;
-			this.superCamera.zoom = 40f;
-			this.superCamera.lookOffset.y = 1f;
-			this.superCamera.stickyHeight = 3f;
-			this.superCamera.stickyDistance = 18f;
-			this.superCamera.stickyOrbit = -30f;
-			this.superCamera.ncp = 0.1f;
+			this.superCamera.zoom = CAMERA_INITIAL_ZOOM;
+			this.superCamera.lookOffset.y = CAMERA_INITIAL_OFFY;
+			this.superCamera.stickyHeight = CAMERA_INITIAL_HEIGHT;
+			this.superCamera.stickyDistance = CAMERA_INITIAL_DISTANCE;
+			this.superCamera.stickyOrbit = CAMERA_INITIAL_ORBIT;
+			this.superCamera.ncp = CAMERA_INITIAL_NCP;
 			if (this.winningHorse.inverse)
 			{
-				this.winningHorse.rotationY = -90f;
-				this.superCamera.stickyOrbit = 30f;
+				this.winningHorse.rotationY = CAMERA_INITIAL_ROT_INVERSED;
+				this.superCamera.stickyOrbit = CAMERA_INITIAL_ORBIT_INVERSED;
 				// These negations are applied every time this method runs, so calling it twice
 				// would restore the original direction.
 				this.orbitIncr *= -1f;
@@ -273,7 +273,7 @@ public class RaceWinningRun : MonoBehaviour
 			}
 			else
 			{
-				this.winningHorse.rotationY = 90f;
+				this.winningHorse.rotationY = CAMERA_INITIAL_ROT;
 			}
 		}
 	}
@@ -428,23 +428,23 @@ public class RaceWinningRun : MonoBehaviour
 		{
 			this.enterFrameFastSpin = true;
 			this.enterFrameSlowSpin = false;
-			this.superCamera.stickyHeight = 3f;
+			this.superCamera.stickyHeight = FAST_SPIN_HEIGHT;
 			Hashtable properties = new Hashtable();
 			properties["start"] = (float)this.superCamera.stickyOrbit;
 			if (this.winningHorse.inverse)
 			{
-				properties["end"] = 330f;
+				properties["end"] = FAST_SPIN_END_ROT_INVERSED;
 			}
 			else
 			{
-				properties["end"] = -330f;
+				properties["end"] = FAST_SPIN_END_ROT;
 			}
 			if (this.skipToPose)
 			{
 				// With 0 steps the table holds only the end value, so the camera jumps to ±330 in
 				// one frame.
 				properties["steps"] = 0;
-				this.superCamera.zoom = 22f;
+				this.superCamera.zoom = FAST_SPIN_END_ZOOM;
 				this.tweenOrbit(properties);
 			}
 			else
@@ -452,8 +452,8 @@ public class RaceWinningRun : MonoBehaviour
 				properties["steps"] = 56;
 				this.tweenOrbit(properties);
 				Hashtable zoomProperties = new Hashtable();
-				zoomProperties["start"] = 40f;
-				zoomProperties["end"] = 22f;
+				zoomProperties["start"] = FAST_SPIN_START_ZOOM;
+				zoomProperties["end"] = FAST_SPIN_END_ZOOM;
 				zoomProperties["steps"] = 60;
 				this.tweenZoom(zoomProperties);
 			}
