@@ -41,7 +41,7 @@ public class RaceHorseAnimation : AnimationBase
 		{
 			// The pool name and count match the ones created in initialize, so this frees that
 			// same pool; skipped while quitting so the singleton is not touched during shutdown.
-			SingletonMonoBehaviour<EffectManager>.Instance.delete("HorseDust", 6);
+			SingletonMonoBehaviour<EffectManager>.Instance.delete("HorseDust", DUST_MAX);
 		}
 	}
 
@@ -78,7 +78,7 @@ public class RaceHorseAnimation : AnimationBase
 		this.horse = this.transform.parent.parent.GetComponent<RaceHorse>();
 		this.audioSource = base.transform.GetComponent<AudioSource>();
 		this.qualityLv = PreviewLabs.PlayerPrefs.GetInt("QUALITY_LV", 0);
-		SingletonMonoBehaviour<EffectManager>.Instance.createEffect(EffectManager.TYPE.DUST, "HorseDust", 6);
+		SingletonMonoBehaviour<EffectManager>.Instance.createEffect(EffectManager.TYPE.DUST, "HorseDust", DUST_MAX);
 	}
 
 	public void playMove(float multiplier)
