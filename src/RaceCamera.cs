@@ -802,7 +802,7 @@ public class RaceCamera : MonoBehaviour
 		}
 		
 		//attach the object
-		GameObject uiObject = base.gameObject.InstantiateWithoutClone(Resources.Load("prefabs/race/cameras/cameraControls")) as GameObject;
+		GameObject uiObject = base.gameObject.InstantiateWithoutClone(Resources.Load("prefabs/race/cameras/cameraControls"));
 		GameObject cameraControlsContainer = uiObject.FindChildObject("cameraControlsContainer");
 		
 		uiObject.transform.SetParentNormalize( oCameraControlsContainer.transform );
@@ -867,7 +867,7 @@ public class RaceCamera : MonoBehaviour
 			horses = new RaceHorse[RaceUtility.HORSE_AMOUNT];
 			for(int i = 0; i < RaceUtility.HORSE_AMOUNT; i++)
 			{
-				horses[i] = oHorses.transform.GetChild(i).GetComponent<RaceHorse>() as RaceHorse;
+				horses[i] = oHorses.transform.GetChild(i).GetComponent<RaceHorse>();
 			}
 
 			if(horses[0] != null)
@@ -1330,11 +1330,11 @@ public class RaceCamera : MonoBehaviour
 	private Hashtable tween(int steps, float start, float end)
 	{
 		Hashtable tweenData = new Hashtable();
-		tweenData["start"] = (float)start;
-		tweenData["end"] = (float)end;
+		tweenData["start"] = start;
+		tweenData["end"] = end;
 		tweenData["steps"] = (float)steps;
-		tweenData["valueIndex"] = (int)0;
-		tweenData["isItDone"] = (bool)false;
+		tweenData["valueIndex"] = 0;
+		tweenData["isItDone"] = false;
 		tweenData["values"] = calculateValues(start, end, steps);
 
 		return tweenData;
@@ -1442,7 +1442,7 @@ public class RaceCamera : MonoBehaviour
 			targetImgTrans = focusSelector.transform.Find("GameObject/GameObject/Sprite (" + prefix + i + ")");
 			if(targetImgTrans != null)
 			{
-				targetImg = targetImgTrans.GetComponent<UISprite>() as UISprite;
+				targetImg = targetImgTrans.GetComponent<UISprite>();
 				if(targetImg != null)
 				{
 					// The sprite name is made from the padded index and the capitalised helmet
