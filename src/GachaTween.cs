@@ -39,8 +39,8 @@ public class GachaTween : MonoBehaviour{
 		tweenData["start"]=(float)start;
 		tweenData["end"]=(float)end;
 		tweenData["steps"]=(float)steps;
-		tweenData["valueIndex"]=(int)0;
-		tweenData["isItDone"]=(bool)false;
+		tweenData["valueIndex"]=0;
+		tweenData["isItDone"]=false;
 		tweenData["values"] = calculateValues(start,end,steps,type);
 		ended = false;
 	}

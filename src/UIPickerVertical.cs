@@ -283,8 +283,8 @@ public class UIPickerVertical : MonoBehaviour
 		tweenData["start"] = (float)positionY;
 		tweenData["end"] = (float)properties["end"];
 		tweenData["steps"] = (int)properties["steps"];
-		tweenData["valueIndex"] = (int)0;
-		tweenData["isItDone"] = (bool)false;
+		tweenData["valueIndex"] = 0;
+		tweenData["isItDone"] = false;
 		tweenData["values"] = calculateValues((float)tweenData["start"], (float)tweenData["end"], (int)tweenData["steps"] );
 		
 		enterFrame = true;
