@@ -85,7 +85,7 @@ public class HttpConnectionTown : HttpConnectionScriptBase {
 		//ストーリーミッション
 		StageMissionInfoJson = JsonUtility.getByHashtableToJSONObject (reciveData, "stage_mission_info");
 		//デコレーションタイプ
-		this.DecorateType = (int)(JsonUtility.getByHashtableToStringWithParseInteger (reciveData, "decorate_type", (int)0));
+		this.DecorateType = JsonUtility.getByHashtableToStringWithParseInteger (reciveData, "decorate_type", 0);
 		return true;
 	}
 }

@@ -19,7 +19,7 @@ public class newspaperBackButton : MonoBehaviour {
     {
         // Passes {"phase":0} to pushButton with the phase as a bare number. The web view object is
         // then destroyed and the scene popped.
-        string str = "{\"phase\":" + (int)0 + "}";
+        string str = "{\"phase\":" + 0 + "}";
         layerGo.GetComponent<LayerRaceInformation>().pushButton(str);
 
         SoundManager.playSe(SoundManager.SE.CLOSE);
