@@ -101,7 +101,7 @@ public class ComplateAssetBundleDownloader : MonoBehaviour
 		{
 			string message = "互換性の無い古い3Dデータのキャッシュが\n存在しています。\nキャッシュの削除後、\n新しい3Dデータの再ダウンロードを行います。";
 			// OK on this dialog runs the clear, and the clear leads into the download caution.
-			Dialog.start(gameObject, (float)(-120), Dialog.STYLE.OK, message, "OnDialogButtonPushOldCacheClearAndNewDownloadOK");
+			Dialog.start(gameObject, -120f, Dialog.STYLE.OK, message, "OnDialogButtonPushOldCacheClearAndNewDownloadOK");
 		}
 		else
 		{
@@ -143,7 +143,7 @@ public class ComplateAssetBundleDownloader : MonoBehaviour
 				break;
 			}
 
-			Dialog.start(gameObject, (float)(-120), a_eStyle, a_strMessage, "OnPushButtonCacheDownLoadCaution");
+			Dialog.start(gameObject, -120f, a_eStyle, a_strMessage, "OnPushButtonCacheDownLoadCaution");
 		} else {
 			StartLoading( downloadMode );
 		}
@@ -268,7 +268,7 @@ public class ComplateAssetBundleDownloader : MonoBehaviour
 		if (disableMessageCompleted || messageCompleted == string.Empty) {
 			return;
 		}
-		Dialog.start(gameObject, (float)(-120), Dialog.STYLE.OK, messageCompleted);
+		Dialog.start(gameObject, -120f, Dialog.STYLE.OK, messageCompleted);
 	}
 	
 	//ダイアログ出現
@@ -277,7 +277,7 @@ public class ComplateAssetBundleDownloader : MonoBehaviour
 		if (disableMessageCanceled || messageCanceled == string.Empty) {
 			return;
 		}
-		Dialog.start(gameObject, (float)(-120), Dialog.STYLE.OK, messageCanceled);
+		Dialog.start(gameObject, -120f, Dialog.STYLE.OK, messageCanceled);
 	}
 
 	void SetStateFunction(StateFunction i_function)
