@@ -170,7 +170,7 @@ public class LayerTraining : MonoBehaviour
 			TrainingSelect trainingSelect;
 			// The reply may arrive after the menu has been destroyed, so each reference is checked
 			// before the labels are updated.
-			trainingSelect = this.selectionScreen.GetComponent<TrainingSelect>() as TrainingSelect;
+			trainingSelect = this.selectionScreen.GetComponent<TrainingSelect>();
 
 			if (trainingSelect)
 			{
@@ -462,7 +462,7 @@ public class LayerTraining : MonoBehaviour
 			var statusWindow = GameObject.Find ("statusWindow");
 			if( statusWindow )
 			{
-				var trainingPaneStatus = statusWindow.GetComponent<TrainingPaneStatus>() as TrainingPaneStatus;
+				var trainingPaneStatus = statusWindow.GetComponent<TrainingPaneStatus>();
 				if( trainingPaneStatus )
 				{
 					if( trainingPaneStatus.finishParamUp )
