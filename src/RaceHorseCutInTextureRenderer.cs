@@ -39,8 +39,8 @@ public class RaceHorseCutInTextureRenderer : OffscreenRenderer
 		{
 			if (!(owner.renderCamera == null))
 			{
-				((Component)owner.renderCamera).transform.localPosition = i_position;
-				((Component)owner.renderCamera).transform.rotation = i_rotation;
+				owner.renderCamera.transform.localPosition = i_position;
+				owner.renderCamera.transform.rotation = i_rotation;
 				owner.renderCamera.orthographicSize = i_size;
 			}
 		}
@@ -98,7 +98,7 @@ public class RaceHorseCutInTextureRenderer : OffscreenRenderer
 	protected override void Awake()
 	{
 		base.Awake();
-		((Behaviour)renderCamera).enabled = false;
+		renderCamera.enabled = false;
 	}
 
 	protected override void Start()
@@ -121,8 +121,8 @@ public class RaceHorseCutInTextureRenderer : OffscreenRenderer
 	{
 		if (!(targetHorseObject == null))
 		{
-			((Behaviour)renderCamera).enabled = HasRegisteredHandle;
-			if (((Behaviour)renderCamera).enabled)
+			renderCamera.enabled = HasRegisteredHandle;
+			if (renderCamera.enabled)
 			{
 				handles[0].RenderingPrepareHandler(new RenderingPrepareSupporter(this));
 			}
@@ -135,7 +135,7 @@ public class RaceHorseCutInTextureRenderer : OffscreenRenderer
 	/// </summary>
 	protected override void OnCameraPostRender()
 	{
-		if (((Behaviour)renderCamera).enabled)
+		if (renderCamera.enabled)
 		{
 			handles[0].PostRenderHandler(UtilityFunction.ConvertRenderTextureToTexture2d(base.RenderTexture));
 			UnregisterHandle(handles[0]);
@@ -158,7 +158,7 @@ public class RaceHorseCutInTextureRenderer : OffscreenRenderer
 		if (handle != null)
 		{
 			handles.Remove(handle);
-			((Behaviour)renderCamera).enabled = HasRegisteredHandle;
+			renderCamera.enabled = HasRegisteredHandle;
 		}
 	}
 }
