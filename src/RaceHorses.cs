@@ -728,12 +728,12 @@ public class RaceHorses : RaceCollisions {
             comp.breakOut();
 
             // rotate info
-            this.sensorAssist["assistStartZoom"] = (float)comp.startZoom;
-            this.sensorAssist["assistEndZoom"] = (float)comp.endZoom;
-            this.sensorAssist["assistZoomTime"] = (float)comp.zoomTime;
-            this.sensorAssist["assistTimeValue"] = (float)comp.timeValue;
-            this.sensorAssist["assistTimerValue"] = (float)comp.timerValue;
-            this.sensorAssist["assistZoomValue"] = (float)comp.zoomValue;
+            this.sensorAssist["assistStartZoom"] = comp.startZoom;
+            this.sensorAssist["assistEndZoom"] = comp.endZoom;
+            this.sensorAssist["assistZoomTime"] = comp.zoomTime;
+            this.sensorAssist["assistTimeValue"] = comp.timeValue;
+            this.sensorAssist["assistTimerValue"] = comp.timerValue;
+            this.sensorAssist["assistZoomValue"] = comp.zoomValue;
 
             Debug.LogWarning("SkipTime" + this.skipTime + "(" + comp.timeValue + ") , Set sensorZoom => " + this.sensorZoom);
         }
