@@ -132,7 +132,7 @@ public class NewsPaperOwnerIndication : UIScrollItem {
 	/// 馬データの反映.
 	/// </summary>
 	/// <param name="i_ownerHorseData">馬主の馬データ.</param>
-	/// <param name="i_horseCarriage">馬気負い #84.</param>
+	/// <param name="i_horseCarriage">馬気負い.</param>
 	public void Apply( OneRaceHorseData i_ownerHorseData, int i_horseCarriage ) {
 
 		// Kept so that a later popup change can write the new style back to this same horse.

@@ -687,7 +687,7 @@ public class RaceCamera : MonoBehaviour
 		    Debug.LogWarning("(RaceCamera) SuperCamera was null");
 		}
 		
-		{// Feature #631
+		{
 			UIButton jButtonMirror = buttonMirror.GetComponent<UIButton>();
 			if(jButtonMirror != null)
 			{

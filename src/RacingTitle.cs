@@ -43,7 +43,7 @@ public class RacingTitle : MonoBehaviour {
 
 
 	/// <summary>
-	//// 初期化時のクラススプライト位置補正値 #144 .
+	//// 初期化時のクラススプライト位置補正値.
 	/// </summary>
 	private Vector2 classSpriteRevisePosition = new Vector2( 6f, 2f );
 
@@ -54,27 +54,27 @@ public class RacingTitle : MonoBehaviour {
 	/// </summary>
 	public void Apply( OneRaceRaceData i_raceData ) {
 
-		// タイトル背景画像 #144 .
+		// タイトル背景画像.
 		UtilityNGUI.ApplySprite( this.backgroundSprite, RaceUtility.getRaceTitleBackgroundTextureName( i_raceData.rank, i_raceData.racetrack_id ), true );
 
 		// レース名.
 		UtilityNGUI.ApplyLabelText( this.raceNameLabel, i_raceData.name );
 
-		// クラス表示 #144 .
+		// クラス表示.
 		this.SettingClass( i_raceData.rank, this.raceNameLabel );
 
 		// 競馬場.
 		UtilityNGUI.ApplyLabelText( this.trackNameLabel, i_raceData.GetTrackFullname() );
 
-		// コース（例）「芝1400右」#144 .
+		// コース（例）「芝1400右」.
 		UtilityNGUI.ApplyLabelText( this.racingCurseLabel, i_raceData.GetRacingCourseString() );
 
-		// 条件（例）「晴・良」#144 .
+		// 条件（例）「晴・良」.
 		UtilityNGUI.ApplyLabelText( this.conditionLabel, RaceUtility.getStringFromWeather( i_raceData.weather ) + "・" + i_raceData.GetGroundConditionString() );
 	}
 
 	/// <summary>
-	/// クラスを設定 #144 .
+	/// クラスを設定.
 	/// </summary>
 	private void SettingClass( int i_rank, UILabel i_baseLabel ) {
 
