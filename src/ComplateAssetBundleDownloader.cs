@@ -371,7 +371,7 @@ public class ComplateAssetBundleDownloader : MonoBehaviour
 		switch ( showDialogWaitStep ) {
 			case WAIT_STEP.START:
 				SingletonMonoBehaviour<SceneManager>.Instance.nowLoadingStart();
-				Dialog.start(gameObject, (float)(-900), Dialog.STYLE.NONE, "ダウンロードデータをクリアしています...\n画面が止まることがありますが、\nそのまましばらくお待ちください。");
+				Dialog.start(gameObject, -900f, Dialog.STYLE.NONE, "ダウンロードデータをクリアしています...\n画面が止まることがありますが、\nそのまましばらくお待ちください。");
 				showDialogWaitStep = WAIT_STEP.WAITING;
 				break;
 

@@ -36,8 +36,8 @@ public class GachaTween : MonoBehaviour{
 		tweenData = null;
 		tweenData = new Hashtable();
 		
-		tweenData["start"]=(float)start;
-		tweenData["end"]=(float)end;
+		tweenData["start"]=start;
+		tweenData["end"]=end;
 		tweenData["steps"]=(float)steps;
 		tweenData["valueIndex"]=0;
 		tweenData["isItDone"]=false;
