@@ -263,19 +263,17 @@ public class RaceFinishLineTracker : MonoBehaviour
 			return false;
 		else
 		{
-			// Despite its name, this holds the tracked object's position. The finish point is the
-			// other variable.
-			Vector3 finishLinePosition = gameObject.transform.position;
-			Vector3 FLTransformPosition = finishLine.transform.position;
+			Vector3 trackedPosition = gameObject.transform.position;
+			Vector3 finishLinePosition = finishLine.transform.position;
 			// The box is 20 units wide along x and 1 unit deep along z. For example, a finish at z
 			// 204.0 gives a z range of 203.5 to 204.5; both bounds are exclusive.
-			float minX = FLTransformPosition.x - AREA_LENGTH;
-			float maxX = FLTransformPosition.x + AREA_LENGTH;
-			float minZ = FLTransformPosition.z - AREA_RADIUS;
-			float maxZ = FLTransformPosition.z + AREA_RADIUS;
+			float minX = finishLinePosition.x - AREA_LENGTH;
+			float maxX = finishLinePosition.x + AREA_LENGTH;
+			float minZ = finishLinePosition.z - AREA_RADIUS;
+			float maxZ = finishLinePosition.z + AREA_RADIUS;
 
-			if (minX < finishLinePosition.x && finishLinePosition.x < maxX &&
-				minZ < finishLinePosition.z && finishLinePosition.z < maxZ)
+			if (minX < trackedPosition.x && trackedPosition.x < maxX &&
+				minZ < trackedPosition.z && trackedPosition.z < maxZ)
 			{
 				return true;
 			}
