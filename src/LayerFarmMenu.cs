@@ -182,12 +182,10 @@ public class LayerFarmMenu : MonoBehaviour
         // DependencyLayer must be assigned before the first Update that runs outside scene
         // loading, otherwise the status checks below throw.
         LayerFarmStableStatus status = this.DependencyLayer;
-        // Despite its name, touchGuard is true when input is allowed: no global touch guard is
-        // counted and the stable layer neither guards touch nor blocks updates.
-        bool touchGuard = SingletonMonoBehaviour<DataManager>.Instance.touchGuardCount == 0 && status.isTtouchGuard() == false && status.isUpdateDisable() == false;
+        bool touchAllowed = SingletonMonoBehaviour<DataManager>.Instance.touchGuardCount == 0 && status.isTtouchGuard() == false && status.isUpdateDisable() == false;
         // Android back closes an open submenu first; only when no submenu is open does it play the
         // back sound and hand the back action to the stable layer.
-        if (touchGuard == true && UtilityFunction.WhetherPushedAndroidBackbutton() == true) {
+        if (touchAllowed == true && UtilityFunction.WhetherPushedAndroidBackbutton() == true) {
             // submenu_object存在時
             if (this.subMenuObject != null) {
                 this.subMenuObject.GetComponent<FarmSubMenu>().Close();
