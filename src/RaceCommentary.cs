@@ -719,15 +719,15 @@ public class RaceCommentary : MonoBehaviour
 		//　秒
 		int sec  = (int)temporaryRaceHorses.timeAtFirst5F["seconds"];
 		//　分
-		int sec2 = (int)(sec / 60);
+		int minutes = (int)(sec / 60);
 		//　ミリ秒
 		int millSec = (int)temporaryRaceHorses.timeAtFirst5F["milliseconds"];
 		int fps = (byte)temporaryRaceHorses.timeAtFirst5F["fps"];
 		
 		replaceString = String.Empty;
-		if (sec2 > 0)
+		if (minutes > 0)
 		{
-			replaceString = replaceString + String.Empty + sec2 + "分";
+			replaceString = replaceString + String.Empty + minutes + "分";
 		}
 		replaceString = replaceString + String.Empty + (sec % 60) + "秒";
 		// millSec/fps is used as the fraction of a second, written out as a single tenths digit.
