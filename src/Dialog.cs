@@ -329,8 +329,8 @@ public static void end(GameObject obj)
 		this.buttonAlign = align;
 
 		GameObject panel = this.gameObject.transform.Find ("Panel").gameObject;
-		GameObject obj0 = panel.transform.Find ("Button(OK)").gameObject;
-		GameObject obj1 = panel.transform.Find ("Button(NG)").gameObject;
+		GameObject okButton = panel.transform.Find ("Button(OK)").gameObject;
+		GameObject ngButton = panel.transform.Find ("Button(NG)").gameObject;
 		
 		float xp_left = 125.0f;
 		float xp_right = -125.0f;
@@ -341,21 +341,21 @@ public static void end(GameObject obj)
 		
 		switch (this.style) {
 			case Dialog.STYLE.OK:		//!<OKボタンだけ真ん中
-				obj0.transform.localPosition = new Vector3(xp_center, yp_top, -3.0f);
-				this.DestroySafety(obj1);
+				okButton.transform.localPosition = new Vector3(xp_center, yp_top, -3.0f);
+				this.DestroySafety(ngButton);
 				this.DestroySafety(this.btnSkip);
 				break;
 			case Dialog.STYLE.OK_NG:	//!<左右
-				obj0.transform.localPosition = new Vector3(xp_left, yp_top, -3.0f);
-				obj1.transform.localPosition = new Vector3(xp_right, yp_top, -3.0f);
+				okButton.transform.localPosition = new Vector3(xp_left, yp_top, -3.0f);
+				ngButton.transform.localPosition = new Vector3(xp_right, yp_top, -3.0f);
 				this.DestroySafety(this.btnSkip);
 				break;
 			// Keeps all three buttons where the prefab places them.
 			case Dialog.STYLE.OK_NG_SKIP:	//!<左、右、上(真ん中)にスキップボタン
 				break;
 			case Dialog.STYLE.NONE:		//!<ボタンを消してしまう
-				this.DestroySafety(obj0);
-				this.DestroySafety(obj1);
+				this.DestroySafety(okButton);
+				this.DestroySafety(ngButton);
 				this.DestroySafety(this.btnSkip);
 				break;
 		}
