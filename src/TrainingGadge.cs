@@ -46,18 +46,18 @@ public class TrainingGadge : MonoBehaviour
 
 	private void Awake()
 	{
-		Transform tmp0 = gameObject.transform.Find("gadgeContainer/dark");
+		Transform darkGadge = gameObject.transform.Find("gadgeContainer/dark");
 		
-		if (tmp0 != null)
+		if (darkGadge != null)
 		{
-			this.sliderNow = tmp0.GetComponent<UISlider>();
+			this.sliderNow = darkGadge.GetComponent<UISlider>();
 		}
 
-		Transform tmp1 = gameObject.transform.Find("gadgeContainer/light");
+		Transform lightGadge = gameObject.transform.Find("gadgeContainer/light");
 		
-		if (tmp1 != null)
+		if (lightGadge != null)
 		{
-			this.sliderThen = tmp1.GetComponent<UISlider>();
+			this.sliderThen = lightGadge.GetComponent<UISlider>();
 		}
 	}
 
