@@ -51,7 +51,7 @@ public class TownFacilityIcon : MonoBehaviour
 		// 施設のオブジェクトの大きさを測定する.
 		var bounds = NGUIMath.CalculateRelativeWidgetBounds (i_townObject.transform);
 		// 枠内に収めるレート.
-		var htmpcalculateAdjustRate = CalculateAdjustRate (i_size, bounds.size);
+		var adjustRate = CalculateAdjustRate (i_size, bounds.size);
 
 		// Must run after measuring and before anything else uses the facility, or its other
 		// widgets stay hidden.
@@ -115,7 +115,7 @@ public class TownFacilityIcon : MonoBehaviour
 		}
 
 		// 施設の大きさを枠内に収める.
-		ResizeTransform (root, htmpcalculateAdjustRate);
+		ResizeTransform (root, adjustRate);
 	}
 	
 	/// <summary>
