@@ -258,19 +258,19 @@ public class RaceSensor : MonoBehaviour {
 			// The player branch still waits for a leading horse to exist, though it measures the
 			// player's distance.
 			if( raceCamera.leadingHorse != null ) {
-				float dis1 = Vector3.Distance( playerHorse.self.transform.localPosition, this.transform.localPosition );
+				float playerDistance = Vector3.Distance( playerHorse.self.transform.localPosition, this.transform.localPosition );
 				
 				// Distance is the full 3D distance to the sensor and must be under areaRadius (5).
-				if( dis1 < this.areaRadius ) { 
+				if( playerDistance < this.areaRadius ) { 
 					setAfterGoalConditions();
 					return true; 
 				}
 			}
 		} else {
 			if( raceCamera.leadingHorse != null ) {
-				float dis2 = Vector3.Distance( raceCamera.leadingHorse.self.transform.localPosition, this.transform.localPosition );
+				float leaderDistance = Vector3.Distance( raceCamera.leadingHorse.self.transform.localPosition, this.transform.localPosition );
 				
-				if( dis2 < this.areaRadius ) { 
+				if( leaderDistance < this.areaRadius ) { 
 					// Records the horse that triggered the switch.
 					target = raceCamera.leadingHorse.self.transform;
 					return true; 
