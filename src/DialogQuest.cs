@@ -32,18 +32,18 @@ public class DialogQuest : MonoBehaviour {
 		script.dlgObj = dlgObj;
 		script.posZ = z;
 
-		GameObject obj1 = dlgObj.transform.Find( "Panel" ).gameObject;
+		GameObject panel = dlgObj.transform.Find( "Panel" ).gameObject;
 		SoundManager.playSe( SoundManager.SE.PRESENT_OPEN );
-		GameObject Label = obj1.transform.Find( "Label(title)" ).gameObject;
+		GameObject Label = panel.transform.Find( "Label(title)" ).gameObject;
 		UILabel label = Label.GetComponent<UILabel>();
 		label.text = "";
-		Label = obj1.transform.Find( "Label(name)" ).gameObject;
+		Label = panel.transform.Find( "Label(name)" ).gameObject;
 		label = Label.GetComponent<UILabel>();
 		label.text = "";
-		Label = obj1.transform.Find( "Label(lv)" ).gameObject;
+		Label = panel.transform.Find( "Label(lv)" ).gameObject;
 		label = Label.GetComponent<UILabel>();
 		label.text = "";
-		Label = obj1.transform.Find( "Label(reward)" ).gameObject;
+		Label = panel.transform.Find( "Label(reward)" ).gameObject;
 		label = Label.GetComponent<UILabel>();
 		label.text = "";
 
@@ -74,7 +74,7 @@ public class DialogQuest : MonoBehaviour {
 			}
 		}
 
-		Label = obj1.transform.Find( "Label(Recive)" ).gameObject;
+		Label = panel.transform.Find( "Label(Recive)" ).gameObject;
 		label = Label.GetComponent<UILabel>();
 
 		label.text = "報酬としてプレゼントボックスに\n" +
@@ -164,8 +164,8 @@ public class DialogQuest : MonoBehaviour {
 		GameObject assetRef = (GameObject)atlasAsset.LoadAsset("commonItemAtlas", typeof (GameObject));
 
 		//let's reload atlas.
-		GameObject obj1 = gameObject.transform.Find( "Panel" ).gameObject;
-		GameObject image = obj1.transform.Find( "Sprite (Reward)" ).gameObject;
+		GameObject panel = gameObject.transform.Find( "Panel" ).gameObject;
+		GameObject image = panel.transform.Find( "Sprite (Reward)" ).gameObject;
 		NGUISupport.changeSpriteImage(image, textureName, assetRef);
 		image.transform.localScale = new Vector3(100f, 100f, 1f);
 
