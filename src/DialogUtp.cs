@@ -524,23 +524,23 @@ public class DialogUtp : MonoBehaviour {
 
 					obj.SetActive( false );
 					
-					GameObject	obj2	= (GameObject)( GameObject.Instantiate( Resources.Load( "prefabs/Common/UtpPerth/AnimationEffect2D" ) ) );
-					obj2.transform.parent	= panelObj.transform;
-					obj2.SetActive( true );
+					GameObject	lightningEffect	= (GameObject)( GameObject.Instantiate( Resources.Load( "prefabs/Common/UtpPerth/AnimationEffect2D" ) ) );
+					lightningEffect.transform.parent	= panelObj.transform;
+					lightningEffect.SetActive( true );
 					
-					NGUISupport.changeSpriteImage( obj2, "lightning_01", getAtlasAssetBundleManager.getData("VsEffectAtlas") );
+					NGUISupport.changeSpriteImage( lightningEffect, "lightning_01", getAtlasAssetBundleManager.getData("VsEffectAtlas") );
 					
-					obj2.transform.SetLocalPositionX( float.Parse( tmpData[1].ToString() ) );
-					obj2.transform.SetLocalPositionY( float.Parse( tmpData[2].ToString() ) );
-					obj2.transform.SetLocalPositionZ( float.Parse( tmpData[3].ToString() ) );
-					obj2.transform.SetScaleX( int.Parse( tmpData[4].ToString() ) );
-					obj2.transform.SetScaleY( int.Parse( tmpData[5].ToString() ) );
+					lightningEffect.transform.SetLocalPositionX( float.Parse( tmpData[1].ToString() ) );
+					lightningEffect.transform.SetLocalPositionY( float.Parse( tmpData[2].ToString() ) );
+					lightningEffect.transform.SetLocalPositionZ( float.Parse( tmpData[3].ToString() ) );
+					lightningEffect.transform.SetScaleX( int.Parse( tmpData[4].ToString() ) );
+					lightningEffect.transform.SetScaleY( int.Parse( tmpData[5].ToString() ) );
 					
-					CountStateManager countManager2 = obj2.GetComponent<CountStateManager>();
+					CountStateManager countManager2 = lightningEffect.GetComponent<CountStateManager>();
 					countManager2.Init( int.Parse( tmpData[6].ToString() ), 0, false );
 					countStateManagerArray.Add(countManager2);
 
-					AnimationEffect2D script_animation2d2				= obj2.GetComponent<AnimationEffect2D>();
+					AnimationEffect2D script_animation2d2				= lightningEffect.GetComponent<AnimationEffect2D>();
 					System.Collections.ArrayList effect_list2	= new System.Collections.ArrayList();
 					effect_list2.Add( "lightning_01" );
 					effect_list2.Add( "lightning_02" );
@@ -548,7 +548,7 @@ public class DialogUtp : MonoBehaviour {
 					effect_list2.Add( "lightning_04" );
 					script_animation2d2.Init( effect_list2 );
 
-					obj2.SetActive( false );
+					lightningEffect.SetActive( false );
 				}
 					break;
 					
