@@ -342,10 +342,10 @@ public class webView : LayerBase
 		// cookieに書き込む文字列(;区切り)をまず[json object]に持つ
 		JSONObject cookieJson = new JSONObject(JSONObject.Type.OBJECT);
 		string cookieDomain = string.Empty;
-		string[] ckstr = cookienames.Split(';');
-		foreach (var cookiena in ckstr)
+		string[] cookieParts = cookienames.Split(';');
+		foreach (var cookiePart in cookieParts)
 		{
-			string[] str = cookiena.Split('=');
+			string[] str = cookiePart.Split('=');
 			if(str[0] != string.Empty)
 			{
 				str[0] = str[0].Replace(" ", string.Empty);
@@ -388,10 +388,10 @@ public class webView : LayerBase
 
 		// cookieに書き込む文字列(;区切り)をまず[json object]に持つ
 		JSONObject cookieJson = new JSONObject(JSONObject.Type.OBJECT);
-		string[] ckstr = cookieSrting.Split(';');
-		foreach (var cookiena in ckstr)
+		string[] cookieParts = cookieSrting.Split(';');
+		foreach (var cookiePart in cookieParts)
 		{
-			string[] str = cookiena.Split('=');
+			string[] str = cookiePart.Split('=');
 			if(str[0] != string.Empty)
 			{
 				str[0] = str[0].Replace(" ", string.Empty);
