@@ -2727,7 +2727,7 @@ public class LayerFarmStableStatus : LayerBase
 	private void recvInformationHorse(HttpConnectionFarm recv)
 	{
 		ArrayList arrayList = new ArrayList();
-		int num = 0;
+		int broodmareCount = 0;
 		for (int i = 0; i < recv.horse.Count; i++)
 		{
 			Hashtable hashtable = recv.horse[i] as Hashtable;
@@ -2735,15 +2735,15 @@ public class LayerFarmStableStatus : LayerBase
 			{
 				continue;
 			}
-			if (num < 4)
+			if (broodmareCount < 4)
 			{
 				arrayList.Add(hashtable);
-				num++;
+				broodmareCount++;
 				continue;
 			}
 			UtilityFunction.debugLog("[ERROR] LayerFarmStableStatus.cs recv breeding horse over");
 		}
-		int num2 = 0;
+		int farmHorseCount = 0;
 		for (int j = 0; j < recv.horse.Count; j++)
 		{
 			Hashtable hashtable2 = recv.horse[j] as Hashtable;
@@ -2751,15 +2751,15 @@ public class LayerFarmStableStatus : LayerBase
 			{
 				continue;
 			}
-			if (num2 < 12)
+			if (farmHorseCount < 12)
 			{
 				arrayList.Add(hashtable2);
-				num2++;
+				farmHorseCount++;
 				continue;
 			}
 			UtilityFunction.debugLog("[ERROR] LayerFarmStableStatus.cs recv farm horse over");
 		}
-		int num3 = 0;
+		int raceHorseCount = 0;
 		for (int k = 0; k < recv.horse.Count; k++)
 		{
 			Hashtable hashtable3 = recv.horse[k] as Hashtable;
@@ -2767,22 +2767,22 @@ public class LayerFarmStableStatus : LayerBase
 			{
 				continue;
 			}
-			if (num3 < 8)
+			if (raceHorseCount < 8)
 			{
 				arrayList.Add(hashtable3);
-				num3++;
+				raceHorseCount++;
 				continue;
 			}
 			UtilityFunction.debugLog("[ERROR] LayerFarmStableStatus.cs recv race horse over");
 		}
 		panelCommandHorseCount = 0;
 		int l = 0;
-		int num4 = 0;
-		int num5 = 0;
+		int motherPlaceIndex = 0;
+		int childPlaceIndex = 0;
 		// Racehorses fill stall slots starting at stableLvIndex for the current stable level. At
 		// level 1 they start at 3, so 2 horses take stalls 3 and 4. At level 4 they start at 0,
 		// which allows all 8 stalls.
-		int num6 = stableLvIndex[stableLv - 1];
+		int stallIndex = stableLvIndex[stableLv - 1];
 		SingletonMonoBehaviour<DataManager>.Instance.appInfo.restActionCount = 0;
 		stableCountNow = 0;
 		// Once one slot has to be rebuilt, every later slot is rebuilt as well. Keeping a later
@@ -2792,37 +2792,37 @@ public class LayerFarmStableStatus : LayerBase
 		for (; l < arrayList.Count; l++)
 		{
 			Hashtable hashtable4 = arrayList[l] as Hashtable;
-			int num7 = int.Parse(hashtable4["state"] as string);
+			int state = int.Parse(hashtable4["state"] as string);
 			bool flag2 = true;
-			string text = "horseAdultHi(Clone)" + l.ToString("D2");
-			Transform transform = world.transform.Find(text);
-			if (transform == null)
+			string horseObjectName = "horseAdultHi(Clone)" + l.ToString("D2");
+			Transform horseTransform = world.transform.Find(horseObjectName);
+			if (horseTransform == null)
 			{
-				text = "horseBabyHi(Clone)" + l.ToString("D2");
-				transform = world.transform.Find(text);
+				horseObjectName = "horseBabyHi(Clone)" + l.ToString("D2");
+				horseTransform = world.transform.Find(horseObjectName);
 			}
-			if (transform != null)
+			if (horseTransform != null)
 			{
-				string text2 = UtilityProject.getHorseModelName(num7, int.Parse(hashtable4["age"] as string), int.Parse(recv.date));
+				string modelName = UtilityProject.getHorseModelName(state, int.Parse(hashtable4["age"] as string), int.Parse(recv.date));
 				// A model is reused only if id, state, model name and horse name all still match
 				// and no earlier slot has been rebuilt. Otherwise the old model and icon are
 				// destroyed.
-				if (horseData[l].Status.Id == int.Parse(hashtable4["horse_id"] as string) && horseData[l].Status.State == num7 && text2.CompareTo(horseData[l].modelName) == 0 && horseData[l].Status.Name == (hashtable4["name"] as string) && !flag)
+				if (horseData[l].Status.Id == int.Parse(hashtable4["horse_id"] as string) && horseData[l].Status.State == state && modelName.CompareTo(horseData[l].modelName) == 0 && horseData[l].Status.Name == (hashtable4["name"] as string) && !flag)
 				{
 					flag2 = false;
 				}
 				else
 				{
-					UnityEngine.Object.Destroy(transform.gameObject);
+					UnityEngine.Object.Destroy(horseTransform.gameObject);
 					horseIconPanel.delIcon(l);
 					flag = true;
 				}
 			}
 			if (flag2)
 			{
-				string horseModelName = UtilityProject.getHorseModelName(num7, int.Parse(hashtable4["age"] as string), int.Parse(recv.date));
+				string horseModelName = UtilityProject.getHorseModelName(state, int.Parse(hashtable4["age"] as string), int.Parse(recv.date));
 				HorseBase horseBase2 = null;
-				switch ((HorseBase.STATE)num7)
+				switch ((HorseBase.STATE)state)
 				{
 				case HorseBase.STATE.BEFORE:
 					horseBase2 = HorseBase.createHorse<HorseFarm>(hashtable4, world.transform, horseModelName);
@@ -2843,33 +2843,33 @@ public class LayerFarmStableStatus : LayerBase
 					// Farm horses take positions from the tables indexed by farm level minus 1,
 					// using separate running counters for broodmares and for other farm horses.
 					// placeIndex is stored so the camera tables can find the same slot later.
-					if (num7 != 1)
+					if (state != 1)
 					{
-						int num8 = farmLv - 1;
-						if (num7 == 2)
+						int farmLevelIndex = farmLv - 1;
+						if (state == 2)
 						{
-							horseBase2.HorseObject.transform.localPosition = new Vector3(farmMotherPos[num8, num4, 0], farmMotherPos[num8, num4, 1], farmMotherPos[num8, num4, 2]);
-							horseBase2.HorseObject.transform.eulerAngles = new Vector3(0f, farmMotherPos[num8, num4, 3], 0f);
-							horseBase2.Status.placeIndex = num4;
-							num4++;
+							horseBase2.HorseObject.transform.localPosition = new Vector3(farmMotherPos[farmLevelIndex, motherPlaceIndex, 0], farmMotherPos[farmLevelIndex, motherPlaceIndex, 1], farmMotherPos[farmLevelIndex, motherPlaceIndex, 2]);
+							horseBase2.HorseObject.transform.eulerAngles = new Vector3(0f, farmMotherPos[farmLevelIndex, motherPlaceIndex, 3], 0f);
+							horseBase2.Status.placeIndex = motherPlaceIndex;
+							motherPlaceIndex++;
 						}
 						else
 						{
-							horseBase2.HorseObject.transform.localPosition = new Vector3(farmChildrenPos[num8, num5, 0], farmChildrenPos[num8, num5, 1], farmChildrenPos[num8, num5, 2]);
-							horseBase2.HorseObject.transform.eulerAngles = new Vector3(0f, farmChildrenPos[num8, num5, 3], 0f);
-							horseBase2.Status.placeIndex = num5;
-							num5++;
+							horseBase2.HorseObject.transform.localPosition = new Vector3(farmChildrenPos[farmLevelIndex, childPlaceIndex, 0], farmChildrenPos[farmLevelIndex, childPlaceIndex, 1], farmChildrenPos[farmLevelIndex, childPlaceIndex, 2]);
+							horseBase2.HorseObject.transform.eulerAngles = new Vector3(0f, farmChildrenPos[farmLevelIndex, childPlaceIndex, 3], 0f);
+							horseBase2.Status.placeIndex = childPlaceIndex;
+							childPlaceIndex++;
 						}
 					}
 					else
 					{
-						horseBase2.HorseObject.transform.localPosition = new Vector3(stableRacePos[num6, 0], stableRacePos[num6, 1], stableRacePos[num6, 2]);
+						horseBase2.HorseObject.transform.localPosition = new Vector3(stableRacePos[stallIndex, 0], stableRacePos[stallIndex, 1], stableRacePos[stallIndex, 2]);
 						// Gives each racehorse a random yaw within ±5 degrees of its stall
 						// heading, so a stall at 270 gets between 265 and 275.
-						float y = stableRacePos[num6, 3] - 5f + UnityEngine.Random.Range(0f, 10f);
+						float y = stableRacePos[stallIndex, 3] - 5f + UnityEngine.Random.Range(0f, 10f);
 						horseBase2.HorseObject.transform.eulerAngles = new Vector3(0f, y, 0f);
-						horseBase2.Status.placeIndex = num6;
-						num6++;
+						horseBase2.Status.placeIndex = stallIndex;
+						stallIndex++;
 						stableCountNow++;
 					}
 				}
@@ -2884,24 +2884,24 @@ public class LayerFarmStableStatus : LayerBase
 				HorseBase.STATUS status2 = HorseBase.getStatus(hashtable4);
 				status2.placeIndex = placeIndex;
 				horseData[l].Status = status2;
-				if (num7 == 1)
+				if (state == 1)
 				{
 					horseData[l].changeAnimeMode(statusMode);
 				}
-				if (num7 != 1)
+				if (state != 1)
 				{
-					if (num7 == 2)
+					if (state == 2)
 					{
-						num4++;
+						motherPlaceIndex++;
 					}
 					else
 					{
-						num5++;
+						childPlaceIndex++;
 					}
 				}
 				else
 				{
-					num6++;
+					stallIndex++;
 					stableCountNow++;
 				}
 			}
@@ -2911,7 +2911,7 @@ public class LayerFarmStableStatus : LayerBase
 			// racehorse that is not resting, breeding in a breeding month, and stabling for a farm
 			// horse that has reached its stable age. When it is 0 after the tutorial, the calendar
 			// advance button gets highlighted.
-			if (num7 == 1 && status.restCount == 0)
+			if (state == 1 && status.restCount == 0)
 			{
 				if (status.TrainingFlag == 0)
 				{
@@ -2922,11 +2922,11 @@ public class LayerFarmStableStatus : LayerBase
 					SingletonMonoBehaviour<DataManager>.Instance.appInfo.restActionCount++;
 				}
 			}
-			if (num7 == 2 && horseData[l].checkBreedingMonth())
+			if (state == 2 && horseData[l].checkBreedingMonth())
 			{
 				SingletonMonoBehaviour<DataManager>.Instance.appInfo.restActionCount++;
 			}
-			if (num7 == 0 && status.Age >= UtilityFunction.getDateToAge(status.stableDate))
+			if (state == 0 && status.Age >= UtilityFunction.getDateToAge(status.stableDate))
 			{
 				SingletonMonoBehaviour<DataManager>.Instance.appInfo.restActionCount++;
 			}
@@ -2952,22 +2952,22 @@ public class LayerFarmStableStatus : LayerBase
 			targetHorseindex = 0;
 		}
 		setHorseActive();
-		horseIconPanel.setCount(farmLv, stableLv, num4, farmLv, num5, farmLv * 3, stableCountNow, stableCountMax, recv.farmLvLimit, recv.stableLvLimit);
+		horseIconPanel.setCount(farmLv, stableLv, motherPlaceIndex, farmLv, childPlaceIndex, farmLv * 3, stableCountNow, stableCountMax, recv.farmLvLimit, recv.stableLvLimit);
 		// Removes models and icons left in every slot past the horses that were just received, up
 		// to the size of horseData.
 		for (; l < horseData.Length; l++)
 		{
 			string name = "horseAdultHi(Clone)" + l.ToString("D2");
-			Transform transform2 = world.transform.Find(name);
-			if (transform2 != null)
+			Transform horseTransform = world.transform.Find(name);
+			if (horseTransform != null)
 			{
-				UnityEngine.Object.Destroy(transform2.gameObject);
+				UnityEngine.Object.Destroy(horseTransform.gameObject);
 			}
 			name = "horseBabyHi(Clone)" + l.ToString("D2");
-			transform2 = world.transform.Find(name);
-			if (transform2 != null)
+			horseTransform = world.transform.Find(name);
+			if (horseTransform != null)
 			{
-				UnityEngine.Object.Destroy(transform2.gameObject);
+				UnityEngine.Object.Destroy(horseTransform.gameObject);
 			}
 			horseIconPanel.delIcon(l);
 			horseData[l] = null;
