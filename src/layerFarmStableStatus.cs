@@ -2735,7 +2735,7 @@ public class LayerFarmStableStatus : LayerBase
 			{
 				continue;
 			}
-			if (broodmareCount < 4)
+			if (broodmareCount < HORSE_BREEDING_MAX)
 			{
 				arrayList.Add(hashtable);
 				broodmareCount++;
@@ -2751,7 +2751,7 @@ public class LayerFarmStableStatus : LayerBase
 			{
 				continue;
 			}
-			if (farmHorseCount < 12)
+			if (farmHorseCount < HORSE_FARM_MAX)
 			{
 				arrayList.Add(hashtable2);
 				farmHorseCount++;
@@ -2767,7 +2767,7 @@ public class LayerFarmStableStatus : LayerBase
 			{
 				continue;
 			}
-			if (raceHorseCount < 8)
+			if (raceHorseCount < HORSE_STABLE_MAX)
 			{
 				arrayList.Add(hashtable3);
 				raceHorseCount++;
