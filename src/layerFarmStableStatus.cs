@@ -3409,9 +3409,8 @@ public class LayerFarmStableStatus : LayerBase
 	/// </summary>
 	private void commandPanelAutoMove()
 	{
-		float num = 160f;
 		Vector3 localPosition = panelHorseIcon.transform.localPosition;
-		float num2 = localPosition.x % num;
+		float num2 = localPosition.x % PANEL_COMMAND_DISTANCE;
 		float num3 = 0f;
 		if (panelCommandThrowSpeed != 0f)
 		{
@@ -3458,22 +3457,22 @@ public class LayerFarmStableStatus : LayerBase
 					num3 = 0f - localPosition.x;
 				}
 			}
-			else if ((float)(panelCommandHorseCount - 1) * num < 0f - localPosition.x)
+			else if ((float)(panelCommandHorseCount - 1) * PANEL_COMMAND_DISTANCE < 0f - localPosition.x)
 			{
-				if ((float)(panelCommandHorseCount - 1) * num - localPosition.x > -48f)
+				if ((float)(panelCommandHorseCount - 1) * PANEL_COMMAND_DISTANCE - localPosition.x > -48f)
 				{
 					num3 = 48f;
 				}
 				else if (panelCommandHorseCount > 0)
 				{
-					num3 = (float)(panelCommandHorseCount - 1) * num + localPosition.x;
+					num3 = (float)(panelCommandHorseCount - 1) * PANEL_COMMAND_DISTANCE + localPosition.x;
 				}
 				else
 				{
 					num3 = num2;
 				}
 			}
-			else if (num2 < num / 2f)
+			else if (num2 < PANEL_COMMAND_DISTANCE / 2f)
 			{
 				if (6f < num2)
 				{
@@ -3484,13 +3483,13 @@ public class LayerFarmStableStatus : LayerBase
 					num3 = num2;
 				}
 			}
-			else if (6f < num - num2)
+			else if (6f < PANEL_COMMAND_DISTANCE - num2)
 			{
 				num3 = -6f;
 			}
 			else
 			{
-				num3 = 0f - (num - num2);
+				num3 = 0f - (PANEL_COMMAND_DISTANCE - num2);
 			}
 			localPosition.x += num3;
 			panelHorseIcon.transform.localPosition = localPosition;
@@ -3505,13 +3504,12 @@ public class LayerFarmStableStatus : LayerBase
 	/// </summary>
 	public int PanelHorseindex_Select()
 	{
-		float num = 160f;
 		Vector3 localPosition = panelHorseIcon.transform.localPosition;
-		float num2 = localPosition.x % num;
+		float num2 = localPosition.x % PANEL_COMMAND_DISTANCE;
 		int result = -1;
 		if (panelCommandHorseCount > 0 && (!(-1f > num2) || !(num2 > 1f)))
 		{
-			result = (int)((localPosition.x + 2f) / num - 0.2f) * -1;
+			result = (int)((localPosition.x + 2f) / PANEL_COMMAND_DISTANCE - 0.2f) * -1;
 			if (panelCommandHorseCount - 1 < result)
 			{
 				result = panelCommandHorseCount - 1;
@@ -3557,9 +3555,8 @@ public class LayerFarmStableStatus : LayerBase
 
 	private void commandPanelMoveIndex(int index)
 	{
-		float num = 160f;
 		Vector3 localPosition = panelHorseIcon.transform.localPosition;
-		localPosition.x = (0f - num) * (float)index;
+		localPosition.x = (0f - PANEL_COMMAND_DISTANCE) * (float)index;
 		panelHorseIcon.transform.localPosition = localPosition;
 	}
 
