@@ -3589,8 +3589,8 @@ public class LayerFarmStableStatus : LayerBase
 				fadePlane.transform.parent = base.gameObject.transform;
 				fadePlane.transform.localPosition = new Vector3(0f, 0f, 30f);
 				fadePlane.transform.localScale = new Vector3(1f, 1f, 1f);
-				GameObject go = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
-				NGUISupport.changeSpriteColor(go, new Color(0f, 0f, 0f, 0f));
+				GameObject fadeSprite = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
+				NGUISupport.changeSpriteColor(fadeSprite, new Color(0f, 0f, 0f, 0f));
 			}
 			else
 			{
@@ -3608,22 +3608,22 @@ public class LayerFarmStableStatus : LayerBase
 		case 2:
 		case 3:
 		{
-			GameObject go4 = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
-			float a2 = 0f;
+			GameObject fadeSprite = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
+			float alpha = 0f;
 			int num2 = modelChangeStep;
 			switch (num2)
 			{
 			case 1:
-				a2 = 3f;
+				alpha = 3f;
 				break;
 			case 2:
-				a2 = 6f;
+				alpha = 6f;
 				break;
 			case 3:
-				a2 = 1f;
+				alpha = 1f;
 				break;
 			}
-			NGUISupport.changeSpriteColor(go4, new Color(0f, 0f, 0f, a2));
+			NGUISupport.changeSpriteColor(fadeSprite, new Color(0f, 0f, 0f, alpha));
 			modelChangeStep++;
 			break;
 		}
@@ -3634,19 +3634,19 @@ public class LayerFarmStableStatus : LayerBase
 		case 5:
 		case 6:
 		{
-			GameObject go3 = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
-			float a = 0f;
+			GameObject fadeSprite = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
+			float alpha = 0f;
 			int num3 = modelChangeStep;
 			switch (num3)
 			{
 			case 5:
-				a = 6f;
+				alpha = 6f;
 				break;
 			case 6:
-				a = 3f;
+				alpha = 3f;
 				break;
 			}
-			NGUISupport.changeSpriteColor(go3, new Color(0f, 0f, 0f, a));
+			NGUISupport.changeSpriteColor(fadeSprite, new Color(0f, 0f, 0f, alpha));
 			modelChangeStep++;
 			break;
 		}
@@ -3671,8 +3671,8 @@ public class LayerFarmStableStatus : LayerBase
 				fadePlane.transform.parent = base.gameObject.transform;
 				fadePlane.transform.localPosition = new Vector3(0f, 0f, 30f);
 				fadePlane.transform.localScale = new Vector3(1f, 1f, 1f);
-				GameObject go2 = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
-				NGUISupport.changeSpriteColor(go2, new Color(0f, 0f, 0f, 0f));
+				GameObject fadeSprite = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
+				NGUISupport.changeSpriteColor(fadeSprite, new Color(0f, 0f, 0f, 0f));
 			}
 			else
 			{
@@ -3690,22 +3690,22 @@ public class LayerFarmStableStatus : LayerBase
 		case 12:
 		case 13:
 		{
-			GameObject go = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
-			float a = 0f;
+			GameObject fadeSprite = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
+			float alpha = 0f;
 			int num4 = modelChangeStep;
 			switch (num4)
 			{
 			case 11:
-				a = 3f;
+				alpha = 3f;
 				break;
 			case 12:
-				a = 6f;
+				alpha = 6f;
 				break;
 			case 13:
-				a = 1f;
+				alpha = 1f;
 				break;
 			}
-			NGUISupport.changeSpriteColor(go, new Color(0f, 0f, 0f, a));
+			NGUISupport.changeSpriteColor(fadeSprite, new Color(0f, 0f, 0f, alpha));
 			modelChangeStep++;
 			break;
 		}
@@ -3716,18 +3716,18 @@ public class LayerFarmStableStatus : LayerBase
 		case 15:
 		case 16:
 		{
-			GameObject go2 = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
-			float a = 0f;
+			GameObject fadeSprite = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
+			float alpha = 0f;
 			switch (modelChangeStep)
 			{
 			case 15:
-				a = 6f;
+				alpha = 6f;
 				break;
 			case 16:
-				a = 3f;
+				alpha = 3f;
 				break;
 			}
-			NGUISupport.changeSpriteColor(go2, new Color(0f, 0f, 0f, a));
+			NGUISupport.changeSpriteColor(fadeSprite, new Color(0f, 0f, 0f, alpha));
 			modelChangeStep++;
 			break;
 		}
