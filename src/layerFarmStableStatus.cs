@@ -3574,8 +3574,7 @@ public class LayerFarmStableStatus : LayerBase
 		{
 			return;
 		}
-		int num = modelChangeStep;
-		switch (num)
+		switch (modelChangeStep)
 		{
 		case 0:
 			// From the farm, selecting a racehorse (state 1) starts the fade to the stable. Any
@@ -3610,8 +3609,7 @@ public class LayerFarmStableStatus : LayerBase
 		{
 			GameObject fadeSprite = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
 			float alpha = 0f;
-			int num2 = modelChangeStep;
-			switch (num2)
+			switch (modelChangeStep)
 			{
 			case 1:
 				alpha = 3f;
@@ -3636,8 +3634,7 @@ public class LayerFarmStableStatus : LayerBase
 		{
 			GameObject fadeSprite = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
 			float alpha = 0f;
-			int num3 = modelChangeStep;
-			switch (num3)
+			switch (modelChangeStep)
 			{
 			case 5:
 				alpha = 6f;
@@ -3692,8 +3689,7 @@ public class LayerFarmStableStatus : LayerBase
 		{
 			GameObject fadeSprite = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
 			float alpha = 0f;
-			int num4 = modelChangeStep;
-			switch (num4)
+			switch (modelChangeStep)
 			{
 			case 11:
 				alpha = 3f;
@@ -4477,8 +4473,7 @@ public class LayerFarmStableStatus : LayerBase
 		ArrayList arrayList = new ArrayList();
 		int @int = PreviewLabs.PlayerPrefs.GetInt("ADVANCES_MONTH_FLAG_TRAINING", 1);
 		int int2 = PreviewLabs.PlayerPrefs.GetInt("ADVANCES_MONTH_FLAG_RACE", 1);
-		HorseBase.STATE[] array2 = array;
-		foreach (HorseBase.STATE i_checkState in array2)
+		foreach (HorseBase.STATE i_checkState in array)
 		{
 			for (int j = 0; j < horseData.Length; j++)
 			{
