@@ -4471,8 +4471,8 @@ public class LayerFarmStableStatus : LayerBase
 			HorseBase.STATE.RACEHORSE
 		};
 		ArrayList arrayList = new ArrayList();
-		int @int = PreviewLabs.PlayerPrefs.GetInt("ADVANCES_MONTH_FLAG_TRAINING", 1);
-		int int2 = PreviewLabs.PlayerPrefs.GetInt("ADVANCES_MONTH_FLAG_RACE", 1);
+		int monthTrainingFlag = PreviewLabs.PlayerPrefs.GetInt("ADVANCES_MONTH_FLAG_TRAINING", 1);
+		int monthRaceFlag = PreviewLabs.PlayerPrefs.GetInt("ADVANCES_MONTH_FLAG_RACE", 1);
 		foreach (HorseBase.STATE i_checkState in array)
 		{
 			for (int j = 0; j < horseData.Length; j++)
@@ -4481,13 +4481,13 @@ public class LayerFarmStableStatus : LayerBase
 				{
 					continue;
 				}
-				if (hasHorseAction(i_checkState, j, ref arrayList, @int, int2))
+				if (hasHorseAction(i_checkState, j, ref arrayList, monthTrainingFlag, monthRaceFlag))
 				{
 					io_horseIndex = j;
 				}
 			}
 		}
-		if (hasHorseAction(HorseBase.STATE.RACEHORSE, targetHorseindex, ref arrayList, @int, int2))
+		if (hasHorseAction(HorseBase.STATE.RACEHORSE, targetHorseindex, ref arrayList, monthTrainingFlag, monthRaceFlag))
 		{
 			io_horseIndex = targetHorseindex;
 		}
