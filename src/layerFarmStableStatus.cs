@@ -1787,8 +1787,8 @@ public class LayerFarmStableStatus : LayerBase
 			gameObject = new GameObject();
 			gameObject.name = "World";
 		}
-		Transform transform = gameObject.transform.Find("farm");
-		if (transform == null)
+		Transform farmTransform = gameObject.transform.Find("farm");
+		if (farmTransform == null)
 		{
 			world = new GameObject();
 			world.name = "farm";
@@ -1796,23 +1796,23 @@ public class LayerFarmStableStatus : LayerBase
 		}
 		else
 		{
-			world = transform.gameObject;
+			world = farmTransform.gameObject;
 		}
-		string text = loadFarmModel();
-		LightmapSupport.ChangeLightmap(text);
+		string farmModelName = loadFarmModel();
+		LightmapSupport.ChangeLightmap(farmModelName);
 		loadStableModel();
 		stableModel.SetActive(false);
 		// farmLv is 1-based, and all camera and position tables are indexed by farmLv - 1, which
 		// must stay in 0..3.
-		int num = farmLv - 1;
-		camera3D.transform.localPosition = new Vector3(farmCamPos[num, 0], farmCamPos[num, 1], farmCamPos[num, 2]);
-		camera3D.transform.localEulerAngles = new Vector3(farmCamRot[num, 0], farmCamRot[num, 1], farmCamRot[num, 2]);
+		int farmLevelIndex = farmLv - 1;
+		camera3D.transform.localPosition = new Vector3(farmCamPos[farmLevelIndex, 0], farmCamPos[farmLevelIndex, 1], farmCamPos[farmLevelIndex, 2]);
+		camera3D.transform.localEulerAngles = new Vector3(farmCamRot[farmLevelIndex, 0], farmCamRot[farmLevelIndex, 1], farmCamRot[farmLevelIndex, 2]);
 		camera3D.transform.localScale = new Vector3(1f, 1f, 1f);
-		SuperCamera component = camera3D.GetComponent<SuperCamera>();
-		component.zoom = farmCamPos[num, 3];
-		component.startZoom = farmCamPos[num, 3];
-		component.endZoom = farmCamPos[num, 3];
-		component.stillCamera();
+		SuperCamera superCamera = camera3D.GetComponent<SuperCamera>();
+		superCamera.zoom = farmCamPos[farmLevelIndex, 3];
+		superCamera.startZoom = farmCamPos[farmLevelIndex, 3];
+		superCamera.endZoom = farmCamPos[farmLevelIndex, 3];
+		superCamera.stillCamera();
 		panelCommandTouchIgnoreTime = 10;
 		ChatNewArrivalNotify newArrivalNotifier = SingletonMonoBehaviour<ChatSession>.Instance.Client.NewArrivalNotifier;
 		newArrivalNotifier.OnUpdatedChatMessageUnreadCountEvent += OnUpdatedChatMessageUnreadCountEvent;
@@ -1962,10 +1962,10 @@ public class LayerFarmStableStatus : LayerBase
 
 	private void defaultSetting()
 	{
-		SuperCamera component = camera3D.GetComponent<SuperCamera>();
-		component.zoom = 60f;
-		component.startZoom = 60f;
-		component.endZoom = 60f;
+		SuperCamera superCamera = camera3D.GetComponent<SuperCamera>();
+		superCamera.zoom = 60f;
+		superCamera.startZoom = 60f;
+		superCamera.endZoom = 60f;
 		int LvOption = 0;
 		switch (PreviewLabs.PlayerPrefs.GetInt("QUALITY_LV", 0))
 		{
@@ -2007,7 +2007,7 @@ public class LayerFarmStableStatus : LayerBase
 		loadStableModel();
 		dressUpDirector.HijackStart((int)dressUpEffectType);
 		SwitchDressUpPlace((FarmDressUpDirector.PlaceType)place);
-		SuperCamera component;
+		SuperCamera superCamera;
 		switch (modelChangeStep)
 		{
 		case 0:
@@ -2016,15 +2016,15 @@ public class LayerFarmStableStatus : LayerBase
 			string farmModelName = getFarmModelName(farmLv);
 			LightmapSupport.ChangeLightmap(farmModelName);
 			SwitchDressUpPlace(FarmDressUpDirector.PlaceType.Farm);
-			int num2 = farmLv - 1;
-			camera3D.transform.localPosition = new Vector3(farmCamPos[num2, 0], farmCamPos[num2, 1], farmCamPos[num2, 2]);
-			camera3D.transform.localEulerAngles = new Vector3(farmCamRot[num2, 0], farmCamRot[num2, 1], farmCamRot[num2, 2]);
+			int farmLevelIndex = farmLv - 1;
+			camera3D.transform.localPosition = new Vector3(farmCamPos[farmLevelIndex, 0], farmCamPos[farmLevelIndex, 1], farmCamPos[farmLevelIndex, 2]);
+			camera3D.transform.localEulerAngles = new Vector3(farmCamRot[farmLevelIndex, 0], farmCamRot[farmLevelIndex, 1], farmCamRot[farmLevelIndex, 2]);
 			camera3D.transform.localScale = new Vector3(1f, 1f, 1f);
-			component = camera3D.GetComponent<SuperCamera>();
-			component.zoom = farmCamPos[num2, 3];
-			component.startZoom = farmCamPos[num2, 3];
-			component.endZoom = farmCamPos[num2, 3];
-			component.stillCamera();
+			superCamera = camera3D.GetComponent<SuperCamera>();
+			superCamera.zoom = farmCamPos[farmLevelIndex, 3];
+			superCamera.startZoom = farmCamPos[farmLevelIndex, 3];
+			superCamera.endZoom = farmCamPos[farmLevelIndex, 3];
+			superCamera.stillCamera();
 			break;
 		}
 		case 10:
@@ -2033,34 +2033,34 @@ public class LayerFarmStableStatus : LayerBase
 			farmModel.SetActive(false);
 			LightmapSupport.ChangeLightmap("Kyusha");
 			SwitchDressUpPlace(FarmDressUpDirector.PlaceType.Stables);
-			int num = stableLv - 1;
-			camera3D.transform.localPosition = new Vector3(stableCamPos[num, 0], stableCamPos[num, 1], stableCamPos[num, 2]);
-			camera3D.transform.localEulerAngles = new Vector3(stableCamRot[num, 0], stableCamRot[num, 1], stableCamRot[num, 2]);
+			int stableLevelIndex = stableLv - 1;
+			camera3D.transform.localPosition = new Vector3(stableCamPos[stableLevelIndex, 0], stableCamPos[stableLevelIndex, 1], stableCamPos[stableLevelIndex, 2]);
+			camera3D.transform.localEulerAngles = new Vector3(stableCamRot[stableLevelIndex, 0], stableCamRot[stableLevelIndex, 1], stableCamRot[stableLevelIndex, 2]);
 			camera3D.transform.localScale = new Vector3(1f, 1f, 1f);
-			component = camera3D.GetComponent<SuperCamera>();
-			component.zoom = stableCamPos[num, 3];
-			component.startZoom = stableCamPos[num, 3];
-			component.endZoom = stableCamPos[num, 3];
-			component.stillCamera();
+			superCamera = camera3D.GetComponent<SuperCamera>();
+			superCamera.zoom = stableCamPos[stableLevelIndex, 3];
+			superCamera.startZoom = stableCamPos[stableLevelIndex, 3];
+			superCamera.endZoom = stableCamPos[stableLevelIndex, 3];
+			superCamera.stillCamera();
 			break;
 		}
 		}
 		changeStatusMode(statusMode);
 		panelCommandTouchIgnoreTime = 10;
-		Transform transform = panelAnchorBottom.transform.Find("FarmStatusFarm");
-		if (transform != null)
+		Transform statusPanel = panelAnchorBottom.transform.Find("FarmStatusFarm");
+		if (statusPanel != null)
 		{
-			transform.gameObject.SendMessage("sceneActivated");
+			statusPanel.gameObject.SendMessage("sceneActivated");
 		}
-		transform = panelAnchorBottom.transform.Find("FarmStatusStable");
-		if (transform != null)
+		statusPanel = panelAnchorBottom.transform.Find("FarmStatusStable");
+		if (statusPanel != null)
 		{
-			transform.gameObject.SendMessage("sceneActivated");
+			statusPanel.gameObject.SendMessage("sceneActivated");
 		}
-		transform = panelAnchorBottom.transform.Find("FarmStatusBreeding");
-		if (transform != null)
+		statusPanel = panelAnchorBottom.transform.Find("FarmStatusBreeding");
+		if (statusPanel != null)
 		{
-			transform.gameObject.SendMessage("sceneActivated");
+			statusPanel.gameObject.SendMessage("sceneActivated");
 		}
 	}
 
@@ -2117,8 +2117,8 @@ public class LayerFarmStableStatus : LayerBase
 			SoundManager.playSe(SoundManager.SE.OK);
 			// The horse index is read from the two digits after the prefix in the icon's parent
 			// name, for example FarmHorseIcon03 gives 3.
-			string text = obj.transform.parent.name.Substring(HORSE_ICON.Length, 2);
-			targetHorseindex = int.Parse(text);
+			string horseIndexText = obj.transform.parent.name.Substring(HORSE_ICON.Length, 2);
+			targetHorseindex = int.Parse(horseIndexText);
 			commandPanelMoveIndex(targetHorseindex);
 			changeStatusMode(true);
 		}
@@ -2178,13 +2178,13 @@ public class LayerFarmStableStatus : LayerBase
 			}
 			else
 			{
-				int num = farmLv - 1;
-				camera3D.transform.localPosition = new Vector3(farmCamPos[num, 0], farmCamPos[num, 1], farmCamPos[num, 2]);
-				camera3D.transform.localEulerAngles = new Vector3(farmCamRot[num, 0], farmCamRot[num, 1], farmCamRot[num, 2]);
-				SuperCamera component = camera3D.GetComponent<SuperCamera>();
-				component.zoom = farmCamPos[num, 3];
-				component.startZoom = farmCamPos[num, 3];
-				component.endZoom = farmCamPos[num, 3];
+				int farmLevelIndex = farmLv - 1;
+				camera3D.transform.localPosition = new Vector3(farmCamPos[farmLevelIndex, 0], farmCamPos[farmLevelIndex, 1], farmCamPos[farmLevelIndex, 2]);
+				camera3D.transform.localEulerAngles = new Vector3(farmCamRot[farmLevelIndex, 0], farmCamRot[farmLevelIndex, 1], farmCamRot[farmLevelIndex, 2]);
+				SuperCamera superCamera = camera3D.GetComponent<SuperCamera>();
+				superCamera.zoom = farmCamPos[farmLevelIndex, 3];
+				superCamera.startZoom = farmCamPos[farmLevelIndex, 3];
+				superCamera.endZoom = farmCamPos[farmLevelIndex, 3];
 			}
 		}
 		if (flag)
@@ -2198,10 +2198,10 @@ public class LayerFarmStableStatus : LayerBase
 		// Without a tutorial, the FarmInfo96 element is shown only in status mode.
 		if (tutorial == null)
 		{
-			Transform transform = farmMenu.transform.Find("Anchor(Up)/FarmInfo96");
-			if ((bool)transform)
+			Transform farmInfoPanel = farmMenu.transform.Find("Anchor(Up)/FarmInfo96");
+			if ((bool)farmInfoPanel)
 			{
-				GameObject gameObject = transform.gameObject;
+				GameObject gameObject = farmInfoPanel.gameObject;
 				if ((bool)gameObject)
 				{
 					if (flag)
@@ -2322,11 +2322,11 @@ public class LayerFarmStableStatus : LayerBase
 		{
 			farmMenu.Calendar.changeButtonSprite(LayerFarmMenu.CalendarMenu.BUTTON_TYPE.NORMAL);
 		}
-		int num = farmLv;
+		int previousFarmLv = farmLv;
 		farmLv = int.Parse(dat.farmLv);
 		stableLv = int.Parse(dat.stableLv);
 		stableCountMax = dat.stableCountMax;
-		if (num != farmLv)
+		if (previousFarmLv != farmLv)
 		{
 			string farmModelName = loadFarmModel();
 			if (place == PLACE.STABLE)
@@ -2475,8 +2475,8 @@ public class LayerFarmStableStatus : LayerBase
 		SingletonMonoBehaviour<DataManager>.Instance.farmInfo.tutorialAllLoad = dat.tutorialAllLoad;
 		if (statusMode && targetHorseindex >= 0 && (bool)panelHorseStatus)
 		{
-			FarmStatusBase component = panelHorseStatus.GetComponent<FarmStatusBase>();
-			component.setStatus(horseData[targetHorseindex]);
+			FarmStatusBase farmStatus = panelHorseStatus.GetComponent<FarmStatusBase>();
+			farmStatus.setStatus(horseData[targetHorseindex]);
 		}
 		if (modelChangeStep == 0)
 		{
@@ -2635,10 +2635,10 @@ public class LayerFarmStableStatus : LayerBase
 		if (loginEventList != null && loginEventList.Count > 0 && !SingletonMonoBehaviour<DataManager>.Instance.appInfo.appleCheckFlag)
 		{
 			bool isFirstEvent = true;
-			for (int num = 0; num < loginEventList.Count; num++)
+			for (int i = 0; i < loginEventList.Count; i++)
 			{
-				int num2 = int.Parse(loginEventList[num].ToString());
-				switch (num2)
+				int eventId = int.Parse(loginEventList[i].ToString());
+				switch (eventId)
 				{
 				case 8:
 					if (!SingletonMonoBehaviour<DataManager>.Instance.appInfo.appleCheckFlag)
@@ -3079,9 +3079,9 @@ public class LayerFarmStableStatus : LayerBase
 
 	private void goInStabelMessage(int horseId)
 	{
-		int num = targetHorseindex;
+		int previousIndex = targetHorseindex;
 		targetHorseindex = getHorseIndex(horseId);
-		if (num != targetHorseindex)
+		if (previousIndex != targetHorseindex)
 		{
 			commandPanelMoveIndex(targetHorseindex);
 		}
@@ -3089,15 +3089,15 @@ public class LayerFarmStableStatus : LayerBase
 		string[] text = new string[1] { "入厩の準備が整いましたよ。デビュー戦が楽しみですね！" };
 		GameObject gameObject = Comment.start(panelAnchorUp, -150f, text, "common_message_face_1_0");
 		gameObject.transform.localPosition = new Vector3(0f, 707f, -150f);
-		Comment component = gameObject.GetComponent<Comment>();
-		component.setCallBack(base.gameObject, "callBackEventMessage");
+		Comment comment = gameObject.GetComponent<Comment>();
+		comment.setCallBack(base.gameObject, "callBackEventMessage");
 	}
 
 	private void goBreedingMessage(int horseId)
 	{
-		int num = targetHorseindex;
+		int previousIndex = targetHorseindex;
 		targetHorseindex = getHorseIndex(horseId);
-		if (num != targetHorseindex)
+		if (previousIndex != targetHorseindex)
 		{
 			commandPanelMoveIndex(targetHorseindex);
 		}
@@ -3105,13 +3105,13 @@ public class LayerFarmStableStatus : LayerBase
 		string[] text = new string[1] { "4月は種付けのシーズンですよ。今年は何を付けましょうか。" };
 		GameObject gameObject = Comment.start(panelAnchorUp, -150f, text, "common_message_face_2_0");
 		gameObject.transform.localPosition = new Vector3(0f, 707f, -150f);
-		Comment component = gameObject.GetComponent<Comment>();
-		component.setCallBack(base.gameObject, "callBackEventMessage");
+		Comment comment = gameObject.GetComponent<Comment>();
+		comment.setCallBack(base.gameObject, "callBackEventMessage");
 	}
 
 	private void goHorseTrainingRefresh(ArrayList argData)
 	{
-		int num = (int)argData[0];
+		int horseId = (int)argData[0];
 		int memory = (int)argData[1];
 		ArrayList arrayList = (ArrayList)argData[2];
 		bool nextIsOverseaRace = false;
@@ -3119,43 +3119,43 @@ public class LayerFarmStableStatus : LayerBase
 		{
 			nextIsOverseaRace = (bool)argData[3];
 		}
-		if (num == -1)
+		if (horseId == -1)
 		{
-			UtilityFunction.debugLog("LayerFarmStableStatus::goHorseTrainingRefresh horseId = " + num);
+			UtilityFunction.debugLog("LayerFarmStableStatus::goHorseTrainingRefresh horseId = " + horseId);
 			return;
 		}
-		int num2 = targetHorseindex;
-		targetHorseindex = getHorseIndex(num);
-		if (num2 != targetHorseindex)
+		int previousIndex = targetHorseindex;
+		targetHorseindex = getHorseIndex(horseId);
+		if (previousIndex != targetHorseindex)
 		{
 			commandPanelMoveIndex(targetHorseindex);
 		}
 		changeStatusMode(true);
 		HorseBase.STATUS status = horseData[targetHorseindex].Status;
-		DialogRecover.start(DialogRecover.MODE.TRAINING_REFRESH, base.gameObject, -200f, num, memory, arrayList, status, nextIsOverseaRace);
+		DialogRecover.start(DialogRecover.MODE.TRAINING_REFRESH, base.gameObject, -200f, horseId, memory, arrayList, status, nextIsOverseaRace);
 	}
 
 	private void goHorseRecover(ArrayList argData)
 	{
-		int num = (int)argData[0];
+		int horseId = (int)argData[0];
 		int memory = (int)argData[1];
 		ArrayList arrayList = (ArrayList)argData[2];
-		int num2 = targetHorseindex;
-		targetHorseindex = getHorseIndex(num);
-		if (num2 != targetHorseindex)
+		int previousIndex = targetHorseindex;
+		targetHorseindex = getHorseIndex(horseId);
+		if (previousIndex != targetHorseindex)
 		{
 			commandPanelMoveIndex(targetHorseindex);
 		}
 		changeStatusMode(true);
 		HorseBase.STATUS status = horseData[targetHorseindex].Status;
-		GameObject gameObject = DialogRecover.start(DialogRecover.MODE.RECOVER, base.gameObject, -200f, num, memory, arrayList, status);
-		DialogRecover component = gameObject.GetComponent<DialogRecover>();
-		component.ActivateComment = tutorialObj == null;
+		GameObject gameObject = DialogRecover.start(DialogRecover.MODE.RECOVER, base.gameObject, -200f, horseId, memory, arrayList, status);
+		DialogRecover dialogRecover = gameObject.GetComponent<DialogRecover>();
+		dialogRecover.ActivateComment = tutorialObj == null;
 	}
 
 	private void goHorseRefresh(ArrayList argData)
 	{
-		int num = (int)argData[0];
+		int horseId = (int)argData[0];
 		int memory = (int)argData[1];
 		ArrayList arrayList = (ArrayList)argData[2];
 		bool nextIsOverseaRace = false;
@@ -3163,20 +3163,20 @@ public class LayerFarmStableStatus : LayerBase
 		{
 			nextIsOverseaRace = (bool)argData[3];
 		}
-		if (num == -1)
+		if (horseId == -1)
 		{
-			UtilityFunction.debugLog("LayerFarmStableStatus::goHorseRefresh horseId = " + num);
+			UtilityFunction.debugLog("LayerFarmStableStatus::goHorseRefresh horseId = " + horseId);
 			return;
 		}
-		int num2 = targetHorseindex;
-		targetHorseindex = getHorseIndex(num);
-		if (num2 != targetHorseindex)
+		int previousIndex = targetHorseindex;
+		targetHorseindex = getHorseIndex(horseId);
+		if (previousIndex != targetHorseindex)
 		{
 			commandPanelMoveIndex(targetHorseindex);
 		}
 		changeStatusMode(true);
 		HorseBase.STATUS status = horseData[targetHorseindex].Status;
-		DialogRecover.start(DialogRecover.MODE.REFRESH, base.gameObject, -200f, num, memory, arrayList, status, nextIsOverseaRace);
+		DialogRecover.start(DialogRecover.MODE.REFRESH, base.gameObject, -200f, horseId, memory, arrayList, status, nextIsOverseaRace);
 	}
 
 	public void goSelectHorse(int horseId)
@@ -3195,67 +3195,67 @@ public class LayerFarmStableStatus : LayerBase
 	/// </summary>
 	private void switchTargetHorse(int horseId)
 	{
-		int num = targetHorseindex;
+		int previousIndex = targetHorseindex;
 		int horseIndex = getHorseIndex(horseId);
 		if (horseIndex == -1)
 		{
 			return;
 		}
 		targetHorseindex = horseIndex;
-		if (num != targetHorseindex)
+		if (previousIndex != targetHorseindex)
 		{
 			commandPanelMoveIndex(targetHorseindex);
 		}
 		changeStatusMode(true);
 		if ((bool)panelHorseStatus)
 		{
-			FarmStatusBase component = panelHorseStatus.GetComponent<FarmStatusBase>();
-			component.setStatus(horseData[targetHorseindex]);
+			FarmStatusBase farmStatus = panelHorseStatus.GetComponent<FarmStatusBase>();
+			farmStatus.setStatus(horseData[targetHorseindex]);
 		}
 	}
 
 	private void goHorseComment(Hashtable ht)
 	{
 		eventHorseComment = ht;
-		string text = (string)ht["key"];
+		string key = (string)ht["key"];
 		int horseId = int.Parse((string)ht["id"]);
-		string text2 = (string)ht["face"];
-		string text3 = (string)ht["comment"];
-		int num = targetHorseindex;
+		string face = (string)ht["face"];
+		string commentText = (string)ht["comment"];
+		int previousIndex = targetHorseindex;
 		targetHorseindex = getHorseIndex(horseId);
-		if (num != targetHorseindex)
+		if (previousIndex != targetHorseindex)
 		{
 			commandPanelMoveIndex(targetHorseindex);
 		}
 		changeStatusMode(true);
-		string[] text5 = new string[1] { text3 };
-		GameObject gameObject = Comment.start(panelAnchorUp, -150f, text5, text2);
+		string[] commentLines = new string[1] { commentText };
+		GameObject gameObject = Comment.start(panelAnchorUp, -150f, commentLines, face);
 		gameObject.transform.localPosition = new Vector3(0f, 707f, -150f);
-		Comment component = gameObject.GetComponent<Comment>();
-		if (text == "no_race")
+		Comment comment = gameObject.GetComponent<Comment>();
+		if (key == "no_race")
 		{
-			component.setCallBack(base.gameObject, "callBackHorseComment");
+			comment.setCallBack(base.gameObject, "callBackHorseComment");
 		}
-		if (text == "retire")
+		if (key == "retire")
 		{
 			HorseBase horseBase = horseData[targetHorseindex];
 			if (horseBase.Status.State == 1)
 			{
-				component.setCallBack(base.gameObject, "callBackHorseCommentRetire");
+				comment.setCallBack(base.gameObject, "callBackHorseCommentRetire");
 			}
 			else
 			{
-				component.setCallBack(base.gameObject, "callBackHorseCommentSell");
+				comment.setCallBack(base.gameObject, "callBackHorseCommentSell");
 			}
 		}
 	}
 
 	private void callBackHorseComment()
 	{
-		string text = (string)eventHorseComment["key"];
+		string key = (string)eventHorseComment["key"];
 		int horseId = int.Parse((string)eventHorseComment["id"]);
 		HttpConnectionFarmHorseCommentSetFlag httpConnectionFarmHorseCommentSetFlag = new HttpConnectionFarmHorseCommentSetFlag();
-		httpConnectionFarmHorseCommentSetFlag.initSendData(text, horseId);
+		httpConnectionFarmHorseCommentSetFlag.initSendData(key, horseId);
 		HttpConnection.CallBack cb = recvHorseComment;
 		LayerConnection.ConnectionStart(httpConnectionFarmHorseCommentSetFlag, cb);
 		eventHorseComment = null;
@@ -3281,8 +3281,8 @@ public class LayerFarmStableStatus : LayerBase
 	{
 		if ((bool)panelHorseStatus)
 		{
-			FarmStatusBase component = panelHorseStatus.GetComponent<FarmStatusBase>();
-			component.sellDialog();
+			FarmStatusBase farmStatus = panelHorseStatus.GetComponent<FarmStatusBase>();
+			farmStatus.sellDialog();
 		}
 		eventHorseComment = null;
 	}
@@ -3298,8 +3298,8 @@ public class LayerFarmStableStatus : LayerBase
 		if (httpConnectionCheckEnterBroodmare.returnCode == 2)
 		{
 			string[] text = new string[1] { "[00FF00]" + horseBase.Status.Name + "[FFFFFF]を引退させました。" };
-			string text2 = (string)eventHorseComment["face"];
-			GameObject gameObject = Comment.start(panelAnchorUp, -150f, text, text2);
+			string face = (string)eventHorseComment["face"];
+			GameObject gameObject = Comment.start(panelAnchorUp, -150f, text, face);
 			gameObject.transform.localPosition = new Vector3(0f, 707f, -150f);
 			Dialog.start(base.gameObject, -200f, Dialog.STYLE.OK_NG, "繁殖牝馬として牧場に迎えますか？", "callBackEnterBroodmare");
 		}
