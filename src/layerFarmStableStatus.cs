@@ -3410,26 +3410,26 @@ public class LayerFarmStableStatus : LayerBase
 	private void commandPanelAutoMove()
 	{
 		Vector3 localPosition = panelHorseIcon.transform.localPosition;
-		float num2 = localPosition.x % PANEL_COMMAND_DISTANCE;
-		float num3 = 0f;
+		float slotOffset = localPosition.x % PANEL_COMMAND_DISTANCE;
+		float moveX = 0f;
 		if (panelCommandThrowSpeed != 0f)
 		{
 			localPosition.x += panelCommandThrowSpeed / 10f;
 			panelHorseIcon.transform.localPosition = localPosition;
-			float num4 = 12f;
-			if (Mathf.Abs(panelCommandThrowSpeed) / 10f > num4)
+			float deceleration = 12f;
+			if (Mathf.Abs(panelCommandThrowSpeed) / 10f > deceleration)
 			{
-				num4 = Mathf.Abs(panelCommandThrowSpeed) / 10f;
+				deceleration = Mathf.Abs(panelCommandThrowSpeed) / 10f;
 			}
-			if (Mathf.Abs(panelCommandThrowSpeed) > num4)
+			if (Mathf.Abs(panelCommandThrowSpeed) > deceleration)
 			{
 				if (panelCommandThrowSpeed > 0f)
 				{
-					panelCommandThrowSpeed -= num4;
+					panelCommandThrowSpeed -= deceleration;
 				}
 				else
 				{
-					panelCommandThrowSpeed += num4;
+					panelCommandThrowSpeed += deceleration;
 				}
 			}
 			else
@@ -3441,57 +3441,57 @@ public class LayerFarmStableStatus : LayerBase
 		{
 			// Stops once the row sits within 1 unit of a slot and is not scrolled past the first
 			// icon.
-			if (!(num2 < -1f) && !(1f < num2) && !(0f < localPosition.x))
+			if (!(slotOffset < -1f) && !(1f < slotOffset) && !(0f < localPosition.x))
 			{
 				return;
 			}
-			num2 = Mathf.Abs(num2);
+			slotOffset = Mathf.Abs(slotOffset);
 			if (0f < localPosition.x)
 			{
 				if (48f < localPosition.x)
 				{
-					num3 = -48f;
+					moveX = -48f;
 				}
 				else
 				{
-					num3 = 0f - localPosition.x;
+					moveX = 0f - localPosition.x;
 				}
 			}
 			else if ((float)(panelCommandHorseCount - 1) * PANEL_COMMAND_DISTANCE < 0f - localPosition.x)
 			{
 				if ((float)(panelCommandHorseCount - 1) * PANEL_COMMAND_DISTANCE - localPosition.x > -48f)
 				{
-					num3 = 48f;
+					moveX = 48f;
 				}
 				else if (panelCommandHorseCount > 0)
 				{
-					num3 = (float)(panelCommandHorseCount - 1) * PANEL_COMMAND_DISTANCE + localPosition.x;
+					moveX = (float)(panelCommandHorseCount - 1) * PANEL_COMMAND_DISTANCE + localPosition.x;
 				}
 				else
 				{
-					num3 = num2;
+					moveX = slotOffset;
 				}
 			}
-			else if (num2 < PANEL_COMMAND_DISTANCE / 2f)
+			else if (slotOffset < PANEL_COMMAND_DISTANCE / 2f)
 			{
-				if (6f < num2)
+				if (6f < slotOffset)
 				{
-					num3 = 6f;
+					moveX = 6f;
 				}
 				else
 				{
-					num3 = num2;
+					moveX = slotOffset;
 				}
 			}
-			else if (6f < PANEL_COMMAND_DISTANCE - num2)
+			else if (6f < PANEL_COMMAND_DISTANCE - slotOffset)
 			{
-				num3 = -6f;
+				moveX = -6f;
 			}
 			else
 			{
-				num3 = 0f - (PANEL_COMMAND_DISTANCE - num2);
+				moveX = 0f - (PANEL_COMMAND_DISTANCE - slotOffset);
 			}
-			localPosition.x += num3;
+			localPosition.x += moveX;
 			panelHorseIcon.transform.localPosition = localPosition;
 		}
 	}
@@ -3505,9 +3505,9 @@ public class LayerFarmStableStatus : LayerBase
 	public int PanelHorseindex_Select()
 	{
 		Vector3 localPosition = panelHorseIcon.transform.localPosition;
-		float num2 = localPosition.x % PANEL_COMMAND_DISTANCE;
+		float slotOffset = localPosition.x % PANEL_COMMAND_DISTANCE;
 		int result = -1;
-		if (panelCommandHorseCount > 0 && (!(-1f > num2) || !(num2 > 1f)))
+		if (panelCommandHorseCount > 0 && (!(-1f > slotOffset) || !(slotOffset > 1f)))
 		{
 			result = (int)((localPosition.x + 2f) / PANEL_COMMAND_DISTANCE - 0.2f) * -1;
 			if (panelCommandHorseCount - 1 < result)
@@ -3528,7 +3528,7 @@ public class LayerFarmStableStatus : LayerBase
 
 	public void commandPanelPickup()
 	{
-		int num = PanelHorseindex_Select();
+		int selectedIndex = PanelHorseindex_Select();
 		for (int i = 0; i < panelCommandHorseCount; i++)
 		{
 			string name = HORSE_ICON + i.ToString("D2");
@@ -3538,16 +3538,16 @@ public class LayerFarmStableStatus : LayerBase
 			localPosition.y = -120f;
 			Vector3 localScale = gameObject.transform.localScale;
 			localScale.x = (localScale.y = 1f);
-			if (i == num)
+			if (i == selectedIndex)
 			{
 				color = new Color(1f, 1f, 1f, 1f);
 				localPosition.y = -100f;
 				localScale.x = (localScale.y = 1.25f);
 			}
-			GameObject go = gameObject.transform.Find("Button/Background").gameObject;
-			NGUISupport.changeSpriteColor(go, color);
-			GameObject go2 = gameObject.transform.Find("Sprite (iconHorse)").gameObject;
-			NGUISupport.changeSpriteColor(go2, color);
+			GameObject background = gameObject.transform.Find("Button/Background").gameObject;
+			NGUISupport.changeSpriteColor(background, color);
+			GameObject horseIcon = gameObject.transform.Find("Sprite (iconHorse)").gameObject;
+			NGUISupport.changeSpriteColor(horseIcon, color);
 			TweenPosition.Begin(gameObject, 0.05f, localPosition);
 			TweenScale.Begin(gameObject, 0.05f, localScale);
 		}
