@@ -3776,80 +3776,80 @@ public class LayerFarmStableStatus : LayerBase
 	/// </summary>
 	private void cameraMoveFarm(bool skip = false)
 	{
-		int num = farmLv - 1;
+		int farmLevelIndex = farmLv - 1;
 		HorseBase horseBase = null;
 		if (targetHorseindex >= 0)
 		{
 			horseBase = horseData[targetHorseindex];
 		}
 		Vector3 localEulerAngles = camera3D.transform.localEulerAngles;
-		float num2 = farmCamRot[num, 0];
-		float num3 = farmCamRot[num, 1];
+		float targetPitch = farmCamRot[farmLevelIndex, 0];
+		float targetYaw = farmCamRot[farmLevelIndex, 1];
 		if (horseBase != null)
 		{
 			if (horseBase.Status.State == 2)
 			{
-				num2 = farmMotherPos[num, horseBase.Status.placeIndex, 4];
-				num3 = farmMotherPos[num, horseBase.Status.placeIndex, 5];
+				targetPitch = farmMotherPos[farmLevelIndex, horseBase.Status.placeIndex, 4];
+				targetYaw = farmMotherPos[farmLevelIndex, horseBase.Status.placeIndex, 5];
 			}
 			else if (horseBase.Status.State == 0)
 			{
-				num2 = farmChildrenPos[num, horseBase.Status.placeIndex, 4];
-				num3 = farmChildrenPos[num, horseBase.Status.placeIndex, 5];
+				targetPitch = farmChildrenPos[farmLevelIndex, horseBase.Status.placeIndex, 4];
+				targetYaw = farmChildrenPos[farmLevelIndex, horseBase.Status.placeIndex, 5];
 			}
 		}
 		if (!skip)
 		{
-			if (Mathf.Abs(localEulerAngles.x - num2) > 0.05f)
+			if (Mathf.Abs(localEulerAngles.x - targetPitch) > 0.05f)
 			{
-				float num4 = Mathf.Abs(localEulerAngles.x - num2) / 10f;
-				if (num4 < 0.05f)
+				float pitchStep = Mathf.Abs(localEulerAngles.x - targetPitch) / 10f;
+				if (pitchStep < 0.05f)
 				{
-					num4 = 0.05f;
+					pitchStep = 0.05f;
 				}
-				if (localEulerAngles.x > num2)
+				if (localEulerAngles.x > targetPitch)
 				{
-					localEulerAngles.x -= num4;
+					localEulerAngles.x -= pitchStep;
 				}
 				else
 				{
-					localEulerAngles.x += num4;
+					localEulerAngles.x += pitchStep;
 				}
 			}
 		}
 		else
 		{
-			localEulerAngles.x = num2;
+			localEulerAngles.x = targetPitch;
 		}
 		if (!skip)
 		{
-			if (Mathf.Abs(localEulerAngles.y - num3) > 0.1f)
+			if (Mathf.Abs(localEulerAngles.y - targetYaw) > 0.1f)
 			{
-				float num5 = Mathf.Abs(localEulerAngles.y - num3) / 10f;
-				if (num5 < 0.1f)
+				float yawStep = Mathf.Abs(localEulerAngles.y - targetYaw) / 10f;
+				if (yawStep < 0.1f)
 				{
-					num5 = 0.1f;
+					yawStep = 0.1f;
 				}
-				if (localEulerAngles.y > num3)
+				if (localEulerAngles.y > targetYaw)
 				{
-					localEulerAngles.y -= num5;
+					localEulerAngles.y -= yawStep;
 				}
 				else
 				{
-					localEulerAngles.y += num5;
+					localEulerAngles.y += yawStep;
 				}
 			}
 		}
 		else
 		{
-			localEulerAngles.y = num3;
+			localEulerAngles.y = targetYaw;
 		}
-		camera3D.transform.localPosition = new Vector3(farmCamPos[num, 0], farmCamPos[num, 1], farmCamPos[num, 2]);
+		camera3D.transform.localPosition = new Vector3(farmCamPos[farmLevelIndex, 0], farmCamPos[farmLevelIndex, 1], farmCamPos[farmLevelIndex, 2]);
 		camera3D.transform.localEulerAngles = localEulerAngles;
-		SuperCamera component = camera3D.GetComponent<SuperCamera>();
-		component.zoom = farmCamPos[num, 3];
-		component.startZoom = farmCamPos[num, 3];
-		component.endZoom = farmCamPos[num, 3];
+		SuperCamera superCamera = camera3D.GetComponent<SuperCamera>();
+		superCamera.zoom = farmCamPos[farmLevelIndex, 3];
+		superCamera.startZoom = farmCamPos[farmLevelIndex, 3];
+		superCamera.endZoom = farmCamPos[farmLevelIndex, 3];
 	}
 
 	/// <summary>
@@ -3859,8 +3859,8 @@ public class LayerFarmStableStatus : LayerBase
 	/// </summary>
 	private void cameraMoveStable(bool skip = false)
 	{
-		int num = stableLv - 1;
-		int num2 = stableLvIndex[num];
+		int stableLevelIndex = stableLv - 1;
+		int stallIndex = stableLvIndex[stableLevelIndex];
 		bool flag = false;
 		for (int i = 0; i < panelCommandHorseCount; i++)
 		{
@@ -3871,7 +3871,7 @@ public class LayerFarmStableStatus : LayerBase
 					flag = true;
 					break;
 				}
-				num2++;
+				stallIndex++;
 			}
 		}
 		if (!flag)
@@ -3879,60 +3879,60 @@ public class LayerFarmStableStatus : LayerBase
 			return;
 		}
 		Vector3 localEulerAngles = camera3D.transform.localEulerAngles;
-		float num3 = stableRaceRot[num, num2, 0];
+		float targetPitch = stableRaceRot[stableLevelIndex, stallIndex, 0];
 		if (!skip)
 		{
-			if (Mathf.Abs(localEulerAngles.x - num3) > 0.05f)
+			if (Mathf.Abs(localEulerAngles.x - targetPitch) > 0.05f)
 			{
-				float num4 = Mathf.Abs(localEulerAngles.x - num3) / 10f;
-				if (num4 < 0.05f)
+				float pitchStep = Mathf.Abs(localEulerAngles.x - targetPitch) / 10f;
+				if (pitchStep < 0.05f)
 				{
-					num4 = 0.05f;
+					pitchStep = 0.05f;
 				}
-				if (localEulerAngles.x > num3)
+				if (localEulerAngles.x > targetPitch)
 				{
-					localEulerAngles.x -= num4;
+					localEulerAngles.x -= pitchStep;
 				}
 				else
 				{
-					localEulerAngles.x += num4;
+					localEulerAngles.x += pitchStep;
 				}
 			}
 		}
 		else
 		{
-			localEulerAngles.x = num3;
+			localEulerAngles.x = targetPitch;
 		}
-		float num5 = stableRaceRot[num, num2, 1];
+		float targetYaw = stableRaceRot[stableLevelIndex, stallIndex, 1];
 		if (!skip)
 		{
-			if (Mathf.Abs(localEulerAngles.y - num5) > 0.1f)
+			if (Mathf.Abs(localEulerAngles.y - targetYaw) > 0.1f)
 			{
-				float num6 = Mathf.Abs(localEulerAngles.y - num5) / 10f;
-				if (num6 < 0.1f)
+				float yawStep = Mathf.Abs(localEulerAngles.y - targetYaw) / 10f;
+				if (yawStep < 0.1f)
 				{
-					num6 = 0.1f;
+					yawStep = 0.1f;
 				}
-				if (localEulerAngles.y > num5)
+				if (localEulerAngles.y > targetYaw)
 				{
-					localEulerAngles.y -= num6;
+					localEulerAngles.y -= yawStep;
 				}
 				else
 				{
-					localEulerAngles.y += num6;
+					localEulerAngles.y += yawStep;
 				}
 			}
 		}
 		else
 		{
-			localEulerAngles.y = num5;
+			localEulerAngles.y = targetYaw;
 		}
-		camera3D.transform.localPosition = new Vector3(stableCamPos[num, 0], stableCamPos[num, 1], stableCamPos[num, 2]);
+		camera3D.transform.localPosition = new Vector3(stableCamPos[stableLevelIndex, 0], stableCamPos[stableLevelIndex, 1], stableCamPos[stableLevelIndex, 2]);
 		camera3D.transform.localEulerAngles = new Vector3(localEulerAngles.x, localEulerAngles.y, 0f);
-		SuperCamera component = camera3D.GetComponent<SuperCamera>();
-		component.zoom = stableCamPos[num, 3];
-		component.startZoom = stableCamPos[num, 3];
-		component.endZoom = stableCamPos[num, 3];
+		SuperCamera superCamera = camera3D.GetComponent<SuperCamera>();
+		superCamera.zoom = stableCamPos[stableLevelIndex, 3];
+		superCamera.startZoom = stableCamPos[stableLevelIndex, 3];
+		superCamera.endZoom = stableCamPos[stableLevelIndex, 3];
 	}
 
 	/// <summary>
