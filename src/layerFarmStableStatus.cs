@@ -3948,77 +3948,77 @@ public class LayerFarmStableStatus : LayerBase
 			pushButtonBack();
 			return;
 		}
-		string text = string.Empty;
+		string statusPanelName = string.Empty;
 		HorseBase horseBase = horseData[targetHorseindex];
 		switch (horseBase.Status.State)
 		{
 		case 0:
 		default:
-			text = "FarmStatusFarm";
+			statusPanelName = "FarmStatusFarm";
 			break;
 		case 1:
-			text = "FarmStatusStable";
+			statusPanelName = "FarmStatusStable";
 			break;
 		case 2:
-			text = "FarmStatusBreeding";
+			statusPanelName = "FarmStatusBreeding";
 			break;
 		}
-		if (panelHorseStatus != null && panelHorseStatus.name.CompareTo(text) != 0)
+		if (panelHorseStatus != null && panelHorseStatus.name.CompareTo(statusPanelName) != 0)
 		{
 			UnityEngine.Object.Destroy(panelHorseStatus);
 			panelHorseStatus = null;
 		}
 		if (panelHorseStatus == null)
 		{
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/layers/layerFarm/parts/" + text));
+			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/layers/layerFarm/parts/" + statusPanelName));
 			gameObject.transform.parent = panelAnchorBottom.transform;
 			gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
 			gameObject.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
 			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject.name = text;
+			gameObject.name = statusPanelName;
 			panelHorseStatus = gameObject;
-			Gesture component = gameObject.GetComponent<Gesture>();
-			component.touchLimmitUp = 470f;
-			component.touchLimmitBottom = 830f;
-			component.entryGestureLeft(base.gameObject, "pushStatusArrowL");
-			component.entryGestureRight(base.gameObject, "pushStatusArrowR");
-			Stroke component2 = gameObject.GetComponent<Stroke>();
-			component2.cbTarget = base.gameObject;
-			component2.cbFuncName = "strokeCallBackFunc";
-			FarmStatusBase component3 = panelHorseStatus.GetComponent<FarmStatusBase>();
-			component3.panelAnchorUp = panelAnchorUp;
-			component3.panelAnchorBottom = panelAnchorBottom;
-			component3.panelAnchorCenter = base.gameObject;
-			component3.setStatus(horseBase);
-			component3.stableCountNow = stableCountNow;
-			component3.stableCountMax = stableCountMax;
+			Gesture gesture = gameObject.GetComponent<Gesture>();
+			gesture.touchLimmitUp = 470f;
+			gesture.touchLimmitBottom = 830f;
+			gesture.entryGestureLeft(base.gameObject, "pushStatusArrowL");
+			gesture.entryGestureRight(base.gameObject, "pushStatusArrowR");
+			Stroke stroke = gameObject.GetComponent<Stroke>();
+			stroke.cbTarget = base.gameObject;
+			stroke.cbFuncName = "strokeCallBackFunc";
+			FarmStatusBase newFarmStatus = panelHorseStatus.GetComponent<FarmStatusBase>();
+			newFarmStatus.panelAnchorUp = panelAnchorUp;
+			newFarmStatus.panelAnchorBottom = panelAnchorBottom;
+			newFarmStatus.panelAnchorCenter = base.gameObject;
+			newFarmStatus.setStatus(horseBase);
+			newFarmStatus.stableCountNow = stableCountNow;
+			newFarmStatus.stableCountMax = stableCountMax;
 			if (tutorial != null && !tutorial.isTutorialFinished())
 			{
 				tutorial.EnableAllButton(false);
 			}
 		}
-		FarmStatusBase component4 = panelHorseStatus.GetComponent<FarmStatusBase>();
-		if (component4.horseInfo.Status.Id != horseBase.Status.Id)
+		FarmStatusBase farmStatus = panelHorseStatus.GetComponent<FarmStatusBase>();
+		if (farmStatus.horseInfo.Status.Id != horseBase.Status.Id)
 		{
-			component4.setStatus(horseBase);
+			farmStatus.setStatus(horseBase);
 		}
 		if (horseBase.Status.State != 1)
 		{
 			if (place == PLACE.FARM)
 			{
-				int num = farmLv - 1;
+				int farmLevelIndex = farmLv - 1;
 				int state = horseBase.Status.State;
 				Vector3 vector;
 				Vector3 v;
 				if (state == 2)
 				{
-					vector = new Vector3(farmMotherStatusCamPos[num, horseBase.Status.placeIndex, 0], farmMotherStatusCamPos[num, horseBase.Status.placeIndex, 1], farmMotherStatusCamPos[num, horseBase.Status.placeIndex, 2]);
-					v = new Vector3(farmMotherStatusCamPos[num, horseBase.Status.placeIndex, 3], farmMotherStatusCamPos[num, horseBase.Status.placeIndex, 4], farmMotherStatusCamPos[num, horseBase.Status.placeIndex, 5]);
+					vector = new Vector3(farmMotherStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 0], farmMotherStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 1], farmMotherStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 2]);
+					v = new Vector3(farmMotherStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 3], farmMotherStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 4], farmMotherStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 5]);
 				}
 				else
 				{
-					vector = new Vector3(farmChildrenStatusCamPos[num, horseBase.Status.placeIndex, 0], farmChildrenStatusCamPos[num, horseBase.Status.placeIndex, 1], farmChildrenStatusCamPos[num, horseBase.Status.placeIndex, 2]);
-					v = new Vector3(farmChildrenStatusCamPos[num, horseBase.Status.placeIndex, 3], farmChildrenStatusCamPos[num, horseBase.Status.placeIndex, 4], farmChildrenStatusCamPos[num, horseBase.Status.placeIndex, 5]);
+					vector = new Vector3(farmChildrenStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 0], farmChildrenStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 1], farmChildrenStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 2]);
+					v = new Vector3(farmChildrenStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 3], farmChildrenStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 4], farmChildrenStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 5]);
 					string horseModelName = UtilityProject.getHorseModelName(horseBase.Status.State, horseBase.Status.Age, SingletonMonoBehaviour<DataManager>.Instance.calender.date);
 					if (horseModelName.CompareTo("horseBabyHi") == 0)
 					{
@@ -4028,11 +4028,11 @@ public class LayerFarmStableStatus : LayerBase
 				}
 				camera3D.transform.localPosition = vector;
 				camera3D.transform.localEulerAngles = v;
-				SuperCamera component5 = camera3D.GetComponent<SuperCamera>();
-				component5.zoom = 50f;
-				component5.startZoom = 50f;
-				component5.endZoom = 50f;
-				component5.stillCamera();
+				SuperCamera superCamera = camera3D.GetComponent<SuperCamera>();
+				superCamera.zoom = 50f;
+				superCamera.startZoom = 50f;
+				superCamera.endZoom = 50f;
+				superCamera.stillCamera();
 			}
 		}
 		else if (place == PLACE.STABLE)
@@ -4042,11 +4042,11 @@ public class LayerFarmStableStatus : LayerBase
 			// Faces the camera opposite to the way the horse faces, so a yaw of 270 gives 90.
 			float y = (stableHorseRotY[horseBase.Status.placeIndex] + 180f) % 360f;
 			camera3D.transform.localEulerAngles = new Vector3(0f, y, 0f);
-			SuperCamera component6 = camera3D.GetComponent<SuperCamera>();
-			component6.zoom = 60f;
-			component6.startZoom = 60f;
-			component6.endZoom = 60f;
-			component6.stillCamera();
+			SuperCamera superCamera = camera3D.GetComponent<SuperCamera>();
+			superCamera.zoom = 60f;
+			superCamera.startZoom = 60f;
+			superCamera.endZoom = 60f;
+			superCamera.stillCamera();
 		}
 		GameObject gameObject2 = panelHorseStatus.transform.Find("Sprite (FarmStatusArrowL)").gameObject;
 		GameObject gameObject3 = panelHorseStatus.transform.Find("Sprite (FarmStatusArrowR)").gameObject;
