@@ -4148,97 +4148,97 @@ public class LayerFarmStableStatus : LayerBase
 	/// </summary>
 	private void changeSeasonFarmModel()
 	{
-		string text = "models/Farm";
-		int num = -1;
-		string text2 = string.Empty;
+		string textureRoot = "models/Farm";
+		int seasonId = -1;
+		string seasonFolder = string.Empty;
 		switch (SingletonMonoBehaviour<DataManager>.Instance.calender.month)
 		{
 		case 3:
 		case 4:
 		case 5:
-			text2 = "/SP";
-			num = 0;
+			seasonFolder = "/SP";
+			seasonId = 0;
 			break;
 		case 6:
 		case 7:
 		case 8:
-			text2 = "/SM";
-			num = 1;
+			seasonFolder = "/SM";
+			seasonId = 1;
 			break;
 		case 9:
 		case 10:
 		case 11:
-			text2 = "/AU";
-			num = 2;
+			seasonFolder = "/AU";
+			seasonId = 2;
 			break;
 		case 12:
 		case 1:
 		case 2:
-			text2 = "/WI";
-			num = 3;
+			seasonFolder = "/WI";
+			seasonId = 3;
 			break;
 		}
-		if (farmSeasonId == num)
+		if (farmSeasonId == seasonId)
 		{
 			return;
 		}
-		farmSeasonId = num;
-		Transform transform = farmModel.transform.Find("farm");
-		Transform transform2 = transform.Find("flower");
-		Transform transform3 = transform.Find("ground");
-		Transform transform4 = transform.Find("house_S");
-		Transform transform5 = transform.Find("house_M");
-		Transform transform6 = transform.Find("house_L");
-		Transform transform7 = transform.Find("no_static_1");
-		Transform transform8 = transform.Find("no_static_2");
-		Transform transform9 = transform.Find("no_static_3");
-		Transform transform10 = transform.Find("saku");
-		Transform transform11 = transform.Find("saku_ura");
-		Transform transform12 = transform.Find("mansion");
-		Texture texture = (Texture)Resources.Load(text + text2 + "/rt_farm_flower");
-		transform2.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
-		texture = (Texture)Resources.Load(text + text2 + "/rt_farm_grass");
-		transform3.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
-		texture = (Texture)Resources.Load(text + text2 + "/rt_farm_road");
-		transform3.GetComponent<Renderer>().materials[1].SetTexture("_MainTex", texture);
-		texture = (Texture)Resources.Load(text + text2 + "/rt_farm_soil");
-		transform3.GetComponent<Renderer>().materials[2].SetTexture("_MainTex", texture);
-		texture = (Texture)Resources.Load(text + text2 + "/rt_farm_kiwa");
-		transform3.GetComponent<Renderer>().materials[3].SetTexture("_MainTex", texture);
-		if (transform4 != null)
+		farmSeasonId = seasonId;
+		Transform farmRoot = farmModel.transform.Find("farm");
+		Transform flower = farmRoot.Find("flower");
+		Transform ground = farmRoot.Find("ground");
+		Transform houseS = farmRoot.Find("house_S");
+		Transform houseM = farmRoot.Find("house_M");
+		Transform houseL = farmRoot.Find("house_L");
+		Transform sky = farmRoot.Find("no_static_1");
+		Transform mountain = farmRoot.Find("no_static_2");
+		Transform tree = farmRoot.Find("no_static_3");
+		Transform fence = farmRoot.Find("saku");
+		Transform backFence = farmRoot.Find("saku_ura");
+		Transform mansion = farmRoot.Find("mansion");
+		Texture texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_flower");
+		flower.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+		texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_grass");
+		ground.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+		texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_road");
+		ground.GetComponent<Renderer>().materials[1].SetTexture("_MainTex", texture);
+		texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_soil");
+		ground.GetComponent<Renderer>().materials[2].SetTexture("_MainTex", texture);
+		texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_kiwa");
+		ground.GetComponent<Renderer>().materials[3].SetTexture("_MainTex", texture);
+		if (houseS != null)
 		{
-			texture = (Texture)Resources.Load(text + text2 + "/rt_farm_house_S");
-			transform4.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+			texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_house_S");
+			houseS.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
 		}
-		if (transform5 != null)
+		if (houseM != null)
 		{
-			texture = (Texture)Resources.Load(text + text2 + "/rt_farm_house_M");
-			transform5.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+			texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_house_M");
+			houseM.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
 		}
-		if (transform6 != null)
+		if (houseL != null)
 		{
-			texture = (Texture)Resources.Load(text + text2 + "/rt_farm_house_L");
-			transform6.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+			texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_house_L");
+			houseL.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
 		}
-		texture = (Texture)Resources.Load(text + "/Common/rt_farm_sky");
-		transform7.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
-		texture = (Texture)Resources.Load(text + text2 + "/rt_farm_mountain01");
-		transform8.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
-		texture = (Texture)Resources.Load(text + text2 + "/rt_farm_tree");
-		transform9.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
-		texture = (Texture)Resources.Load(text + text2 + "/rt_farm_tesuri");
-		transform10.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
-		texture = (Texture)Resources.Load(text + text2 + "/rt_farm_tesuri");
-		transform11.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
-		if (transform12 != null)
+		texture = (Texture)Resources.Load(textureRoot + "/Common/rt_farm_sky");
+		sky.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+		texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_mountain01");
+		mountain.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+		texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_tree");
+		tree.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+		texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_tesuri");
+		fence.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+		texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_tesuri");
+		backFence.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+		if (mansion != null)
 		{
-			string text3 = text2;
-			if (num != 3)
+			string mansionSeasonFolder = seasonFolder;
+			if (seasonId != 3)
 			{
-				text3 = "/SP";
+				mansionSeasonFolder = "/SP";
 			}
-			texture = (Texture)Resources.Load(text + text3 + "/rt_farm_mansion");
-			transform12.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+			texture = (Texture)Resources.Load(textureRoot + mansionSeasonFolder + "/rt_farm_mansion");
+			mansion.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
 		}
 	}
 
