@@ -4370,8 +4370,8 @@ public class LayerFarmStableStatus : LayerBase
 					horseBase.Status.Tired = 0f;
 				}
 				horseBase.Status.strokeFlag = true;
-				FarmStatusStable component = panelHorseStatus.GetComponent<FarmStatusStable>();
-				component.setStatus(horseBase);
+				FarmStatusStable stableStatus = panelHorseStatus.GetComponent<FarmStatusStable>();
+				stableStatus.setStatus(horseBase);
 			}
 		}
 	}
@@ -4415,27 +4415,27 @@ public class LayerFarmStableStatus : LayerBase
 	private void recvGetOverseaRaceInfo(HttpConnectionScriptBase script)
 	{
 		HttpConnectionFarmGetOverseaRaceInfo httpConnectionFarmGetOverseaRaceInfo = (HttpConnectionFarmGetOverseaRaceInfo)script;
-		int num = int.Parse((string)httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo["horse_id"]);
-		int num2 = int.Parse((string)httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo["race_id"]);
-		if (num == 0 || num2 == 0)
+		int horseId = int.Parse((string)httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo["horse_id"]);
+		int raceId = int.Parse((string)httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo["race_id"]);
+		if (horseId == 0 || raceId == 0)
 		{
 			setSendNextWeekFlag();
 			return;
 		}
-		Debug.Log(httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo["race_id"] + "," + httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo["race_count"] + "," + num);
-		string text = "この馬";
-		if (num > 0)
+		Debug.Log(httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo["race_id"] + "," + httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo["race_count"] + "," + horseId);
+		string horseName = "この馬";
+		if (horseId > 0)
 		{
-			int num3 = targetHorseindex;
-			targetHorseindex = getHorseIndex(num);
-			if (num3 != targetHorseindex)
+			int previousIndex = targetHorseindex;
+			targetHorseindex = getHorseIndex(horseId);
+			if (previousIndex != targetHorseindex)
 			{
 				commandPanelMoveIndex(targetHorseindex);
 			}
 			changeStatusMode(true);
-			text = horseData[targetHorseindex].Status.Name;
-			httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo.Add("horse_name", text);
-			Debug.Log(text);
+			horseName = horseData[targetHorseindex].Status.Name;
+			httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo.Add("horse_name", horseName);
+			Debug.Log(horseName);
 		}
 		GameObject gameObject = new GameObject("DialogOverseaChallenge");
 		DialogOverseaChallenge dialogOverseaChallenge = gameObject.AddComponent<DialogOverseaChallenge>();
@@ -4601,8 +4601,8 @@ public class LayerFarmStableStatus : LayerBase
 	/// </summary>
 	private FarmDressUpEffectBase.External MakeDressUpExternal(FarmDressUpDirector.PlaceType i_placeType)
 	{
-		bool num = targetHorseindex >= 0 && targetHorseindex < horseData.Length;
-		HorseBase targetHorse = ((!num) ? null : horseData[targetHorseindex]);
+		bool hasTarget = targetHorseindex >= 0 && targetHorseindex < horseData.Length;
+		HorseBase targetHorse = ((!hasTarget) ? null : horseData[targetHorseindex]);
 		switch (i_placeType)
 		{
 		case FarmDressUpDirector.PlaceType.Farm:
