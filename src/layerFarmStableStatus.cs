@@ -1787,8 +1787,8 @@ public class LayerFarmStableStatus : LayerBase
 			gameObject = new GameObject();
 			gameObject.name = "World";
 		}
-		Transform transform = gameObject.transform.Find("farm");
-		if (transform == null)
+		Transform farmTransform = gameObject.transform.Find("farm");
+		if (farmTransform == null)
 		{
 			world = new GameObject();
 			world.name = "farm";
@@ -1796,23 +1796,23 @@ public class LayerFarmStableStatus : LayerBase
 		}
 		else
 		{
-			world = transform.gameObject;
+			world = farmTransform.gameObject;
 		}
-		string text = loadFarmModel();
-		LightmapSupport.ChangeLightmap(text);
+		string farmModelName = loadFarmModel();
+		LightmapSupport.ChangeLightmap(farmModelName);
 		loadStableModel();
 		stableModel.SetActive(false);
 		// farmLv is 1-based, and all camera and position tables are indexed by farmLv - 1, which
 		// must stay in 0..3.
-		int num = farmLv - 1;
-		camera3D.transform.localPosition = new Vector3(farmCamPos[num, 0], farmCamPos[num, 1], farmCamPos[num, 2]);
-		camera3D.transform.localEulerAngles = new Vector3(farmCamRot[num, 0], farmCamRot[num, 1], farmCamRot[num, 2]);
+		int farmLevelIndex = farmLv - 1;
+		camera3D.transform.localPosition = new Vector3(farmCamPos[farmLevelIndex, 0], farmCamPos[farmLevelIndex, 1], farmCamPos[farmLevelIndex, 2]);
+		camera3D.transform.localEulerAngles = new Vector3(farmCamRot[farmLevelIndex, 0], farmCamRot[farmLevelIndex, 1], farmCamRot[farmLevelIndex, 2]);
 		camera3D.transform.localScale = new Vector3(1f, 1f, 1f);
-		SuperCamera component = camera3D.GetComponent<SuperCamera>();
-		component.zoom = farmCamPos[num, 3];
-		component.startZoom = farmCamPos[num, 3];
-		component.endZoom = farmCamPos[num, 3];
-		component.stillCamera();
+		SuperCamera superCamera = camera3D.GetComponent<SuperCamera>();
+		superCamera.zoom = farmCamPos[farmLevelIndex, 3];
+		superCamera.startZoom = farmCamPos[farmLevelIndex, 3];
+		superCamera.endZoom = farmCamPos[farmLevelIndex, 3];
+		superCamera.stillCamera();
 		panelCommandTouchIgnoreTime = 10;
 		ChatNewArrivalNotify newArrivalNotifier = SingletonMonoBehaviour<ChatSession>.Instance.Client.NewArrivalNotifier;
 		newArrivalNotifier.OnUpdatedChatMessageUnreadCountEvent += OnUpdatedChatMessageUnreadCountEvent;
@@ -1962,10 +1962,10 @@ public class LayerFarmStableStatus : LayerBase
 
 	private void defaultSetting()
 	{
-		SuperCamera component = camera3D.GetComponent<SuperCamera>();
-		component.zoom = 60f;
-		component.startZoom = 60f;
-		component.endZoom = 60f;
+		SuperCamera superCamera = camera3D.GetComponent<SuperCamera>();
+		superCamera.zoom = 60f;
+		superCamera.startZoom = 60f;
+		superCamera.endZoom = 60f;
 		int LvOption = 0;
 		switch (PreviewLabs.PlayerPrefs.GetInt("QUALITY_LV", 0))
 		{
@@ -2007,7 +2007,7 @@ public class LayerFarmStableStatus : LayerBase
 		loadStableModel();
 		dressUpDirector.HijackStart((int)dressUpEffectType);
 		SwitchDressUpPlace((FarmDressUpDirector.PlaceType)place);
-		SuperCamera component;
+		SuperCamera superCamera;
 		switch (modelChangeStep)
 		{
 		case 0:
@@ -2016,15 +2016,15 @@ public class LayerFarmStableStatus : LayerBase
 			string farmModelName = getFarmModelName(farmLv);
 			LightmapSupport.ChangeLightmap(farmModelName);
 			SwitchDressUpPlace(FarmDressUpDirector.PlaceType.Farm);
-			int num2 = farmLv - 1;
-			camera3D.transform.localPosition = new Vector3(farmCamPos[num2, 0], farmCamPos[num2, 1], farmCamPos[num2, 2]);
-			camera3D.transform.localEulerAngles = new Vector3(farmCamRot[num2, 0], farmCamRot[num2, 1], farmCamRot[num2, 2]);
+			int farmLevelIndex = farmLv - 1;
+			camera3D.transform.localPosition = new Vector3(farmCamPos[farmLevelIndex, 0], farmCamPos[farmLevelIndex, 1], farmCamPos[farmLevelIndex, 2]);
+			camera3D.transform.localEulerAngles = new Vector3(farmCamRot[farmLevelIndex, 0], farmCamRot[farmLevelIndex, 1], farmCamRot[farmLevelIndex, 2]);
 			camera3D.transform.localScale = new Vector3(1f, 1f, 1f);
-			component = camera3D.GetComponent<SuperCamera>();
-			component.zoom = farmCamPos[num2, 3];
-			component.startZoom = farmCamPos[num2, 3];
-			component.endZoom = farmCamPos[num2, 3];
-			component.stillCamera();
+			superCamera = camera3D.GetComponent<SuperCamera>();
+			superCamera.zoom = farmCamPos[farmLevelIndex, 3];
+			superCamera.startZoom = farmCamPos[farmLevelIndex, 3];
+			superCamera.endZoom = farmCamPos[farmLevelIndex, 3];
+			superCamera.stillCamera();
 			break;
 		}
 		case 10:
@@ -2033,34 +2033,34 @@ public class LayerFarmStableStatus : LayerBase
 			farmModel.SetActive(false);
 			LightmapSupport.ChangeLightmap("Kyusha");
 			SwitchDressUpPlace(FarmDressUpDirector.PlaceType.Stables);
-			int num = stableLv - 1;
-			camera3D.transform.localPosition = new Vector3(stableCamPos[num, 0], stableCamPos[num, 1], stableCamPos[num, 2]);
-			camera3D.transform.localEulerAngles = new Vector3(stableCamRot[num, 0], stableCamRot[num, 1], stableCamRot[num, 2]);
+			int stableLevelIndex = stableLv - 1;
+			camera3D.transform.localPosition = new Vector3(stableCamPos[stableLevelIndex, 0], stableCamPos[stableLevelIndex, 1], stableCamPos[stableLevelIndex, 2]);
+			camera3D.transform.localEulerAngles = new Vector3(stableCamRot[stableLevelIndex, 0], stableCamRot[stableLevelIndex, 1], stableCamRot[stableLevelIndex, 2]);
 			camera3D.transform.localScale = new Vector3(1f, 1f, 1f);
-			component = camera3D.GetComponent<SuperCamera>();
-			component.zoom = stableCamPos[num, 3];
-			component.startZoom = stableCamPos[num, 3];
-			component.endZoom = stableCamPos[num, 3];
-			component.stillCamera();
+			superCamera = camera3D.GetComponent<SuperCamera>();
+			superCamera.zoom = stableCamPos[stableLevelIndex, 3];
+			superCamera.startZoom = stableCamPos[stableLevelIndex, 3];
+			superCamera.endZoom = stableCamPos[stableLevelIndex, 3];
+			superCamera.stillCamera();
 			break;
 		}
 		}
 		changeStatusMode(statusMode);
 		panelCommandTouchIgnoreTime = 10;
-		Transform transform = panelAnchorBottom.transform.Find("FarmStatusFarm");
-		if (transform != null)
+		Transform statusPanel = panelAnchorBottom.transform.Find("FarmStatusFarm");
+		if (statusPanel != null)
 		{
-			transform.gameObject.SendMessage("sceneActivated");
+			statusPanel.gameObject.SendMessage("sceneActivated");
 		}
-		transform = panelAnchorBottom.transform.Find("FarmStatusStable");
-		if (transform != null)
+		statusPanel = panelAnchorBottom.transform.Find("FarmStatusStable");
+		if (statusPanel != null)
 		{
-			transform.gameObject.SendMessage("sceneActivated");
+			statusPanel.gameObject.SendMessage("sceneActivated");
 		}
-		transform = panelAnchorBottom.transform.Find("FarmStatusBreeding");
-		if (transform != null)
+		statusPanel = panelAnchorBottom.transform.Find("FarmStatusBreeding");
+		if (statusPanel != null)
 		{
-			transform.gameObject.SendMessage("sceneActivated");
+			statusPanel.gameObject.SendMessage("sceneActivated");
 		}
 	}
 
@@ -2117,8 +2117,8 @@ public class LayerFarmStableStatus : LayerBase
 			SoundManager.playSe(SoundManager.SE.OK);
 			// The horse index is read from the two digits after the prefix in the icon's parent
 			// name, for example FarmHorseIcon03 gives 3.
-			string text = obj.transform.parent.name.Substring(HORSE_ICON.Length, 2);
-			targetHorseindex = int.Parse(text);
+			string horseIndexText = obj.transform.parent.name.Substring(HORSE_ICON.Length, 2);
+			targetHorseindex = int.Parse(horseIndexText);
 			commandPanelMoveIndex(targetHorseindex);
 			changeStatusMode(true);
 		}
@@ -2178,13 +2178,13 @@ public class LayerFarmStableStatus : LayerBase
 			}
 			else
 			{
-				int num = farmLv - 1;
-				camera3D.transform.localPosition = new Vector3(farmCamPos[num, 0], farmCamPos[num, 1], farmCamPos[num, 2]);
-				camera3D.transform.localEulerAngles = new Vector3(farmCamRot[num, 0], farmCamRot[num, 1], farmCamRot[num, 2]);
-				SuperCamera component = camera3D.GetComponent<SuperCamera>();
-				component.zoom = farmCamPos[num, 3];
-				component.startZoom = farmCamPos[num, 3];
-				component.endZoom = farmCamPos[num, 3];
+				int farmLevelIndex = farmLv - 1;
+				camera3D.transform.localPosition = new Vector3(farmCamPos[farmLevelIndex, 0], farmCamPos[farmLevelIndex, 1], farmCamPos[farmLevelIndex, 2]);
+				camera3D.transform.localEulerAngles = new Vector3(farmCamRot[farmLevelIndex, 0], farmCamRot[farmLevelIndex, 1], farmCamRot[farmLevelIndex, 2]);
+				SuperCamera superCamera = camera3D.GetComponent<SuperCamera>();
+				superCamera.zoom = farmCamPos[farmLevelIndex, 3];
+				superCamera.startZoom = farmCamPos[farmLevelIndex, 3];
+				superCamera.endZoom = farmCamPos[farmLevelIndex, 3];
 			}
 		}
 		if (flag)
@@ -2198,10 +2198,10 @@ public class LayerFarmStableStatus : LayerBase
 		// Without a tutorial, the FarmInfo96 element is shown only in status mode.
 		if (tutorial == null)
 		{
-			Transform transform = farmMenu.transform.Find("Anchor(Up)/FarmInfo96");
-			if ((bool)transform)
+			Transform farmInfoPanel = farmMenu.transform.Find("Anchor(Up)/FarmInfo96");
+			if ((bool)farmInfoPanel)
 			{
-				GameObject gameObject = transform.gameObject;
+				GameObject gameObject = farmInfoPanel.gameObject;
 				if ((bool)gameObject)
 				{
 					if (flag)
@@ -2322,11 +2322,11 @@ public class LayerFarmStableStatus : LayerBase
 		{
 			farmMenu.Calendar.changeButtonSprite(LayerFarmMenu.CalendarMenu.BUTTON_TYPE.NORMAL);
 		}
-		int num = farmLv;
+		int previousFarmLv = farmLv;
 		farmLv = int.Parse(dat.farmLv);
 		stableLv = int.Parse(dat.stableLv);
 		stableCountMax = dat.stableCountMax;
-		if (num != farmLv)
+		if (previousFarmLv != farmLv)
 		{
 			string farmModelName = loadFarmModel();
 			if (place == PLACE.STABLE)
@@ -2475,8 +2475,8 @@ public class LayerFarmStableStatus : LayerBase
 		SingletonMonoBehaviour<DataManager>.Instance.farmInfo.tutorialAllLoad = dat.tutorialAllLoad;
 		if (statusMode && targetHorseindex >= 0 && (bool)panelHorseStatus)
 		{
-			FarmStatusBase component = panelHorseStatus.GetComponent<FarmStatusBase>();
-			component.setStatus(horseData[targetHorseindex]);
+			FarmStatusBase farmStatus = panelHorseStatus.GetComponent<FarmStatusBase>();
+			farmStatus.setStatus(horseData[targetHorseindex]);
 		}
 		if (modelChangeStep == 0)
 		{
@@ -2635,10 +2635,10 @@ public class LayerFarmStableStatus : LayerBase
 		if (loginEventList != null && loginEventList.Count > 0 && !SingletonMonoBehaviour<DataManager>.Instance.appInfo.appleCheckFlag)
 		{
 			bool isFirstEvent = true;
-			for (int num = 0; num < loginEventList.Count; num++)
+			for (int i = 0; i < loginEventList.Count; i++)
 			{
-				int num2 = int.Parse(loginEventList[num].ToString());
-				switch (num2)
+				int eventId = int.Parse(loginEventList[i].ToString());
+				switch (eventId)
 				{
 				case 8:
 					if (!SingletonMonoBehaviour<DataManager>.Instance.appInfo.appleCheckFlag)
@@ -2727,7 +2727,7 @@ public class LayerFarmStableStatus : LayerBase
 	private void recvInformationHorse(HttpConnectionFarm recv)
 	{
 		ArrayList arrayList = new ArrayList();
-		int num = 0;
+		int broodmareCount = 0;
 		for (int i = 0; i < recv.horse.Count; i++)
 		{
 			Hashtable hashtable = recv.horse[i] as Hashtable;
@@ -2735,15 +2735,15 @@ public class LayerFarmStableStatus : LayerBase
 			{
 				continue;
 			}
-			if (num < 4)
+			if (broodmareCount < HORSE_BREEDING_MAX)
 			{
 				arrayList.Add(hashtable);
-				num++;
+				broodmareCount++;
 				continue;
 			}
 			UtilityFunction.debugLog("[ERROR] LayerFarmStableStatus.cs recv breeding horse over");
 		}
-		int num2 = 0;
+		int farmHorseCount = 0;
 		for (int j = 0; j < recv.horse.Count; j++)
 		{
 			Hashtable hashtable2 = recv.horse[j] as Hashtable;
@@ -2751,15 +2751,15 @@ public class LayerFarmStableStatus : LayerBase
 			{
 				continue;
 			}
-			if (num2 < 12)
+			if (farmHorseCount < HORSE_FARM_MAX)
 			{
 				arrayList.Add(hashtable2);
-				num2++;
+				farmHorseCount++;
 				continue;
 			}
 			UtilityFunction.debugLog("[ERROR] LayerFarmStableStatus.cs recv farm horse over");
 		}
-		int num3 = 0;
+		int raceHorseCount = 0;
 		for (int k = 0; k < recv.horse.Count; k++)
 		{
 			Hashtable hashtable3 = recv.horse[k] as Hashtable;
@@ -2767,22 +2767,22 @@ public class LayerFarmStableStatus : LayerBase
 			{
 				continue;
 			}
-			if (num3 < 8)
+			if (raceHorseCount < HORSE_STABLE_MAX)
 			{
 				arrayList.Add(hashtable3);
-				num3++;
+				raceHorseCount++;
 				continue;
 			}
 			UtilityFunction.debugLog("[ERROR] LayerFarmStableStatus.cs recv race horse over");
 		}
 		panelCommandHorseCount = 0;
 		int l = 0;
-		int num4 = 0;
-		int num5 = 0;
+		int motherPlaceIndex = 0;
+		int childPlaceIndex = 0;
 		// Racehorses fill stall slots starting at stableLvIndex for the current stable level. At
 		// level 1 they start at 3, so 2 horses take stalls 3 and 4. At level 4 they start at 0,
 		// which allows all 8 stalls.
-		int num6 = stableLvIndex[stableLv - 1];
+		int stallIndex = stableLvIndex[stableLv - 1];
 		SingletonMonoBehaviour<DataManager>.Instance.appInfo.restActionCount = 0;
 		stableCountNow = 0;
 		// Once one slot has to be rebuilt, every later slot is rebuilt as well. Keeping a later
@@ -2792,37 +2792,37 @@ public class LayerFarmStableStatus : LayerBase
 		for (; l < arrayList.Count; l++)
 		{
 			Hashtable hashtable4 = arrayList[l] as Hashtable;
-			int num7 = int.Parse(hashtable4["state"] as string);
+			int state = int.Parse(hashtable4["state"] as string);
 			bool flag2 = true;
-			string text = "horseAdultHi(Clone)" + l.ToString("D2");
-			Transform transform = world.transform.Find(text);
-			if (transform == null)
+			string horseObjectName = "horseAdultHi(Clone)" + l.ToString("D2");
+			Transform horseTransform = world.transform.Find(horseObjectName);
+			if (horseTransform == null)
 			{
-				text = "horseBabyHi(Clone)" + l.ToString("D2");
-				transform = world.transform.Find(text);
+				horseObjectName = "horseBabyHi(Clone)" + l.ToString("D2");
+				horseTransform = world.transform.Find(horseObjectName);
 			}
-			if (transform != null)
+			if (horseTransform != null)
 			{
-				string text2 = UtilityProject.getHorseModelName(num7, int.Parse(hashtable4["age"] as string), int.Parse(recv.date));
+				string modelName = UtilityProject.getHorseModelName(state, int.Parse(hashtable4["age"] as string), int.Parse(recv.date));
 				// A model is reused only if id, state, model name and horse name all still match
 				// and no earlier slot has been rebuilt. Otherwise the old model and icon are
 				// destroyed.
-				if (horseData[l].Status.Id == int.Parse(hashtable4["horse_id"] as string) && horseData[l].Status.State == num7 && text2.CompareTo(horseData[l].modelName) == 0 && horseData[l].Status.Name == (hashtable4["name"] as string) && !flag)
+				if (horseData[l].Status.Id == int.Parse(hashtable4["horse_id"] as string) && horseData[l].Status.State == state && modelName.CompareTo(horseData[l].modelName) == 0 && horseData[l].Status.Name == (hashtable4["name"] as string) && !flag)
 				{
 					flag2 = false;
 				}
 				else
 				{
-					UnityEngine.Object.Destroy(transform.gameObject);
+					UnityEngine.Object.Destroy(horseTransform.gameObject);
 					horseIconPanel.delIcon(l);
 					flag = true;
 				}
 			}
 			if (flag2)
 			{
-				string horseModelName = UtilityProject.getHorseModelName(num7, int.Parse(hashtable4["age"] as string), int.Parse(recv.date));
+				string horseModelName = UtilityProject.getHorseModelName(state, int.Parse(hashtable4["age"] as string), int.Parse(recv.date));
 				HorseBase horseBase2 = null;
-				switch ((HorseBase.STATE)num7)
+				switch ((HorseBase.STATE)state)
 				{
 				case HorseBase.STATE.BEFORE:
 					horseBase2 = HorseBase.createHorse<HorseFarm>(hashtable4, world.transform, horseModelName);
@@ -2843,33 +2843,33 @@ public class LayerFarmStableStatus : LayerBase
 					// Farm horses take positions from the tables indexed by farm level minus 1,
 					// using separate running counters for broodmares and for other farm horses.
 					// placeIndex is stored so the camera tables can find the same slot later.
-					if (num7 != 1)
+					if (state != 1)
 					{
-						int num8 = farmLv - 1;
-						if (num7 == 2)
+						int farmLevelIndex = farmLv - 1;
+						if (state == 2)
 						{
-							horseBase2.HorseObject.transform.localPosition = new Vector3(farmMotherPos[num8, num4, 0], farmMotherPos[num8, num4, 1], farmMotherPos[num8, num4, 2]);
-							horseBase2.HorseObject.transform.eulerAngles = new Vector3(0f, farmMotherPos[num8, num4, 3], 0f);
-							horseBase2.Status.placeIndex = num4;
-							num4++;
+							horseBase2.HorseObject.transform.localPosition = new Vector3(farmMotherPos[farmLevelIndex, motherPlaceIndex, 0], farmMotherPos[farmLevelIndex, motherPlaceIndex, 1], farmMotherPos[farmLevelIndex, motherPlaceIndex, 2]);
+							horseBase2.HorseObject.transform.eulerAngles = new Vector3(0f, farmMotherPos[farmLevelIndex, motherPlaceIndex, 3], 0f);
+							horseBase2.Status.placeIndex = motherPlaceIndex;
+							motherPlaceIndex++;
 						}
 						else
 						{
-							horseBase2.HorseObject.transform.localPosition = new Vector3(farmChildrenPos[num8, num5, 0], farmChildrenPos[num8, num5, 1], farmChildrenPos[num8, num5, 2]);
-							horseBase2.HorseObject.transform.eulerAngles = new Vector3(0f, farmChildrenPos[num8, num5, 3], 0f);
-							horseBase2.Status.placeIndex = num5;
-							num5++;
+							horseBase2.HorseObject.transform.localPosition = new Vector3(farmChildrenPos[farmLevelIndex, childPlaceIndex, 0], farmChildrenPos[farmLevelIndex, childPlaceIndex, 1], farmChildrenPos[farmLevelIndex, childPlaceIndex, 2]);
+							horseBase2.HorseObject.transform.eulerAngles = new Vector3(0f, farmChildrenPos[farmLevelIndex, childPlaceIndex, 3], 0f);
+							horseBase2.Status.placeIndex = childPlaceIndex;
+							childPlaceIndex++;
 						}
 					}
 					else
 					{
-						horseBase2.HorseObject.transform.localPosition = new Vector3(stableRacePos[num6, 0], stableRacePos[num6, 1], stableRacePos[num6, 2]);
+						horseBase2.HorseObject.transform.localPosition = new Vector3(stableRacePos[stallIndex, 0], stableRacePos[stallIndex, 1], stableRacePos[stallIndex, 2]);
 						// Gives each racehorse a random yaw within ±5 degrees of its stall
 						// heading, so a stall at 270 gets between 265 and 275.
-						float y = stableRacePos[num6, 3] - 5f + UnityEngine.Random.Range(0f, 10f);
+						float y = stableRacePos[stallIndex, 3] - 5f + UnityEngine.Random.Range(0f, 10f);
 						horseBase2.HorseObject.transform.eulerAngles = new Vector3(0f, y, 0f);
-						horseBase2.Status.placeIndex = num6;
-						num6++;
+						horseBase2.Status.placeIndex = stallIndex;
+						stallIndex++;
 						stableCountNow++;
 					}
 				}
@@ -2884,24 +2884,24 @@ public class LayerFarmStableStatus : LayerBase
 				HorseBase.STATUS status2 = HorseBase.getStatus(hashtable4);
 				status2.placeIndex = placeIndex;
 				horseData[l].Status = status2;
-				if (num7 == 1)
+				if (state == 1)
 				{
 					horseData[l].changeAnimeMode(statusMode);
 				}
-				if (num7 != 1)
+				if (state != 1)
 				{
-					if (num7 == 2)
+					if (state == 2)
 					{
-						num4++;
+						motherPlaceIndex++;
 					}
 					else
 					{
-						num5++;
+						childPlaceIndex++;
 					}
 				}
 				else
 				{
-					num6++;
+					stallIndex++;
 					stableCountNow++;
 				}
 			}
@@ -2911,7 +2911,7 @@ public class LayerFarmStableStatus : LayerBase
 			// racehorse that is not resting, breeding in a breeding month, and stabling for a farm
 			// horse that has reached its stable age. When it is 0 after the tutorial, the calendar
 			// advance button gets highlighted.
-			if (num7 == 1 && status.restCount == 0)
+			if (state == 1 && status.restCount == 0)
 			{
 				if (status.TrainingFlag == 0)
 				{
@@ -2922,11 +2922,11 @@ public class LayerFarmStableStatus : LayerBase
 					SingletonMonoBehaviour<DataManager>.Instance.appInfo.restActionCount++;
 				}
 			}
-			if (num7 == 2 && horseData[l].checkBreedingMonth())
+			if (state == 2 && horseData[l].checkBreedingMonth())
 			{
 				SingletonMonoBehaviour<DataManager>.Instance.appInfo.restActionCount++;
 			}
-			if (num7 == 0 && status.Age >= UtilityFunction.getDateToAge(status.stableDate))
+			if (state == 0 && status.Age >= UtilityFunction.getDateToAge(status.stableDate))
 			{
 				SingletonMonoBehaviour<DataManager>.Instance.appInfo.restActionCount++;
 			}
@@ -2952,22 +2952,22 @@ public class LayerFarmStableStatus : LayerBase
 			targetHorseindex = 0;
 		}
 		setHorseActive();
-		horseIconPanel.setCount(farmLv, stableLv, num4, farmLv, num5, farmLv * 3, stableCountNow, stableCountMax, recv.farmLvLimit, recv.stableLvLimit);
+		horseIconPanel.setCount(farmLv, stableLv, motherPlaceIndex, farmLv, childPlaceIndex, farmLv * 3, stableCountNow, stableCountMax, recv.farmLvLimit, recv.stableLvLimit);
 		// Removes models and icons left in every slot past the horses that were just received, up
 		// to the size of horseData.
 		for (; l < horseData.Length; l++)
 		{
 			string name = "horseAdultHi(Clone)" + l.ToString("D2");
-			Transform transform2 = world.transform.Find(name);
-			if (transform2 != null)
+			Transform horseTransform = world.transform.Find(name);
+			if (horseTransform != null)
 			{
-				UnityEngine.Object.Destroy(transform2.gameObject);
+				UnityEngine.Object.Destroy(horseTransform.gameObject);
 			}
 			name = "horseBabyHi(Clone)" + l.ToString("D2");
-			transform2 = world.transform.Find(name);
-			if (transform2 != null)
+			horseTransform = world.transform.Find(name);
+			if (horseTransform != null)
 			{
-				UnityEngine.Object.Destroy(transform2.gameObject);
+				UnityEngine.Object.Destroy(horseTransform.gameObject);
 			}
 			horseIconPanel.delIcon(l);
 			horseData[l] = null;
@@ -3079,9 +3079,9 @@ public class LayerFarmStableStatus : LayerBase
 
 	private void goInStabelMessage(int horseId)
 	{
-		int num = targetHorseindex;
+		int previousIndex = targetHorseindex;
 		targetHorseindex = getHorseIndex(horseId);
-		if (num != targetHorseindex)
+		if (previousIndex != targetHorseindex)
 		{
 			commandPanelMoveIndex(targetHorseindex);
 		}
@@ -3089,15 +3089,15 @@ public class LayerFarmStableStatus : LayerBase
 		string[] text = new string[1] { "入厩の準備が整いましたよ。デビュー戦が楽しみですね！" };
 		GameObject gameObject = Comment.start(panelAnchorUp, -150f, text, "common_message_face_1_0");
 		gameObject.transform.localPosition = new Vector3(0f, 707f, -150f);
-		Comment component = gameObject.GetComponent<Comment>();
-		component.setCallBack(base.gameObject, "callBackEventMessage");
+		Comment comment = gameObject.GetComponent<Comment>();
+		comment.setCallBack(base.gameObject, "callBackEventMessage");
 	}
 
 	private void goBreedingMessage(int horseId)
 	{
-		int num = targetHorseindex;
+		int previousIndex = targetHorseindex;
 		targetHorseindex = getHorseIndex(horseId);
-		if (num != targetHorseindex)
+		if (previousIndex != targetHorseindex)
 		{
 			commandPanelMoveIndex(targetHorseindex);
 		}
@@ -3105,13 +3105,13 @@ public class LayerFarmStableStatus : LayerBase
 		string[] text = new string[1] { "4月は種付けのシーズンですよ。今年は何を付けましょうか。" };
 		GameObject gameObject = Comment.start(panelAnchorUp, -150f, text, "common_message_face_2_0");
 		gameObject.transform.localPosition = new Vector3(0f, 707f, -150f);
-		Comment component = gameObject.GetComponent<Comment>();
-		component.setCallBack(base.gameObject, "callBackEventMessage");
+		Comment comment = gameObject.GetComponent<Comment>();
+		comment.setCallBack(base.gameObject, "callBackEventMessage");
 	}
 
 	private void goHorseTrainingRefresh(ArrayList argData)
 	{
-		int num = (int)argData[0];
+		int horseId = (int)argData[0];
 		int memory = (int)argData[1];
 		ArrayList arrayList = (ArrayList)argData[2];
 		bool nextIsOverseaRace = false;
@@ -3119,43 +3119,43 @@ public class LayerFarmStableStatus : LayerBase
 		{
 			nextIsOverseaRace = (bool)argData[3];
 		}
-		if (num == -1)
+		if (horseId == -1)
 		{
-			UtilityFunction.debugLog("LayerFarmStableStatus::goHorseTrainingRefresh horseId = " + num);
+			UtilityFunction.debugLog("LayerFarmStableStatus::goHorseTrainingRefresh horseId = " + horseId);
 			return;
 		}
-		int num2 = targetHorseindex;
-		targetHorseindex = getHorseIndex(num);
-		if (num2 != targetHorseindex)
+		int previousIndex = targetHorseindex;
+		targetHorseindex = getHorseIndex(horseId);
+		if (previousIndex != targetHorseindex)
 		{
 			commandPanelMoveIndex(targetHorseindex);
 		}
 		changeStatusMode(true);
 		HorseBase.STATUS status = horseData[targetHorseindex].Status;
-		DialogRecover.start(DialogRecover.MODE.TRAINING_REFRESH, base.gameObject, -200f, num, memory, arrayList, status, nextIsOverseaRace);
+		DialogRecover.start(DialogRecover.MODE.TRAINING_REFRESH, base.gameObject, -200f, horseId, memory, arrayList, status, nextIsOverseaRace);
 	}
 
 	private void goHorseRecover(ArrayList argData)
 	{
-		int num = (int)argData[0];
+		int horseId = (int)argData[0];
 		int memory = (int)argData[1];
 		ArrayList arrayList = (ArrayList)argData[2];
-		int num2 = targetHorseindex;
-		targetHorseindex = getHorseIndex(num);
-		if (num2 != targetHorseindex)
+		int previousIndex = targetHorseindex;
+		targetHorseindex = getHorseIndex(horseId);
+		if (previousIndex != targetHorseindex)
 		{
 			commandPanelMoveIndex(targetHorseindex);
 		}
 		changeStatusMode(true);
 		HorseBase.STATUS status = horseData[targetHorseindex].Status;
-		GameObject gameObject = DialogRecover.start(DialogRecover.MODE.RECOVER, base.gameObject, -200f, num, memory, arrayList, status);
-		DialogRecover component = gameObject.GetComponent<DialogRecover>();
-		component.ActivateComment = tutorialObj == null;
+		GameObject gameObject = DialogRecover.start(DialogRecover.MODE.RECOVER, base.gameObject, -200f, horseId, memory, arrayList, status);
+		DialogRecover dialogRecover = gameObject.GetComponent<DialogRecover>();
+		dialogRecover.ActivateComment = tutorialObj == null;
 	}
 
 	private void goHorseRefresh(ArrayList argData)
 	{
-		int num = (int)argData[0];
+		int horseId = (int)argData[0];
 		int memory = (int)argData[1];
 		ArrayList arrayList = (ArrayList)argData[2];
 		bool nextIsOverseaRace = false;
@@ -3163,20 +3163,20 @@ public class LayerFarmStableStatus : LayerBase
 		{
 			nextIsOverseaRace = (bool)argData[3];
 		}
-		if (num == -1)
+		if (horseId == -1)
 		{
-			UtilityFunction.debugLog("LayerFarmStableStatus::goHorseRefresh horseId = " + num);
+			UtilityFunction.debugLog("LayerFarmStableStatus::goHorseRefresh horseId = " + horseId);
 			return;
 		}
-		int num2 = targetHorseindex;
-		targetHorseindex = getHorseIndex(num);
-		if (num2 != targetHorseindex)
+		int previousIndex = targetHorseindex;
+		targetHorseindex = getHorseIndex(horseId);
+		if (previousIndex != targetHorseindex)
 		{
 			commandPanelMoveIndex(targetHorseindex);
 		}
 		changeStatusMode(true);
 		HorseBase.STATUS status = horseData[targetHorseindex].Status;
-		DialogRecover.start(DialogRecover.MODE.REFRESH, base.gameObject, -200f, num, memory, arrayList, status, nextIsOverseaRace);
+		DialogRecover.start(DialogRecover.MODE.REFRESH, base.gameObject, -200f, horseId, memory, arrayList, status, nextIsOverseaRace);
 	}
 
 	public void goSelectHorse(int horseId)
@@ -3195,67 +3195,67 @@ public class LayerFarmStableStatus : LayerBase
 	/// </summary>
 	private void switchTargetHorse(int horseId)
 	{
-		int num = targetHorseindex;
+		int previousIndex = targetHorseindex;
 		int horseIndex = getHorseIndex(horseId);
 		if (horseIndex == -1)
 		{
 			return;
 		}
 		targetHorseindex = horseIndex;
-		if (num != targetHorseindex)
+		if (previousIndex != targetHorseindex)
 		{
 			commandPanelMoveIndex(targetHorseindex);
 		}
 		changeStatusMode(true);
 		if ((bool)panelHorseStatus)
 		{
-			FarmStatusBase component = panelHorseStatus.GetComponent<FarmStatusBase>();
-			component.setStatus(horseData[targetHorseindex]);
+			FarmStatusBase farmStatus = panelHorseStatus.GetComponent<FarmStatusBase>();
+			farmStatus.setStatus(horseData[targetHorseindex]);
 		}
 	}
 
 	private void goHorseComment(Hashtable ht)
 	{
 		eventHorseComment = ht;
-		string text = (string)ht["key"];
+		string key = (string)ht["key"];
 		int horseId = int.Parse((string)ht["id"]);
-		string text2 = (string)ht["face"];
-		string text3 = (string)ht["comment"];
-		int num = targetHorseindex;
+		string face = (string)ht["face"];
+		string commentText = (string)ht["comment"];
+		int previousIndex = targetHorseindex;
 		targetHorseindex = getHorseIndex(horseId);
-		if (num != targetHorseindex)
+		if (previousIndex != targetHorseindex)
 		{
 			commandPanelMoveIndex(targetHorseindex);
 		}
 		changeStatusMode(true);
-		string[] text5 = new string[1] { text3 };
-		GameObject gameObject = Comment.start(panelAnchorUp, -150f, text5, text2);
+		string[] commentLines = new string[1] { commentText };
+		GameObject gameObject = Comment.start(panelAnchorUp, -150f, commentLines, face);
 		gameObject.transform.localPosition = new Vector3(0f, 707f, -150f);
-		Comment component = gameObject.GetComponent<Comment>();
-		if (text == "no_race")
+		Comment comment = gameObject.GetComponent<Comment>();
+		if (key == "no_race")
 		{
-			component.setCallBack(base.gameObject, "callBackHorseComment");
+			comment.setCallBack(base.gameObject, "callBackHorseComment");
 		}
-		if (text == "retire")
+		if (key == "retire")
 		{
 			HorseBase horseBase = horseData[targetHorseindex];
 			if (horseBase.Status.State == 1)
 			{
-				component.setCallBack(base.gameObject, "callBackHorseCommentRetire");
+				comment.setCallBack(base.gameObject, "callBackHorseCommentRetire");
 			}
 			else
 			{
-				component.setCallBack(base.gameObject, "callBackHorseCommentSell");
+				comment.setCallBack(base.gameObject, "callBackHorseCommentSell");
 			}
 		}
 	}
 
 	private void callBackHorseComment()
 	{
-		string text = (string)eventHorseComment["key"];
+		string key = (string)eventHorseComment["key"];
 		int horseId = int.Parse((string)eventHorseComment["id"]);
 		HttpConnectionFarmHorseCommentSetFlag httpConnectionFarmHorseCommentSetFlag = new HttpConnectionFarmHorseCommentSetFlag();
-		httpConnectionFarmHorseCommentSetFlag.initSendData(text, horseId);
+		httpConnectionFarmHorseCommentSetFlag.initSendData(key, horseId);
 		HttpConnection.CallBack cb = recvHorseComment;
 		LayerConnection.ConnectionStart(httpConnectionFarmHorseCommentSetFlag, cb);
 		eventHorseComment = null;
@@ -3281,8 +3281,8 @@ public class LayerFarmStableStatus : LayerBase
 	{
 		if ((bool)panelHorseStatus)
 		{
-			FarmStatusBase component = panelHorseStatus.GetComponent<FarmStatusBase>();
-			component.sellDialog();
+			FarmStatusBase farmStatus = panelHorseStatus.GetComponent<FarmStatusBase>();
+			farmStatus.sellDialog();
 		}
 		eventHorseComment = null;
 	}
@@ -3298,8 +3298,8 @@ public class LayerFarmStableStatus : LayerBase
 		if (httpConnectionCheckEnterBroodmare.returnCode == 2)
 		{
 			string[] text = new string[1] { "[00FF00]" + horseBase.Status.Name + "[FFFFFF]を引退させました。" };
-			string text2 = (string)eventHorseComment["face"];
-			GameObject gameObject = Comment.start(panelAnchorUp, -150f, text, text2);
+			string face = (string)eventHorseComment["face"];
+			GameObject gameObject = Comment.start(panelAnchorUp, -150f, text, face);
 			gameObject.transform.localPosition = new Vector3(0f, 707f, -150f);
 			Dialog.start(base.gameObject, -200f, Dialog.STYLE.OK_NG, "繁殖牝馬として牧場に迎えますか？", "callBackEnterBroodmare");
 		}
@@ -3409,28 +3409,27 @@ public class LayerFarmStableStatus : LayerBase
 	/// </summary>
 	private void commandPanelAutoMove()
 	{
-		float num = 160f;
 		Vector3 localPosition = panelHorseIcon.transform.localPosition;
-		float num2 = localPosition.x % num;
-		float num3 = 0f;
+		float slotOffset = localPosition.x % PANEL_COMMAND_DISTANCE;
+		float moveX = 0f;
 		if (panelCommandThrowSpeed != 0f)
 		{
 			localPosition.x += panelCommandThrowSpeed / 10f;
 			panelHorseIcon.transform.localPosition = localPosition;
-			float num4 = 12f;
-			if (Mathf.Abs(panelCommandThrowSpeed) / 10f > num4)
+			float deceleration = 12f;
+			if (Mathf.Abs(panelCommandThrowSpeed) / 10f > deceleration)
 			{
-				num4 = Mathf.Abs(panelCommandThrowSpeed) / 10f;
+				deceleration = Mathf.Abs(panelCommandThrowSpeed) / 10f;
 			}
-			if (Mathf.Abs(panelCommandThrowSpeed) > num4)
+			if (Mathf.Abs(panelCommandThrowSpeed) > deceleration)
 			{
 				if (panelCommandThrowSpeed > 0f)
 				{
-					panelCommandThrowSpeed -= num4;
+					panelCommandThrowSpeed -= deceleration;
 				}
 				else
 				{
-					panelCommandThrowSpeed += num4;
+					panelCommandThrowSpeed += deceleration;
 				}
 			}
 			else
@@ -3442,57 +3441,57 @@ public class LayerFarmStableStatus : LayerBase
 		{
 			// Stops once the row sits within 1 unit of a slot and is not scrolled past the first
 			// icon.
-			if (!(num2 < -1f) && !(1f < num2) && !(0f < localPosition.x))
+			if (!(slotOffset < -1f) && !(1f < slotOffset) && !(0f < localPosition.x))
 			{
 				return;
 			}
-			num2 = Mathf.Abs(num2);
+			slotOffset = Mathf.Abs(slotOffset);
 			if (0f < localPosition.x)
 			{
 				if (48f < localPosition.x)
 				{
-					num3 = -48f;
+					moveX = -48f;
 				}
 				else
 				{
-					num3 = 0f - localPosition.x;
+					moveX = 0f - localPosition.x;
 				}
 			}
-			else if ((float)(panelCommandHorseCount - 1) * num < 0f - localPosition.x)
+			else if ((float)(panelCommandHorseCount - 1) * PANEL_COMMAND_DISTANCE < 0f - localPosition.x)
 			{
-				if ((float)(panelCommandHorseCount - 1) * num - localPosition.x > -48f)
+				if ((float)(panelCommandHorseCount - 1) * PANEL_COMMAND_DISTANCE - localPosition.x > -48f)
 				{
-					num3 = 48f;
+					moveX = 48f;
 				}
 				else if (panelCommandHorseCount > 0)
 				{
-					num3 = (float)(panelCommandHorseCount - 1) * num + localPosition.x;
+					moveX = (float)(panelCommandHorseCount - 1) * PANEL_COMMAND_DISTANCE + localPosition.x;
 				}
 				else
 				{
-					num3 = num2;
+					moveX = slotOffset;
 				}
 			}
-			else if (num2 < num / 2f)
+			else if (slotOffset < PANEL_COMMAND_DISTANCE / 2f)
 			{
-				if (6f < num2)
+				if (6f < slotOffset)
 				{
-					num3 = 6f;
+					moveX = 6f;
 				}
 				else
 				{
-					num3 = num2;
+					moveX = slotOffset;
 				}
 			}
-			else if (6f < num - num2)
+			else if (6f < PANEL_COMMAND_DISTANCE - slotOffset)
 			{
-				num3 = -6f;
+				moveX = -6f;
 			}
 			else
 			{
-				num3 = 0f - (num - num2);
+				moveX = 0f - (PANEL_COMMAND_DISTANCE - slotOffset);
 			}
-			localPosition.x += num3;
+			localPosition.x += moveX;
 			panelHorseIcon.transform.localPosition = localPosition;
 		}
 	}
@@ -3505,13 +3504,12 @@ public class LayerFarmStableStatus : LayerBase
 	/// </summary>
 	public int PanelHorseindex_Select()
 	{
-		float num = 160f;
 		Vector3 localPosition = panelHorseIcon.transform.localPosition;
-		float num2 = localPosition.x % num;
+		float slotOffset = localPosition.x % PANEL_COMMAND_DISTANCE;
 		int result = -1;
-		if (panelCommandHorseCount > 0 && (!(-1f > num2) || !(num2 > 1f)))
+		if (panelCommandHorseCount > 0 && (!(-1f > slotOffset) || !(slotOffset > 1f)))
 		{
-			result = (int)((localPosition.x + 2f) / num - 0.2f) * -1;
+			result = (int)((localPosition.x + 2f) / PANEL_COMMAND_DISTANCE - 0.2f) * -1;
 			if (panelCommandHorseCount - 1 < result)
 			{
 				result = panelCommandHorseCount - 1;
@@ -3530,7 +3528,7 @@ public class LayerFarmStableStatus : LayerBase
 
 	public void commandPanelPickup()
 	{
-		int num = PanelHorseindex_Select();
+		int selectedIndex = PanelHorseindex_Select();
 		for (int i = 0; i < panelCommandHorseCount; i++)
 		{
 			string name = HORSE_ICON + i.ToString("D2");
@@ -3540,16 +3538,16 @@ public class LayerFarmStableStatus : LayerBase
 			localPosition.y = -120f;
 			Vector3 localScale = gameObject.transform.localScale;
 			localScale.x = (localScale.y = 1f);
-			if (i == num)
+			if (i == selectedIndex)
 			{
 				color = new Color(1f, 1f, 1f, 1f);
 				localPosition.y = -100f;
 				localScale.x = (localScale.y = 1.25f);
 			}
-			GameObject go = gameObject.transform.Find("Button/Background").gameObject;
-			NGUISupport.changeSpriteColor(go, color);
-			GameObject go2 = gameObject.transform.Find("Sprite (iconHorse)").gameObject;
-			NGUISupport.changeSpriteColor(go2, color);
+			GameObject background = gameObject.transform.Find("Button/Background").gameObject;
+			NGUISupport.changeSpriteColor(background, color);
+			GameObject horseIcon = gameObject.transform.Find("Sprite (iconHorse)").gameObject;
+			NGUISupport.changeSpriteColor(horseIcon, color);
 			TweenPosition.Begin(gameObject, 0.05f, localPosition);
 			TweenScale.Begin(gameObject, 0.05f, localScale);
 		}
@@ -3557,9 +3555,8 @@ public class LayerFarmStableStatus : LayerBase
 
 	private void commandPanelMoveIndex(int index)
 	{
-		float num = 160f;
 		Vector3 localPosition = panelHorseIcon.transform.localPosition;
-		localPosition.x = (0f - num) * (float)index;
+		localPosition.x = (0f - PANEL_COMMAND_DISTANCE) * (float)index;
 		panelHorseIcon.transform.localPosition = localPosition;
 	}
 
@@ -3577,8 +3574,7 @@ public class LayerFarmStableStatus : LayerBase
 		{
 			return;
 		}
-		int num = modelChangeStep;
-		switch (num)
+		switch (modelChangeStep)
 		{
 		case 0:
 			// From the farm, selecting a racehorse (state 1) starts the fade to the stable. Any
@@ -3592,8 +3588,8 @@ public class LayerFarmStableStatus : LayerBase
 				fadePlane.transform.parent = base.gameObject.transform;
 				fadePlane.transform.localPosition = new Vector3(0f, 0f, 30f);
 				fadePlane.transform.localScale = new Vector3(1f, 1f, 1f);
-				GameObject go = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
-				NGUISupport.changeSpriteColor(go, new Color(0f, 0f, 0f, 0f));
+				GameObject fadeSprite = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
+				NGUISupport.changeSpriteColor(fadeSprite, new Color(0f, 0f, 0f, 0f));
 			}
 			else
 			{
@@ -3611,22 +3607,21 @@ public class LayerFarmStableStatus : LayerBase
 		case 2:
 		case 3:
 		{
-			GameObject go4 = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
-			float a2 = 0f;
-			int num2 = modelChangeStep;
-			switch (num2)
+			GameObject fadeSprite = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
+			float alpha = 0f;
+			switch (modelChangeStep)
 			{
 			case 1:
-				a2 = 3f;
+				alpha = 3f;
 				break;
 			case 2:
-				a2 = 6f;
+				alpha = 6f;
 				break;
 			case 3:
-				a2 = 1f;
+				alpha = 1f;
 				break;
 			}
-			NGUISupport.changeSpriteColor(go4, new Color(0f, 0f, 0f, a2));
+			NGUISupport.changeSpriteColor(fadeSprite, new Color(0f, 0f, 0f, alpha));
 			modelChangeStep++;
 			break;
 		}
@@ -3637,19 +3632,18 @@ public class LayerFarmStableStatus : LayerBase
 		case 5:
 		case 6:
 		{
-			GameObject go3 = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
-			float a = 0f;
-			int num3 = modelChangeStep;
-			switch (num3)
+			GameObject fadeSprite = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
+			float alpha = 0f;
+			switch (modelChangeStep)
 			{
 			case 5:
-				a = 6f;
+				alpha = 6f;
 				break;
 			case 6:
-				a = 3f;
+				alpha = 3f;
 				break;
 			}
-			NGUISupport.changeSpriteColor(go3, new Color(0f, 0f, 0f, a));
+			NGUISupport.changeSpriteColor(fadeSprite, new Color(0f, 0f, 0f, alpha));
 			modelChangeStep++;
 			break;
 		}
@@ -3674,8 +3668,8 @@ public class LayerFarmStableStatus : LayerBase
 				fadePlane.transform.parent = base.gameObject.transform;
 				fadePlane.transform.localPosition = new Vector3(0f, 0f, 30f);
 				fadePlane.transform.localScale = new Vector3(1f, 1f, 1f);
-				GameObject go2 = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
-				NGUISupport.changeSpriteColor(go2, new Color(0f, 0f, 0f, 0f));
+				GameObject fadeSprite = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
+				NGUISupport.changeSpriteColor(fadeSprite, new Color(0f, 0f, 0f, 0f));
 			}
 			else
 			{
@@ -3693,22 +3687,21 @@ public class LayerFarmStableStatus : LayerBase
 		case 12:
 		case 13:
 		{
-			GameObject go = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
-			float a = 0f;
-			int num4 = modelChangeStep;
-			switch (num4)
+			GameObject fadeSprite = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
+			float alpha = 0f;
+			switch (modelChangeStep)
 			{
 			case 11:
-				a = 3f;
+				alpha = 3f;
 				break;
 			case 12:
-				a = 6f;
+				alpha = 6f;
 				break;
 			case 13:
-				a = 1f;
+				alpha = 1f;
 				break;
 			}
-			NGUISupport.changeSpriteColor(go, new Color(0f, 0f, 0f, a));
+			NGUISupport.changeSpriteColor(fadeSprite, new Color(0f, 0f, 0f, alpha));
 			modelChangeStep++;
 			break;
 		}
@@ -3719,18 +3712,18 @@ public class LayerFarmStableStatus : LayerBase
 		case 15:
 		case 16:
 		{
-			GameObject go2 = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
-			float a = 0f;
+			GameObject fadeSprite = fadePlane.transform.Find("Sprite (CommonDummy)").gameObject;
+			float alpha = 0f;
 			switch (modelChangeStep)
 			{
 			case 15:
-				a = 6f;
+				alpha = 6f;
 				break;
 			case 16:
-				a = 3f;
+				alpha = 3f;
 				break;
 			}
-			NGUISupport.changeSpriteColor(go2, new Color(0f, 0f, 0f, a));
+			NGUISupport.changeSpriteColor(fadeSprite, new Color(0f, 0f, 0f, alpha));
 			modelChangeStep++;
 			break;
 		}
@@ -3783,80 +3776,80 @@ public class LayerFarmStableStatus : LayerBase
 	/// </summary>
 	private void cameraMoveFarm(bool skip = false)
 	{
-		int num = farmLv - 1;
+		int farmLevelIndex = farmLv - 1;
 		HorseBase horseBase = null;
 		if (targetHorseindex >= 0)
 		{
 			horseBase = horseData[targetHorseindex];
 		}
 		Vector3 localEulerAngles = camera3D.transform.localEulerAngles;
-		float num2 = farmCamRot[num, 0];
-		float num3 = farmCamRot[num, 1];
+		float targetPitch = farmCamRot[farmLevelIndex, 0];
+		float targetYaw = farmCamRot[farmLevelIndex, 1];
 		if (horseBase != null)
 		{
 			if (horseBase.Status.State == 2)
 			{
-				num2 = farmMotherPos[num, horseBase.Status.placeIndex, 4];
-				num3 = farmMotherPos[num, horseBase.Status.placeIndex, 5];
+				targetPitch = farmMotherPos[farmLevelIndex, horseBase.Status.placeIndex, 4];
+				targetYaw = farmMotherPos[farmLevelIndex, horseBase.Status.placeIndex, 5];
 			}
 			else if (horseBase.Status.State == 0)
 			{
-				num2 = farmChildrenPos[num, horseBase.Status.placeIndex, 4];
-				num3 = farmChildrenPos[num, horseBase.Status.placeIndex, 5];
+				targetPitch = farmChildrenPos[farmLevelIndex, horseBase.Status.placeIndex, 4];
+				targetYaw = farmChildrenPos[farmLevelIndex, horseBase.Status.placeIndex, 5];
 			}
 		}
 		if (!skip)
 		{
-			if (Mathf.Abs(localEulerAngles.x - num2) > 0.05f)
+			if (Mathf.Abs(localEulerAngles.x - targetPitch) > 0.05f)
 			{
-				float num4 = Mathf.Abs(localEulerAngles.x - num2) / 10f;
-				if (num4 < 0.05f)
+				float pitchStep = Mathf.Abs(localEulerAngles.x - targetPitch) / 10f;
+				if (pitchStep < 0.05f)
 				{
-					num4 = 0.05f;
+					pitchStep = 0.05f;
 				}
-				if (localEulerAngles.x > num2)
+				if (localEulerAngles.x > targetPitch)
 				{
-					localEulerAngles.x -= num4;
+					localEulerAngles.x -= pitchStep;
 				}
 				else
 				{
-					localEulerAngles.x += num4;
+					localEulerAngles.x += pitchStep;
 				}
 			}
 		}
 		else
 		{
-			localEulerAngles.x = num2;
+			localEulerAngles.x = targetPitch;
 		}
 		if (!skip)
 		{
-			if (Mathf.Abs(localEulerAngles.y - num3) > 0.1f)
+			if (Mathf.Abs(localEulerAngles.y - targetYaw) > 0.1f)
 			{
-				float num5 = Mathf.Abs(localEulerAngles.y - num3) / 10f;
-				if (num5 < 0.1f)
+				float yawStep = Mathf.Abs(localEulerAngles.y - targetYaw) / 10f;
+				if (yawStep < 0.1f)
 				{
-					num5 = 0.1f;
+					yawStep = 0.1f;
 				}
-				if (localEulerAngles.y > num3)
+				if (localEulerAngles.y > targetYaw)
 				{
-					localEulerAngles.y -= num5;
+					localEulerAngles.y -= yawStep;
 				}
 				else
 				{
-					localEulerAngles.y += num5;
+					localEulerAngles.y += yawStep;
 				}
 			}
 		}
 		else
 		{
-			localEulerAngles.y = num3;
+			localEulerAngles.y = targetYaw;
 		}
-		camera3D.transform.localPosition = new Vector3(farmCamPos[num, 0], farmCamPos[num, 1], farmCamPos[num, 2]);
+		camera3D.transform.localPosition = new Vector3(farmCamPos[farmLevelIndex, 0], farmCamPos[farmLevelIndex, 1], farmCamPos[farmLevelIndex, 2]);
 		camera3D.transform.localEulerAngles = localEulerAngles;
-		SuperCamera component = camera3D.GetComponent<SuperCamera>();
-		component.zoom = farmCamPos[num, 3];
-		component.startZoom = farmCamPos[num, 3];
-		component.endZoom = farmCamPos[num, 3];
+		SuperCamera superCamera = camera3D.GetComponent<SuperCamera>();
+		superCamera.zoom = farmCamPos[farmLevelIndex, 3];
+		superCamera.startZoom = farmCamPos[farmLevelIndex, 3];
+		superCamera.endZoom = farmCamPos[farmLevelIndex, 3];
 	}
 
 	/// <summary>
@@ -3866,8 +3859,8 @@ public class LayerFarmStableStatus : LayerBase
 	/// </summary>
 	private void cameraMoveStable(bool skip = false)
 	{
-		int num = stableLv - 1;
-		int num2 = stableLvIndex[num];
+		int stableLevelIndex = stableLv - 1;
+		int stallIndex = stableLvIndex[stableLevelIndex];
 		bool flag = false;
 		for (int i = 0; i < panelCommandHorseCount; i++)
 		{
@@ -3878,7 +3871,7 @@ public class LayerFarmStableStatus : LayerBase
 					flag = true;
 					break;
 				}
-				num2++;
+				stallIndex++;
 			}
 		}
 		if (!flag)
@@ -3886,60 +3879,60 @@ public class LayerFarmStableStatus : LayerBase
 			return;
 		}
 		Vector3 localEulerAngles = camera3D.transform.localEulerAngles;
-		float num3 = stableRaceRot[num, num2, 0];
+		float targetPitch = stableRaceRot[stableLevelIndex, stallIndex, 0];
 		if (!skip)
 		{
-			if (Mathf.Abs(localEulerAngles.x - num3) > 0.05f)
+			if (Mathf.Abs(localEulerAngles.x - targetPitch) > 0.05f)
 			{
-				float num4 = Mathf.Abs(localEulerAngles.x - num3) / 10f;
-				if (num4 < 0.05f)
+				float pitchStep = Mathf.Abs(localEulerAngles.x - targetPitch) / 10f;
+				if (pitchStep < 0.05f)
 				{
-					num4 = 0.05f;
+					pitchStep = 0.05f;
 				}
-				if (localEulerAngles.x > num3)
+				if (localEulerAngles.x > targetPitch)
 				{
-					localEulerAngles.x -= num4;
+					localEulerAngles.x -= pitchStep;
 				}
 				else
 				{
-					localEulerAngles.x += num4;
+					localEulerAngles.x += pitchStep;
 				}
 			}
 		}
 		else
 		{
-			localEulerAngles.x = num3;
+			localEulerAngles.x = targetPitch;
 		}
-		float num5 = stableRaceRot[num, num2, 1];
+		float targetYaw = stableRaceRot[stableLevelIndex, stallIndex, 1];
 		if (!skip)
 		{
-			if (Mathf.Abs(localEulerAngles.y - num5) > 0.1f)
+			if (Mathf.Abs(localEulerAngles.y - targetYaw) > 0.1f)
 			{
-				float num6 = Mathf.Abs(localEulerAngles.y - num5) / 10f;
-				if (num6 < 0.1f)
+				float yawStep = Mathf.Abs(localEulerAngles.y - targetYaw) / 10f;
+				if (yawStep < 0.1f)
 				{
-					num6 = 0.1f;
+					yawStep = 0.1f;
 				}
-				if (localEulerAngles.y > num5)
+				if (localEulerAngles.y > targetYaw)
 				{
-					localEulerAngles.y -= num6;
+					localEulerAngles.y -= yawStep;
 				}
 				else
 				{
-					localEulerAngles.y += num6;
+					localEulerAngles.y += yawStep;
 				}
 			}
 		}
 		else
 		{
-			localEulerAngles.y = num5;
+			localEulerAngles.y = targetYaw;
 		}
-		camera3D.transform.localPosition = new Vector3(stableCamPos[num, 0], stableCamPos[num, 1], stableCamPos[num, 2]);
+		camera3D.transform.localPosition = new Vector3(stableCamPos[stableLevelIndex, 0], stableCamPos[stableLevelIndex, 1], stableCamPos[stableLevelIndex, 2]);
 		camera3D.transform.localEulerAngles = new Vector3(localEulerAngles.x, localEulerAngles.y, 0f);
-		SuperCamera component = camera3D.GetComponent<SuperCamera>();
-		component.zoom = stableCamPos[num, 3];
-		component.startZoom = stableCamPos[num, 3];
-		component.endZoom = stableCamPos[num, 3];
+		SuperCamera superCamera = camera3D.GetComponent<SuperCamera>();
+		superCamera.zoom = stableCamPos[stableLevelIndex, 3];
+		superCamera.startZoom = stableCamPos[stableLevelIndex, 3];
+		superCamera.endZoom = stableCamPos[stableLevelIndex, 3];
 	}
 
 	/// <summary>
@@ -3955,77 +3948,77 @@ public class LayerFarmStableStatus : LayerBase
 			pushButtonBack();
 			return;
 		}
-		string text = string.Empty;
+		string statusPanelName = string.Empty;
 		HorseBase horseBase = horseData[targetHorseindex];
 		switch (horseBase.Status.State)
 		{
 		case 0:
 		default:
-			text = "FarmStatusFarm";
+			statusPanelName = "FarmStatusFarm";
 			break;
 		case 1:
-			text = "FarmStatusStable";
+			statusPanelName = "FarmStatusStable";
 			break;
 		case 2:
-			text = "FarmStatusBreeding";
+			statusPanelName = "FarmStatusBreeding";
 			break;
 		}
-		if (panelHorseStatus != null && panelHorseStatus.name.CompareTo(text) != 0)
+		if (panelHorseStatus != null && panelHorseStatus.name.CompareTo(statusPanelName) != 0)
 		{
 			UnityEngine.Object.Destroy(panelHorseStatus);
 			panelHorseStatus = null;
 		}
 		if (panelHorseStatus == null)
 		{
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/layers/layerFarm/parts/" + text));
+			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("prefabs/layers/layerFarm/parts/" + statusPanelName));
 			gameObject.transform.parent = panelAnchorBottom.transform;
 			gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
 			gameObject.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
 			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject.name = text;
+			gameObject.name = statusPanelName;
 			panelHorseStatus = gameObject;
-			Gesture component = gameObject.GetComponent<Gesture>();
-			component.touchLimmitUp = 470f;
-			component.touchLimmitBottom = 830f;
-			component.entryGestureLeft(base.gameObject, "pushStatusArrowL");
-			component.entryGestureRight(base.gameObject, "pushStatusArrowR");
-			Stroke component2 = gameObject.GetComponent<Stroke>();
-			component2.cbTarget = base.gameObject;
-			component2.cbFuncName = "strokeCallBackFunc";
-			FarmStatusBase component3 = panelHorseStatus.GetComponent<FarmStatusBase>();
-			component3.panelAnchorUp = panelAnchorUp;
-			component3.panelAnchorBottom = panelAnchorBottom;
-			component3.panelAnchorCenter = base.gameObject;
-			component3.setStatus(horseBase);
-			component3.stableCountNow = stableCountNow;
-			component3.stableCountMax = stableCountMax;
+			Gesture gesture = gameObject.GetComponent<Gesture>();
+			gesture.touchLimmitUp = 470f;
+			gesture.touchLimmitBottom = 830f;
+			gesture.entryGestureLeft(base.gameObject, "pushStatusArrowL");
+			gesture.entryGestureRight(base.gameObject, "pushStatusArrowR");
+			Stroke stroke = gameObject.GetComponent<Stroke>();
+			stroke.cbTarget = base.gameObject;
+			stroke.cbFuncName = "strokeCallBackFunc";
+			FarmStatusBase newFarmStatus = panelHorseStatus.GetComponent<FarmStatusBase>();
+			newFarmStatus.panelAnchorUp = panelAnchorUp;
+			newFarmStatus.panelAnchorBottom = panelAnchorBottom;
+			newFarmStatus.panelAnchorCenter = base.gameObject;
+			newFarmStatus.setStatus(horseBase);
+			newFarmStatus.stableCountNow = stableCountNow;
+			newFarmStatus.stableCountMax = stableCountMax;
 			if (tutorial != null && !tutorial.isTutorialFinished())
 			{
 				tutorial.EnableAllButton(false);
 			}
 		}
-		FarmStatusBase component4 = panelHorseStatus.GetComponent<FarmStatusBase>();
-		if (component4.horseInfo.Status.Id != horseBase.Status.Id)
+		FarmStatusBase farmStatus = panelHorseStatus.GetComponent<FarmStatusBase>();
+		if (farmStatus.horseInfo.Status.Id != horseBase.Status.Id)
 		{
-			component4.setStatus(horseBase);
+			farmStatus.setStatus(horseBase);
 		}
 		if (horseBase.Status.State != 1)
 		{
 			if (place == PLACE.FARM)
 			{
-				int num = farmLv - 1;
+				int farmLevelIndex = farmLv - 1;
 				int state = horseBase.Status.State;
 				Vector3 vector;
 				Vector3 v;
 				if (state == 2)
 				{
-					vector = new Vector3(farmMotherStatusCamPos[num, horseBase.Status.placeIndex, 0], farmMotherStatusCamPos[num, horseBase.Status.placeIndex, 1], farmMotherStatusCamPos[num, horseBase.Status.placeIndex, 2]);
-					v = new Vector3(farmMotherStatusCamPos[num, horseBase.Status.placeIndex, 3], farmMotherStatusCamPos[num, horseBase.Status.placeIndex, 4], farmMotherStatusCamPos[num, horseBase.Status.placeIndex, 5]);
+					vector = new Vector3(farmMotherStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 0], farmMotherStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 1], farmMotherStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 2]);
+					v = new Vector3(farmMotherStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 3], farmMotherStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 4], farmMotherStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 5]);
 				}
 				else
 				{
-					vector = new Vector3(farmChildrenStatusCamPos[num, horseBase.Status.placeIndex, 0], farmChildrenStatusCamPos[num, horseBase.Status.placeIndex, 1], farmChildrenStatusCamPos[num, horseBase.Status.placeIndex, 2]);
-					v = new Vector3(farmChildrenStatusCamPos[num, horseBase.Status.placeIndex, 3], farmChildrenStatusCamPos[num, horseBase.Status.placeIndex, 4], farmChildrenStatusCamPos[num, horseBase.Status.placeIndex, 5]);
+					vector = new Vector3(farmChildrenStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 0], farmChildrenStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 1], farmChildrenStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 2]);
+					v = new Vector3(farmChildrenStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 3], farmChildrenStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 4], farmChildrenStatusCamPos[farmLevelIndex, horseBase.Status.placeIndex, 5]);
 					string horseModelName = UtilityProject.getHorseModelName(horseBase.Status.State, horseBase.Status.Age, SingletonMonoBehaviour<DataManager>.Instance.calender.date);
 					if (horseModelName.CompareTo("horseBabyHi") == 0)
 					{
@@ -4035,11 +4028,11 @@ public class LayerFarmStableStatus : LayerBase
 				}
 				camera3D.transform.localPosition = vector;
 				camera3D.transform.localEulerAngles = v;
-				SuperCamera component5 = camera3D.GetComponent<SuperCamera>();
-				component5.zoom = 50f;
-				component5.startZoom = 50f;
-				component5.endZoom = 50f;
-				component5.stillCamera();
+				SuperCamera superCamera = camera3D.GetComponent<SuperCamera>();
+				superCamera.zoom = 50f;
+				superCamera.startZoom = 50f;
+				superCamera.endZoom = 50f;
+				superCamera.stillCamera();
 			}
 		}
 		else if (place == PLACE.STABLE)
@@ -4049,11 +4042,11 @@ public class LayerFarmStableStatus : LayerBase
 			// Faces the camera opposite to the way the horse faces, so a yaw of 270 gives 90.
 			float y = (stableHorseRotY[horseBase.Status.placeIndex] + 180f) % 360f;
 			camera3D.transform.localEulerAngles = new Vector3(0f, y, 0f);
-			SuperCamera component6 = camera3D.GetComponent<SuperCamera>();
-			component6.zoom = 60f;
-			component6.startZoom = 60f;
-			component6.endZoom = 60f;
-			component6.stillCamera();
+			SuperCamera superCamera = camera3D.GetComponent<SuperCamera>();
+			superCamera.zoom = 60f;
+			superCamera.startZoom = 60f;
+			superCamera.endZoom = 60f;
+			superCamera.stillCamera();
 		}
 		GameObject gameObject2 = panelHorseStatus.transform.Find("Sprite (FarmStatusArrowL)").gameObject;
 		GameObject gameObject3 = panelHorseStatus.transform.Find("Sprite (FarmStatusArrowR)").gameObject;
@@ -4155,97 +4148,97 @@ public class LayerFarmStableStatus : LayerBase
 	/// </summary>
 	private void changeSeasonFarmModel()
 	{
-		string text = "models/Farm";
-		int num = -1;
-		string text2 = string.Empty;
+		string textureRoot = "models/Farm";
+		int seasonId = -1;
+		string seasonFolder = string.Empty;
 		switch (SingletonMonoBehaviour<DataManager>.Instance.calender.month)
 		{
 		case 3:
 		case 4:
 		case 5:
-			text2 = "/SP";
-			num = 0;
+			seasonFolder = "/SP";
+			seasonId = 0;
 			break;
 		case 6:
 		case 7:
 		case 8:
-			text2 = "/SM";
-			num = 1;
+			seasonFolder = "/SM";
+			seasonId = 1;
 			break;
 		case 9:
 		case 10:
 		case 11:
-			text2 = "/AU";
-			num = 2;
+			seasonFolder = "/AU";
+			seasonId = 2;
 			break;
 		case 12:
 		case 1:
 		case 2:
-			text2 = "/WI";
-			num = 3;
+			seasonFolder = "/WI";
+			seasonId = 3;
 			break;
 		}
-		if (farmSeasonId == num)
+		if (farmSeasonId == seasonId)
 		{
 			return;
 		}
-		farmSeasonId = num;
-		Transform transform = farmModel.transform.Find("farm");
-		Transform transform2 = transform.Find("flower");
-		Transform transform3 = transform.Find("ground");
-		Transform transform4 = transform.Find("house_S");
-		Transform transform5 = transform.Find("house_M");
-		Transform transform6 = transform.Find("house_L");
-		Transform transform7 = transform.Find("no_static_1");
-		Transform transform8 = transform.Find("no_static_2");
-		Transform transform9 = transform.Find("no_static_3");
-		Transform transform10 = transform.Find("saku");
-		Transform transform11 = transform.Find("saku_ura");
-		Transform transform12 = transform.Find("mansion");
-		Texture texture = (Texture)Resources.Load(text + text2 + "/rt_farm_flower");
-		transform2.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
-		texture = (Texture)Resources.Load(text + text2 + "/rt_farm_grass");
-		transform3.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
-		texture = (Texture)Resources.Load(text + text2 + "/rt_farm_road");
-		transform3.GetComponent<Renderer>().materials[1].SetTexture("_MainTex", texture);
-		texture = (Texture)Resources.Load(text + text2 + "/rt_farm_soil");
-		transform3.GetComponent<Renderer>().materials[2].SetTexture("_MainTex", texture);
-		texture = (Texture)Resources.Load(text + text2 + "/rt_farm_kiwa");
-		transform3.GetComponent<Renderer>().materials[3].SetTexture("_MainTex", texture);
-		if (transform4 != null)
+		farmSeasonId = seasonId;
+		Transform farmRoot = farmModel.transform.Find("farm");
+		Transform flower = farmRoot.Find("flower");
+		Transform ground = farmRoot.Find("ground");
+		Transform houseS = farmRoot.Find("house_S");
+		Transform houseM = farmRoot.Find("house_M");
+		Transform houseL = farmRoot.Find("house_L");
+		Transform sky = farmRoot.Find("no_static_1");
+		Transform mountain = farmRoot.Find("no_static_2");
+		Transform tree = farmRoot.Find("no_static_3");
+		Transform fence = farmRoot.Find("saku");
+		Transform backFence = farmRoot.Find("saku_ura");
+		Transform mansion = farmRoot.Find("mansion");
+		Texture texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_flower");
+		flower.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+		texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_grass");
+		ground.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+		texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_road");
+		ground.GetComponent<Renderer>().materials[1].SetTexture("_MainTex", texture);
+		texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_soil");
+		ground.GetComponent<Renderer>().materials[2].SetTexture("_MainTex", texture);
+		texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_kiwa");
+		ground.GetComponent<Renderer>().materials[3].SetTexture("_MainTex", texture);
+		if (houseS != null)
 		{
-			texture = (Texture)Resources.Load(text + text2 + "/rt_farm_house_S");
-			transform4.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+			texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_house_S");
+			houseS.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
 		}
-		if (transform5 != null)
+		if (houseM != null)
 		{
-			texture = (Texture)Resources.Load(text + text2 + "/rt_farm_house_M");
-			transform5.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+			texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_house_M");
+			houseM.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
 		}
-		if (transform6 != null)
+		if (houseL != null)
 		{
-			texture = (Texture)Resources.Load(text + text2 + "/rt_farm_house_L");
-			transform6.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+			texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_house_L");
+			houseL.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
 		}
-		texture = (Texture)Resources.Load(text + "/Common/rt_farm_sky");
-		transform7.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
-		texture = (Texture)Resources.Load(text + text2 + "/rt_farm_mountain01");
-		transform8.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
-		texture = (Texture)Resources.Load(text + text2 + "/rt_farm_tree");
-		transform9.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
-		texture = (Texture)Resources.Load(text + text2 + "/rt_farm_tesuri");
-		transform10.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
-		texture = (Texture)Resources.Load(text + text2 + "/rt_farm_tesuri");
-		transform11.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
-		if (transform12 != null)
+		texture = (Texture)Resources.Load(textureRoot + "/Common/rt_farm_sky");
+		sky.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+		texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_mountain01");
+		mountain.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+		texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_tree");
+		tree.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+		texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_tesuri");
+		fence.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+		texture = (Texture)Resources.Load(textureRoot + seasonFolder + "/rt_farm_tesuri");
+		backFence.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+		if (mansion != null)
 		{
-			string text3 = text2;
-			if (num != 3)
+			string mansionSeasonFolder = seasonFolder;
+			if (seasonId != 3)
 			{
-				text3 = "/SP";
+				mansionSeasonFolder = "/SP";
 			}
-			texture = (Texture)Resources.Load(text + text3 + "/rt_farm_mansion");
-			transform12.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
+			texture = (Texture)Resources.Load(textureRoot + mansionSeasonFolder + "/rt_farm_mansion");
+			mansion.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", texture);
 		}
 	}
 
@@ -4377,8 +4370,8 @@ public class LayerFarmStableStatus : LayerBase
 					horseBase.Status.Tired = 0f;
 				}
 				horseBase.Status.strokeFlag = true;
-				FarmStatusStable component = panelHorseStatus.GetComponent<FarmStatusStable>();
-				component.setStatus(horseBase);
+				FarmStatusStable stableStatus = panelHorseStatus.GetComponent<FarmStatusStable>();
+				stableStatus.setStatus(horseBase);
 			}
 		}
 	}
@@ -4422,27 +4415,27 @@ public class LayerFarmStableStatus : LayerBase
 	private void recvGetOverseaRaceInfo(HttpConnectionScriptBase script)
 	{
 		HttpConnectionFarmGetOverseaRaceInfo httpConnectionFarmGetOverseaRaceInfo = (HttpConnectionFarmGetOverseaRaceInfo)script;
-		int num = int.Parse((string)httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo["horse_id"]);
-		int num2 = int.Parse((string)httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo["race_id"]);
-		if (num == 0 || num2 == 0)
+		int horseId = int.Parse((string)httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo["horse_id"]);
+		int raceId = int.Parse((string)httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo["race_id"]);
+		if (horseId == 0 || raceId == 0)
 		{
 			setSendNextWeekFlag();
 			return;
 		}
-		Debug.Log(httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo["race_id"] + "," + httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo["race_count"] + "," + num);
-		string text = "この馬";
-		if (num > 0)
+		Debug.Log(httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo["race_id"] + "," + httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo["race_count"] + "," + horseId);
+		string horseName = "この馬";
+		if (horseId > 0)
 		{
-			int num3 = targetHorseindex;
-			targetHorseindex = getHorseIndex(num);
-			if (num3 != targetHorseindex)
+			int previousIndex = targetHorseindex;
+			targetHorseindex = getHorseIndex(horseId);
+			if (previousIndex != targetHorseindex)
 			{
 				commandPanelMoveIndex(targetHorseindex);
 			}
 			changeStatusMode(true);
-			text = horseData[targetHorseindex].Status.Name;
-			httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo.Add("horse_name", text);
-			Debug.Log(text);
+			horseName = horseData[targetHorseindex].Status.Name;
+			httpConnectionFarmGetOverseaRaceInfo.overseaRaceInfo.Add("horse_name", horseName);
+			Debug.Log(horseName);
 		}
 		GameObject gameObject = new GameObject("DialogOverseaChallenge");
 		DialogOverseaChallenge dialogOverseaChallenge = gameObject.AddComponent<DialogOverseaChallenge>();
@@ -4478,10 +4471,9 @@ public class LayerFarmStableStatus : LayerBase
 			HorseBase.STATE.RACEHORSE
 		};
 		ArrayList arrayList = new ArrayList();
-		int @int = PreviewLabs.PlayerPrefs.GetInt("ADVANCES_MONTH_FLAG_TRAINING", 1);
-		int int2 = PreviewLabs.PlayerPrefs.GetInt("ADVANCES_MONTH_FLAG_RACE", 1);
-		HorseBase.STATE[] array2 = array;
-		foreach (HorseBase.STATE i_checkState in array2)
+		int monthTrainingFlag = PreviewLabs.PlayerPrefs.GetInt("ADVANCES_MONTH_FLAG_TRAINING", 1);
+		int monthRaceFlag = PreviewLabs.PlayerPrefs.GetInt("ADVANCES_MONTH_FLAG_RACE", 1);
+		foreach (HorseBase.STATE i_checkState in array)
 		{
 			for (int j = 0; j < horseData.Length; j++)
 			{
@@ -4489,13 +4481,13 @@ public class LayerFarmStableStatus : LayerBase
 				{
 					continue;
 				}
-				if (hasHorseAction(i_checkState, j, ref arrayList, @int, int2))
+				if (hasHorseAction(i_checkState, j, ref arrayList, monthTrainingFlag, monthRaceFlag))
 				{
 					io_horseIndex = j;
 				}
 			}
 		}
-		if (hasHorseAction(HorseBase.STATE.RACEHORSE, targetHorseindex, ref arrayList, @int, int2))
+		if (hasHorseAction(HorseBase.STATE.RACEHORSE, targetHorseindex, ref arrayList, monthTrainingFlag, monthRaceFlag))
 		{
 			io_horseIndex = targetHorseindex;
 		}
@@ -4609,8 +4601,8 @@ public class LayerFarmStableStatus : LayerBase
 	/// </summary>
 	private FarmDressUpEffectBase.External MakeDressUpExternal(FarmDressUpDirector.PlaceType i_placeType)
 	{
-		bool num = targetHorseindex >= 0 && targetHorseindex < horseData.Length;
-		HorseBase targetHorse = ((!num) ? null : horseData[targetHorseindex]);
+		bool hasTarget = targetHorseindex >= 0 && targetHorseindex < horseData.Length;
+		HorseBase targetHorse = ((!hasTarget) ? null : horseData[targetHorseindex]);
 		switch (i_placeType)
 		{
 		case FarmDressUpDirector.PlaceType.Farm:
