@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 
 // UnityTechPaper風ダイアログ
@@ -336,9 +337,9 @@ public class DialogUtp : MonoBehaviour {
 					Texture		tex		= oneTimeTextureManager.getTexture( int.Parse( tmpData[1].ToString() ) );
 					ui_tex.mainTexture	= tex;
 					
-					obj.transform.SetLocalPositionX( float.Parse( tmpData[2].ToString() ) );
-					obj.transform.SetLocalPositionY( float.Parse( tmpData[3].ToString() ) );
-					obj.transform.SetLocalPositionZ( float.Parse( tmpData[4].ToString() ) );
+					obj.transform.SetLocalPositionX( float.Parse( tmpData[2].ToString(), CultureInfo.InvariantCulture ) );
+					obj.transform.SetLocalPositionY( float.Parse( tmpData[3].ToString(), CultureInfo.InvariantCulture ) );
+					obj.transform.SetLocalPositionZ( float.Parse( tmpData[4].ToString(), CultureInfo.InvariantCulture ) );
 					// Scale fields go through int.Parse, so a fractional value such as "1.5"
 					// throws rather than rounding.
 					obj.transform.SetScaleX( int.Parse( tmpData[5].ToString() ) );
@@ -364,9 +365,9 @@ public class DialogUtp : MonoBehaviour {
 					
 					// Row layout: [1..3] position, [4..5] scale, [6] text, [7..10] RGBA in 0-255,
 					// [11] pivot index, [12..13] CountStateManager arguments, [14] draw priority.
-					obj.transform.SetLocalPositionX( float.Parse( tmpData[1].ToString() ) );
-					obj.transform.SetLocalPositionY( float.Parse( tmpData[2].ToString() ) );
-					obj.transform.SetLocalPositionZ( float.Parse( tmpData[3].ToString() ) );
+					obj.transform.SetLocalPositionX( float.Parse( tmpData[1].ToString(), CultureInfo.InvariantCulture ) );
+					obj.transform.SetLocalPositionY( float.Parse( tmpData[2].ToString(), CultureInfo.InvariantCulture ) );
+					obj.transform.SetLocalPositionZ( float.Parse( tmpData[3].ToString(), CultureInfo.InvariantCulture ) );
 					obj.transform.SetScaleX( int.Parse( tmpData[4].ToString() ) );
 					obj.transform.SetScaleY( int.Parse( tmpData[5].ToString() ) );
 					
@@ -375,7 +376,7 @@ public class DialogUtp : MonoBehaviour {
 					
 					// Channels are scaled from 0-255 down to 0-1. For example, 255,128,0,255
 					// becomes 1, about 0.502, 0, 1.
-					Color		color		= new Color( float.Parse( tmpData[7].ToString() )/255,float.Parse( tmpData[8].ToString() )/255,float.Parse( tmpData[9].ToString() )/255,float.Parse( tmpData[10].ToString() )/255 );
+					Color		color		= new Color( float.Parse( tmpData[7].ToString(), CultureInfo.InvariantCulture )/255,float.Parse( tmpData[8].ToString(), CultureInfo.InvariantCulture )/255,float.Parse( tmpData[9].ToString(), CultureInfo.InvariantCulture )/255,float.Parse( tmpData[10].ToString(), CultureInfo.InvariantCulture )/255 );
 					label.color				= color;
 					
 					obj.SetActive( true );
@@ -407,9 +408,9 @@ public class DialogUtp : MonoBehaviour {
 					// CountStateManager arguments, [9] draw priority.
 					ui_tex.mainTexture		= getTextureAssetBundleManager.getData( tmpData[1].ToString() );
 					
-					obj.transform.SetLocalPositionX( float.Parse( tmpData[2].ToString() ) );
-					obj.transform.SetLocalPositionY( float.Parse( tmpData[3].ToString() ) );
-					obj.transform.SetLocalPositionZ( float.Parse( tmpData[4].ToString() ) );
+					obj.transform.SetLocalPositionX( float.Parse( tmpData[2].ToString(), CultureInfo.InvariantCulture ) );
+					obj.transform.SetLocalPositionY( float.Parse( tmpData[3].ToString(), CultureInfo.InvariantCulture ) );
+					obj.transform.SetLocalPositionZ( float.Parse( tmpData[4].ToString(), CultureInfo.InvariantCulture ) );
 					obj.transform.SetScaleX( int.Parse( tmpData[5].ToString() ) );
 					obj.transform.SetScaleY( int.Parse( tmpData[6].ToString() ) );
 					
@@ -434,9 +435,9 @@ public class DialogUtp : MonoBehaviour {
 					// scale, [8..9] CountStateManager arguments, [10] draw priority.
 					NGUISupport.changeSpriteImage( obj, tmpData[2].ToString(), getAtlasAssetBundleManager.getData( tmpData[1].ToString() ) );
 					
-					obj.transform.SetLocalPositionX( float.Parse( tmpData[3].ToString() ) );
-					obj.transform.SetLocalPositionY( float.Parse( tmpData[4].ToString() ) );
-					obj.transform.SetLocalPositionZ( float.Parse( tmpData[5].ToString() ) );
+					obj.transform.SetLocalPositionX( float.Parse( tmpData[3].ToString(), CultureInfo.InvariantCulture ) );
+					obj.transform.SetLocalPositionY( float.Parse( tmpData[4].ToString(), CultureInfo.InvariantCulture ) );
+					obj.transform.SetLocalPositionZ( float.Parse( tmpData[5].ToString(), CultureInfo.InvariantCulture ) );
 					obj.transform.SetScaleX( int.Parse( tmpData[6].ToString() ) );
 					obj.transform.SetScaleY( int.Parse( tmpData[7].ToString() ) );
 					
@@ -458,9 +459,9 @@ public class DialogUtp : MonoBehaviour {
 					
 					// Row layout: [1..3] position, [4..5] CountStateManager arguments. The scale
 					// is fixed at 1 whatever the row holds.
-					obj.transform.SetLocalPositionX( float.Parse( tmpData[1].ToString() ) );
-					obj.transform.SetLocalPositionY( float.Parse( tmpData[2].ToString() ) );
-					obj.transform.SetLocalPositionZ( float.Parse( tmpData[3].ToString() ) );
+					obj.transform.SetLocalPositionX( float.Parse( tmpData[1].ToString(), CultureInfo.InvariantCulture ) );
+					obj.transform.SetLocalPositionY( float.Parse( tmpData[2].ToString(), CultureInfo.InvariantCulture ) );
+					obj.transform.SetLocalPositionZ( float.Parse( tmpData[3].ToString(), CultureInfo.InvariantCulture ) );
 					obj.transform.SetScaleX( 1 );
 					obj.transform.SetScaleY( 1 );
 					obj.transform.SetScaleZ( 1 );
@@ -483,7 +484,7 @@ public class DialogUtp : MonoBehaviour {
 					// Row layout: [1..3] shake offset, [4] start frame, [5] duration passed to
 					// ShakeStart.
 					ShakePointData	shakePoint		= new ShakePointData();
-					shakePoint.addPos				= new Vector3( float.Parse( tmpData[1].ToString() ), float.Parse( tmpData[2].ToString() ), float.Parse( tmpData[3].ToString() ) );
+					shakePoint.addPos				= new Vector3( float.Parse( tmpData[1].ToString(), CultureInfo.InvariantCulture ), float.Parse( tmpData[2].ToString(), CultureInfo.InvariantCulture ), float.Parse( tmpData[3].ToString(), CultureInfo.InvariantCulture ) );
 					shakePoint.time					= int.Parse( tmpData[4].ToString() );
 					shakePoint.inUseTime			= int.Parse( tmpData[5].ToString() );
 					shakePointArray.Add( shakePoint );
@@ -505,9 +506,9 @@ public class DialogUtp : MonoBehaviour {
 					
 					NGUISupport.changeSpriteImage( obj, "thunder_01", getAtlasAssetBundleManager.getData("VsEffectAtlas") );
 					
-					obj.transform.SetLocalPositionX( float.Parse( tmpData[1].ToString() ) );
-					obj.transform.SetLocalPositionY( float.Parse( tmpData[2].ToString() ) );
-					obj.transform.SetLocalPositionZ( float.Parse( tmpData[3].ToString() ) );
+					obj.transform.SetLocalPositionX( float.Parse( tmpData[1].ToString(), CultureInfo.InvariantCulture ) );
+					obj.transform.SetLocalPositionY( float.Parse( tmpData[2].ToString(), CultureInfo.InvariantCulture ) );
+					obj.transform.SetLocalPositionZ( float.Parse( tmpData[3].ToString(), CultureInfo.InvariantCulture ) );
 					obj.transform.SetScaleX( int.Parse( tmpData[4].ToString() ) );
 					obj.transform.SetScaleY( int.Parse( tmpData[5].ToString() ) );
 					
@@ -530,9 +531,9 @@ public class DialogUtp : MonoBehaviour {
 					
 					NGUISupport.changeSpriteImage( lightningEffect, "lightning_01", getAtlasAssetBundleManager.getData("VsEffectAtlas") );
 					
-					lightningEffect.transform.SetLocalPositionX( float.Parse( tmpData[1].ToString() ) );
-					lightningEffect.transform.SetLocalPositionY( float.Parse( tmpData[2].ToString() ) );
-					lightningEffect.transform.SetLocalPositionZ( float.Parse( tmpData[3].ToString() ) );
+					lightningEffect.transform.SetLocalPositionX( float.Parse( tmpData[1].ToString(), CultureInfo.InvariantCulture ) );
+					lightningEffect.transform.SetLocalPositionY( float.Parse( tmpData[2].ToString(), CultureInfo.InvariantCulture ) );
+					lightningEffect.transform.SetLocalPositionZ( float.Parse( tmpData[3].ToString(), CultureInfo.InvariantCulture ) );
 					lightningEffect.transform.SetScaleX( int.Parse( tmpData[4].ToString() ) );
 					lightningEffect.transform.SetScaleY( int.Parse( tmpData[5].ToString() ) );
 					
@@ -567,7 +568,7 @@ public class DialogUtp : MonoBehaviour {
 					BreakPointData	breakPoint		= new BreakPointData();
 					// Row layout: [1..3] push button position, [4] 0 hides the button background
 					// and any other value shows it, [5] frame.
-					breakPoint.pos					= new Vector3( float.Parse( tmpData[1].ToString() ), float.Parse( tmpData[2].ToString() ), float.Parse( tmpData[3].ToString() ) );
+					breakPoint.pos					= new Vector3( float.Parse( tmpData[1].ToString(), CultureInfo.InvariantCulture ), float.Parse( tmpData[2].ToString(), CultureInfo.InvariantCulture ), float.Parse( tmpData[3].ToString(), CultureInfo.InvariantCulture ) );
 					if( int.Parse( tmpData[4].ToString() ) == 0 ) {
 						breakPoint.drawFlg			= false;
 					} else {
