@@ -719,7 +719,7 @@ public class RaceCommentary : MonoBehaviour
 		//　秒
 		int sec  = (int)temporaryRaceHorses.timeAtFirst5F["seconds"];
 		//　分
-		int minutes = (int)(sec / 60);
+		int minutes = sec / 60;
 		//　ミリ秒
 		int millSec = (int)temporaryRaceHorses.timeAtFirst5F["milliseconds"];
 		int fps = (byte)temporaryRaceHorses.timeAtFirst5F["fps"];
