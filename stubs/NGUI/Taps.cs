@@ -154,9 +154,10 @@ public static class Taps
 		GameObject found = null;
 		GameObject connecting = GameObject.Find("/Camera(2D)/Camera(GUI)/layerConnection(Clone)");
 		string[] parts = path.Split('/');
+		bool fromRoot = path.StartsWith("/");
 		foreach (GameObject go in GameObject.SceneObjects())
 		{
-			if (go.activeInHierarchy && (go.MatchesPath(parts, path.StartsWith("/")) || Taps.IsItem(go, parts, path.StartsWith("/")))
+			if (go.activeInHierarchy && (go.MatchesPath(parts, fromRoot) || Taps.IsItem(go, parts, fromRoot))
 				&& (connecting == null || Taps.Within(go.transform, connecting.transform)))
 			{
 				found = go;
