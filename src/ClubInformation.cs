@@ -78,11 +78,15 @@ public class ClubInformationChanger : MonoBehaviour
 			playPeakTypePopupListController.DefaultItemIndex = (int)clubInfo.ClubInfoData.PlayPeakType - 1;
 		}
 
-		// Unlike play peak and request type, no guard is applied here: an ActivityType of NONE
-		// gives DefaultItemIndex -1.
-		activityTypePopupListController.DefaultItemIndex = (int)clubInfo.ClubInfoData.ActivityType - 1;
+		if(0 < (int)clubInfo.ClubInfoData.ActivityType)
+		{
+			activityTypePopupListController.DefaultItemIndex = (int)clubInfo.ClubInfoData.ActivityType - 1;
+		}
 
-		joinRuleTypePopupListController.DefaultItemIndex = (int)clubInfo.ClubInfoData.JoinRuleType - 1;
+		if(0 < (int)clubInfo.ClubInfoData.JoinRuleType)
+		{
+			joinRuleTypePopupListController.DefaultItemIndex = (int)clubInfo.ClubInfoData.JoinRuleType - 1;
+		}
 
 		if(0 < (int)clubInfo.ClubInfoData.RequestType)
 		{

@@ -154,8 +154,9 @@ public class TownClubChatTests : EngineTest
 		});
 	}
 
-	// Creating a club: with no name the server refuses it; with a name, a message, a symbol and two
-	// types chosen, club/clubCreateExec makes it and the joined top shows it.
+	// Creating a club: the new club's reply has no activity type or join rule yet; with no name the
+	// server refuses it; with a name, a message, a symbol and two types chosen, club/clubCreateExec
+	// makes it and the joined top shows it.
 	[Fact]
 	public void ClubCreate()
 	{
