@@ -336,9 +336,6 @@ public class DialogHomeExtension : MonoBehaviour
 		label2.text = "OK";
 		//フェイズ更新
 		phase = PHASE.CANCEL;
-
-		//終了する
-		Destroy( gameObject );
 	}
 
 
@@ -661,7 +658,9 @@ public class DialogHomeExtension : MonoBehaviour
 		SingletonMonoBehaviour<DataManager>.Instance.webView.buttonBack	= false;
 		SingletonMonoBehaviour<SceneManager>.Instance.disable( false );
 		SingletonMonoBehaviour<SceneManager>.Instance.push( "sceneWebView" , false );
-		// setDlgCancel destroys this dialog, so the web view is left on top.
 		setDlgCancel();
+
+		//終了する (the web view is left on top; the farm asks farm/get again when it comes back)
+		Destroy( gameObject );
 	}
 }

@@ -77,7 +77,8 @@ public class FarmHomeTests : EngineTest
 	// week's events; a login bonus the week names runs before the week's event; one week's event a
 	// reply, in recvInformation's order (the secretary's reward before a trophy); the overseas
 	// challenge only in a month with an overseas race; the trophy asks for its information and reports
-	// its receipt.
+	// its receipt; a renewal the server cancels (return code 4) shows the new contract, whose OK ends
+	// the event.
 	[Fact]
 	public void WeekEventsRunInOrder()
 	{
@@ -90,7 +91,8 @@ public class FarmHomeTests : EngineTest
 			return e;
 		};
 		LocalServer server = null;
-		using (server = new LocalServer(path => FarmHomeTests.Reply(path, server.Requests.Last().Substring(path.Length + 1), events)))
+		using (server = new LocalServer(path => path == "/game/farm/gethomeextentioncontinue" ? "{\"connection_result\":\"1\",\"return_code\":\"4\"}"
+			: FarmHomeTests.Reply(path, server.Requests.Last().Substring(path.Length + 1), events)))
 		{
 			Advance(server, "{\"login_bonus_events\":[6],\"event_array\":[5]}", ref next);
 			Assert.True(RunUntil(() => Pushed("sceneWebView")));
@@ -112,6 +114,14 @@ public class FarmHomeTests : EngineTest
 			Tap("CommonDialogTrophy(Clone) pushButtonOK");
 			Assert.True(RunUntil(() => server.Requests.Any(r => r.StartsWith("/game/farm/trophyfinish trophy_id=5001"))));
 			Assert.True(RunUntil(() => GameObject.Find("CommonDialogTrophy(Clone)") == null));
+			WaitForUser();
+
+			Advance(server, "{\"event_array\":[7]}", ref next);
+			Tap("CommonDialogExtension(Clone) pushButtonOK");
+			Assert.True(RunUntil(() => Text("CommonDialogExtension(Clone)/Anchor(Up)/CommentWindow/Label(Comment)").EndsWith("新しい契約をしました。")));
+			int renewed = server.Requests.Count;
+			Tap("CommonDialogExtension(Clone) pushButtonOK");
+			Assert.True(RunUntil(() => GameObject.Find("CommonDialogExtension(Clone)") == null && server.Requests.Skip(renewed).Any(r => r.StartsWith("/game/farm/get"))));
 			WaitForUser();
 
 			int asked = server.Requests.Count;
