@@ -336,10 +336,10 @@ public class RaceAbilityInvokeCutInManager : MonoBehaviour
     private float slideinPositionInterval = 60.0f;
 
     [SerializeField]
-    ControllerBase selfController = new SlideInMassProductionController();
+    SlideInMassProductionController selfController = new SlideInMassProductionController();
 
     [SerializeField]
-    ControllerBase otherController = new SlideInMassProductionController();
+    SlideInMassProductionController otherController = new SlideInMassProductionController();
 
     [SerializeField]
     RaceHorseCutInTextureRenderer selfHorseTextureRenderer = null;
