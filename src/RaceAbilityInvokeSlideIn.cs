@@ -222,12 +222,13 @@ public class RaceAbilityInvokeSlideIn : MonoBehaviour
             UtilityNGUI.ApplyAlphaToWidgetInPanel(_panel, 0.0f);
         }
 
+        // An empty flag makes CanShow true, letting a task controller reuse this executer from the
+        // handlers below, whose Show sets its flags again.
+        this.flag.Clear();
+
         if (this.hideFinishedEventHandler != null)
         {
             this.hideFinishedEventHandler(this);
         }
-
-        // An empty flag makes CanShow true, letting a task controller reuse this executer.
-        this.flag.Clear();
     }
 }
