@@ -118,20 +118,19 @@ public class RaceAllManager : MonoBehaviour{
 
 		if (Application.loadedLevelName == "SceneMain") {
 			GameObject commentary = GameObject.Find("raceCommentary(Clone)");
-			// Commentary is only created if none exists. When one is left in the scene,
-			// raceManager gets no commentary reference here. Later calls such as
-			// checkFinishCommentary and raceUpdate dereference it.
+			// Commentary is only created if none exists; one left in the scene is handed to
+			// raceManager the same way, since checkFinishCommentary and raceUpdate dereference it.
 			if(commentary == null){
 				commentary = (GameObject)Instantiate(Resources.Load("prefabs/race/raceSceneObjects/raceCommentary"));
 				if(SingletonMonoBehaviour<SceneManager>.Instance.peek() != null && this.anchorBottomObj != null){
 					commentary.transform.SetParentNormalize(this.anchorBottomObj.transform);
 					commentary.transform.SetLocalPositionY(86f);
 				}
-				this.raceManager.raceCommentaryObj = commentary;
-				this.raceManager.raceCommentary = commentary.GetComponent<RaceCommentary>();
-				this.raceManager.raceCommentary.oneRaceData = oneRaceData;
-				this.raceManager.raceCommentary.temporaryRaceHorses = this.raceManager.raceHorses;
 			}
+			this.raceManager.raceCommentaryObj = commentary;
+			this.raceManager.raceCommentary = commentary.GetComponent<RaceCommentary>();
+			this.raceManager.raceCommentary.oneRaceData = oneRaceData;
+			this.raceManager.raceCommentary.temporaryRaceHorses = this.raceManager.raceHorses;
 		}
 		
         // The header layout has to be set before settingOneRaceData and FastBurn hand the race
