@@ -35,6 +35,8 @@ public class RaceCourses : MonoBehaviour {
 		// This flag comes from the track id alone. Tokyo (4) is then forced to false inside its
 		// branch, so a Tokyo entry in getInverseFlag would have no effect.
 		inverse = getInverseFlag(track_id);
+		// The spread for a course whose branch below sets none.
+		spreadDistance = 800;
 
         if (track_id == 4) {
 			inverse = false;
@@ -1082,9 +1084,6 @@ public class RaceCourses : MonoBehaviour {
 			}
 		}
 
-		// This runs after every branch, so the value assigned here is the one that remains after
-		// the call.
-		spreadDistance = 800;
 		// This must run after course, courseEntryIndex and courseExtension are final, because it
 		// reads them.
 		getInitialRotation ();

@@ -54,7 +54,7 @@ public class RaceJobTests : EngineTest
 		Assert.True(RunUntil(() => GameServer.RaceResult.Length > 0, 20));
 		int[] order = GameObject.Find("horses").GetComponent<RaceManager>().raceHorses.resultRanking;
 		JSONObject result = new JSONObject(GameServer.RaceResult);
-		Assert.Equal(new[] { 1, 7, 5, 11, 0, 4, 3, 10, 8, 9, 2, 6 }, order);
+		Assert.Equal(new[] { 1, 7, 5, 0, 11, 4, 3, 10, 8, 9, 2, 6 }, order);
 		Assert.Equal(Enumerable.Range(0, 12), order.Select(number => int.Parse(result.GetField(number.ToString()).GetField("ranking").str)));
 
 		Tap("cameraControlsContainer/ButtonSwitch");
