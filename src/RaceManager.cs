@@ -816,8 +816,8 @@ public class RaceManager : RaceCourses
 	private void setCameraFocus()
 	{
 		RaceHorse raceHorse = null;
-		// More than 6 horses focuses on index 5 when index 6 exists, fewer than 6 focuses on the
-		// last horse, and exactly 6 leaves the focus null.
+		// More than 6 horses focuses on index 5 when index 6 exists; 6 or fewer focuses on the
+		// last horse.
 		switch (RaceUtility.HORSE_AMOUNT.CompareTo(6))
 		{
 		case 1:
@@ -826,6 +826,7 @@ public class RaceManager : RaceCourses
 				raceHorse = raceHorses.horses[5];
 			}
 			break;
+		case 0:
 		case -1:
 			raceHorse = raceHorses.horses[RaceUtility.HORSE_AMOUNT - 1];
 			break;
