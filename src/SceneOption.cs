@@ -24,6 +24,7 @@ public class SceneOption : SceneBase {
 		ResolutionSupport.Instance ().changeTabletSupport (false, false);
 	}
 
-	void OnDestroy() {
+	protected override void OnDestroy() {
+		base.OnDestroy();
 	}
 }
