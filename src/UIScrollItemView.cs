@@ -74,6 +74,7 @@ public class UIScrollItemView : MonoBehaviour
 		set
 		{
 			scrollFeasibleMargin = value;
+			scrollFeasibleHeight = CalculateScrollFeasibleHeight();
 			ClipResize();
 		}
 	}
@@ -255,16 +256,23 @@ public class UIScrollItemView : MonoBehaviour
 		{
 			var	fullItemObjectList	= itemList.Select( x => x.Object ).ToList();
 
-			// With fewer than two items nothing can be moved, and the length and drag offset below
-			// are left unchanged too.
+			// With fewer than two items nothing can be moved; the length follows the item, and the
+			// drag offset below is left unchanged.
 			if( fullItemObjectList.Count < 2 )
 			{
+				scrollHeight = sumSize;
 				return;
 			}
 
 			for( int i = 0 ; i < fullItemObjectList.Count - 1 ; i++ )
 			{
 				var		itemObject	= fullItemObjectList[ i + 0 ];
+				if( itemAlign == ItemAlignType.Horizon )
+				{
+					float	nextX		= itemObject.transform.localPosition.x + itemObject.GetComponent<UIScrollItem>().ItemSize.x;
+					fullItemObjectList[ i + 1 ].transform.SetLocalPositionX( nextX );
+					continue;
+				}
 				float	nextY		= itemObject.transform.localPosition.y - itemObject.GetComponent<UIScrollItem>().ItemSize.y;
 				fullItemObjectList[ i + 1 ].transform.SetLocalPositionY( nextY );
 			}
@@ -310,7 +318,7 @@ public class UIScrollItemView : MonoBehaviour
 					scrollHeight -= scrollItem.ItemSize.x;
 					foreach( var downItemObject in downItemObjects )
 					{
-						downItemObject.transform.AddLocalPositionX( scrollItem.ItemSize.x );
+						downItemObject.transform.AddLocalPositionX( -scrollItem.ItemSize.x );
 					}
 					break;
 			}
@@ -369,7 +377,7 @@ public class UIScrollItemView : MonoBehaviour
 
 			case ItemAlignType.Horizon:
 				float wRange = uiPanel.clipRange.w;
-				newClipRange = new Vector4( -scrollHeight / 2f + scrollFeasibleHeight / 2f, 0f, scrollHeight + scrollFeasibleHeight, wRange );
+				newClipRange = new Vector4( scrollHeight / 2f - scrollFeasibleHeight / 2f, 0f, scrollHeight + scrollFeasibleHeight, wRange );
 				break;
 		}
 

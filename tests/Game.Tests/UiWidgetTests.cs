@@ -122,4 +122,65 @@ public class UiWidgetTests : EngineTest
 		Assert.Equal(new Vector3(0f, 0f, 0f), t.GetChild(1).localPosition);
 		Assert.Equal(new Vector3(25f, 0f, 0f), t.GetChild(2).localPosition);
 	}
+
+	// A scroll list's item of the given size: a UIScrollItem over one sprite scaled to it.
+	static GameObject ScrollItem(float width, float height)
+	{
+		GameObject item = new GameObject("Item");
+		Child(item, "Sprite").AddComponent<UISprite>().transform.localScale = new Vector3(width, height, 1f);
+		item.AddComponent<UIScrollItem>();
+		return item;
+	}
+
+	static UIScrollItemView ScrollList(UIScrollItemView.ItemAlignType align, float viewArea)
+	{
+		GameObject list = new GameObject("ScrollList");
+		list.SetActive(false);
+		UIScrollItemView view = list.AddComponent<UIScrollItemView>();
+		Set(view, "itemAlign", align);
+		list.SetActive(true);
+		view.ViewAreaHeight = viewArea;
+		return view;
+	}
+
+	// The town partners' horizontal lists: items in a row from x 0 under a clip that covers them and the
+	// scrollable extra before them; a wider item pushes the next ones along the row, and a removal with
+	// replace moves the ones after it back by its width.
+	[Fact]
+	public void HorizontalItemViewKeepsItsRowUnderTheClip()
+	{
+		UIScrollItemView view = ScrollList(UIScrollItemView.ItemAlignType.Horizon, 250f);
+		GameObject[] items = { ScrollItem(100f, 20f), ScrollItem(100f, 20f), ScrollItem(100f, 20f) };
+		foreach (GameObject item in items)
+		{
+			view.AddItem(item);
+		}
+		Assert.Equal(new Vector4(125f, 0f, 350f, 0f), view.GetComponent<UIPanel>().clipRange);
+
+		items[0].transform.GetChild(0).localScale = new Vector3(150f, 20f, 1f);
+		view.ResizeItem(items[0]);
+		Assert.Equal(new[] { 0f, 150f, 250f }, System.Array.ConvertAll(items, x => x.transform.localPosition.x));
+		Assert.Equal(0f, items[2].transform.localPosition.y);
+
+		view.RemoveItem(items[1], false, true, true);
+		Assert.Equal(150f, items[2].transform.localPosition.x);
+	}
+
+	// A vertical list: a new margin widens the scrollable part at once, and the only item's new height
+	// places the next item below it.
+	[Fact]
+	public void VerticalItemViewFollowsItsMarginAndAResizedItem()
+	{
+		UIScrollItemView view = ScrollList(UIScrollItemView.ItemAlignType.Vertical, 100f);
+		GameObject first = ScrollItem(50f, 80f);
+		view.AddItem(first);
+		view.ScrollFeasibleMargin = 50f;
+		Assert.Equal(110f, view.GetComponent<UIPanel>().clipRange.w);
+
+		first.transform.GetChild(0).localScale = new Vector3(50f, 120f, 1f);
+		view.ResizeItem(first);
+		GameObject second = ScrollItem(50f, 80f);
+		view.AddItem(second);
+		Assert.Equal(-120f, second.transform.localPosition.y);
+	}
 }
