@@ -153,9 +153,9 @@ public class VectorCourse : MonoBehaviour
             // 10-long segment gives rate 1.
             float lenghtRate = Mathf.Clamp01( reLenght / vLenght );
             o_y = Vector3.Lerp( v1, v2, lenghtRate ).y;
-            // Atan2 with x fixed at 1 gives the angle of the height change per segment, e.g. a
-            // rise of 1 gives 45 degrees.
-            o_pitchAngle = Mathf.Atan2( ( v2.y - v1.y ), 1 );
+            // The segment's rise over its horizontal run, in degrees, e.g. a rise of 1 over a run of
+            // 1 gives 45 degrees.
+            o_pitchAngle = Mathf.Atan2( ( v2.y - v1.y ), new Vector2( v2.x - v1.x, v2.z - v1.z ).magnitude ) * Mathf.Rad2Deg;
         }
 
         /// <summary>
