@@ -199,8 +199,7 @@ public class LWFAnimation : LWFObject {
         if (Context == null) return;	// コンテクストが見つからなければ終了する
 		
 		Context.material.shader = Shader.Find("Custom/TextureAlphaMask");	// シェーダー取得
-		// Slot 1 means property ID 1 in SetTexture(int), not the second texture.
-		Context.material.SetTexture(1, i_maskTexture);
+		Context.material.SetTexture("_MaskTex", i_maskTexture);
 		
 	}
 	

@@ -53,11 +53,5 @@ namespace UnityEngine
 		{
 			this.properties = this.properties.SetItem(name, value);
 		}
-
-		// Kept under the property ID, as no name is known for an ID here.
-		public void SetTexture(int nameID, Texture value)
-		{
-			this.properties = this.properties.SetItem("#" + nameID, value);
-		}
 	}
 }
