@@ -212,7 +212,7 @@ public class FrameEnhanceMaterial : UIScrollItem
 		// keeps it hidden.
 		enhanceMaterialNameTexture.gameObject.SetActive(false);
 
-		var loadedCallback = new AssetBundleManager.LoadedCallback(gameObject, "OnLoadedMaterialNameTextureAsset");
+		var loadedCallback = new AssetBundleManager.LoadedCallback(gameObject, "OnLoadedMaterialNameTextureAsset", new Dictionary<string, object> { { "AssetKey", i_textureAssetKey } });
 		loadedCallback.errorCallbackOfNotFoundInList = OnLoadFailedMaterialNameTextureAsset;
 
 		// アセットバンドルをロードする(全アセットバンドル初期化で解放するのでAssetLoadWithoutUnloadを使用)
@@ -233,7 +233,7 @@ public class FrameEnhanceMaterial : UIScrollItem
 		AssetBundle asset = i_parameter["Asset"] as AssetBundle;
 
 		// テクスチャの読み込み開始&完了と切り替え
-		StartCoroutine(SwitchingMaterialTextureProcess(asset));
+		StartCoroutine(SwitchingMaterialTextureProcess(asset, (string)i_parameter["AssetKey"]));
 	}
 
 	/// <summary>
@@ -241,7 +241,8 @@ public class FrameEnhanceMaterial : UIScrollItem
 	/// </summary>
 	/// <returns>コルーチン</returns>
 	/// <param name="i_asset">アセットバンドル</param>
-	private IEnumerator SwitchingMaterialTextureProcess(AssetBundle i_asset)
+	/// <param name="i_textureAssetKey">テクスチャアセットキー</param>
+	private IEnumerator SwitchingMaterialTextureProcess(AssetBundle i_asset, string i_textureAssetKey)
 	{
 		// Only the first asset in the bundle is used, so each name bundle is expected to hold just
 		// the texture.
@@ -250,6 +251,14 @@ public class FrameEnhanceMaterial : UIScrollItem
 		while (! request.isDone)
 		{
 			yield return null;
+		}
+
+		// A row given another material while this name loaded keeps the name of that material.
+		if (i_textureAssetKey != materialInformation.nameTextureAssetKey)
+		{
+			if (MaterialTextureContainer == null)
+				i_asset.Unload(false);
+			yield break;
 		}
 
 		enhanceMaterialNameTexture.gameObject.SetActive(true);
