@@ -5,14 +5,6 @@ using UnityEngine;
 
 using TownContentsLayer;
 
-namespace TownContentsLayer
-{
-	public interface IAssociate
-	{
-		void AssociateTownObjectToLayer (TownObjectBase i_townObject);
-	}
-}
-
 /// <summary>
 /// Base for facility screens: plays open and close scale animations and fetches its contents
 /// through a connection of type T.
