@@ -254,16 +254,12 @@ public class FrameEnhanceMaterial : UIScrollItem
 		}
 
 		// A row given another material while this name loaded keeps the name of that material.
-		if (i_textureAssetKey != materialInformation.nameTextureAssetKey)
+		if (i_textureAssetKey == materialInformation.nameTextureAssetKey)
 		{
-			if (MaterialTextureContainer == null)
-				i_asset.Unload(false);
-			yield break;
+			enhanceMaterialNameTexture.gameObject.SetActive(true);
+			enhanceMaterialNameTexture.mainTexture = request.asset as Texture;
+			enhanceMaterialNameTexture.pivot = UITexture.Pivot.Bottom;
 		}
-
-		enhanceMaterialNameTexture.gameObject.SetActive(true);
-		enhanceMaterialNameTexture.mainTexture = request.asset as Texture;
-		enhanceMaterialNameTexture.pivot = UITexture.Pivot.Bottom;
 
 		// コンテナを使っていない時は解放
 		if (MaterialTextureContainer == null)
