@@ -54,6 +54,16 @@ public static class Taps
 		}
 	}
 
+	// Drops the taps still waiting, as a new start of the player has none.
+	public static void Clear()
+	{
+		lock (Taps.pending)
+		{
+			Taps.pending.Clear();
+			Taps.framesSeen = 0;
+		}
+	}
+
 	// Delivers the first waiting tap once its target has been there long enough; the text typed last frame is gone.
 	internal static void DeliverNext(UICamera camera)
 	{

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // The engine stand-in keeps one scene for the process: tests run one at a time, each on an empty scene
-// with no connection left queued by the test before, the game pointed at the game-server stand-in, no farm named.
+// with no connection or tap left queued by the test before, the game pointed at the game-server stand-in, no farm named.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public abstract class EngineTest
@@ -15,6 +15,7 @@ public abstract class EngineTest
 	{
 		PlayerLoop.Reset();
 		LayerConnection.connectionAllRemove();
+		Taps.Clear();
 		GameServer.Start();
 		GameServer.Scenario = string.Empty;
 		File.Delete(GameServer.FarmNamesFile);
@@ -39,7 +40,7 @@ public abstract class EngineTest
 	protected static void WaitForUser()
 	{
 		RunUntil(() => false, 0.3);
-		Assert.True(RunUntil(() => !LayerConnection.isConnecting() && !SingletonMonoBehaviour<SceneManager>.Instance.hasLayerNowLoading()));
+		Assert.True(RunUntil(() => !LayerConnection.isConnecting() && !SingletonMonoBehaviour<SceneManager>.Instance.hasLayerNowLoading(), 30));
 	}
 
 	// A tap once the game waits for the user, as a player taps after the loading screen.

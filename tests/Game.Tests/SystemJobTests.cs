@@ -28,9 +28,13 @@ public class SystemJobTests : EngineTest, IDisposable
 		return this.log;
 	}
 
+	// Read under the lock of the console's synchronized writer, which the server's thread writes through too.
 	private static int Count(StringWriter log, string line)
 	{
-		return log.ToString().Split(Environment.NewLine).Count(l => l == line);
+		lock (Console.Out)
+		{
+			return log.ToString().Split(Environment.NewLine).Count(l => l == line);
+		}
 	}
 
 	// A device the server knows, at the title (a fresh install unless the prefs are kept); the server plays the scenario named.
