@@ -55,7 +55,7 @@ public static class Taps
 	}
 
 	// Drops the taps still waiting, as a new start of the player has none.
-	public static void Clear()
+	internal static void Clear()
 	{
 		lock (Taps.pending)
 		{

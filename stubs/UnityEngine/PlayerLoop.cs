@@ -180,6 +180,7 @@ namespace UnityEngine
 			PlayerLoop.QuitRequested = false;
 			Time.Restart();
 			Input.Drag(new Vector3[0]);
+			Taps.Clear();
 		}
 
 		// Runs a change of the hierarchy (active flag, parent) and sends Awake/OnEnable or OnDisable to the objects whose active state it changed.

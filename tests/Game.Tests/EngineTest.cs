@@ -15,7 +15,6 @@ public abstract class EngineTest
 	{
 		PlayerLoop.Reset();
 		LayerConnection.connectionAllRemove();
-		Taps.Clear();
 		GameServer.Start();
 		GameServer.Scenario = string.Empty;
 		File.Delete(GameServer.FarmNamesFile);
